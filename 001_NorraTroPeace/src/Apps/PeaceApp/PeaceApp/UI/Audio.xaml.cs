@@ -1,0 +1,6 @@
+namespace NorraTro.Peace.UI
+{
+    public partial class Audio : BasePage
+    {
+    }
+}

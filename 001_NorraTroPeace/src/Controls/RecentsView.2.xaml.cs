@@ -1,0 +1,38 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Forms.Internals;
+using Rg.Plugins.Popup.Extensions;
+using PanCardView.Processors;
+using NorraTro.Peace.Controls.Popups;
+using NorraTro.Peace.Controls.RepeatButton;
+using NorraTro.Peace.AppResources;
+using NorraTro.Peace.Models;
+using NorraTro.Peace.Services.OfflineDB;
+using NorraTro.Peace.Services;
+
+namespace NorraTro.Peace.Controls
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class RecentsView : ContentView
+	{
+		private CarouselViewAutoPlayProcessor _cardViewAutoPlayProcessor;
+
+		private CarouselViewPanInteractionProcessor _cardViewPanInteractionProcessor;
+
+		public RecentsView()
+		{
+			InitializeComponent();
+		}
+
+		private sealed partial class ContentBuilder
+		{
+			internal object[] Values;
+
+			internal RecentsView View;
+
+			public ContentBuilder()
+			{
+			}
+		}
+	}
+}

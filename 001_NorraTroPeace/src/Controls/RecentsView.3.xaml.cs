@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using NorraTro.Peace.Core;
+using NorraTro.Peace.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace NorraTro.Peace.Controls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RecentsView : ContentView
+    {
+        private sealed partial class RecentsGroupTemplate
+        {
+            internal object[] Values;
+            internal RecentsView Owner;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace NorraTro.Peace.Code
+{
+    public interface IBookmarkEditPopupLoader
+    {
+        void ShowPopup(BookmarkEditPopup reference);
+    }
+}

@@ -1,0 +1,7 @@
+namespace NorraTro.Peace.Code
+{
+    public interface IBookmarkFolderEditPopupLoader
+    {
+        void ShowPopup(BookmarkFolderEditPopup reference);
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorraTro.Peace.Code
+{
+    public interface ILoadingDialogService
+    {
+        void ShowLoadingPage();
+
+        void HideLoadingPage();
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace NorraTro.Peace.Controls
+{
+    public class SpanDescription : Span
+    {
+    }
+    public class SpanDescriptionNormal : Span
+    {
+    }
+
+}

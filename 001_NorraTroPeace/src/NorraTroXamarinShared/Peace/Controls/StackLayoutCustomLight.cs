@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace NorraTro.Peace.Controls
+{
+    public class StackLayoutCustomLight : StackLayout
+    {
+        public StackLayoutCustomLight()
+        {
+
+        }
+    }
+}

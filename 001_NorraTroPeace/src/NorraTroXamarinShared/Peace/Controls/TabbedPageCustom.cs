@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace NorraTro.Peace.Controls
+{
+    public class TabbedPageCustom : TabbedPage
+    {
+    }
+}

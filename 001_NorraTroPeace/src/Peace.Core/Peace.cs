@@ -1,0 +1,9 @@
+namespace NorraTro.Peace.Controls
+{
+  public class ActivityIndicatorDark : Xamarin.Forms.ActivityIndicator
+  {
+    public ActivityIndicatorDark()
+    {
+    }
+  }
+}

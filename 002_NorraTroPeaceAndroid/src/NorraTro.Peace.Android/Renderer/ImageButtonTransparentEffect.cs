@@ -1,0 +1,25 @@
+using Android.Widget;
+using Xamarin.Forms.Platform.Android;
+
+namespace PrayerAlarms
+{
+    internal class TransparentButtonEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            try
+            {
+                if (Control is not ImageButton ImgBtn)
+                {
+                    return;
+                }
+                ImgBtn.SetBackgroundColor(Xamarin.Forms.Color.Transparent.ToAndroid());
+            }
+            catch { }
+        }
+
+        protected override void OnDetached()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Android.Content;
+using Android.Views;
+using Google.Android.Material.Tabs;
+using Xamarin.Forms.Platform.Android.AppCompat;
+
+namespace PrayerAlarms
+{
+    internal class TabbedPageRendererExtended : TabbedPageRenderer
+    {
+        public TabbedPageRendererExtended(Context context)
+          : base(context)
+        {
+        }
+
+        public override void OnViewAdded(View child)
+        {
+            base.OnViewAdded(child);
+            try
+            {
+                if (child is Google.Android.Material.Tabs.TabLayout _TabLayout)
+                {
+                    _TabLayout.TabMode = TabLayout.ModeScrollable;
+                }
+            }
+            catch { }
+        }
+    }
+}
