@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Localization;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Models;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -26,6 +26,7 @@ namespace NorraTro.Peace
         {
             try
             {
+                InitializeLibraries();
                 InitializeServices();
                 LoadXamlResources();
                 ExtractResources();
@@ -246,7 +247,7 @@ namespace NorraTro.Peace
             }
         }
 
-        private void InitializeServices()
+        private void InitializeLibraries()
         {
             try
             {

@@ -366,26 +366,6 @@ namespace NorraTro.Peace.Code
 		}
 	}
 
-	internal async static Task<bool> NavigateToScreenAsync(INavigation nv, Defaults.Screen screen, string title, string subtitle, bool allowBack, bool showToolbar, string url, bool showNavigation, bool showMenu, bool showHeader)
-	{
-		try
-		{
-			NavigationPage navPage = new NavigationPage(new WebViewBrowser(screen, title, subtitle, allowBack, showToolbar, url, showNavigation, showMenu, showHeader))
-			{
-				BarBackgroundColor = (Color)GetThemeColor(true),
-				BarTextColor = GetContrastTextColor()
-			};
-			MainNavigationPage = navPage;
-			await nv.PushModalAsync(navPage, true);
-			return true;
-		}
-		catch (Exception e)
-		{
-			WriteLog(e, VelraVan.Code.Utilities.GetCurrentMethod());
-		}
-		return false;
-	}
-
 	internal async static Task<bool> PushPageAsync(INavigation nv, Page page)
 	{
 		try

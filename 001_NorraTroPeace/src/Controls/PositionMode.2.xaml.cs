@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Net;
@@ -13,13 +13,6 @@ namespace NorraTro.Peace.Controls
 {
     public partial class PositionMode : ContentView
     {
-        public delegate void PositionModeHandler();
-        public delegate void PositionStartAcquiringTimerHandler();
-        public delegate void PositionStopAcquiringTimerHandler();
-        public delegate void PositionManualScrollDownHandler();
-        public delegate void PositionManualScrollUpHandler();
-        public delegate void PositionNoDataHandler();
-        public delegate void PositionToggledHandler();
 
         private void OnPageAppearing(object sender)
         {

@@ -19,11 +19,6 @@ namespace NorraTro.Peace.Controls
 
 		private CarouselViewPanInteractionProcessor _cardViewPanInteractionProcessor;
 
-		public RecentsView()
-		{
-			InitializeComponent();
-		}
-
 		private sealed partial class ContentBuilder
 		{
 			internal object[] Values;

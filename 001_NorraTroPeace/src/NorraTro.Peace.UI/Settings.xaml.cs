@@ -36,19 +36,6 @@ namespace NorraTro.Peace.UI
             { Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(Localization.StringTable.StringEntry5374())); }
         }
 
-        void OnToggledOnMainThread(object sender, ToggledEventArgs e)
-        {
-            if (_IsPageLoaded && !_IsClosing)
-            {
-                try
-                {
-                    Device.BeginInvokeOnMainThread(() => StartToggleSave(sender, e));
-                }
-                catch (Exception ex)
-                { Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(Localization.StringTable.ToggledOnMainThreadName())); }
-            }
-        }
-
         void RefreshBullets()
         {
             try

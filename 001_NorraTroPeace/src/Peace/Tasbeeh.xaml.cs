@@ -623,22 +623,6 @@ namespace NorraTro.Peace.UI
             }
         }
 
-        private void OnFavouriteClicked(object sender, System.EventArgs e)
-        {
-            try
-            {
-                StackLayout layout = ((ImageButtonCustom)sender).Parent as StackLayout;
-                NorraTro.Peace.Models.Tasbeeh tasbeeh = (NorraTro.Peace.Models.Tasbeeh)layout.BindingContext;
-
-                Actions.SAction(Screen.Tasbeeh, ActionType.Favourite, null, null, null, Utilities.SerializeTasbeeh(tasbeeh), null);
-                this.ApplyAction(layout, EnmActionMode.Favourite);
-            }
-            catch (Exception exp)
-            {
-                Utilities.WriteLog(exp, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.MethodOnFavouriteClicked()));
-            }
-        }
-
         private void OnGaugeValueChanged(object sender, System.EventArgs e)
         {
             try

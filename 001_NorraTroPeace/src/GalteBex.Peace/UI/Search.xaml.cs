@@ -6,7 +6,7 @@ using Data;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Models;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Forms;
 using static NorraTro.Peace.Code.Defaults;
 using Utilities = NorraTro.Peace.Code.Utilities;
@@ -232,20 +232,6 @@ namespace NorraTro.Peace.UI
 
             return string.Empty;
         }
-        private void OpenAyat(int SurahIdOrJuzId, bool ByJuz, int AyatId, int AyatIdId = -1)
-        {
-            try
-            {
-                loadingIndicator.IsVisible = loadingIndicator.IsRunning = true;
-                Device.BeginInvokeOnMainThread(() => OpenQuran(SurahIdOrJuzId, ByJuz, AyatId, AyatIdId));
-            }
-            catch (Exception ex)
-            {
-                isBusy = false;
-                Utilities.WriteLog(ex, CommonUtilities.GetCurrentMethod(ApplicationPara.Search_xaml_cs_MTD_ShowAyatQuran), sendEmail: true);
-            }
-        }
-
         #endregion
 
         #region LIST VIEW EVENT
@@ -306,7 +292,7 @@ namespace NorraTro.Peace.UI
 
                 if (mainPage != null && mainPage.Children.Count >= Defaults.TabIds.TAB_POS_QURAN)
                 {
-                    Quran.GetNavigationStack().Push(this);
+                    Quran.GetScreenStack().Push(this);
 
                     Actions.SAction(Screen.Search, ActionType.Tapped, subType: ActionSubType.GoHadith);
                     mainPage.CurrentPage = mainPage.Children[Defaults.TabIds.TAB_POS_QURAN];

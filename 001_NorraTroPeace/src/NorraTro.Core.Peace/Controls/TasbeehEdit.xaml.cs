@@ -75,7 +75,7 @@ namespace NorraTro.Peace.Controls
             try
             {
                 popupResultSource = new TaskCompletionSource<KeyValueDisplay>();
-                UI_Peace.Quran.ClickLog(Defaults_Peace.Screen.ReciterPopup, false, Defaults_Peace.ActionSubType.Enter);
+                UI_Peace.Quran.SAction(Defaults_Peace.Screen.ReciterPopup, false, Defaults_Peace.ActionSubType.Enter);
 
                 titleLabel.Text = heading;
 
@@ -122,18 +122,6 @@ namespace NorraTro.Peace.Controls
                     descriptionEditor.FlowDirection = descriptionRtlSwitch.IsToggled ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 
                 }
-            }
-            catch (Exception ex)
-            {
-                Utilities_Peace.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName));
-            }
-        }
-
-        private void OnCancelClicked(object sender, EventArgs e)
-        {
-            try
-            {
-                CloseAsync();
             }
             catch (Exception ex)
             {
@@ -197,11 +185,6 @@ namespace NorraTro.Peace.Controls
             }
 
             return true;
-        }
-
-        private async void CloseAsync()
-        {
-            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
         }
 
         private void OnCountTextChanged(object sender, TextChangedEventArgs e)

@@ -8,7 +8,7 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
 using NorraTro.Peace.Code.Defaults;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using NorraTro.Peace.UI;
 using Syncfusion.XForms.ProgressBar;
 using NorraTro.Peace.Controls;
@@ -299,34 +299,6 @@ namespace NorraTro.Peace.UI
             catch (Exception ex)
             {
                 NorraTro.Peace.Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(Constant.BD));
-            }
-        }
-        private void OnCancelDownloadClicked(object sender, EventArgs e)
-        {
-            try
-            {
-                Xamarin.Forms.ImageButton ibtn = sender as Xamarin.Forms.ImageButton;
-                AudioQueue item = ibtn?.CommandParameter as AudioQueue;
-                if (ibtn != null && ibtn.Opacity != 0.3 && item != null)
-                {
-                    if (item.IsOffline == 0 && item.IsQueue == 1 && item.IsDown == 0)
-                    {
-                        //in queue tap > cancel
-                        Actions.SAction(Screen.Audio, ActionType.Reciter, null, ActionSubType.Cancel, item.ReciterKey, item.SurahId.ToString(), item.SurahName);
-                        item.IsQueue = 0;
-                        item.IsQueueNewUtc = 0;
-                        DalUser.GetDbUser.UpdateAudioQueue(item);
-                        RefreshQueueList(true);
-                    }
-                }
-                else
-                {
-                    VelraVan.Code.Utilities.ShowToast(NorraTro.Peace.Code.Utilities.GetLocalizedText(), EnmToastLength.Short);
-                }
-            }
-            catch (Exception ex)
-            {
-                NorraTro.Peace.Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(Constant.rG));
             }
         }
         private void OnQueueItemTapped(object sender, EventArgs e)

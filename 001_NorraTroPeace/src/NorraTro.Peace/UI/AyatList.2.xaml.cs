@@ -7,7 +7,7 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using VelraVan.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -57,19 +57,6 @@ namespace NorraTro.Peace.UI
         }
 
         #region Bookmark, copy, share
-
-        internal void OnBookmarkMenuClicked(object sender, EventArgs e)
-        {
-            try
-            {
-                var ayatModel = (Ayat)((MenuItem)sender).CommandParameter;
-                BookmarkAyat(ayatModel);
-            }
-            catch (Exception ex)
-            {
-                WayUtilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(Strings.MnLovedCN));
-            }
-        }
 
         internal void OnInfoClicked(object sender, EventArgs e)
         {

@@ -522,19 +522,6 @@ namespace NorraTro.Peace.Code
                 WriteLog(e, GetCurrentMethod());
             }
         }
-        internal static async Task<bool> PushPageAsync(INavigation navigation, Page page)
-        {
-            try
-            {
-                await navigation.PushAsync(page);
-                return true;
-            }
-            catch (Exception e)
-            {
-                WriteLog(e, GetCurrentMethod());
-                return false;
-            }
-        }
         internal static void SetStackLayoutVisible(StackLayout layout, bool isVisible)
         {
             try

@@ -16,17 +16,6 @@ namespace NorraTro.Peace.UI
 {
     public partial class HadithsList : BasePage
     {
-        private ObservableCollection<Hadiths> CurrentHadiths;
-        private ObservableCollection<Hadiths> HadithCacheAlt;
-        private bool IsNavigatingBack = false;
-        private HadithSections CurrentSection;
-        private bool IsBusy = false;
-        private bool IsRefreshing = false;
-        private bool IsChapterListShown = false;
-        private ConcurrentDictionary<int, int> HadithPositions;
-        private ConcurrentDictionary<int, int> ChapterPositions;
-        private static List<HadithsLang> HadithLanguages;
-        internal static bool IsListLoaded = false;
 
         private void LoadHadiths(bool reload, bool mergeLanguages, bool includeArEn, bool includeUr, bool includePrimaryLang)
         {

@@ -146,7 +146,7 @@ namespace NorraTro.Peace.UI
 
 				if (!skipEnterAction)
                 {
-					Quran.A(Defaults.Screen.Settings, true, Defaults.ActionSubType.Enter, null, null, null, null, null);
+					Quran.SAction(Defaults.Screen.Settings, true, Defaults.ActionSubType.Enter, null, null, null, null, null);
 				}
 				else
 					skipEnterAction = false;
@@ -643,22 +643,6 @@ namespace NorraTro.Peace.UI
                 Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.StringEntry5357()));
             }
 		}
-
-        private void OnItemTappedOnMainThread(object s, ItemTappedEventArgs e)
-        {
-            try
-            {
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    App.PopMenuShow(false);
-
-                });
-            }
-            catch (Exception ex)
-            {
-                Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.StringEntry5358()));
-            }
-        }
 
         private void OnAutoPlayTapped(object s, ItemTappedEventArgs e)
         {

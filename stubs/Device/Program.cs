@@ -1,0 +1,96 @@
+// The phone: plays Android's part and no more. It starts the app from 002's MainLauncher activity, reads commands
+// one a line from standard input, and prints the screen after each (see README, "The device").
+using System;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using Xamarin.Forms.Internals;
+
+namespace Device
+{
+    public static class Program
+    {
+        static readonly TimeSpan Settle = TimeSpan.FromSeconds(5);
+
+        public static int Main(string[] args)
+        {
+            string data = null, time = null;
+            for (int i = 0; i < args.Length - 1; i++)
+            {
+                if (args[i] == "--data") data = args[++i];
+                else if (args[i] == "--time") time = args[++i];
+            }
+            return Run(data, time, Console.In, Console.Out);
+        }
+
+        /// <summary>Starts the app and runs the commands read from input, writing each screen to output.</summary>
+        public static int Run(string data, string time, TextReader input, TextWriter output)
+        {
+            if (data != null)
+            {
+                Directory.CreateDirectory(data);
+                DeviceEnvironment.DataDirectory = Path.GetFullPath(data);
+            }
+            if (time != null)
+                DeviceClock.Set(DateTime.Parse(time, CultureInfo.InvariantCulture));
+
+            var loop = new MainLoop();
+            SynchronizationContext.SetSynchronizationContext(loop);
+            var app = typeof(NorraTro.Peace.Droid.MainActivity).Assembly;
+            MainLoop.Post(() => Android.App.DeviceHost.Start(app));
+            MainLoop.RunUntilIdle(Settle);
+            output.WriteLine(DeviceScreen.Render());
+
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                if (line == "quit") break;
+                string error = null;
+                MainLoop.Post(() =>
+                {
+                    try { error = Execute(line); }
+                    catch (Exception ex) { error = ex.GetType().Name + ": " + ex.Message; }
+                });
+                MainLoop.RunUntilIdle(Settle);
+                if (error != null) output.WriteLine("! " + error);
+                output.WriteLine(DeviceScreen.Render());
+            }
+            return 0;
+        }
+
+        static string Execute(string line)
+        {
+            int sp = line.IndexOf(' ');
+            string cmd = sp < 0 ? line : line.Substring(0, sp);
+            string rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+            string first = rest, second = "";
+            int sp2 = rest.IndexOf(' ');
+            if (sp2 >= 0) { first = rest.Substring(0, sp2); second = rest.Substring(sp2 + 1).Trim(); }
+            switch (cmd)
+            {
+                case "screen": return null;
+                case "tap": return DeviceScreen.Tap(rest);
+                case "type": return DeviceScreen.Type(first, second);
+                case "submit": return DeviceScreen.Submit(rest);
+                case "toggle": return DeviceScreen.Toggle(rest);
+                case "pick": return DeviceScreen.Pick(first, second);
+                case "slide": return DeviceScreen.Slide(first, double.Parse(second, CultureInfo.InvariantCulture));
+                case "answer": return DeviceScreen.Answer(rest);
+                case "back": Android.App.DeviceHost.Back(); return null;
+                case "wait":
+                    DeviceClock.Advance(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture)));
+                    return null;
+                case "broadcast": Android.App.DeviceHost.Broadcast(rest); return null;
+                case "location":
+                    Xamarin.Essentials.DeviceFeed.SetLocation(double.Parse(first, CultureInfo.InvariantCulture), double.Parse(second, CultureInfo.InvariantCulture));
+                    return null;
+                case "heading":
+                    Xamarin.Essentials.DeviceFeed.SetHeading(double.Parse(rest, CultureInfo.InvariantCulture));
+                    return null;
+                default: return "unknown command: " + cmd;
+            }
+        }
+    }
+}
