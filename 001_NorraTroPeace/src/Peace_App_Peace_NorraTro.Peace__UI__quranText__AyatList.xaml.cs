@@ -578,12 +578,12 @@ namespace NorraTro.Peace.UI
 
         private void OnReadingStarted(object sender, EventArgs e)
         {
-            RequestRefresh(true);
+            RefreshList(true);
         }
 
         private void OnReadingStopped(object sender, EventArgs e)
         {
-            RequestRefresh(false);
+            RefreshList(false);
         }
 
         private void UpdateIcons()
@@ -611,7 +611,7 @@ namespace NorraTro.Peace.UI
                 }
 
                 LoadAyatResource();
-                SurahList.sharedAudioPlayer.CheckAyatsDisplay();
+                SurahList.sharedAudioPlayer.NotifyScreensChanged();
             }
             catch (Exception ex)
             {

@@ -68,7 +68,7 @@ namespace NorraTro.Peace.Controls
                 AudioPlayerInit();
                 RefreshSliderEvents();
                 SurahList.sharedAudioPlayer.RefreshState(false);
-                string currRecit = Utilities.GetSelectedReciter();
+                string currRecit = Utilities.GetAudioVoiceSetting();
                 this.lblReciterName.Text = Utilities.GetReciterNameDisplay(currRecit);
                 this.imgAudioSideInfo.IsVisible = this.lblAudioSurahName.Text.Length > 0 && !(this.CurrentScreen == Defaults.Screen.Ayat);
                 if (resetAudioPlayerScreen)
@@ -152,7 +152,7 @@ namespace NorraTro.Peace.Controls
                             this.btnGoToAyat.IsVisible = this.lblAudioSurahName.Text.Length > 0;
                             this.btnFavourite.IsVisible = this.lblAudioSurahName.Text.Length > 0;
                             this.imgAudioSideInfo.IsVisible = this.lblAudioSurahName.Text.Length > 0 && !(this.CurrentScreen == Defaults.Screen.Ayat);
-                            string setReciter = Utilities.GetSelectedReciter();
+                            string setReciter = Utilities.GetAudioVoiceSetting();
                             this.lblReciterName.Text = Utilities.GetReciterNameDisplay(setReciter);
                             audioPlayerListened = DalUser.GetDbUser.GetRecentByTypeSurahInfo(Defaults.EnmRecentType.Listened.ToString(), surahId, AudioProcessor.SetKeyByReciter(setReciter));
                             if (audioPlayerListened != null)
@@ -504,7 +504,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                await Utilities.ShowPopupAsync(new RecitersPopup(this.CurrentScreen));
+                await Utilities.PushPopupAsync(new RecitersPopup(this.CurrentScreen));
             }
             catch (Exception ex)
             {
@@ -634,7 +634,7 @@ namespace NorraTro.Peace.Controls
                 {
                     btnPlayAyatLoading = true;
                     this.activityIndicatorCustom.IsVisible = this.activityIndicatorCustom.IsRunning = true;
-                    string reciterName = Utilities.GetReciterNameDisplay(Utilities.GetSelectedReciter());
+                    string reciterName = Utilities.GetReciterNameDisplay(Utilities.GetAudioVoiceSetting());
                     string audioDetail = String.Format(Utilities.GetResourceLng(Constant.TXT.audio_checkout), System.Environment.NewLine, reciterName);
                     Surah s = SurahList.FindSurah(PlayingSurahId != -1 ? PlayingSurahId : 1);
                     if (s != null)
@@ -829,7 +829,7 @@ namespace NorraTro.Peace.Controls
                 SearchPopup popup = new SearchPopup(surahAyat, Defaults.EnmSearchType.AudioAyat, Utilities.GetResourceLng(Constant.TITLES.GO_TO), Defaults.Screen.Ayat, surahName);
                 if (popup != null)
                 {
-                    await Utilities.ShowPopupAsync(popup);
+                    await Utilities.PushPopupAsync(popup);
                     KeyValueDisplay selectResult = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask); 
                     if (selectResult != null && !string.IsNullOrEmpty(selectResult.Value) && !string.IsNullOrEmpty(selectResult.Display))
                     {

@@ -20,7 +20,7 @@ namespace NorraTro.Peace.Controls
     {
         #region Events
         #region Event
-        private async void LoadAsync(Screen Screen)
+        internal async void LoadAsync(Screen Screen)
         {
             try
             {
@@ -36,7 +36,7 @@ namespace NorraTro.Peace.Controls
                 }
                 else
                 {
-                    string info = Utilities.J();
+                    string info = Utilities.GetAudioVoiceSetting();
                     List<Surah> list = SurahList.GetSurahs();
                     foreach (Surah surah in list)
                     {
@@ -48,7 +48,7 @@ namespace NorraTro.Peace.Controls
 
                 if (Popup != null)
                 {
-                    await Utilities.ShowPopupAsync(Popup);
+                    await Utilities.PushPopupAsync(Popup);
                     KeyValueDisplay kv = Utilities.OrDefaultKeyValue(await Popup.PopupClosedTask);
                     bool bLocLoad = false;
                     bLocLoad = kv != null && !string.IsNullOrEmpty(kv.Value) && (SurahId.ToString() != kv.Value || (SurahId.ToString() == kv.Value && !IsPlayingSurah));
@@ -137,21 +137,21 @@ namespace NorraTro.Peace.Controls
                     SearchPopup Popup = new SearchPopup(lstItems, EnmSearchType.AudioAyat, Utilities.GetResourceLng(LanguageResource.mOpenAyat, Lng), Screen.Ayat, sAlbum);
                     if(Popup != null)
                     {
-                        await Utilities.ShowPopupAsync(Popup);
+                        await Utilities.PushPopupAsync(Popup);
                         KeyValueDisplay kv = Utilities.OrDefaultKeyValue(await Popup.PopupClosedTask);
 
                         if (kv != null && !string.IsNullOrEmpty(kv.Value) && !string.IsNullOrEmpty(kv.Display))
                         {
                             if (SurahList.sharedAudioPlayer.IsAyatPlaying)
                             {
-                                SurahList.sharedAudioPlayer.E(true);
+                                SurahList.sharedAudioPlayer.PauseAudio(true);
                             }
 
                             previousAyatNumber = currentAyatNumber;
                             currentAyatNumber = kv.Value;
                             ayatBadge.Text = currentAyatNumber;
                             ayatIcon.IsVisible = ayatBadge.Text.Length > 0;
-                            SendAction(CurrentScreen, ActionType.AudioAyat, previousAyatNumber, IsSubAction ? ActionSubType.RandomAyat : ActionSubType.Ayat, BuildStateText(), n(), O(), ReciterKey,
+                            SendAction(CurrentScreen, ActionType.AudioAyat, previousAyatNumber, IsSubAction ? ActionSubType.RandomAyat : ActionSubType.Ayat, BuildStateText(), Remarks(), SurahTiming(), ReciterKey,
                                 currentAyatNumber, audioKey, BuildStateSnapshot(), isAyatMode.ToString(), kv.Display);
                             if (IsSubAction)
                             {
@@ -173,7 +173,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                await Utilities.ShowPopupAsync(new RecitersPopup(CurrentScreen));
+                await Utilities.PushPopupAsync(new RecitersPopup(CurrentScreen));
             }
             catch (Exception ex)
             {

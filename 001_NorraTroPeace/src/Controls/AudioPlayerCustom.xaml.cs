@@ -76,7 +76,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                string reciterSetting = Utilities.J();
+                string reciterSetting = Utilities.GetAudioVoiceSetting();
                 Reciters reciters = MoreDatabase.GetInstance().FindReciterByKey(reciterSetting);
                 ReciterKey = reciters.ReciterKey.ToLower();
                 reciterId = reciters.ReciterId;
@@ -96,7 +96,7 @@ namespace NorraTro.Peace.Controls
             {
                 if (currentAudioPlayer != null)
                 {
-                    E(false);
+                    PauseAudio(false);
                 }
             }
             catch { }
@@ -108,7 +108,7 @@ namespace NorraTro.Peace.Controls
             {
                 if (!IsAyatPlaying)
                 {
-                    E(true);
+                    PauseAudio(true);
                 }
             }
             catch { }
@@ -123,13 +123,13 @@ namespace NorraTro.Peace.Controls
             {
                 if (IsSurahAudioActive())
                 {
-                    SendAction(CurrentScreen, k(), StringTable.aAF(), NorraTro.Peace.Code.Defaults.ActionSubType.Pause, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                    E(true);
+                    SendAction(CurrentScreen, GetExtras(), StringTable.aAF(), NorraTro.Peace.Code.Defaults.ActionSubType.Pause, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    PauseAudio(true);
                 }
                 else
                 {
-                    SendAction(CurrentScreen, k(), StringTable.aAF(), NorraTro.Peace.Code.Defaults.ActionSubType.Resume, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), ayatFilePath);
-                    A(true, false);
+                    SendAction(CurrentScreen, GetExtras(), StringTable.aAF(), NorraTro.Peace.Code.Defaults.ActionSubType.Resume, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), ayatFilePath);
+                    ResumeAudio(true, false);
                 }
                 NotifyScreensChanged();
             }
@@ -140,8 +140,8 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                E(true);
-                A(SurahId, true, -1);
+                PauseAudio(true);
+                PlaySurahAudio(SurahId, true, -1);
             }
             catch { }
         }
@@ -248,7 +248,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                SendAction(CurrentScreen, NorraTro.Peace.Code.Defaults.ActionType.Tapped, null, NorraTro.Peace.Code.Defaults.ActionSubType.GoAudio, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                SendAction(CurrentScreen, NorraTro.Peace.Code.Defaults.ActionType.Tapped, null, NorraTro.Peace.Code.Defaults.ActionSubType.GoAudio, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 (Quran.tabbedPage).CurrentPage = Quran.tabbedPage.Children[NorraTro.Peace.Code.Defaults.TabIds.aHI];
 
                 isDownloadQueued = false;
@@ -320,7 +320,7 @@ namespace NorraTro.Peace.Controls
                 try
                 {
                     int pos_playerError = Convert.ToInt32(Recent.SubTypeValue);
-                    if (pos_playerError >= 3 && pos_playerError < j().Duration && pos_playerError != j().Duration) //For avoid playing restart
+                    if (pos_playerError >= 3 && pos_playerError < GetAudioPlayer().Duration && pos_playerError != GetAudioPlayer().Duration) //For avoid playing restart
                     {
                         string playerErroTimeMs = !string.IsNullOrEmpty(Recent.SubTypeValue)
                             ? VelraVan.Code.Utilities.FormatTimeMinuteSeconds(pos_playerError) : string.Empty;
@@ -335,25 +335,25 @@ namespace NorraTro.Peace.Controls
                             Utilities.GetResourceLng(StringTable.Ny(), StringTable.GetString18())))
                         {
                             //Restart from begin
-                            Owner.SendAction(Owner.CurrentScreen, Owner.k(), playerErroTimeMs, NorraTro.Peace.Code.Defaults.ActionSubType.Restart, Owner.BuildStateText(), Owner.n(), Owner.O(), ReciterKey, Owner.L(), Owner.audioKey, Owner.BuildStateSnapshot(), Owner.isAyatMode.ToString(), null);
+                            Owner.SendAction(Owner.CurrentScreen, Owner.GetExtras(), playerErroTimeMs, NorraTro.Peace.Code.Defaults.ActionSubType.Restart, Owner.BuildStateText(), Owner.Remarks(), Owner.SurahTiming(), ReciterKey, Owner.IsFavouriteFormatted(), Owner.audioKey, Owner.BuildStateSnapshot(), Owner.isAyatMode.ToString(), null);
                         }
                         else //Continue
                         {
-                            Owner.A(pos_playerError - 1, true, NorraTro.Peace.Code.Defaults.EnmAudio.Resume);
-                            Owner.SendAction(Owner.CurrentScreen, Owner.k(), playerErroTimeMs, NorraTro.Peace.Code.Defaults.ActionSubType.Continue, Owner.BuildStateText(), Owner.n(), Owner.O(), ReciterKey, Owner.L(), Owner.audioKey, Owner.BuildStateSnapshot(), Owner.isAyatMode.ToString(), null);
+                            Owner.SetAudioPosition(pos_playerError - 1, true, NorraTro.Peace.Code.Defaults.EnmAudio.Resume);
+                            Owner.SendAction(Owner.CurrentScreen, Owner.GetExtras(), playerErroTimeMs, NorraTro.Peace.Code.Defaults.ActionSubType.Continue, Owner.BuildStateText(), Owner.Remarks(), Owner.SurahTiming(), ReciterKey, Owner.IsFavouriteFormatted(), Owner.audioKey, Owner.BuildStateSnapshot(), Owner.isAyatMode.ToString(), null);
                         }
 
-                        j().Play(null, true);
+                        GetAudioPlayer().Play(null, true);
                     }
                     else
                     {
-                        j().Play(null, true);
+                        GetAudioPlayer().Play(null, true);
                     }
                 }
                 catch (Exception ex)
                 {
                     Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.re()), StringTable.aAf(), file: null, method: null, addDateTime: true);
-                    j().Play(null, true);
+                    GetAudioPlayer().Play(null, true);
                 }
             }
         }
@@ -373,7 +373,7 @@ namespace NorraTro.Peace.Controls
                     }
                     else
                     {
-                        Owner.positionLabel.Text = Owner.N();
+                        Owner.positionLabel.Text = Owner.SurahTiming();
                     }
                     lastPositionText = Owner.positionLabel.Text;
                     Owner.NotifyScreensChanged();

@@ -4,16 +4,13 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorraTro.Peace.Models;
-using NorraTro.Peace.Generators;
 using VelraVan.Code;
-using static VelraVan.Code.Defaults;
+using static VelraVan.Code.Utilities;
 using static NorraTro.Peace.Code.Defaults;
 using static NorraTro.Peace.Code.Actions;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using static NorraTro.Peace.Code.Utilities;
-using NorraTro.Peace.Code.Enums;
 using Device = Xamarin.Forms.Device;
-using Constants = NorraTro.Peace.Code.Constants;
 using Xamarin.Essentials;
 
 namespace NorraTro.Peace.Controls
@@ -22,11 +19,11 @@ namespace NorraTro.Peace.Controls
     {
         private void RefreshView()
         {
-            ReloadAsync();
+            LoadLanguageChoices();
         }
         private void RefreshViewOnBack()
         {
-            ReloadAsync();
+            LoadLanguageChoices();
         }
         private bool TryConsumeSkip()
         {
@@ -111,7 +108,7 @@ namespace NorraTro.Peace.Controls
             {
                 SAction(Screen.HadithLanguagePopup, ActionType.NavigationOut, Pr, ActionSubType.Contact);
 
-                await ShowScreenAsync(Pr, true);
+                await OpenBrowser(Pr, true);
 
                 isDismissing = false;
 

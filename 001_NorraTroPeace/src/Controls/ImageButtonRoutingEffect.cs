@@ -7,7 +7,7 @@ namespace NorraTro.Peace.Controls
     public class ImageButtonRoutingEffect : RoutingEffect
     {
         public ImageButtonRoutingEffect()
-            : base("NorraTro.ImageButtonRoutingEffect")
+            : base("NorraTroPeaceAppEffects.ImageButtonRoutingEffect")
         {
         }
     }

@@ -5,7 +5,7 @@ using System.Net;
 using System.Collections.Generic;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Models;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using VelraVan.Code;
 using Data;
 
@@ -71,7 +71,7 @@ namespace NorraTro.Peace.Controls
                 {
                     latitude = Convert.ToDouble(VelraVan.Code.Utilities.GetSettings(Constants.appCurrentLatitude, Constants.appDefault));
                     longitude = Convert.ToDouble(VelraVan.Code.Utilities.GetSettings(Constants.appCurrentLongitude, Constants.appDefault));
-                    startAcquiringTimerHandler?.Invoke();
+                    OnPositionStartAcquiringTimer?.Invoke();
                     Xamarin.Essentials.Location location = await Geolocation.GetLastKnownLocationAsync();
                     if (location != null)
                     {
@@ -81,7 +81,7 @@ namespace NorraTro.Peace.Controls
                         VelraVan.Code.Utilities.SetSettings(Constants.appCurrentLatitude, latitude.ToString());
                         VelraVan.Code.Utilities.SetSettings(Constants.appCurrentLongitude, longitude.ToString());
                         isUsingCurrentPosition = true;
-                        positionModeHandler?.Invoke();
+                        OnPositionMode?.Invoke();
                         autoLocationPanel.IsVisible = false;
                     }
                     Xamarin.Essentials.Location current = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium, TimeSpan.FromSeconds(10.0)));
@@ -93,8 +93,8 @@ namespace NorraTro.Peace.Controls
                         VelraVan.Code.Utilities.SetSettings(Constants.appCurrentLatitude, latitude.ToString());
                         VelraVan.Code.Utilities.SetSettings(Constants.appCurrentLongitude, longitude.ToString());
                         isUsingCurrentPosition = true;
-                        stopAcquiringTimerHandler?.Invoke();
-                        positionModeHandler?.Invoke();
+                        OnPositionStopAcquiringTimer?.Invoke();
+                        OnPositionMode?.Invoke();
                         autoLocationPanel.IsVisible = false;
                     }
                 }
@@ -106,24 +106,24 @@ namespace NorraTro.Peace.Controls
                         latitude = city.Latitude;
                         longitude = city.Longitude;
                         Actions.SAction(screen, ActionType.Location, GetCurrentLocationInfo().Item1, ActionSubType.Manual, latitude + blSpace + longitude, countryLabel.Text + blSpace + cityLabel.Text, null, null, null, null, null, null, null);
-                        positionModeHandler?.Invoke();
-                        manualScrollUpHandler?.Invoke();
+                        OnPositionMode?.Invoke();
+                        OnPositionScrollUp?.Invoke();
                         autoLocationPanel.IsVisible = false;
                     }
                     else
                     {
-                        noDataHandler?.Invoke();
+                        OnPositionNoData?.Invoke();
                     }
                 }
                 else
                 {
-                    manualScrollDownHandler?.Invoke();
+                    OnPositionScrollDown?.Invoke();
                 }
             }
             catch (FeatureNotEnabledException exception)
             {
-                stopAcquiringTimerHandler?.Invoke();
-                positionModeHandler?.Invoke();
+                OnPositionStopAcquiringTimer?.Invoke();
+                OnPositionMode?.Invoke();
                 VelraVan.Code.Utilities.ShowToast(Code.Utilities.GetResourceLng(Constants.appLocationDisabled, Constants.appLanguageUsing), Enums.EnmToastLength.Long, false, null, Enums.EnmActionIntent.None);
                 Actions.SAction(screen, ActionType.Location, GetCurrentLocationInfo().Item1, ActionSubType.Disabled, exception.Message, null, null, null, null, null, null, null, null);
             }
@@ -132,8 +132,8 @@ namespace NorraTro.Peace.Controls
                 if (!locationSubscribed)
                 {
                     locationSubscribed = true;
-                    stopAcquiringTimerHandler?.Invoke();
-                    positionModeHandler?.Invoke();
+                    OnPositionStopAcquiringTimer?.Invoke();
+                    OnPositionMode?.Invoke();
                     VelraVan.Code.Utilities.ShowToast(Code.Utilities.GetResourceLng(Constants.appLocationDisabled, Constants.appLanguageUsing), Enums.EnmToastLength.Long, false, null, Enums.EnmActionIntent.None);
                 }
             }
@@ -142,8 +142,8 @@ namespace NorraTro.Peace.Controls
                 if (!locationSubscribed)
                 {
                     locationSubscribed = true;
-                    stopAcquiringTimerHandler?.Invoke();
-                    positionModeHandler?.Invoke();
+                    OnPositionStopAcquiringTimer?.Invoke();
+                    OnPositionMode?.Invoke();
                     VelraVan.Code.Utilities.ShowToast(Code.Utilities.GetResourceLng(Constants.appLocationDisabled, Constants.appLanguageUsing), Enums.EnmToastLength.Long, false, null, Enums.EnmActionIntent.None);
                 }
             }
@@ -173,7 +173,7 @@ namespace NorraTro.Peace.Controls
                     SearchPopup popup = new SearchPopup(list2, EnmSearchType.Cities, Code.Utilities.GetResourceLng(Constants.appCityHeaderText, Constants.appLanguageUsing), screen, null, null, null, false);
                     if (popup != null)
                     {
-                        await Code.Utilities.ShowPopupAsync(popup);
+                        await Code.Utilities.PushPopupAsync(popup);
                         KeyValueDisplay keyValueDisplay = Code.Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
                         if (keyValueDisplay != null && !string.IsNullOrEmpty(keyValueDisplay.Display))
                         {
@@ -207,7 +207,7 @@ namespace NorraTro.Peace.Controls
                     SearchPopup popup = new SearchPopup(list2, EnmSearchType.Countries, Code.Utilities.GetResourceLng(Constants.appCountryHeaderText, Constants.appLanguageUsing), screen, null, null, null, false);
                     if (popup != null)
                     {
-                        await Code.Utilities.ShowPopupAsync(popup);
+                        await Code.Utilities.PushPopupAsync(popup);
                         KeyValueDisplay keyValueDisplay = Code.Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
                         if (keyValueDisplay != null && !string.IsNullOrEmpty(keyValueDisplay.Display))
                         {
@@ -218,8 +218,8 @@ namespace NorraTro.Peace.Controls
                             VelraVan.Code.Utilities.SetSettings(Constants.appCurrentCity, string.Empty);
                             cityLabel.Text = Code.Utilities.GetResourceLng(Constants.appPermissionRejectGPS, Constants.appLanguageUsing);
                             Code.Utilities.AnimateViewAsync(manualEntryGrid, 50U, 6.0);
-                            noDataHandler?.Invoke();
-                            manualScrollDownHandler?.Invoke();
+                            OnPositionNoData?.Invoke();
+                            OnPositionScrollDown?.Invoke();
                         }
                     }
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -202,7 +202,7 @@ namespace NorraTro.Peace.Controls
                     isUsingCurrentPosition = false;
                     if (automaticSwitch.IsToggled)
                     {
-                        if (DependencyService.Get<VelraVan.Code.IFacesCommon>().HasPermissions(VelraVan.Code.Enums.GetEnmListLocation(), false))
+                        if (DependencyService.Get<VelraVan.Code.IFacesCommon>().HasPermissions(VelraVan.Code.Enums.GetEnmListLocation(), false, false))
                         {
                             SetPositionModeAsync(EnmPositionMode.Automatic);
                             return;

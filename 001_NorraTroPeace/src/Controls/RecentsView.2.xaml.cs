@@ -3,12 +3,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
 using Rg.Plugins.Popup.Extensions;
 using PanCardView.Processors;
-using NorraTro.Peace.Controls.Popups;
-using NorraTro.Peace.Controls.RepeatButton;
-using NorraTro.Peace.AppResources;
 using NorraTro.Peace.Models;
-using NorraTro.Peace.Services.OfflineDB;
-using NorraTro.Peace.Services;
 
 namespace NorraTro.Peace.Controls
 {

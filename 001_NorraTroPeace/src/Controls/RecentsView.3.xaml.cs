@@ -1,6 +1,4 @@
 using System.Runtime.CompilerServices;
-using NorraTro.Peace.Core;
-using NorraTro.Peace.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;

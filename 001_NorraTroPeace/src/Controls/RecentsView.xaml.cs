@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using Localization;
 using Syncfusion.XForms.Buttons;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
 using NorraTro.Peace.UI;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CommonUtilities = VelraVan.Code.Utilities;
@@ -275,7 +275,7 @@ namespace NorraTro.Peace.Controls
                 {
                     recentsByType = null;
                 }
-                BindableLayout.SetItemsSource(expandPanel, recentsByType);
+                BindableLayout.SetItemsSource(expandPanel, recentsByType?.ConvertAll(r => new RecentsViewModel(r)));
 
                 if (recentsByType == null || recentsByType.Count == 0)
                 {
@@ -380,7 +380,7 @@ namespace NorraTro.Peace.Controls
                 Recent recentCurrent = (e as TappedEventArgs).Parameter as Recent;
                 Actions.SAction(CurrentScreen, ActionType.Audio, recentCurrent.Configs, ActionSubType.Recent, recentCurrent.TypeValue, recentCurrent.Category,
                     recentCurrent.Info, recentCurrent.SurahId.ToString());
-                NorraTro.Peace.UI.SurahList.sharedAudioPlayer.ReadRefAct(-1, false, recentCurrent.SurahId);
+                NorraTro.Peace.UI.SurahList.sharedAudioPlayer.PlaySurahAudio(-1, false, recentCurrent.SurahId);
             }
             catch (Exception e1)
             {

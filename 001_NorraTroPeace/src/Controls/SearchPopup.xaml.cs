@@ -109,7 +109,7 @@ namespace NorraTro.Peace.Controls
             {
                 taskCompletionSource = new TaskCompletionSource<KeyValueDisplay>();
 
-                UI.Quran.NavActions(Screen.SearchPopup, false, ActionSubType.Enter, this.screen.ToString(), this.enmSearchType.ToString());
+                UI.Quran.SAction(Screen.SearchPopup, false, ActionSubType.Enter, this.screen.ToString(), this.enmSearchType.ToString());
 
                 _blnClick = false;
                 ActionIndicator(false);
@@ -134,7 +134,7 @@ namespace NorraTro.Peace.Controls
                         }
                         else
                         {
-                            string _reciter = Utilities.GetReciterOption();
+                            string _reciter = Utilities.GetAudioVoiceSetting();
 
                             lblReciterOption.Text = Utilities.GetReciterNameDisplay(_reciter);
                         }
@@ -649,7 +649,7 @@ namespace NorraTro.Peace.Controls
                         }
                         else
                         {
-                            string _reciter = Utilities.GetReciterOption();
+                            string _reciter = Utilities.GetAudioVoiceSetting();
                             lblReciterOption.Text = Utilities.GetReciterNameDisplay(_reciter);
 
                             _objData = UI.SurahList.GetSurahs();

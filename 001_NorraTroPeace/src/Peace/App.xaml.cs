@@ -9,7 +9,6 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
 using VelraVan.Code;
-using VelraVan.Services;
 using Xamarin.Forms;
 
 namespace NorraTro.Peace
@@ -375,7 +374,7 @@ namespace NorraTro.Peace
 
                         if (mustLink)
                         {
-                            Code.Utilities.StartScreenBackgroundTask(Defaults.Screen.App, data[0], data[1], data[2]);
+                            global::Data.DbMaintenance.RestoreTranslationDbAsync(Defaults.Screen.App, data[0], data[2], data[1]);
                         }
                         else
                         {

@@ -4,7 +4,7 @@ using System.Timers;
 using Localization;
 using Syncfusion.SfGauge.XForms;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;

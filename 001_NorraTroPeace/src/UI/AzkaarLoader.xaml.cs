@@ -12,7 +12,7 @@ namespace NorraTro.Peace.UI
         public AzkaarLoader()
         {
             InitializeComponent();   
-            Utilities.SetPageAutomationId(this, (string)Utilities.GetResourceLng(nameof(Resource.Azkaar), Utilities.GetLanguage()) + Utilities.GetTitleDefault());
+            Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(Localization.StringTable.MH(), Localization.StringTable.GetString18()) + Localization.StringTable.aHw());
             Utilities.ApplyTabIconAndTitle(this);
         }
         protected override void OnAppearing()

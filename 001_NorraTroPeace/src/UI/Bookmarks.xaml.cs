@@ -9,7 +9,7 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Data;
 
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using static NorraTro.Peace.Code.Defaults;
 
 namespace NorraTro.Peace.UI
@@ -28,7 +28,7 @@ namespace NorraTro.Peace.UI
         public Bookmarks()
             {
             InitializeComponent();
-            Utilities.SetPageAutomationId(this, Utilities.GetResourceLng("Bookmarks", CultureInfoDefault));
+            Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(Localization.StringTable.MF(), CultureInfoDefault));
             Utilities.ApplyTabIconAndTitle(this);
             }
 
@@ -69,7 +69,7 @@ namespace NorraTro.Peace.UI
                 isNavigating = false;
                 indicator.IsVisible = indicator.IsRunning = false;
 
-                Quran.AddInStack(Screen.Bookmarks, true, ActionSubType.Enter);
+                Quran.SAction(Screen.Bookmarks, true, ActionSubType.Enter);
 
                 Utilities.ApplyStackLayoutBackground(slc);
                 GetBookmark();

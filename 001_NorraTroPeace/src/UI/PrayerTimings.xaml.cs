@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime;
 using NorraTro.Peace;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
@@ -87,7 +87,7 @@ namespace NorraTro.Peace.UI
             {
                 if (!isLoaded)
                 {
-                    Quran.AnalyticsLogQurInfo(Screen.Prayer, true, 
+                    Quran.SAction(Screen.Prayer, true, 
                             ActionSubType.Enter);
                     Utilities.ApplyStackLayoutBackground(sl_main);
                     pc_positionMode.screen = Screen.Prayer;
@@ -456,7 +456,7 @@ namespace NorraTro.Peace.UI
                     SfCalendar calendar = sender as SfCalendar;
                     DateTime dtNewSelection = Convert.ToDateTime(calendar.SelectedDate);
                     Actions.SAction(Screen.Prayer, ActionType.Calendar, StringTable.GetText6253() + dt.ToString(Res_CommonStr.Format_dd_MMM_yyyy, CultureInfoEn) + StringTable.GetText6254() + dt.ToString(Res_CommonStr.Format_dd_MMM_yyyy, CultureInfoAr),
-                        action: ActionSubType.Changed, StringTable.GetText6251() + dtNewSelection.ToString(Res_CommonStr.Format_dd_MMM_yyyy, CultureInfoEn) + StringTable.GetText6252() + dtNewSelection.ToString(Res_CommonStr.Format_dd_MMM_yyyy, CultureInfoAr),
+                        ActionSubType.Changed, StringTable.GetText6251() + dtNewSelection.ToString(Res_CommonStr.Format_dd_MMM_yyyy, CultureInfoEn) + StringTable.GetText6252() + dtNewSelection.ToString(Res_CommonStr.Format_dd_MMM_yyyy, CultureInfoAr),
                         checkInLog: Utilities.GetCheckInStatus());
                     dt = Convert.ToDateTime(calendar.SelectedDate);
                     getDateRelated(dtNewSelection, false);
@@ -1155,7 +1155,7 @@ namespace NorraTro.Peace.UI
             try
             {
                 DependencyService.Get<IFacesCommon>().OpenAppSettings(EnmActionIntent.AppNotification);
-                App.ResetUserNotification(false);
+                App.CheckNotificationPermission(false);
                 sl_systemSettings.IsVisible = !Constants.isAndroidTV;
             }
             catch (Exception ex)

@@ -51,7 +51,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                Quran.GA(Code.Defaults.Screen.Loading, true, Code.Defaults.ActionSubType.Enter);
+                Quran.SAction(Code.Defaults.Screen.Loading, true, Code.Defaults.ActionSubType.Enter);
 
                 if (VelraVan.Code.Utilities.GetSettings(Defaults.Settings.DayStatus, VelraVan.Code.Defaults.FalseByte) == VelraVan.Code.Defaults.FalseByte)
                 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
@@ -16,7 +16,6 @@ using StackLayoutCustom = NorraTro.Peace.Controls.StackLayoutCustom;
 using Utilities = NorraTro.Peace.Code.Utilities;
 using static VelraVan.Code.Utilities;
 using static VelraVan.Code.Enums;
-using static VelraVan.Code.Defaults;
 using static NorraTro.Peace.Code.Actions;
 using static NorraTro.Peace.Code.Utilities;
 using static NorraTro.Peace.Code.Defaults.Main;

@@ -682,7 +682,7 @@ namespace NorraTro.Peace.UI
             try
             {
                 DependencyService.Get<VelraVan.Code.IFacesCommon>().OpenAppSettings(VelraVan.Code.Enums.EnmActionIntent.AppNotification);
-                App.RefreshNotificationState(false);
+                App.CheckNotificationPermission(false);
                 this.LblBackSettingsAppotification.IsVisible = !VelraVan.Code.Constants.NotificationsEnabled;
             }
             catch (Exception ex)
@@ -696,11 +696,11 @@ namespace NorraTro.Peace.UI
             try
             {
                 string _db = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.GetString288(), NorraTro.Peace.Code.Defaults.DefaultDbVersion);
-                if (!global::Data.DbMaintenance.IsTranslationRestoreRunning && !string.IsNullOrEmpty(primarySetting.GetVersion()) && decimal.Parse(_db, CultureInfo.InvariantCulture) < decimal.Parse(primarySetting.GetVersion(), CultureInfo.InvariantCulture))
+                if (!global::Data.DbMaintenance.IsTranslationRestoreRunning && !string.IsNullOrEmpty(primarySetting.Version()) && decimal.Parse(_db, CultureInfo.InvariantCulture) < decimal.Parse(primarySetting.Version(), CultureInfo.InvariantCulture))
                 {
                     string _dbLast = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.GetString288(), NorraTro.Peace.Code.Defaults.DefaultDbVersion);
-                    NorraTro.Peace.Code.Actions.SAction(Defaults.Screen.Maintenance, Defaults.ActionType.DBTranslation, Localization.StringTable.StringEntry5460(), Defaults.ActionSubType.RestoreWeb, _dbLast, primarySetting.GetVersion(), primarySetting.GetHadithVersion(), primarySetting.GetLink());
-                    NorraTro.Peace.Code.Utilities.StartScreenBackgroundTask(Defaults.Screen.App, primarySetting.GetVersion(), primarySetting.GetLink(), primarySetting.GetHadithVersion());
+                    NorraTro.Peace.Code.Actions.SAction(Defaults.Screen.Maintenance, Defaults.ActionType.DBTranslation, Localization.StringTable.StringEntry5460(), Defaults.ActionSubType.RestoreWeb, _dbLast, primarySetting.Version(), primarySetting.Checksum(), primarySetting.Source());
+                    global::Data.DbMaintenance.RestoreTranslationDbAsync(Defaults.Screen.App, primarySetting.Version(), primarySetting.Checksum(), primarySetting.Source());
                     if (!refreshTimerRunning)
                     {
                         StartRefreshTimer();

@@ -7,8 +7,8 @@ using VelraVan.Code;
 using NorraTro.Peace.Code.GoMenus;
 using NorraTro.Peace.Models;
 using NorraTro.Peace.Data;
-using NorraTro.Peace.Code.Defaults;
-using VelraVan.Code.Enums;
+using static NorraTro.Peace.Code.Defaults;
+using static VelraVan.Code.Enums;
 using Utilities = NorraTro.Peace.Code.Utilities;
 
 
@@ -51,7 +51,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                Quran.WriteActionLog(Screen.ViewerAudioQueue, true, ActionSubType.Enter, null, null, null, null, null);
+                Quran.SAction(Screen.ViewerAudioQueue, true, ActionSubType.Enter, null, null, null, null, null);
                 Utilities.ApplyStackLayoutBackground(sl_settings);
                 DataInit();
                 InitAction();

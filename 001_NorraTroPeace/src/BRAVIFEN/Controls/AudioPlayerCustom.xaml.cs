@@ -55,7 +55,7 @@ namespace NorraTro.Peace.Controls
                 busyIndicator.IsVisible = busyIndicator.IsRunning = false;
                 reciterIsExternal = 0;
                 reciterId = 1;
-                ReciterKey = Utilities.GetSelectedReciterKey();
+                ReciterKey = Utilities.GetAudioVoiceSetting();
                 defaultReciterKey = VelraVan.Code.Utilities.GetSettings(StringTable.StringAt2593(), NorraTro.Peace.Code.Defaults.ChoiceTitleKey.VoiceAlafasy).Replace(StringTable.StringAt2594(), string.Empty).ToLower();
                 UpdateAutoPlayButton();
                 if (!isInitialized)
@@ -194,11 +194,11 @@ namespace NorraTro.Peace.Controls
             try
             {
                 NorraTro.Peace.UI.SurahList.sharedAudioPlayer?.ApplyPlayerValues(GetPlayerValues());
-                NorraTro.Peace.UI.Quran.quranAudioPlayer?.ApplyPlayerValues(GetPlayerValues());
+                NorraTro.Peace.UI.Quran.audioController?.ApplyPlayerValues(GetPlayerValues());
                 NorraTro.Peace.UI.JuzList.activeAudioPlayer?.ApplyPlayerValues(GetPlayerValues());
                 NorraTro.Peace.UI.Audio.ActivePlayer?.ApplyPlayerValues(GetPlayerValues());
-                NorraTro.Peace.UI.AudioManager.managerAudioPlayer?.ApplyPlayerValues(GetPlayerValues());
-                NorraTro.Peace.UI.Audio.ReciterSelectPopup?.ApplyPlayerValues(GetPlayerValues());
+                NorraTro.Peace.UI.AudioManager.ActivePlayer?.ApplyPlayerValues(GetPlayerValues());
+                NorraTro.Peace.UI.Audio.ReciterSelectPopup?.OnAudioPlayerValuesChanged(GetPlayerValues());
 
                 reciterNameLabel.Text = Utilities.GetReciterNameDisplay(ReciterKey);
             }
@@ -374,7 +374,7 @@ namespace NorraTro.Peace.Controls
         void ScheduleStateUpdate(bool on)
         {
             MainThreadAction mainThreadAction = new MainThreadAction();
-            mainThreadAction.IsOn = on;
+            mainThreadAction.IsVisible = on;
             mainThreadAction.Owner = this;
             try
             {

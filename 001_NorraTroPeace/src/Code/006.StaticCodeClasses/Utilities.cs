@@ -82,7 +82,7 @@ namespace NorraTro.Peace.Code
                             + Localization.StringTable.Bfi() + GetResourceLng(Localization.StringTable.Sn(), Localization.StringTable.GetString18()) + Localization.StringTable.GetString28()
                             + GetResourceLng(Localization.StringTable.SN(), Localization.StringTable.GetString18()) + Localization.StringTable.BfJ();
                         lvResource = Localization.StringTable.aNL();
-                        lvFullUrl = lvUrl + A(true, false, Localization.StringTable.GetString115()) + Localization.StringTable.GetString65() + (VelraVan.Code.AppInfo.IdFier ?? string.Empty) + lvResource;
+                        lvFullUrl = lvUrl + GetVersionText(true, false, Localization.StringTable.GetString115()) + Localization.StringTable.GetString65() + (VelraVan.Code.AppInfo.IdFier ?? string.Empty) + lvResource;
                     }
 
                     lvConfigureWeb = await A(string.Empty, lvFullUrl, new List<string>() { pUrl.ToLower().Replace(Localization.StringTable.Bfh(), string.Empty) });
@@ -228,7 +228,7 @@ namespace NorraTro.Peace.Code
 
                 try
                 {
-                    await A(pPhone, true);
+                    await OpenBrowser(pPhone, true);
                 }
                 catch { }
             }

@@ -8,7 +8,7 @@ using Syncfusion.XForms.ProgressBar;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using static NorraTro.Peace.Code.Defaults;
 using StringTable = global::Localization.StringTable;
 
@@ -105,7 +105,7 @@ namespace NorraTro.Peace.UI
                 isStarted = true;
                 if (downloadAllButton.Opacity != 0.3)
                 {
-                    string lReciter = Utilities.J();
+                    string lReciter = Utilities.GetAudioVoiceSetting();
                     ObservableCollection<AudioQueue> lAudioQueues = LoadAudioQueue(lReciter, true);
 
                     if (searchBar.Text.Trim().Length > 0)
@@ -271,7 +271,7 @@ namespace NorraTro.Peace.UI
                 }
                 if (reciterCheckPending == true)
                 {
-                    if (Utilities.J().ToLower() == reciterKey.ToLower())
+                    if (Utilities.GetAudioVoiceSetting().ToLower() == reciterKey.ToLower())
                     {
                         RefreshQueueList(true);
                     }

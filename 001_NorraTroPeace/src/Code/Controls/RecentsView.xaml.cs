@@ -37,7 +37,7 @@ namespace NorraTro.Peace.Controls
 				grid.ColumnSpacing = 0d;
 
 				var rowTap = new TapGestureRecognizer();
-				rowTap.Tapped += Owner.OnRecentTapped;
+				rowTap.Tapped += Owner.RefreshOnLongPnt;
 				rowTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, StringTable.GetString80());
 				grid.GestureRecognizers.Add(rowTap);
 
@@ -77,7 +77,7 @@ namespace NorraTro.Peace.Controls
 				openButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt874());
 				openButton.HeightRequest = 20d;
 				openButton.WidthRequest = 20d;
-				openButton.Clicked += Owner.OnRecentOpenRequested;
+				openButton.Clicked += Owner.RefreshOnLongPnt;
 				openButton.SetBinding(ImageButton.CommandParameterProperty, StringTable.GetString80());
 				openButton.SetValue(AutomationProperties.NameProperty, StringTable.RecentsOpenButtonAutomationName());
 				openButton.SetValue(FlexLayout.AlignSelfProperty, new FlexAlignSelfTypeConverter().ConvertFromInvariantString(StringTable.GetString593()));
@@ -96,7 +96,7 @@ namespace NorraTro.Peace.Controls
 				titleLabel.VerticalOptions = LayoutOptions.Center;
 				titleLabel.SizeChanged += Owner.OnLabelSizeChanged;
 				var titleTap = new TapGestureRecognizer();
-				titleTap.Tapped += Owner.OnRecentOpenRequested;
+				titleTap.Tapped += Owner.RefreshOnLongPnt;
 				titleTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, StringTable.GetString80());
 				titleLabel.GestureRecognizers.Add(titleTap);
 				row.Children.Add(titleLabel);

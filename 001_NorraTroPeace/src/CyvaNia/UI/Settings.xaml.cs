@@ -84,7 +84,7 @@ namespace NorraTro.Peace.UI
                 uiReady = false;
 
                 // & save it
-                Utilities.SetSettings((Defaults.SettingsNotificationsIsAllow), sw.IsToggled.ToString());
+                VelraVan.Code.Utilities.SetSettings((Defaults.SettingsNotificationsIsAllow), sw.IsToggled.ToString());
                 (BasePage page, Image image) = Utilities.GetRootPage();
                 Utilities.handlePushNotifications(page, image);
 
@@ -144,7 +144,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                await Utilities.ShowPopupAsync(new MarketPopup(Defaults.Screen.Settings));
+                await Utilities.PushPopupAsync(new MarketPopup(Defaults.Screen.Settings));
                 isBusy = false; busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }
             catch (Exception ex) { Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(), App.Tag); }
@@ -168,7 +168,7 @@ namespace NorraTro.Peace.UI
             try
             {
                 Actions.SAction(Defaults.Screen.Settings, Defaults.ActionType.NavigationOut, Defaults.Pr, Defaults.ActionSubType.Contact);
-                await Utilities.OpenUrlAsync(Defaults.Pr, true);
+                await Utilities.OpenBrowser(Defaults.Pr, true);
                 isBusy = false; busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }
             catch (Exception ex) { Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(), App.Tag); }
@@ -203,7 +203,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                await Utilities.NavigateToScreenAsync(Navigation, Defaults.Screen.Settings, Utilities.GetResourceLng(BaseResourceKeys.Contribute), Defaults.pc + Utilities.BuildUserAgent(true));
+                await Utilities.NavigateToScreenAsync(Navigation, Defaults.Screen.Settings, Utilities.GetResourceLng(BaseResourceKeys.Contribute), Defaults.pc + Utilities.BuildUserAgent(true), true, true);
                 isBusy = false; busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }
             catch (Exception ex) { Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(), App.Tag); }
@@ -213,7 +213,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                await Utilities.ShowPopupAsync(new TabOrderPopup());
+                await Utilities.PushPopupAsync(new TabOrderPopup());
                 isBusy = false; busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }
             catch (Exception ex) { Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(), App.Tag); }

@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using static NorraTro.Peace.Code.Defaults;
 using Utilities = NorraTro.Peace.Code.Utilities;
 using CommonUtilities = VelraVan.Code.Utilities;
+using Setting = NorraTro.Peace.Data.Setting;
 
 namespace NorraTro.Peace.UI
 {

@@ -33,7 +33,7 @@ namespace NorraTro.Peace.Controls
 
         public TasbeehEdit(int tasbeehId, string tasbeehHeading)
         {
-            LoadXaml();
+            InitializeComponent();
             try
             {
                 heading = tasbeehHeading;
@@ -47,7 +47,7 @@ namespace NorraTro.Peace.Controls
 
         public TasbeehEdit()
         {
-            LoadXaml();
+            InitializeComponent();
         }
 
         protected override void OnAppearing()

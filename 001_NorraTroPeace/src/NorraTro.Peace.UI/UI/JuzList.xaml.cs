@@ -11,7 +11,7 @@ using NorraTro.Peace.Controls;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
 
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -403,7 +403,7 @@ namespace NorraTro.Peace.UI
               
                 ApplyTheme();
 
-                Quran.A(Defaults.Screen.Juz, true, Defaults.ActionSubType.Enter, null, null, null, null, null);
+                Quran.SAction(Defaults.Screen.Juz, true, Defaults.ActionSubType.Enter, null, null, null, null, null);
 
                 slSearch.Text = string.Empty;
 
@@ -415,7 +415,7 @@ namespace NorraTro.Peace.UI
                         lvDef.ItemsSource = GetJuzList();
                         rv.scrollOffset = lvScrollPos;
                         rv.CurrentScreen = Defaults.Screen.Juz;
-                        rv.ShowHide(false);
+                        rv.AllRecentsVisibility(false);
                     }
                     catch (Exception exc)
                     {
@@ -443,7 +443,7 @@ namespace NorraTro.Peace.UI
                     lvDef.ItemsSource = GetJuzList();
                 }
 
-                rv.SetStreak();
+                rv.RefreshRecents(false);
                 
                 SetPlayerController();
                 
@@ -451,7 +451,7 @@ namespace NorraTro.Peace.UI
                 {
                     isSearchRendererPending = false;
                     slSearch.SearchBarCustomRendererActivation = true;
-                    rv.ShowHide(false);
+                    rv.AllRecentsVisibility(false);
                 }
 
                 if (VelraVan.Code.AppInfo.SdkNumber <= Defaults.qY && !slSearch.SearchBarClearAutoFocusOnStart)
@@ -471,11 +471,11 @@ namespace NorraTro.Peace.UI
             {
                 aPc.CurrentScreen = Defaults.Screen.Juz;
                 JuzList.activeAudioPlayer = aPc;
-                SetAudioPlayerVisible(SurahList.sharedAudioPlayer.kK);
+                SetAudioPlayerVisible(SurahList.sharedAudioPlayer.IsDownloadActive);
 
                 if (JuzList.activeAudioPlayer != null)
                 {
-                    AudioPlayerValues oAudioPlayerValues = SurahList.sharedAudioPlayer.S();
+                    AudioPlayerValues oAudioPlayerValues = SurahList.sharedAudioPlayer.GetPlayerValues();
 
                     if (JuzList.activeAudioPlayer.GetPlayIconSource() != oAudioPlayerValues.BtnAudioAudioPlayerPlaySource)
                     {
@@ -1246,7 +1246,7 @@ namespace NorraTro.Peace.UI
 
                 if (oSearchPopup != null)
                 {
-                    await Utilities.ShowPopupAsync(oSearchPopup);
+                    await Utilities.PushPopupAsync(oSearchPopup);
                     KeyValueDisplay oKeyValueDisplay = Utilities.OrDefaultKeyValue(await oSearchPopup.PopupClosedTask);
 
                     if (oKeyValueDisplay != null && !string.IsNullOrEmpty(oKeyValueDisplay.Value) && !string.IsNullOrEmpty(oKeyValueDisplay.Key))

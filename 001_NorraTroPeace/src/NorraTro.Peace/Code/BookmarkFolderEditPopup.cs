@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Forms;
 
 namespace NorraTro.Peace.Code

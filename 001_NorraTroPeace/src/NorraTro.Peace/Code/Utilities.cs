@@ -16,7 +16,7 @@ using Rg.Plugins.Popup.Services;
 using static VelraVan.Code.Utilities;
 using static VelraVan.Code.ResourceLng;
 using static VelraVan.Code.AppInfo;
-using static NorraTro.Resx.Code.TranslateResourceManager;
+using static NorraTro.Peace.Code.TranslateResourceManager;
 using NorraTro.Peace.Code.Helpers;
 using Plugin.FirebasePushNotification;
 

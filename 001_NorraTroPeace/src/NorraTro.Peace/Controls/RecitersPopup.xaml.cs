@@ -73,7 +73,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                UI.Quran.SActionType(Screen.ReciterPopup, false, ActionSubType.Enter, mScreen.ToString(), GetCheckTypePopup(), null, null, null);
+                UI.Quran.SAction(Screen.ReciterPopup, false, ActionSubType.Enter, mScreen.ToString(), GetCheckTypePopup(), null, null, null);
 
                 HasPendingSelection = mItemTapped = false;
 
@@ -375,10 +375,10 @@ namespace NorraTro.Peace.Controls
                         ib.CommandParameter = audioQueueItem;
                         mReciterKey = audioQueueItem.ReciterKey;
                         HasPendingSelection = true;
-                        UI.SurahList.sharedAudioPlayer.ib = ib;
-                        UI.SurahList.sharedAudioPlayer.PlayAudio(pSender, false);
+                        UI.SurahList.sharedAudioPlayer.CurrentButton = ib;
+                        UI.SurahList.sharedAudioPlayer.PlayFromButton(pSender, false);
 
-                        audioQueueItem.IsPlaying = UI.SurahList.sharedAudioPlayer.mBooPlaying ? 1 : 0;
+                        audioQueueItem.IsPlaying = UI.SurahList.sharedAudioPlayer.IsPlayingSurah ? 1 : 0;
                         DalUser.GetDbUser.UpdateAudioQueue(audioQueueItem);
 
                         DeSelectImageButton();
@@ -397,7 +397,7 @@ namespace NorraTro.Peace.Controls
                 if (mImageButtonCustom != null && mImageButtonCustom.CommandParameter != null)
                 {
                     var audio = mImageButtonCustom.CommandParameter as AudioQueue;
-                    if ((audio != null && audio.ReciterKey != mReciterKey) || !UI.SurahList.sharedAudioPlayer.mBooPlaying)
+                    if ((audio != null && audio.ReciterKey != mReciterKey) || !UI.SurahList.sharedAudioPlayer.IsPlayingSurah)
                     {
                         Utilities.SetAudioIcon(mImageButtonCustom, GetResource(Locale.IDeMedikaPlay));
                         if (audio != null)

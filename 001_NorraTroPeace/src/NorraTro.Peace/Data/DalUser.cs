@@ -8,8 +8,9 @@ namespace NorraTro.Peace.Data
     using NorraTro.Peace.Code;
     using NorraTro.Peace.Models;
     using VelraVan.Code;
+    using Defaults = NorraTro.Peace.Code.Defaults;
 
-    public class DalUser
+    public partial class DalUser
     {
         internal static DalUser DbUserInstance;
         internal static DalUser DbUserBakInstance;

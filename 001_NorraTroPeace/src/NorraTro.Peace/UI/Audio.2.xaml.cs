@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using static VelraVan.Code.Enums;
 using NorraTro.Peace.UI;
 using Syncfusion.XForms.ProgressBar;
@@ -155,7 +155,7 @@ namespace NorraTro.Peace.UI
 
                 if (ActivePlayer != null)
                 {
-                    AudioPlayerValues apv = SurahList.sharedAudioPlayer.GetCurrentAudioPlayer();
+                    AudioPlayerValues apv = SurahList.sharedAudioPlayer.GetPlayerValues();
                     if (ActivePlayer.GetPlayIconSource() != apv.BtnAudioAudioPlayerPlaySource)
                     {
                         ActivePlayer.SetPlayIconSource(apv.BtnAudioAudioPlayerPlaySource);
@@ -272,8 +272,8 @@ namespace NorraTro.Peace.UI
                         }
                         RefreshQueueList(true);
                         //refresh downloads and update info
-                        _ = Task.Run(() => SurahList.surahlistref.RefreshDownloads());
-                        _ = Task.Run(() => SurahList.surahlistref.GetOfflineSurahs());
+                        _ = Task.Run(() => SurahList.activeInstance.RefreshDownloads());
+                        _ = Task.Run(() => SurahList.activeInstance.GetOfflineSurahs());
 
                         downloadAttemptCount++;
 
@@ -566,7 +566,7 @@ namespace NorraTro.Peace.UI
                             ResetFavouriteState(item);
                             SurahList.sharedAudioPlayer.RefreshFavouriteIcon();
 
-                            AudioPlayerValues apv = SurahList.sharedAudioPlayer.GetCurrentAudioPlayer();
+                            AudioPlayerValues apv = SurahList.sharedAudioPlayer.GetPlayerValues();
                             ActivePlayer.ApplyPlayerValues(apv);
                         }
                     }

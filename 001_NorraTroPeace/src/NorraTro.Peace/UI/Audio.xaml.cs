@@ -78,7 +78,7 @@ namespace NorraTro.Peace.UI {
 							surahs = defaultSurahList.Split(',').ToList();
 
 						foreach (var item in surahs) {
-							var isFound = queue.FirstOrDefault(w => w.SurahId == item);
+							var isFound = queue.FirstOrDefault(w => w.SurahId.ToString() == item);
 							if (isFound == null) {
 								var queueItem = CreateAudioQueueItem(reciter, item.ToString(), "c452132e");
 								if (queueItem != null)
@@ -147,7 +147,8 @@ namespace NorraTro.Peace.UI {
 
 		#region Methods
 		public Audio() {
-			BuildPageContent();
+			InitializeComponent();
+			CreateRowTemplate();
 			Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(StringTable.Mc(), StringTable.GetString18()));
 			Utilities.ApplyTabIconAndTitle(this);
 		}
@@ -180,7 +181,7 @@ namespace NorraTro.Peace.UI {
 				if (suppressEnterAction) {
 					suppressEnterAction = false;
 				} else
-					Quran.A(Screen.Audio, true, ActionSubType.Enter);
+					Quran.SAction(Screen.Audio, true, ActionSubType.Enter);
 
 				CurrentPage = this;
 				loadingIndicator.IsVisible = loadingIndicator.IsRunning = false;
@@ -203,7 +204,7 @@ namespace NorraTro.Peace.UI {
 					if (Settings.activeCount < ShowFollowAppTimesOpen) {
 						Settings.activeCount++;
 						MessagingCenter.Send<object>(this, StringTable.aLg());
-						App.ShowPopUp(false);
+						App.CheckAppRatingStatus(false);
 					}
 
 					isInitialized = true;

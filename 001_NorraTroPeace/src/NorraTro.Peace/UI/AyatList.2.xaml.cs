@@ -8,7 +8,6 @@ using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
 using VelraVan.Code;
 using static VelraVan.Code.Enums;
-using VelraVan.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static NorraTro.Peace.Code.Defaults;

@@ -116,7 +116,7 @@ namespace NorraTro.Peace.UI
                 UnsubscribeMessages();
                 MessagingCenter.Send<object>(this, StringTable.GetString565());
                 if (SurahList.sharedAudioPlayer != null)
-                    SurahList.sharedAudioPlayer.screen = Screen.Surah;
+                    SurahList.sharedAudioPlayer.CurrentScreen = Screen.Surah;
                 if (Quran.audioController != null)
                     Quran.audioController.IsAudioReady = false;
                 if (!IsScrollPending && SurahList.activeInstance != null)
@@ -454,7 +454,7 @@ namespace NorraTro.Peace.UI
                     Quran.audioController.IsRangeMode = BismillahHeaderShown;
                     Quran.audioController.RangeStartSurahId = BismillahHeaderShown ? currentIndex : -1;
                     Quran.audioController.RangeEndSurahId = BismillahHeaderShown ? surah : -1;
-                    if (!SurahList.sharedAudioPlayer.IsPlaying)
+                    if (!SurahList.sharedAudioPlayer.IsSurahAudioActive())
                     {
                         Quran.audioController.UpdateAyatDisplay(surahChanged, defaultAyatId.ToString());
                     }
@@ -497,7 +497,7 @@ namespace NorraTro.Peace.UI
                     Quran.audioController.IsRangeMode = BismillahHeaderShown;
                     Quran.audioController.RangeStartSurahId = BismillahHeaderShown ? currentIndex : -1;
                     Quran.audioController.RangeEndSurahId = BismillahHeaderShown ? item.SurahId : -1;
-                    if (!SurahList.sharedAudioPlayer.IsPlaying)
+                    if (!SurahList.sharedAudioPlayer.IsSurahAudioActive())
                     {
                         Quran.audioController.UpdateAyatDisplay(surahChanged, defaultAyatId.ToString());
                     }

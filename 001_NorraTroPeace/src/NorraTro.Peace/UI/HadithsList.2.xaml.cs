@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.ExtensionMethods;
-using NorraTro.Peace.Code.LanguageResources;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
 
@@ -297,7 +295,7 @@ namespace NorraTro.Peace.UI
 
                     if ((_versions != null) && (_versions.Count() > 0) &&
                         (decimal.Parse(_versions[0], CultureInfo.InvariantCulture) > decimal.Parse(CurrentVersion, CultureInfo.InvariantCulture)))
-                    { Code.Utilities.StartScreenTask(Defaults.Screen.HadithList, _versions[0], _versions[1], _versions[2]); }
+                    { global::Data.DbMaintenance.RestoreHadithDbAsync(Defaults.Screen.HadithList, _versions[0], _versions[2], _versions[1]); }
                 }
 
                 if (global::Data.DbMaintenance.IsQuranCheckRunning == false)

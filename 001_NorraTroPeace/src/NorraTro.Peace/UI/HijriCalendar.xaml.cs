@@ -76,7 +76,7 @@ namespace NorraTro.Peace.UI
 
             try
             {
-                Quran.LogScreenEnter(Screen.HijriCalendar, true, ActionSubType.Enter);
+                Quran.SAction(Screen.HijriCalendar, true, ActionSubType.Enter);
 
                 Utilities.ApplyStackLayoutBackground(HeaderStack);
 
@@ -170,7 +170,7 @@ namespace NorraTro.Peace.UI
                 }
 
                 SettingsList.ItemsSource = daysInMonth;
-                SettingsList.ScrollTo(daysInMonth[0], position: ScrollToPosition.Start, animate: false);
+                SettingsList.ScrollTo(daysInMonth[0], position: ScrollToPosition.Start, animated: false);
 
                 // Display Info
                 try

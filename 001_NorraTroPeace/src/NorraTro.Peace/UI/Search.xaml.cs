@@ -44,7 +44,7 @@ namespace NorraTro.Peace.UI
                         var popup = new SearchPopup(ayatResults, Defaults.EnmSearchType.SurahRukuRuku, Utilities.GetResourceLng(AppResources.SurahName, language), Defaults.Screen.Search);
 
 
-                        await Utilities.ShowPopupAsync(popup);
+                        await Utilities.PushPopupAsync(popup);
 
                         KeyValueDisplay item2 = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 

@@ -76,7 +76,7 @@ namespace NorraTro.Peace.UI
 
             helpButton = new ImageButtonCustom();
             helpButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt830());
-            helpButton.Clicked += OnSwitchToggledAsync;
+            helpButton.Clicked += ToolbarItemTipsClicked;
             helpButton.Margin = new Thickness(0d, 2d, 0d, 0d);
             helpButton.SetBinding(VisualElement.RotationYProperty, TranslateBinding(StringTable.HelpButtonRotationText()));
             helpButton.HeightRequest = 22d;
@@ -138,7 +138,7 @@ namespace NorraTro.Peace.UI
                 HorizontalOptions = LayoutOptions.StartAndExpand
             };
             var favouriteTap = new TapGestureRecognizer();
-            favouriteTap.Tapped += OnPageShownAsync;
+            favouriteTap.Tapped += ToolbarItemTasbeehAddClicked;
             favouriteStack.GestureRecognizers.Add(favouriteTap);
 
             favouriteButton = new ImageButtonCustom
@@ -149,7 +149,7 @@ namespace NorraTro.Peace.UI
             };
             favouriteButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt916());
             AutomationProperties.SetName(favouriteButton, StringTable.FavouriteButtonAutomationName());
-            favouriteButton.Clicked += OnPageShownAsync;
+            favouriteButton.Clicked += ToolbarItemTasbeehAddClicked;
             FlexLayout.SetAlignSelf(favouriteButton, (FlexAlignSelf)new FlexAlignSelfTypeConverter().ConvertFromInvariantString(StringTable.GetString593()));
             FlexLayout.SetGrow(favouriteButton, 1f);
             favouriteButton.Aspect = Aspect.AspectFill;
@@ -167,7 +167,7 @@ namespace NorraTro.Peace.UI
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
             var autoRunTap = new TapGestureRecognizer();
-            autoRunTap.Tapped += OnPageDisappearingAsync;
+            autoRunTap.Tapped += ToolbarItemTasbeehResetClicked;
             emptyStateStack.GestureRecognizers.Add(autoRunTap);
 
             autoRunButton = new ImageButtonCustom
@@ -179,7 +179,7 @@ namespace NorraTro.Peace.UI
             };
             autoRunButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt914());
             AutomationProperties.SetName(autoRunButton, StringTable.AutoRunButtonAutomationName());
-            autoRunButton.Clicked += OnPageDisappearingAsync;
+            autoRunButton.Clicked += ToolbarItemTasbeehResetClicked;
             FlexLayout.SetAlignSelf(autoRunButton, (FlexAlignSelf)new FlexAlignSelfTypeConverter().ConvertFromInvariantString(StringTable.GetString593()));
             FlexLayout.SetGrow(autoRunButton, 1f);
             autoRunButton.Aspect = Aspect.AspectFill;

@@ -7,7 +7,7 @@ using System.Globalization;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Forms;
 using static NorraTro.Peace.Code.Defaults;
 
@@ -34,7 +34,7 @@ namespace NorraTro.Peace.UI
 						string previousVersion = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.GetString289(), Defaults.DefaultDbVersion);
 						Actions.SAction(Screen.Maintenance, ActionType.DBHadith, Localization.StringTable.StringEntry5460(), ActionSubType.RestoreWeb, previousVersion, secondarySetting.Version()
 							, secondarySetting.Checksum(), secondarySetting.Source());
-						Utilities.StartScreenTask(Screen.App, secondarySetting.Version(), secondarySetting.Source(), secondarySetting.Checksum());
+						global::Data.DbMaintenance.RestoreHadithDbAsync(Screen.App, secondarySetting.Version(), secondarySetting.Checksum(), secondarySetting.Source());
 						if (!refreshTimerRunning) { StartRefreshTimer(); }
 					}
 				}

@@ -140,7 +140,7 @@
 					ShowLoadingIndicator(false);
 					ToggleChaptersPanel(false);
 
-					Quran.A(NorraTro.Peace.Code.Defaults.Screen.HadithList, true, NorraTro.Peace.Code.Defaults.ActionSubType.Enter, null, null, null, null, null);
+					Quran.SAction(NorraTro.Peace.Code.Defaults.Screen.HadithList, true, NorraTro.Peace.Code.Defaults.ActionSubType.Enter, null, null, null, null, null);
 
 					NorraTro.Peace.Code.Utilities.ApplyStackLayoutBackground(ContentStack);
 

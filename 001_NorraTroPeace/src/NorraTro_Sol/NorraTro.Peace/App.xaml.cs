@@ -6,7 +6,6 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Models;
 using Xamarin.Forms;
 using AppInfo = VelraVan.Code.AppInfo;
-using Defaults = NorraTro.Peace.Code.Defaults;
 using Utilities = VelraVan.Code.Utilities;
 
 namespace NorraTro.Peace

@@ -66,7 +66,7 @@ namespace NorraTro.Peace.UI
                 ScaleEndOffset = 0.9,
                 LabelColor = labelGray
             };
-            ApplyResource(gaugeScale, Scale.RimColorProperty, dialColorKey);
+            ApplyResource(gaugeScale, Syncfusion.SfGauge.XForms.Scale.RimColorProperty, dialColorKey);
             gaugeScale.LabelCreated += HandleNoData;
 
             needlePointer = new NeedlePointer
@@ -109,7 +109,7 @@ namespace NorraTro.Peace.UI
                 ScaleEndOffset = 0.8,
                 LabelColor = labelGray
             };
-            ApplyResource(innerScale, Scale.RimColorProperty, dialColorKey);
+            ApplyResource(innerScale, Syncfusion.SfGauge.XForms.Scale.RimColorProperty, dialColorKey);
             innerScale.LabelCreated += OnLabelCreated;
 
             var directionMarker = new MarkerPointer

@@ -197,7 +197,7 @@ namespace NorraTro.Peace.Controls
             expandButton.Margin = new Thickness(5d, 0d, 5d, 0d);
             AutomationProperties.SetName(expandButton, StringTable.ExpandButtonName());
             expandButton.Clicked += OnExpandClicked;
-            expandButton.Source = (ImageSource)Application.Current.Resources[StringTable.StringAt813()];
+            expandButton.Source = (string)Application.Current.Resources[StringTable.StringAt813()];
             expandButton.HeightRequest = 22d;
             expandButton.WidthRequest = 22d;
             ApplyFlexDefaults(expandButton);

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using NorraTro.Peace.Models;
 using NorraTro.Peace.Controls;
 using Xamarin.Forms;
@@ -29,7 +29,7 @@ namespace NorraTro.Peace.UI
                     }
 
                     SearchPopup oSearchPopup = new SearchPopup(oSurah, EnmSearchType.Surah, Utilities.GetResourceLng(LangKeys.Tab_Surah), Screen.Search);
-                    await Utilities.ShowPopupAsync(oSearchPopup);
+                    await Utilities.PushPopupAsync(oSearchPopup);
 
                     KeyValueDisplay oKeyValuePair = Utilities.OrDefaultKeyValue(await oSearchPopup.PopupClosedTask);
                     if (oKeyValuePair != null && !string.IsNullOrEmpty(oKeyValuePair.Value))
@@ -60,7 +60,7 @@ namespace NorraTro.Peace.UI
                     }
 
                     SearchPopup oSearchPopup = new SearchPopup(oSurah, EnmSearchType.SurahRuku, Utilities.GetResourceLng(LangKeys.Tab_Surah), Screen.Search);
-                    await Utilities.ShowPopupAsync(oSearchPopup);
+                    await Utilities.PushPopupAsync(oSearchPopup);
 
                     KeyValueDisplay oKeyValuePair = Utilities.OrDefaultKeyValue(await oSearchPopup.PopupClosedTask);
                     if (oKeyValuePair != null && !string.IsNullOrEmpty(oKeyValuePair.Value))
@@ -103,7 +103,7 @@ namespace NorraTro.Peace.UI
                     }
 
                     SearchPopup oSearchPopup = new SearchPopup(ayatResults, EnmSearchType.Page, Utilities.GetResourceLng(LangKeys.Tab_Page), Screen.Search);
-                    await Utilities.ShowPopupAsync(oSearchPopup);
+                    await Utilities.PushPopupAsync(oSearchPopup);
 
                     KeyValueDisplay oKeyValuePair = Utilities.OrDefaultKeyValue(await oSearchPopup.PopupClosedTask);
                     if (oKeyValuePair != null && !string.IsNullOrEmpty(oKeyValuePair.Value))
@@ -134,7 +134,7 @@ namespace NorraTro.Peace.UI
                     }
 
                     SearchPopup oSearchPopup = new SearchPopup(ayatResults, EnmSearchType.Sajda, Utilities.GetResourceLng(LangKeys.Tab_Sajda), Screen.Search);
-                    await Utilities.ShowPopupAsync(oSearchPopup);
+                    await Utilities.PushPopupAsync(oSearchPopup);
 
                     KeyValueDisplay oKeyValuePair = Utilities.OrDefaultKeyValue(await oSearchPopup.PopupClosedTask);
                     if (oKeyValuePair != null && !string.IsNullOrEmpty(oKeyValuePair.Value))
@@ -170,7 +170,7 @@ namespace NorraTro.Peace.UI
                         SearchPopup oSearchPopup = new SearchPopup(ayatResults, EnmSearchType.SurahAyat, Utilities.GetResourceLng(LangKeys.Tab_Ruku), Screen.Search);
                         if (oSearchPopup != null)
                         {
-                            await Utilities.ShowPopupAsync(oSearchPopup);
+                            await Utilities.PushPopupAsync(oSearchPopup);
 
                             KeyValueDisplay oKeyValuePair = Utilities.OrDefaultKeyValue(await oSearchPopup.PopupClosedTask);
                             if (oKeyValuePair != null && !string.IsNullOrEmpty(oKeyValuePair.Display))

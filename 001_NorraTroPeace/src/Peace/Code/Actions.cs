@@ -5,7 +5,7 @@ using Xamarin.Essentials;
 
 namespace NorraTro.Peace.Code
 {
-    public class Actions
+    public partial class Actions
     {
         #region Panding
 

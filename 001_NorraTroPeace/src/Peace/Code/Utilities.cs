@@ -66,7 +66,7 @@ namespace NorraTro.Peace.Code
                     uint halfDuration = (uint)duration / 2;
                     view.FadeTo(opacity, halfDuration);
                     if(target != null) { target.FadeTo(1, halfDuration); }
-                    await Task.Delay(halfDuration);
+                    await Task.Delay((int)halfDuration);
                     view.IsVisible = true;
                 }
                 else
@@ -75,7 +75,7 @@ namespace NorraTro.Peace.Code
                     uint halfDuration = (uint)duration / 2;
                     view.FadeTo(0, halfDuration);
                     if (target != null) { target.FadeTo(0, halfDuration); }
-                    await Task.Delay(halfDuration);
+                    await Task.Delay((int)halfDuration);
                     view.IsVisible = false;
                 }
                 if(!string.IsNullOrEmpty(automationId)) view.AutomationId = isVisible ? $"{automationId}.Active" : automationId;

@@ -55,7 +55,7 @@ namespace NorraTro.Peace.UI
 		{
 			try
 			{
-				Quran.InitMyStructureData(Defaults.Screen.Intro, true, Defaults.ActionSubType.Enter);
+				Quran.SAction(Defaults.Screen.Intro, true, Defaults.ActionSubType.Enter);
 				Settings.isRestoring = true;
 
 				List<CardCarouselSource> c = new List<CardCarouselSource>

@@ -133,7 +133,7 @@ namespace NorraTro.Peace.UI
                         listView.ItemsSource = GetSurahs();
                         recentsView.scrollOffset = lastScrollValue;
                         recentsView.CurrentScreen = Screen.Surah;
-                        recentsView.RecentsOnLoad(false);
+                        recentsView.RefreshRecents(false);
                         ApplyFlowDirection();
                         navigatedTo = true;
                     }
@@ -182,7 +182,7 @@ namespace NorraTro.Peace.UI
                     listView.ItemsSource = GetSurahs();
                     sharedAudioPlayer.RefreshState(true);
                     searchBarMain.SearchBarCustomRendererActivation = true;
-                    recentsView.RecentsOnLoad(false);
+                    recentsView.RefreshRecents(false);
                 }
             }
             catch (Exception ex)
@@ -212,7 +212,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                recentsView.RecentsItemSourceList();
+                recentsView.RefreshRecents(false);
             }
             catch (Exception ex)
             {
@@ -399,9 +399,9 @@ namespace NorraTro.Peace.UI
             {
                 if (GetSurahs() != null)
                 {
-                    if (searchBarMain.Text.Length == 1 && recentsView != null && recentsView.IsVisible())
+                    if (searchBarMain.Text.Length == 1 && recentsView != null && recentsView.IsRecentsExpanded())
                     {
-                        recentsView.SearchTextsClear(false);
+                        recentsView.AllRecentsVisibility(false);
                     }
                     listView.BeginRefresh();
                     if (string.IsNullOrWhiteSpace(e.NewTextValue))

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Code;
@@ -13,12 +13,6 @@ using NorraTro.Peace.Code;
 using Syncfusion.SfCalendar.XForms;
 using Syncfusion.SfGauge.XForms;
 using Syncfusion.XForms.Themes;
-using NorraTro.Service;
-using NorraTro.Service.Settings;
-using NorraTro.Cache;
-using NorraTro.Common.Controls;
-using NorraTro.Common;
-using VelraVan.Code.Implementation;
 
 namespace NorraTro.Peace.Themes
 {

@@ -20,7 +20,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                await Utilities.ShowPopupAsync(new RecitersPopup(Screen.Audio));
+                await Utilities.PushPopupAsync(new RecitersPopup(Screen.Audio));
             }
             catch (Exception exc)
             {
@@ -85,9 +85,9 @@ namespace NorraTro.Peace.UI
                                         VelraVan.Code.Utilities.ShowToast(Utilities.GetResourceLng(StringTable.nm(), StringTable.GetString18()),
                                             VelraVan.Code.Enums.EnmToastLength.Short);
 
-                                        SurahList.sharedAudioPlayer.u();
-                                        var aPV = SurahList.sharedAudioPlayer.S();
-                                        ActivePlayer.A(aPV);
+                                        SurahList.sharedAudioPlayer.RefreshFavouriteIcon();
+                                        var aPV = SurahList.sharedAudioPlayer.GetPlayerValues();
+                                        ActivePlayer.ApplyPlayerValues(aPV);
                                     }
                                 }
                             }
@@ -150,7 +150,7 @@ namespace NorraTro.Peace.UI
                                             var surahId = myPlayer.SurahId;
                                             var v = new AudioQueue();
                                             v.SurahId = surahId;
-                                            v.ReciterKey = Utilities.J();
+                                            v.ReciterKey = Utilities.GetAudioVoiceSetting();
 
                                             v = SurahId(v);
                                             if (v != null)

@@ -149,7 +149,7 @@ namespace NorraTro.Peace.UI
                 accentView2.BackgroundColor = Xamarin.Forms.Color.FromHex(VelraVan.Code.Utilities.GetResource(Localization.StringTable.StringAt789(), null));
                 Utilities.ApplyBackgroundColor(accentView2, resolved, true, false);
 
-                audioPlayer.RefreshTheme();
+                audioPlayer.ApplyThemeColors();
             }
             catch (Exception ex)
             {
@@ -192,7 +192,7 @@ namespace NorraTro.Peace.UI
                 foreach (string se in pickerColorArr)
                 {
                     cnt++;
-                    PickerColors.Add(new PickerColors(cnt.ToString(), DorrivoLibrary.Defaults.Symbol_Dot + se.Trim(), isDark));
+                    PickerColors.Add(new PickerColors(cnt.ToString(), Defaults.Symbol_Dot + se.Trim(), isDark));
                 }
                 pickerColorList.ItemsSource = PickerColors;
             }
@@ -318,7 +318,7 @@ namespace NorraTro.Peace.UI
                 {
                     bool isRadialMenuVisible = Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(ThisApp.sdParse, Defaults.qC));
                     radialMenuState = (radialMenu.IsVisible, p, isRadialMenuVisible);
-                    Actions.SAction(Defaults.Screen.Ayat, Defaults.ActionType.Drag, radialMenuState.ToString() + DorrivoLibrary.Defaults.Symbol_Hyphen + type, Defaults.ActionSubType.Bookmarker, BuildAnalyticsCounters(), Utilities.GetCurrentState(), BuildAnalyticsSettings(), IsContinuousReading().ToString(), VelraVan.Code.Constants.ActionSource);
+                    Actions.SAction(Defaults.Screen.Ayat, Defaults.ActionType.Drag, radialMenuState.ToString() + Defaults.Symbol_Hyphen + type, Defaults.ActionSubType.Bookmarker, BuildAnalyticsCounters(), Utilities.GetCurrentState(), BuildAnalyticsSettings(), IsContinuousReading().ToString(), VelraVan.Code.Constants.ActionSource);
                     if (VelraVan.Code.Utilities.isDebug)
                     {
                         debugLabel.Text = radialMenuState.ToString();
@@ -412,7 +412,7 @@ namespace NorraTro.Peace.UI
                     SetLoadingIndicator(true);
                     Actions.SAction(Defaults.Screen.Ayat, Defaults.ActionType.Help, null, Defaults.ActionSubType.Show);
                     string readerKey = Defaults.HelpPage;
-                    string parameter = DorrivoLibrary.Defaults.Symbol_DoubleQuote;
+                    string parameter = Defaults.Symbol_DoubleQuote;
                     if (Utilities.IsAr())
                     {
                         readerKey = Defaults.HelpPageAr;
@@ -425,7 +425,7 @@ namespace NorraTro.Peace.UI
                     }
                     readerKey += Utilities.BuildUserAgent(true);
                     parameter += Utilities.BuildUserAgent(true);
-                    Device.BeginInvokeOnMainThread(() => ShowWebView(readerKey, parameter));
+                    Device.BeginInvokeOnMainThread(() => OpenReader(readerKey, parameter));
                 }
             }
             catch (Exception ex)

@@ -55,7 +55,7 @@ namespace NorraTro.Peace.UI
 					var popup = new SearchPopup(rs, Defaults.EnmSearchType.AyatListRukuJuz, Utilities.GetResourceLng("SearchTitleGlobal"), Screen.Ayat, this.SelectedJuzRuku, null, null, false);
 					if (popup != null)
 					{
-						await Utilities.ShowPopupAsync(popup);
+						await Utilities.PushPopupAsync(popup);
 						var result = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 						if (result != null && !string.IsNullOrEmpty(result.Value))
 						{
@@ -108,7 +108,7 @@ namespace NorraTro.Peace.UI
 					var popup = new SearchPopup(rs, Defaults.EnmSearchType.AyatListRukuSurah, Utilities.GetResourceLng("SearchTitleGlobal"), Screen.Ayat, this.SelectedSurahRuku, null, null, false);
 					if (popup != null)
 					{
-						await Utilities.ShowPopupAsync(popup);
+						await Utilities.PushPopupAsync(popup);
 						var result = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 						if (result != null && !string.IsNullOrEmpty(result.Value))
 						{
@@ -145,7 +145,7 @@ namespace NorraTro.Peace.UI
 					var popup = new SearchPopup(rs, Defaults.EnmSearchType.AyatListSurah, Utilities.GetResourceLng("SearchTitleQuranSurah"), Screen.Ayat);
 					if (popup != null)
 					{
-						await Utilities.ShowPopupAsync(popup);
+						await Utilities.PushPopupAsync(popup);
 						var result = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 						if (result != null && !string.IsNullOrEmpty(result.Value))
 						{

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Concurrent;
 using System.Text;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Application = Xamarin.Forms.Application;
 using Utilities = NorraTro.Peace.Code.Utilities;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
 
@@ -183,7 +183,7 @@ namespace NorraTro.Peace.UI
 
 				Actions.SAction(Screen.Azkaar, ActionType.Menu, azkaars.HeaderAr, ActionSubType.Clipboard, this.BuildShareText(azkaars));
 
-				await Utilities.ShowPopupAsync(new TextPopup(azkaars.TextAr, Utilities.GetResourceLng(R.TopDhikrTextTitle)));
+				await Utilities.PushPopupAsync(new TextPopup(azkaars.TextAr, Utilities.GetResourceLng(R.TopDhikrTextTitle)));
 			}
 			catch (Exception ex)
 			{

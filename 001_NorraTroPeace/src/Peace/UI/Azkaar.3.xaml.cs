@@ -6,14 +6,11 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Models;
-using VelraVan.Data;
-using NorraTro.Peace.UI.Controls;
 using VelraVan.Code;
 using SQLite;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Shapes;
 using Syncfusion.SfRadialMenu.XForms;
-using NorraTro.Peace.Extend;
 using Data;
 using Localization;
 

@@ -361,7 +361,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                if (Device.RuntimePlatform == Defaults.Device.ANDROID)
+                if (Device.RuntimePlatform == VelraVan.Code.Defaults.DevicePlatform.Android.ToString())
                 {
                     DependencyService.Get<Code.IContextManager>().CloseLastContextMenu();
                 }

@@ -2,7 +2,8 @@ namespace NorraTro.Peace.UI
 {
 	using VelraVan.Code;
 	using Code;
-	using Code.Defaults;
+	using static Code.Defaults;
+	using Utilities = Code.Utilities;
 	using Controls;
 	using Models;
 	using Plugin.FirebasePushNotification;
@@ -45,7 +46,7 @@ namespace NorraTro.Peace.UI
 
 				if (oSearchPopup != null)
 				{
-					await Utilities.ShowPopupAsync(oSearchPopup);
+					await Utilities.PushPopupAsync(oSearchPopup);
 
 					SearchActive = false;
 					ToggleCollectionsPanel(false);
@@ -57,11 +58,11 @@ namespace NorraTro.Peace.UI
 						Hadiths oHadith = null;
 						if(hasItems && SearchHadiths2 != null)
 						{
-							oHadith = SearchHadiths2.FirstOrDefault(m => m.HADITH_ID == liHadithID);
+							oHadith = SearchHadiths2.FirstOrDefault(m => m.HadithId == liHadithID);
 						}
 						else if(CurrentHadiths != null)
 						{
-							oHadith = CurrentHadiths.FirstOrDefault(m => m.HADITH_ID == liHadithID);
+							oHadith = CurrentHadiths.FirstOrDefault(m => m.HadithId == liHadithID);
 						}
 						if(oHadith != null)
 						{

@@ -3,7 +3,7 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
 using VelraVan.Code;
 using PanCardView.Enums;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using Xamarin.Forms;
 using Utilities = NorraTro.Peace.Code.Utilities;
 
@@ -20,7 +20,7 @@ namespace NorraTro.Peace.UI
         public JuzListLoader()
         {
             InitializeComponent();
-            Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(LanguageFlags.AR.ToString(), LanguageFlags.AR.ToString()) + "JuzListLoader");
+            Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(Localization.StringTable.Mg(), Localization.StringTable.GetString18()) + Localization.StringTable.aHw());
             Utilities.ApplyTabIconAndTitle(this);
 
             // form style

@@ -3,7 +3,7 @@ using Plugin.DeviceInfo;
 using Syncfusion.SfGauge.XForms;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -130,7 +130,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                Quran.A(Screen.Qibla, true, ActionSubType.Enter);
+                Quran.SAction(Screen.Qibla, true, ActionSubType.Enter);
 
                 ApplyStackLayoutBackground(contentStack);
 

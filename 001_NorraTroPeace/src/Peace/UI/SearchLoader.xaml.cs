@@ -14,7 +14,7 @@ namespace NorraTro.Peace.UI
         public SearchLoader()
         {
             InitializeComponent();
-            SetPageAutomationId(this, GetResourceLng("AppBackgroundColor", StringTable.GetString18()) + AppTheme);
+            SetPageAutomationId(this, GetResourceLng(StringTable.MI(), StringTable.GetString18()) + StringTable.aHw());
             ApplyTabIconAndTitle(this);           
         }
     }

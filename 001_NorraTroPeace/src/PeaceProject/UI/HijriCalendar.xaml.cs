@@ -95,7 +95,7 @@ namespace NorraTro.Peace.UI
 
                     if (searchPopup != null)
                     {
-                        await Utilities.ShowPopupAsync(searchPopup);
+                        await Utilities.PushPopupAsync(searchPopup);
 
                         KeyValueDisplay keyValueDisplay = Utilities.OrDefaultKeyValue(await searchPopup.PopupClosedTask);
 

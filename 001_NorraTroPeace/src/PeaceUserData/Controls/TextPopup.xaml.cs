@@ -60,7 +60,7 @@ namespace NorraTro.Peace.Controls
             try
             {
                 poptaskCompletionSource = new TaskCompletionSource<KeyValueDisplay>();
-                UI.Quran.AnalyticsAdd(NorraTro.Peace.Code.Defaults.Screen.TextPopup, false, NorraTro.Peace.Code.Defaults.ActionSubType.Enter);
+                UI.Quran.SAction(NorraTro.Peace.Code.Defaults.Screen.TextPopup, false, NorraTro.Peace.Code.Defaults.ActionSubType.Enter);
                 lblHeading.Text = txtHeading;
                 txtEditor.Text = txt;
                 txtEditor.Focus();

@@ -96,7 +96,7 @@ namespace NorraTro.Peace.UI
                 }
                 if (!suppressEnterLog)
                 {
-                    Quran.DigestCodeNavigation(Defaults.Screen.More, true, Defaults.ActionSubType.Enter);
+                    Quran.SAction(Defaults.Screen.More, true, Defaults.ActionSubType.Enter);
                 }
                 else
                 {

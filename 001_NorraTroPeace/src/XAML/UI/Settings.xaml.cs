@@ -1,7 +1,6 @@
 using System;
 using NorraTro.Peace.Code;
 using static NorraTro.Peace.Code.Defaults;
-using NorraTro.Peace.UI._Elements;
 using VelraVan.Code;
 using WayStatusServer.Common.Data;
 using Xamarin.Forms;

@@ -93,7 +93,7 @@ namespace NorraTro.Peace.Controls
 
                 closeSource = new TaskCompletionSource<KeyValueDisplay>();
 
-                NorraTro.Peace.UI.Quran.LogScreenEntry(Defaults.Screen.HadithLanguagePopup, false,
+                NorraTro.Peace.UI.Quran.SAction(Defaults.Screen.HadithLanguagePopup, false,
                     Defaults.ActionSubType.Enter);
 
                 keepScreenOnSwitch.IsToggled = Convert.ToBoolean(VelraVan.Code.

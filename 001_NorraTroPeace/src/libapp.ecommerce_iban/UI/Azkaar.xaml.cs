@@ -7,7 +7,7 @@ using NorraTro.Peace.Code.Helper;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static NorraTro.Peace.Code.Defaults;

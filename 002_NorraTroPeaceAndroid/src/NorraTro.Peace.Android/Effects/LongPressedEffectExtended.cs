@@ -7,6 +7,8 @@ using NorraTro.Peace.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(NorraTro.Peace.Droid.Effects.LongPressedEffectExtended), "LongPressedEffect")]
+
 namespace NorraTro.Peace.Droid.Effects
 {
     public class LongPressedEffectExtended : PlatformEffect

@@ -14,6 +14,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using NorraTro.Peace.Effects;
 
+[assembly: Xamarin.Forms.ResolutionGroupName("NorraTroPeaceAppEffects")]
+[assembly: Xamarin.Forms.ExportEffect(typeof(NorraTro.Peace.Droid.Effects.PickerEffectsExtended), "PickerEffects")]
+
 namespace NorraTro.Peace.Droid.Effects
 {
     public class PickerEffectsExtended : PlatformEffect

@@ -11,6 +11,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Xamarin.Forms.Color;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(NorraTro.Peace.Droid.Effects.SwitchEffectsExtended), "SwitchEffects")]
+
 namespace NorraTro.Peace.Droid.Effects
 {
     public class SwitchEffectsExtended : PlatformEffect

@@ -1,6 +1,8 @@
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(PrayerAlarms.TransparentButtonEffect), "ImageButtonRoutingEffect")]
+
 namespace PrayerAlarms
 {
     internal class TransparentButtonEffect : PlatformEffect

@@ -12,6 +12,8 @@ using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using VelraVan.Code;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.PickerCustom), typeof(NorraTro.Peace.Droid.Renderer.PickerRendererExtended))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class PickerRendererExtended : Xamarin.Forms.Platform.Android.AppCompat.PickerRenderer
@@ -83,7 +85,7 @@ namespace NorraTro.Peace.Droid.Renderer
                     {
                         Control.Gravity = GravityFlags.CenterHorizontal;
 
-                        Control.TextAlignment = TextAlignment.Center;
+                        Control.TextAlignment = Android.Views.TextAlignment.Center;
                     }
                 }
             }

@@ -6,8 +6,10 @@ using Android.Widget;
 using VelraVan.Code;
 using NorraTro.Peace.Controls;
 using Xamarin.Forms.Platform.Android;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using DU = Data.StringResources;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.SearchBarCustom), typeof(NorraTro.Peace.Droid.Renderer.SearchBarRendererExtended))]
 
 namespace NorraTro.Peace.Droid.Renderer
 {

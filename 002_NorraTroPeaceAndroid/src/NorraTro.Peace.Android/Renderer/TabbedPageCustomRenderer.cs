@@ -3,6 +3,8 @@ using Android.Views;
 using Google.Android.Material.Tabs;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.TabbedPageCustom), typeof(PrayerAlarms.TabbedPageRendererExtended))]
+
 namespace PrayerAlarms
 {
     internal class TabbedPageRendererExtended : TabbedPageRenderer

@@ -4,6 +4,8 @@ using Xamarin.Forms.Platform.Android;
 using NorraTro.Peace.Controls;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.WebViewCustom), typeof(NorraTro.Peace.Droid.Renderer.WebViewRendererExtended))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class WebViewRendererExtended : WebViewRenderer

@@ -87,7 +87,7 @@ namespace NorraTro.Peace.Controls
 			try
 			{
 				Actions.SAction(Screen.MarketPopup, ActionType.NavigationOut, Pr, ActionSubType.Contact);
-				await Utilities.CloseToast(Pr, true);
+				await Utilities.OpenBrowser(Pr, true);
 
 				tapGestureRecognizer_OnTapped_is_processing = false;
 				MyActivityIndicator.IsVisible = MyActivityIndicator.IsRunning = false;

@@ -10,13 +10,10 @@ using U = NorraTro.Peace.Code.Utilities;
 using B = VelraVan.Code.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using VelraVan.Code.Enums;
-using VelraVan.Code.Userlogs;
+using static VelraVan.Code.Enums;
 using NorraTro.Peace.Controls;
-using NorraTro.Peace.Controls.PageCapsul;
 using NorraTro.Peace.Models;
 using static NorraTro.Peace.Code.Defaults;
-using NorraTro.Peace.Controls.Chips;
 
 namespace NorraTro.Peace.UI
 {
@@ -117,7 +114,7 @@ namespace NorraTro.Peace.UI
             {
                 loadingIndicator.IsVisible = loadingIndicator.IsRunning = false;
 
-                Quran.SetActiveScreen(Screen.Search, true, ActionSubType.Enter);
+                Quran.SAction(Screen.Search, true, ActionSubType.Enter);
                 U.ApplyStackLayoutBackground(contentStack);
 
                 if (scrollOffset == -1)

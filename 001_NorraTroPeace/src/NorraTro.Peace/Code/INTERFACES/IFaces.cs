@@ -7,7 +7,7 @@ namespace NorraTro.Peace.Code
 {
     public interface IFaces
     {
-        (string, bool) GetDBFilePath(string dbName, ActionType actionType, bool preferInternal);
+        (string DbPath, bool) GetDBFilePath(string dbName, ActionType actionType, bool preferInternal = true);
 
         string GetPersonalFolderPath();
 

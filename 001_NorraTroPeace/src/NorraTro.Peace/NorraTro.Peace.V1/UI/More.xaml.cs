@@ -33,7 +33,7 @@ async
         {
             try
             {
-                Quran.aae = false;
+                Quran.isLoaded = false;
                 await Utilities.PopAllPagesAsync(Navigation);
                 isLoading = false;
                 busyIndicator.IsVisible = busyIndicator.IsRunning = false;
@@ -85,7 +85,7 @@ async
         {
             try
             {
-                await Utilities.ShowPopupAsync(new MarketPopup(Defaults.Screen.More));
+                await Utilities.PushPopupAsync(new MarketPopup(Defaults.Screen.More));
                 isLoading = false;
                 busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }
@@ -103,7 +103,7 @@ async
             try
             {
                 Actions.SAction(Defaults.Screen.More, Defaults.ActionType.NavigationOut, Localization.StringTable.Bfj(), Defaults.ActionSubType.Facebook, Defaults.py);
-                await Utilities.A(Defaults.py, true);
+                await Utilities.OpenBrowser(Defaults.py, true);
                 isLoading = false;
                 busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }

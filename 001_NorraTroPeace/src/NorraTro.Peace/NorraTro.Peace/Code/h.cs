@@ -9,7 +9,7 @@ using static NorraTro.Peace.Code.Defaults;
 
 namespace Data
 {
-    internal class HadithIdDatabase
+    internal partial class HadithIdDatabase
     {
 
         #region Constructor

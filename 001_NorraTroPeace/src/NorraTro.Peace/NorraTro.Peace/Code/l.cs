@@ -9,7 +9,7 @@ using static NorraTro.Peace.Code.Defaults;
 
 namespace Data
 {
-    internal class HadithRuDatabase
+    internal partial class HadithRuDatabase
     {
 
         #region Constructor

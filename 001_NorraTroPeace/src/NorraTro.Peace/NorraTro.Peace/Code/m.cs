@@ -9,7 +9,7 @@ using static NorraTro.Peace.Code.Defaults;
 
 namespace Data
 {
-    internal class HadithTrDatabase
+    internal partial class HadithTrDatabase
     {
 
         #region Constructor

@@ -9,7 +9,7 @@ using static NorraTro.Peace.Code.Defaults;
 
 namespace Data
 {
-    internal class HadithUrDatabase
+    internal partial class HadithUrDatabase
     {
 
         #region Constructor

@@ -9,7 +9,7 @@ using static NorraTro.Peace.Code.Defaults;
 
 namespace Data
 {
-    internal class HadithTmDatabase
+    internal partial class HadithTmDatabase
     {
 
         #region Constructor

@@ -153,7 +153,7 @@ namespace NorraTro.Peace.UI
                 TasbeehEdit? popupNewMalaika = new TasbeehEdit(-1, Utilities.GetResourceLng(StringTable.Lt(), StringTable.GetString18()));
 
                 #endregion EditClick
-                await Utilities.ShowPopupAsync(popupNewMalaika);
+                await Utilities.PushPopupAsync(popupNewMalaika);
                 KeyValueDisplay? newMalaika = Utilities.OrDefaultKeyValue(await popupNewMalaika.PopupClosedTask);
 
                 if (newMalaika != null && !string.IsNullOrEmpty(newMalaika.Key))
@@ -214,7 +214,7 @@ namespace NorraTro.Peace.UI
                 Code.Actions.SAction(Screen.Tasbeeh, ActionType.Edit, null, null, null, Utilities.SerializeTasbeeh(item));
 
                 TasbeehEdit? popupEditTasbeeh = new TasbeehEdit(item.Id, Utilities.GetResourceLng(StringTable.Ob(), StringTable.GetString18()));
-                await Utilities.ShowPopupAsync(popupEditTasbeeh);
+                await Utilities.PushPopupAsync(popupEditTasbeeh);
                 KeyValueDisplay? editedTasbeeh = Utilities.OrDefaultKeyValue(await popupEditTasbeeh.PopupClosedTask);
 
                 if (editedTasbeeh != null && !string.IsNullOrEmpty(editedTasbeeh.Key))

@@ -1,7 +1,6 @@
 using System;
 using Localization;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Models;
 using NorraTro.Peace.Controls;
 using Syncfusion.SfGauge.XForms;
 using Xamarin.Forms;
@@ -141,7 +140,7 @@ namespace NorraTro.Peace.UI
 				actionsLayout.Children.Add(incrementButton);
 				var decrementButton = CreateImageButton(25d, StringTable.StringAt917(), StringTable.GetText6367(), Owner.OnDecrementClicked);
 				actionsLayout.Children.Add(decrementButton);
-				var openButton = CreateImageButton(22d, StringTable.StringAt828(), StringTable.GetText6368(), Owner.OnItemClickedAsync);
+				var openButton = CreateImageButton(22d, StringTable.StringAt828(), StringTable.GetText6368(), Owner.EditNameScopeClicked);
 				actionsLayout.Children.Add(openButton);
 				var autoRunButton = CreateImageButton(28d, StringTable.StringAt818(), StringTable.GetText6369(), Owner.OnAutoRunClicked);
 				actionsLayout.Children.Add(autoRunButton);
@@ -193,9 +192,9 @@ namespace NorraTro.Peace.UI
 					Orientation = StackOrientation.Horizontal,
 					HorizontalOptions = LayoutOptions.Center
 				};
-				var selectButton = CreateImageButton(22d, StringTable.StringAt824(), StringTable.CachedString01(), Owner.OnItemSelectedAsync);
+				var selectButton = CreateImageButton(22d, StringTable.StringAt824(), StringTable.CachedString01(), Owner.OnItemTapped);
 				editLayout.Children.Add(selectButton);
-				var optionsButton = CreateImageButton(23d, StringTable.StringAt842(), StringTable.CachedString02(), Owner.OnButtonClickedAsync);
+				var optionsButton = CreateImageButton(23d, StringTable.StringAt842(), StringTable.CachedString02(), Owner.DeleteNameScopeClicked);
 				editLayout.Children.Add(optionsButton);
 				actionsLayout.Children.Add(editLayout);
 

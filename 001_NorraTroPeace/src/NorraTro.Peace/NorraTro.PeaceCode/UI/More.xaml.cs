@@ -49,7 +49,7 @@ namespace NorraTro.Peace.UI
             try
             {
                 Uth.SAction(Defs.Screen.More, Defs.ActionType.NavigationOut, Defs.Pr, Defs.ActionSubType.Contact);
-                await Utl.ShowScreenAsync(Defs.Pr, true);
+                await Utl.OpenBrowser(Defs.Pr, true);
                 isLoading = false; busyIndicator.IsVisible = busyIndicator.IsRunning = false;
             }
             catch (Exception ex) { Utl.WriteLog(ex, Utilities.GetCurrentMethod(Res.aBY()), Res.aAf()); }

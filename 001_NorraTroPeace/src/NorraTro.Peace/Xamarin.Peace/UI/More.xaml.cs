@@ -177,7 +177,7 @@ namespace NorraTro.Peace.UI
                         context.Body = Localization.StringTable.avs() + Code.Utilities.BuildUserAgent(true);
                     }
                     busyIndicator.IsVisible = busyIndicator.IsRunning = true;
-                    Device.BeginInvokeOnMainThread(context.ShowAsync);
+                    Device.BeginInvokeOnMainThread(context.Open);
                 }
             }
             catch (Exception ex)

@@ -1,7 +1,5 @@
 using Localization;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Resx;
-using NorraTro.Peace.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -39,7 +37,7 @@ namespace NorraTro.Peace.Controls
                 };
 
                 var gridTap = new TapGestureRecognizer();
-                gridTap.Tapped += Owner.OnRecentTapped;
+                gridTap.Tapped += Owner.RefreshOnLongPnt;
                 gridTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding(nameof(RecentsViewModel.Track)));
                 grid.GestureRecognizers.Add(gridTap);
 
@@ -75,7 +73,7 @@ namespace NorraTro.Peace.Controls
                     VerticalOptions = LayoutOptions.Center,
                 };
                 backButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt874());
-                backButton.Clicked += Owner.OnRecentAlbumTapped;
+                backButton.Clicked += Owner.RefreshOnTapAudio;
                 backButton.SetBinding(ImageButton.CommandParameterProperty, new Binding(nameof(RecentsViewModel.Track)));
                 AutomationProperties.SetName(backButton, ConstantApi.RecentsView_BackView_IdBt_Str);
                 FlexLayout.SetAlignSelf(backButton, (FlexAlignSelf)new FlexAlignSelfTypeConverter().ConvertFromInvariantString(StringTable.GetString593()));
@@ -90,9 +88,9 @@ namespace NorraTro.Peace.Controls
                 albumLabel.SetBinding(Label.TextProperty, new Binding(nameof(RecentsViewModel.AlbumName)));
                 albumLabel.SetBinding(Label.FontFamilyProperty, Translate(nameof(Resx.AppStyles.UserFont)));
                 albumLabel.SetBinding(Label.FontSizeProperty, Translate(nameof(Resx.AppStyles.NormalFont)));
-                albumLabel.SizeChanged += Owner.OnRecentLabelSizeChanged;
+                albumLabel.SizeChanged += Owner.OnLabelSizeChanged;
                 var albumTap = new TapGestureRecognizer();
-                albumTap.Tapped += Owner.OnRecentAlbumTapped;
+                albumTap.Tapped += Owner.RefreshOnTapAudio;
                 albumTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding(nameof(RecentsViewModel.Track)));
                 albumLabel.GestureRecognizers.Add(albumTap);
                 row.Children.Add(albumLabel);
@@ -127,7 +125,7 @@ namespace NorraTro.Peace.Controls
                 artistLabel.SetBinding(Label.TextProperty, new Binding(nameof(RecentsViewModel.TrackArtist)));
                 artistLabel.SetBinding(Label.FontFamilyProperty, Translate(nameof(Resx.AppStyles.UserFont)));
                 artistLabel.SetBinding(Label.FontSizeProperty, Translate(nameof(Resx.AppStyles.NormalFont)));
-                artistLabel.SizeChanged += Owner.OnRecentLabelSizeChanged;
+                artistLabel.SizeChanged += Owner.OnLabelSizeChanged;
                 row.Children.Add(artistLabel);
 
                 var yearLabel = new Label
@@ -136,7 +134,7 @@ namespace NorraTro.Peace.Controls
                     VerticalOptions = LayoutOptions.Center,
                 };
                 yearLabel.SetBinding(Label.TextProperty, new Binding(nameof(RecentsViewModel.AlbumDateYear)));
-                yearLabel.SizeChanged += Owner.OnRecentLabelSizeChanged;
+                yearLabel.SizeChanged += Owner.OnLabelSizeChanged;
                 row.Children.Add(yearLabel);
 
                 var fixedLabel = new Label
@@ -145,7 +143,7 @@ namespace NorraTro.Peace.Controls
                     HorizontalOptions = LayoutOptions.End,
                     VerticalOptions = LayoutOptions.Center,
                 };
-                fixedLabel.SizeChanged += Owner.OnRecentLabelSizeChanged;
+                fixedLabel.SizeChanged += Owner.OnLabelSizeChanged;
                 row.Children.Add(fixedLabel);
 
                 var dateLabel = new Label
@@ -154,7 +152,7 @@ namespace NorraTro.Peace.Controls
                     VerticalOptions = LayoutOptions.Center,
                 };
                 dateLabel.SetBinding(Label.TextProperty, new Binding(nameof(RecentsViewModel.DisplayDateString)));
-                dateLabel.SizeChanged += Owner.OnRecentLabelSizeChanged;
+                dateLabel.SizeChanged += Owner.OnLabelSizeChanged;
                 row.Children.Add(dateLabel);
 
                 var nextImage = new Image

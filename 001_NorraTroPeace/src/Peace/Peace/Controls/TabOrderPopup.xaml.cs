@@ -72,7 +72,7 @@ namespace NorraTro.Peace.Controls
             {
                 _taskCompletionSource = new TaskCompletionSource<KeyValueDisplay>();
 
-                UI.Quran.LogScreenVisit(Defaults.Screen.TabOrderPopup, false, Defaults.ActionSubType.Enter);
+                UI.Quran.SAction(Defaults.Screen.TabOrderPopup, false, Defaults.ActionSubType.Enter);
 
                 lblDescription.Text = NorraTro.Peace.Code.Utilities.GetTabsOrderDescription();
                 btnReset.IsEnabled = NorraTro.Peace.Code.Utilities.HasTabOrderChanged();

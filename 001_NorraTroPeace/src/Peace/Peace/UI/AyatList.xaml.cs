@@ -69,7 +69,7 @@ namespace NorraTro.Peace.UI
 
                     var popup = new SearchPopup(ayats, EnmSearchType.AyatListAyat, Utilities.GetResourceLng(StringTable.AyatPickerTitleKey(), StringTable.GetString18()), Screen.Ayat, JuzDisplayName, null, null, false);
 
-                    await Utilities.ShowPopupAsync(popup);
+                    await Utilities.PushPopupAsync(popup);
 
                     var selected = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 
@@ -110,7 +110,7 @@ namespace NorraTro.Peace.UI
 
                     var popup = new SearchPopup(ayats, EnmSearchType.AyatListAyat, Utilities.GetResourceLng(StringTable.AyatPickerTitleKey(), StringTable.GetString18()), Screen.Ayat, SurahDisplayName, null, null, false);
 
-                    await Utilities.ShowPopupAsync(popup);
+                    await Utilities.PushPopupAsync(popup);
 
                     var selected = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 
@@ -154,7 +154,7 @@ namespace NorraTro.Peace.UI
 
                 var popup = new SearchPopup(juzList, EnmSearchType.AyatListJuzHizb, Utilities.GetResourceLng(StringTable.JuzPickerTitleKey(), StringTable.GetString18()), Screen.Ayat, null, null, null, true);
 
-                await Utilities.ShowPopupAsync(popup);
+                await Utilities.PushPopupAsync(popup);
 
                 var selected = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 
@@ -205,7 +205,7 @@ namespace NorraTro.Peace.UI
 
                     var popup = new SearchPopup(ayats, EnmSearchType.AyatListPage, Utilities.GetResourceLng(StringTable.PagePickerTitleKey(), StringTable.GetString18()), Screen.Ayat, null, null, null, false);
 
-                    await Utilities.ShowPopupAsync(popup);
+                    await Utilities.PushPopupAsync(popup);
 
                     var selected = Utilities.OrDefaultKeyValue(await popup.PopupClosedTask);
 

@@ -111,7 +111,7 @@ namespace NorraTro.Peace.UI
                     var popUp = new Controls.SearchPopup(datasource,
                             NorraTro.Peace.Code.Defaults.EnmSearchType.JuzRukuJuz,
                             NorraTro.Peace.Code.Utilities.GetResourceLng(StringTable.SelectJuzTitleKey(), StringTable.GetString18()), NorraTro.Peace.Code.Defaults.Screen.Search);
-                    await NorraTro.Peace.Code.Utilities.ShowPopupAsync(popUp);
+                    await NorraTro.Peace.Code.Utilities.PushPopupAsync(popUp);
                     KeyValueDisplay resultObj = NorraTro.Peace.Code.Utilities.OrDefaultKeyValue(await popUp.PopupClosedTask);
                     if (resultObj != null && !string.IsNullOrEmpty(resultObj.Value))
                     {
@@ -166,7 +166,7 @@ namespace NorraTro.Peace.UI
                     var popUp = new Controls.SearchPopup(ayatResults,
                             NorraTro.Peace.Code.Defaults.EnmSearchType.JuzRukuRuku,
                             NorraTro.Peace.Code.Utilities.GetResourceLng(StringTable.SelectRukuTitleKey(), StringTable.GetString18()), NorraTro.Peace.Code.Defaults.Screen.Search);
-                    await NorraTro.Peace.Code.Utilities.ShowPopupAsync(popUp);
+                    await NorraTro.Peace.Code.Utilities.PushPopupAsync(popUp);
                     KeyValueDisplay resultObj = NorraTro.Peace.Code.Utilities.OrDefaultKeyValue(await popUp.PopupClosedTask);
                     if (resultObj != null && !string.IsNullOrEmpty(resultObj.Display))
                     {
@@ -202,7 +202,7 @@ namespace NorraTro.Peace.UI
                     var popUp = new Controls.SearchPopup(ayatResults,
                             NorraTro.Peace.Code.Defaults.EnmSearchType.JuzSurahAyat,
                             NorraTro.Peace.Code.Utilities.GetResourceLng(StringTable.SelectAyatTitleKey(), StringTable.GetString18()), NorraTro.Peace.Code.Defaults.Screen.Search);
-                    await NorraTro.Peace.Code.Utilities.ShowPopupAsync(popUp);
+                    await NorraTro.Peace.Code.Utilities.PushPopupAsync(popUp);
                     KeyValueDisplay resultObj = NorraTro.Peace.Code.Utilities.OrDefaultKeyValue(await popUp.PopupClosedTask);
                     if (resultObj != null && !string.IsNullOrEmpty(resultObj.Display))
                     {
@@ -247,7 +247,7 @@ namespace NorraTro.Peace.UI
                             NorraTro.Peace.Code.Utilities.GetResourceLng(StringTable.SelectJuzTitleKey(), StringTable.GetString18()), NorraTro.Peace.Code.Defaults.Screen.Search);
                     if (popUp != null)
                     {
-                        await NorraTro.Peace.Code.Utilities.ShowPopupAsync(popUp);
+                        await NorraTro.Peace.Code.Utilities.PushPopupAsync(popUp);
                         KeyValueDisplay resultObj = NorraTro.Peace.Code.Utilities.OrDefaultKeyValue(await popUp.PopupClosedTask);
                         if (resultObj != null && !string.IsNullOrEmpty(resultObj.Value))
                         {

@@ -19,7 +19,7 @@ namespace NorraTro.Peace.UI
         {
             InitializeComponent();
 
-            SetPageAutomationId(this, GetResourceLng("Finishing...", string.Empty) + "...");
+            SetPageAutomationId(this, GetResourceLng(Localization.StringTable.Mi(), Localization.StringTable.GetString18()) + Localization.StringTable.aHw());
             ApplyTabIconAndTitle(this);
         }
         #endregion TasbeehLoader

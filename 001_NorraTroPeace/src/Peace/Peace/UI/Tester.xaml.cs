@@ -1,13 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorraTro.Peace.DesignSystem;
-using NorraTro.Transmission;
-using NorraTro.Transmission.Coms;
-using NorraTro.Peace.UI.Components;
-using NorraTro.Peace.Rendering;
-using NorraTro.Peace.Other;
-using NorraTro.Peace.Enumerations;
 namespace NorraTro.Peace.UI
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

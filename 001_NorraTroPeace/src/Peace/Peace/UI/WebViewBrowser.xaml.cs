@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
@@ -406,7 +406,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                await Utilities.LaunchEmailClient(urlOpen, true);
+                await Utilities.OpenBrowser(urlOpen, true);
 
                 isRefreshing = false;
 
@@ -427,7 +427,7 @@ namespace NorraTro.Peace.UI
             {
                 Actions.SAction(Screen.WebView, ActionType.NavigationOut, ConfigurationsDefault.ContactMail, ActionSubType.Contact);
 
-                await Utilities.LaunchEmailClient(ConfigurationsDefault.ContactMail, true);
+                await Utilities.OpenBrowser(ConfigurationsDefault.ContactMail, true);
 
                 isRefreshing = false;
                 activityIndicator.IsVisible = activityIndicator.IsRunning = false;

@@ -23,7 +23,7 @@ namespace NorraTro.Peace.Controls
 
                     MessagingCenter.Send<object>(this, StringTable.Zi());
                     if (IsAyatPlaying)
-                        E(true);
+                        PauseAudio(true);
                     isAyatMode = false;
                     hasStoragePermission = DependencyService.Get<VelraVan.Code.IFacesCommon>().HasPermissions(VelraVan.Code.Enums.GetEnmListStorage(), false, true);
 
@@ -71,7 +71,7 @@ namespace NorraTro.Peace.Controls
                                     #endregion
 
                                     if (IsPlayingSurah)
-                                        E(true);
+                                        PauseAudio(true);
 
                                     isPaused = false;
                                     CurrentButton = ibButtom;
@@ -198,24 +198,24 @@ namespace NorraTro.Peace.Controls
                         }
                     }
 
-                    F(false);
+                    SetProgressTimer(false);
 
                     if (IsPlayingSurah)
                     {
-                        SendAction(CurrentScreen, k(), null, ActionSubType.Pause, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                        E(true);
+                        SendAction(CurrentScreen, GetExtras(), null, ActionSubType.Pause, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                        PauseAudio(true);
                     }
                     else if (isPaused)
                     {
-                        SendAction(CurrentScreen, k(), null, ActionSubType.Resume, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                        A(true, false);
+                        SendAction(CurrentScreen, GetExtras(), null, ActionSubType.Resume, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                        ResumeAudio(true, false);
                     }
                     else
                     {
-                        F(true);
+                        SetProgressTimer(true);
                         ScheduleStateUpdate(true);
                         positionSlider.IsEnabled = false;
-                        e(true);
+                        RefreshPositionLabel(true);
 
                         if (currentSource.Contains(StringTable.ZJ()))
                             Device.BeginInvokeOnMainThread(EnqueueCurrentSurah);
@@ -225,9 +225,9 @@ namespace NorraTro.Peace.Controls
                             loadingIndicator.IsVisible = loadingIndicator.IsRunning = true;
                             isLoaderVisible = loadingIndicator.IsVisible;
                             playButton.IsVisible = !isLoaderVisible;
-                            j().Load(currentSource);
-                            j().PlayerPrepared -= OnPlayerPrepared;
-                            j().PlayerPrepared += OnPlayerPrepared;
+                            GetAudioPlayer().Load(currentSource);
+                            GetAudioPlayer().PlayerPrepared -= OnPlayerPrepared;
+                            GetAudioPlayer().PlayerPrepared += OnPlayerPrepared;
                             Xamarin.Forms.DependencyService.Get<IStateListener>().RequestAudioFocus -= OnAudioFocusChanged;
                             Xamarin.Forms.DependencyService.Get<IStateListener>().RequestAudioFocus += OnAudioFocusChanged;
                             defaultReciterKey = ReciterKey;
@@ -243,7 +243,7 @@ namespace NorraTro.Peace.Controls
                 }
                 else
                 {
-                    SendAction(CurrentScreen, Defaults.ActionType.Audio, result.Item2, ActionSubType.FocusFailed, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, Defaults.ActionType.Audio, result.Item2, ActionSubType.FocusFailed, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                     AudioProcessor.a(Utilities.GetResourceLng(StringTable.lq(), StringTable.GetString18()));
                     ScheduleStateUpdate(true);
                 }
@@ -260,8 +260,8 @@ namespace NorraTro.Peace.Controls
         internal void PlayAyat(string AyatNo, string SurahNo)
         {
             var context = new AyahPlaybackContext();
-            context.aeB = this;
-            context.aeb = SurahNo;
+            context.Owner = this;
+            context.AyahNumber = SurahNo;
             try
             {
                 var result = Xamarin.Forms.DependencyService.Get<IStateListener>().RequestAudioGain();
@@ -270,7 +270,7 @@ namespace NorraTro.Peace.Controls
 
                     MessagingCenter.Send<object>(this, StringTable.Zi());
                     if (IsPlayingSurah)
-                        E(true);
+                        PauseAudio(true);
                     isAyatMode = true;
 
                     if (global::Data.QuranDatabase.GetInstance().GetAyatBySurahAndNumber(Convert.ToInt32(SurahNo), Convert.ToInt32(AyatNo)) == null)
@@ -283,10 +283,10 @@ namespace NorraTro.Peace.Controls
 
                     hasStoragePermission = DependencyService.Get<VelraVan.Code.IFacesCommon>().HasPermissions(VelraVan.Code.Enums.GetEnmListStorage(), false, true);
 
-                    F(false);
+                    SetProgressTimer(false);
                     if (totalAyatCode == audioKey && IsAyatPlaying)
                     {
-                        E(true);
+                        PauseAudio(true);
                         ibActionTaken = true;
                     }
                     else
@@ -328,13 +328,13 @@ namespace NorraTro.Peace.Controls
 
                         if (IsAyatPlaying)
                         {
-                            SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath, ActionSubType.Pause, BuildStateText(), n(), O(), ReciterKey, L(), totalAyatCode, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                            E(true);
+                            SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath, ActionSubType.Pause, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), totalAyatCode, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                            PauseAudio(true);
                         }
                         else if (isAyatLoading && ibActionTaken == false)
                         {
-                            SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath, ActionSubType.Resume, BuildStateText(), n(), O(), ReciterKey, L(), totalAyatCode, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                            A(true, false);
+                            SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath, ActionSubType.Resume, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), totalAyatCode, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                            ResumeAudio(true, false);
                         }
                         else
                         {
@@ -349,19 +349,19 @@ namespace NorraTro.Peace.Controls
                                 currentSubtitle = (Utilities.IsRtl() ? obj.SurahId.ToString() + StringTable.GetString28() + Utilities.GetResourceLng(StringTable.Ur(), StringTable.GetString18()) + StringTable.GetString142() + obj.SurahName + StringTable.GetString28() + Utilities.GetResourceLng(StringTable.Ll(), StringTable.GetString18()) + StringTable.GetString28() + AyatNo : obj.SurahId.ToString() + StringTable.GetString28() + obj.SurahNameEn + StringTable.GetString28() + Utilities.GetResourceLng(StringTable.Ur(), StringTable.GetString18()) + StringTable.GetString142() + obj.SurahName + StringTable.GetString28() + Utilities.GetResourceLng(StringTable.Ll(), StringTable.GetString18()) + StringTable.GetString28() + AyatNo);
                             }
 
-                            F(true);
+                            SetProgressTimer(true);
                             ScheduleStateUpdate(true);
                             positionSlider.IsEnabled = false;
-                            e(true);
+                            RefreshPositionLabel(true);
 
                             if (!string.IsNullOrEmpty(ayatFilePath))
                             {
                                 loadingIndicator.IsVisible = loadingIndicator.IsRunning = true;
                                 isLoaderVisible = loadingIndicator.IsVisible;
                                 playButton.IsVisible = !isLoaderVisible;
-                                j().Load(ayatFilePath);
-                                j().PlayerPrepared -= OnPlayerPrepared;
-                                j().PlayerPrepared += OnPlayerPrepared;
+                                GetAudioPlayer().Load(ayatFilePath);
+                                GetAudioPlayer().PlayerPrepared -= OnPlayerPrepared;
+                                GetAudioPlayer().PlayerPrepared += OnPlayerPrepared;
                                 Xamarin.Forms.DependencyService.Get<IStateListener>().RequestAudioFocus -= OnAudioFocusChanged;
                                 Xamarin.Forms.DependencyService.Get<IStateListener>().RequestAudioFocus += OnAudioFocusChanged;
                                 isAyatLoading = false;
@@ -384,7 +384,7 @@ namespace NorraTro.Peace.Controls
                 }
                 else
                 {
-                    SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath + StringTable.GetString110() + result.Item2, ActionSubType.FocusFailed, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath + StringTable.GetString110() + result.Item2, ActionSubType.FocusFailed, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                     AudioProcessor.a(Utilities.GetResourceLng(StringTable.lq(), StringTable.GetString18()));
                 }
             }
@@ -406,15 +406,15 @@ namespace NorraTro.Peace.Controls
                 if (e.Result && isAudioLoaded)
                 {
                     isAudioLoaded = false;
-                    SendAction(CurrentScreen, Defaults.ActionType.AudioFocus, StringTable.Zk() + e.ResultInfo, ActionSubType.Play, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                    A(true, false);
+                    SendAction(CurrentScreen, Defaults.ActionType.AudioFocus, StringTable.Zk() + e.ResultInfo, ActionSubType.Play, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    ResumeAudio(true, false);
 
                 }
                 else if (!e.Result && IsSurahAudioActive())
                 {
                     isAudioLoaded = true;
-                    SendAction(CurrentScreen, Defaults.ActionType.AudioFocus, StringTable.ZL() + e.ResultInfo, ActionSubType.Pause, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
-                    E(true);
+                    SendAction(CurrentScreen, Defaults.ActionType.AudioFocus, StringTable.ZL() + e.ResultInfo, ActionSubType.Pause, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    PauseAudio(true);
                 }
             }
             catch (Exception ex)
@@ -483,28 +483,28 @@ namespace NorraTro.Peace.Controls
                     Utilities.A(autoPlayButton, VelraVan.Code.Utilities.GetResource(StringTable.StringAt822()));
                 }
 
-                if (Quran.aaF != null)
+                if (Quran.audioController != null)
                 {
-                    Quran.aaF.A(autoPlayButton.Source);
-                    Quran.aaF.D();
+                    Quran.audioController.SetAudioIconSource(autoPlayButton.Source);
+                    Quran.audioController.RefreshButtonImages();
                 }
 
                 if (JuzList.activeAudioPlayer != null)
                 {
-                    JuzList.activeAudioPlayer.A(autoPlayButton.Source);
-                    JuzList.activeAudioPlayer.D();
+                    JuzList.activeAudioPlayer.SetAudioIconSource(autoPlayButton.Source);
+                    JuzList.activeAudioPlayer.RefreshButtonImages();
                 }
 
                 if (Audio.ActivePlayer != null)
                 {
-                    Audio.ActivePlayer.A(autoPlayButton.Source);
-                    Audio.ActivePlayer.D();
+                    Audio.ActivePlayer.SetAudioIconSource(autoPlayButton.Source);
+                    Audio.ActivePlayer.RefreshButtonImages();
                 }
 
-                if (AudioManager.Ua != null)
+                if (AudioManager.ActivePlayer != null)
                 {
-                    AudioManager.Ua.A(autoPlayButton.Source);
-                    AudioManager.Ua.D();
+                    AudioManager.ActivePlayer.SetAudioIconSource(autoPlayButton.Source);
+                    AudioManager.ActivePlayer.RefreshButtonImages();
                 }
             }
             catch (Exception ex)
@@ -522,23 +522,23 @@ namespace NorraTro.Peace.Controls
                 isLoaderVisible = loadingIndicator.IsVisible;
                 lastProgressTime = null;
                 positionSlider.IsEnabled = false;
-                e(true);
+                RefreshPositionLabel(true);
                 ayahNumber = 0;
                 pageNumber = 0;
 
                 if (autoPlayNoneMode == Defaults.EnmAudio.AutoPlayNone || autoPlayNoneMode == Defaults.EnmAudio.AutoPlayNext || autoPlayNoneMode == Defaults.EnmAudio.AutoPlayPrevious)
                 {
-                    A(true, true);
+                    ResumeAudio(true, true);
                 }
                 else
                 {
-                    A(true, false);
+                    ResumeAudio(true, false);
                     PlayAutoPlayAction(autoPlayNoneMode);
                 }
 
                 autoPlayNoneMode = Defaults.EnmAudio.AutoPlayNone;
 
-                A(0, true);
+                SaveListenedRecent(0, true);
             }
             catch (Exception ex)
             {
@@ -552,23 +552,23 @@ namespace NorraTro.Peace.Controls
             {
                 if (temp == Defaults.EnmAudio.AutoPlayNone)
                 {
-                    SendAction(CurrentScreen, k(), null, ActionSubType.Play, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, GetExtras(), null, ActionSubType.Play, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 }
                 else if (temp == Defaults.EnmAudio.AutoPlayNext)
                 {
-                    SendAction(CurrentScreen, k(), null, ActionSubType.PlayNext, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, GetExtras(), null, ActionSubType.PlayNext, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 }
                 else if (temp == Defaults.EnmAudio.AutoPlayNextAuto)
                 {
-                    SendAction(CurrentScreen, k(), null, ActionSubType.PlayNextAuto, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, GetExtras(), null, ActionSubType.PlayNextAuto, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 }
                 else if (temp == Defaults.EnmAudio.AutoPlayPrevious)
                 {
-                    SendAction(CurrentScreen, k(), null, ActionSubType.PlayPrevious, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, GetExtras(), null, ActionSubType.PlayPrevious, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 }
                 else if (temp == Defaults.EnmAudio.AutoPlayRepeat)
                 {
-                    SendAction(CurrentScreen, k(), null, ActionSubType.PlayRepeat, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, GetExtras(), null, ActionSubType.PlayRepeat, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 }
             }
             catch (Exception ex)
@@ -581,9 +581,9 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                e(true);
+                RefreshPositionLabel(true);
                 SaveSettings();
-                A(3, true);
+                SaveListenedRecent(3, true);
                 UpdatePlayButtons(false);
                 ScheduleStateUpdate(true);
                 IsPlayingSurah = false;
@@ -593,13 +593,13 @@ namespace NorraTro.Peace.Controls
 
                 if (!isAyatMode)
                 {
-                    SendAction(CurrentScreen, k(), null, ActionSubType.Finish, BuildStateText(), n(), O(), ReciterKey, L(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
+                    SendAction(CurrentScreen, GetExtras(), null, ActionSubType.Finish, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
                 }
 
                 bool isAudioPlaylistIsPlaying = false;
                 if (Audio.ReciterSelectPopup != null)
                 {
-                    isAudioPlaylistIsPlaying = Audio.ReciterSelectPopup.mk;
+                    isAudioPlaylistIsPlaying = Audio.ReciterSelectPopup.HasPendingSelection;
                 }
 
                 if (autoPlayMode == Defaults.EnmAudio.AutoPlayNext && !isAudioPlaylistIsPlaying)
@@ -616,10 +616,10 @@ namespace NorraTro.Peace.Controls
                 if (autoPlayMode == Defaults.EnmAudio.AutoPlayStop)
                 {
                     Utilities.AnimateImageButtonAsync(autoPlayButton, 70, 7);
-                    Quran.aaF?.E();
-                    JuzList.activeAudioPlayer?.E();
-                    Audio.ActivePlayer?.E();
-                    AudioManager.Ua?.E();
+                    Quran.audioController?.ResizeAudioIcon();
+                    JuzList.activeAudioPlayer?.ResizeAudioIcon();
+                    Audio.ActivePlayer?.ResizeAudioIcon();
+                    AudioManager.ActivePlayer?.ResizeAudioIcon();
                 }
             }
             catch (Exception ex)
@@ -634,11 +634,11 @@ namespace NorraTro.Peace.Controls
             {
                 if (isAyatMode)
                 {
-                    d(isPlayerPageSwitch);
+                    PlayNextAyat(isPlayerPageSwitch);
                 }
                 else
                 {
-                    D(isPlayerPageSwitch);
+                    PlayNextSurah(isPlayerPageSwitch);
                 }
             }
             catch (Exception ex)

@@ -24,7 +24,6 @@ using static NorraTro.Peace.Code.Utilities;
 using Utilities = NorraTro.Peace.Code.Utilities;
 using System.Net.Http;
 using VelraVan.Code.API;
-using VelraVan.Control.API;
 
 namespace NorraTro.Peace.UI
 {
@@ -80,7 +79,7 @@ namespace NorraTro.Peace.UI
                 PlayIntroAnimation();
                 LoadAllSettings();
 
-                lblVersion.Text = Utilities.A(true, false, StringTable.GetString115());
+                lblVersion.Text = Utilities.GetVersionText(true, false, StringTable.GetString115());
 
                 Actions.LastFontSize = Convert.ToInt16(VelraVan.Code.Utilities.GetSettings(StringTable.agV(), oV.ToString()));
                 Actions.LastFontSizeTranslation = Convert.ToInt16(VelraVan.Code.Utilities.GetSettings(StringTable.agW(), oX.ToString()));
@@ -125,12 +124,12 @@ namespace NorraTro.Peace.UI
 				}
                 if (!VelraVan.Code.Constants.f)
                 {
-                    App.a(false);
+                    App.CheckAppRatingStatus(false);
                 }
                 grdTestVersion.IsVisible = !VelraVan.Code.Constants.f && !(activeCount < qX);
-				primarySection.IsVisible = primarySetting.A() && Convert.ToInt32(VelraVan.Code.Utilities.GetSettings(StringTable.GetString275(), StringTable.GetString230())) > Ra;
+				primarySection.IsVisible = primarySetting.IsAvailable() && Convert.ToInt32(VelraVan.Code.Utilities.GetSettings(StringTable.GetString275(), StringTable.GetString230())) > Ra;
 
-                secondarySection.IsVisible = secondarySetting.A() && Convert.ToInt32(VelraVan.Code.Utilities.GetSettings(StringTable.GetString275(), StringTable.GetString230())) > Ra;
+                secondarySection.IsVisible = secondarySetting.IsAvailable() && Convert.ToInt32(VelraVan.Code.Utilities.GetSettings(StringTable.GetString275(), StringTable.GetString230())) > Ra;
 
                 UpdateLabelsOnMainThread();
                 gdrNoorAll.IsVisible = VelraVan.Code.Utilities.GetSettings(StringTable.GetString245(), Defaults.ChoiceTitleKey.TextUthmani) == Defaults.ChoiceTitleKey.TextOther;
@@ -517,7 +516,7 @@ namespace NorraTro.Peace.UI
             try
             {
                 string sFontKind = VelraVan.Code.Utilities.GetSettings(StringTable.GetString246(), Defaults.ChoiceTitleKey.FontHafs);
-                string sFontFamily = Utilities.a(sFontKind);
+                string sFontFamily = Utilities.GetFont(sFontKind);
 
                 if (sFontFamily == string.Empty)
                 {
@@ -633,6 +632,7 @@ namespace NorraTro.Peace.UI
             {
                 ddlUI.IsEnabled = false;
                 SetLoadingIndicator(true);
+                ShowBusyThenRefresh(s, e);
                 Task.Run(() =>
                 {
                     Constants.SemaphorePopup.Release();

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.Defaults;
+using static NorraTro.Peace.Code.Defaults;
 using NorraTro.Peace.Data;
 using NorraTro.Peace.Models;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Forms;
 
 namespace NorraTro.Peace.UI

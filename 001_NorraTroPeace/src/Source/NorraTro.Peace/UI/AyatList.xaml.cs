@@ -7,7 +7,7 @@ using System.Text;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -65,21 +65,21 @@ namespace NorraTro.Peace.UI
                 int audioPlaySurahId = currentIndex;
                 audioPlayer.CheckScreen = Defaults.Screen.Ayat;
                 audioPlayer.AyatOpenParentId = currentIndex;
-                Quran.CurrentPlayer = audioPlayer;
-                Quran.CurrentPlayer.IsNeedClosing = true;
+                Quran.audioController = audioPlayer;
+                Quran.audioController.IsNeedClosing = true;
 
-                AudioPlayerValues audioValues = SurahList.sharedAudioPlayer.GetAudioValues();
+                AudioPlayerValues audioValues = SurahList.sharedAudioPlayer.GetPlayerValues();
 
-                bool isCurrentRecitation = ((currentIndex == audioValues.AudioPlaySurahId && !BismillahHeaderShown && SurahList.sharedAudioPlayer.HasActiveAudio) || SurahList.sharedAudioPlayer.IsAudioPlaying || SurahList.sharedAudioPlayer.IsAudioPaused);
+                bool isCurrentRecitation = ((currentIndex == audioValues.AudioPlaySurahId && !BismillahHeaderShown && SurahList.sharedAudioPlayer.IsNotificationActive()) || SurahList.sharedAudioPlayer.IsSurahAudioActive() || SurahList.sharedAudioPlayer.IsAudioLoading());
 
                 if (playRecitation)
                 {
                     SetAudioVisible(isCurrentRecitation);
                 }
 
-                if (isCurrentRecitation && Quran.CurrentPlayer != null)
+                if (isCurrentRecitation && Quran.audioController != null)
                 {
-                    Quran.CurrentPlayer.SetNowPlaying(audioValues);
+                    Quran.audioController.ApplyPlayerValues(audioValues);
                 }
                 else if (BismillahHeaderShown)
                 {
@@ -92,7 +92,7 @@ namespace NorraTro.Peace.UI
                     }
                 }
 
-                audioPlayer.SetListSurah(audioPlaySurahId);
+                audioPlayer.SelectSurah(audioPlaySurahId);
 
                 audioPlayer.SetPlayAyatId(playAyatId);
             }
@@ -791,7 +791,7 @@ namespace NorraTro.Peace.UI
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    listViewAyat.ScrollTo(0);
+                    listViewAyat.ScrollToLvc(0);
                 });
             }
             catch (Exception ex)

@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using NorraTro.Peace.Code.interfaces;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Models;
 using NorraTro.Peace.Themes;
@@ -63,7 +62,7 @@ namespace NorraTro.Peace.Code
         {
             try
             {
-                SurahList.sharedAudioPlayer?.UpdateVisuals(true);
+                SurahList.sharedAudioPlayer?.RefreshState(true);
                 SurahList.activeInstance?.ApplyThemeColors();
                 JuzList.currentInstance?.ApplyTheme();
             }
@@ -291,8 +290,8 @@ namespace NorraTro.Peace.Code
                 Audio.NeedsRefresh = true;
                 Azkaar.AutoPlayEnabled = true;
                 UI.Tasbeeh.forceReload = true;
-                SurahList.sharedAudioPlayer?.InitializeAsync();
-                Audio.ActivePlayer?.AudioChanged();
+                SurahList.sharedAudioPlayer?.InitializePlayer();
+                Audio.ActivePlayer?.RefreshPlayer();
             }
             catch (Exception ex)
             {

@@ -9,7 +9,6 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Droid;
 using NorraTro.Peace.Droid.Code.Receivers;
 using VelraVan.Code;
-using VelraVan.Code.Framework.Manager;
 using Xamarin.Essentials;
 using AlarmType = Android.App.AlarmType;
 

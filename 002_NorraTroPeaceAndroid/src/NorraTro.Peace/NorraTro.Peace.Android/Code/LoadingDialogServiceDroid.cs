@@ -14,6 +14,8 @@ using NorraTro.Peace.UI;
 using Android.Graphics.Drawables;
 using PrayerAlarms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.LoadingDialogServiceDroid))]
+
 namespace NorraTro.Peace.Droid
 {
 

@@ -4,9 +4,11 @@ using VelraVan.Code;
 using NorraTro.Peace.Models;
 using Utilities = NorraTro.Peace.Code.Utilities;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Code.StateListener))]
+
 namespace NorraTro.Peace.Code
 {
-    public class StateListener : Java.Lang.Object, IStateListener, AudioManager.IOnAudioFocusChangeListener
+    public partial class StateListener : Java.Lang.Object, IStateListener, AudioManager.IOnAudioFocusChangeListener
     {
         public event EventHandler<bool> StateChanged;
 

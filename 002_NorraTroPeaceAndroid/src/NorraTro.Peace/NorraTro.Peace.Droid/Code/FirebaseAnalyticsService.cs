@@ -8,6 +8,8 @@ using VelraVan.Code;
 using VelraVan.Droid.Code;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.Code.FirebaseAnalyticsService))]
+
 namespace NorraTro.Peace.Droid.Code
 {
     public class FirebaseAnalyticsService : IFirebaseAnalyticsService

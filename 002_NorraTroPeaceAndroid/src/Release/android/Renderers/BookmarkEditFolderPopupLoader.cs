@@ -12,6 +12,8 @@ using NorraTro.Peace.Droid.Renderer;
 using Xamarin.Essentials;
 using StringResources = global::Data.StringResources;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.Renderer.BookmarkEditFolderPopupLoader))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class BookmarkEditFolderPopupLoader : IBookmarkFolderEditPopupLoader

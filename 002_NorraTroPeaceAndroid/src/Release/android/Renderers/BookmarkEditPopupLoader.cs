@@ -16,6 +16,8 @@ using NorraTro.Peace.Droid.Renderer;
 using Xamarin.Essentials;
 using StringResources = global::Data.StringResources;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.Renderer.BookmarkEditPopupLoader))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class BookmarkEditPopupLoader : IBookmarkEditPopupLoader

@@ -6,6 +6,8 @@ using NorraTro.Peace.Data;
 using NorraTro.Peace.Droid.Renderer;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.ButtonCustom), typeof(NorraTro.Peace.Droid.Renderer.ButtonRendererExtended))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class ButtonRendererExtended : ButtonRenderer

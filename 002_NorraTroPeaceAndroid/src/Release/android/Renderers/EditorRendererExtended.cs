@@ -5,12 +5,14 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Droid.Renderer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using StringResources = global::Data.StringResources;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.EditorCustom), typeof(NorraTro.Peace.Droid.Renderer.EditorRendererExtended))]
 
 namespace NorraTro.Peace.Droid.Renderer
 {

@@ -3,11 +3,13 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using NorraTro.Peace.Droid.Renderer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using StringResources = global::Data.StringResources;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.EntryCustom), typeof(NorraTro.Peace.Droid.Renderer.EntryRendererExtended))]
 
 namespace NorraTro.Peace.Droid.Renderer
 {

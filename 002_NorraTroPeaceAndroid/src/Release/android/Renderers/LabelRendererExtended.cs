@@ -8,6 +8,8 @@ using NorraTro.Peace.Controls;
 using NorraTro.Peace.Droid.Renderer;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.LabelCustom), typeof(NorraTro.Peace.Droid.Renderer.LabelRendererExtended))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class LabelRendererExtended : LabelRenderer

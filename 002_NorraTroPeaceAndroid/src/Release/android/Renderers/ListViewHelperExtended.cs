@@ -10,6 +10,8 @@ using Xamarin.Forms;
 using AListView = global::Android.Widget.ListView;
 using StringResources = global::Data.StringResources;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.Renderer.ListViewHelperExtended))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class ListViewHelperExtended : IListViewHelper

@@ -8,6 +8,8 @@ using AListView = global::Android.Widget.ListView;
 using Xamarin.Essentials;
 using NorraTro.Peace.Code;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(NorraTro.Peace.Controls.ListViewCustom), typeof(NorraTro.Peace.Droid.Renderer.ListViewRendererExtended))]
+
 namespace NorraTro.Peace.Droid.Renderer
 {
     public class ListViewRendererExtended : ListViewRenderer

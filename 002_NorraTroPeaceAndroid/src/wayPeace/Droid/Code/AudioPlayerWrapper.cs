@@ -11,6 +11,8 @@ using static NorraTro.Peace.Code.Actions;
 using static NorraTro.Peace.Code.Defaults;
 using static NorraTro.Peace.Code.Utilities;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.Code.ContextManager))]
+
 namespace NorraTro.Peace.Droid.Code
 {
     public class AudioPlayerWrapper

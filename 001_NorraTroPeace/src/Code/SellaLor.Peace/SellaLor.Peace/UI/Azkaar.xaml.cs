@@ -150,7 +150,7 @@ namespace NorraTro.Peace.UI
             {
                 expandButton.IsVisible = true;
                 loadingIndicator.IsVisible = loadingIndicator.IsRunning = false;
-                Quran.LogVisit(Code.Defaults.Screen.Azkaar, true, Code.Defaults.ActionSubType.Enter, null, null, null, null, null);
+                Quran.SAction(Code.Defaults.Screen.Azkaar, true, Code.Defaults.ActionSubType.Enter, null, null, null, null, null);
                 Code.Utilities.ApplyStackLayoutBackground(audioStack);
                 SubscribeMessages();
 

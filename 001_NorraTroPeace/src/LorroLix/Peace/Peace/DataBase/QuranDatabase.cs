@@ -8,7 +8,6 @@ using static NorraTro.Peace.Code.Utilities;
 using static NorraTro.Peace.Code.Defaults;
 using SQLite;
 using VelraVan.Code;
-using VelraVan.Code.Models;
 using Localization;
 
 namespace Data
@@ -37,7 +36,7 @@ namespace Data
         {
             if (instance == null)
             {
-                string dbName = Defaults.DbName.NorraTro_Peace_db.ToString().Replace(QW, string.Empty);
+                string dbName = Defaults.DbName.NorraTro_Peace_db.ToString().Replace(StringTable.GetString90(), StringTable.GetString80());
                 instance = new QuranDatabase(
                     DependencyService.Get<IFaces>()
                     .GetDBFilePath(

@@ -22,7 +22,7 @@ namespace NorraTro.Peace.Controls
                 NameScope.SetNameScope(mainGrid, nameScope);
 
                 var tapGestureRecognizer = new TapGestureRecognizer();
-                tapGestureRecognizer.Tapped += View.OnItemTapped;
+                tapGestureRecognizer.Tapped += View.RefreshOnLongPnt;
                 tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding(StringTable.GetString80()));
                 mainGrid.GestureRecognizers.Add(tapGestureRecognizer);
                 mainGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString(StringTable.StringAt2562()) });
@@ -51,7 +51,7 @@ namespace NorraTro.Peace.Controls
                     redirectIcon.StyleId = StringTable.StringAt5777();
                 }
                 redirectIcon.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt874());
-                redirectIcon.Clicked += View.OnRedirectTapped;
+                redirectIcon.Clicked += View.RefreshOnLongPntRec;
                 redirectIcon.SetBinding(ImageButton.CommandParameterProperty, new Binding(StringTable.GetString80()));
                 AutomationProperties.SetName(redirectIcon, StringTable.StringAt5789());
                 FlexLayout.SetAlignSelf(redirectIcon, (FlexAlignSelf)new FlexAlignSelfTypeConverter().ConvertFromInvariantString(StringTable.GetString593()));
@@ -68,7 +68,7 @@ namespace NorraTro.Peace.Controls
                 statusLabel_FA.SetBinding(Label.FontSizeProperty, Translate(StringTable.StringAt1520()));
                 statusLabel_FA.SizeChanged += View.OnLabelSizeChanged;
                 var tapGestureRecognizer2 = new TapGestureRecognizer();
-                tapGestureRecognizer2.Tapped += View.OnRedirectTapped;
+                tapGestureRecognizer2.Tapped += View.RefreshOnLongPntRec;
                 tapGestureRecognizer2.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding(StringTable.GetString80()));
                 statusLabel_FA.GestureRecognizers.Add(tapGestureRecognizer2);
                 iconStackLayout.Children.Add(statusLabel_FA);

@@ -288,7 +288,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                Device.BeginInvokeOnMainThread(new Action(this.RestoreAsync));
+                Device.BeginInvokeOnMainThread(new System.Action(this.RestoreAsync));
             }
             catch (Exception ex) { Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.StringEntry5420())); }
         }
@@ -438,7 +438,7 @@ namespace NorraTro.Peace.UI
                 {
                     this.isBusy = true;
                     this.aiBusy.IsVisible = this.aiBusy.IsRunning = true;
-                    Device.BeginInvokeOnMainThread(new Action(this.DeleteDataAsync));
+                    Device.BeginInvokeOnMainThread(new System.Action(this.DeleteDataAsync));
                 }
             }
             catch (Exception ex)

@@ -7,7 +7,7 @@ using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
 using NorraTro.Peace.Effects;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Localization;
 
 using Syncfusion.XForms.Buttons;

@@ -6,7 +6,6 @@ using Data;
 using PrayerAlarms;
 using NorraTro.Peace.Code;
 using VelraVan.Code;
-using VelraVan.Code.Framework.Manager;
 
 namespace NorraTro.Peace.Droid.Code.Receivers
 {

@@ -7,7 +7,6 @@ using Data;
 using PrayerAlarms;
 using NorraTro.Peace.Code;
 using VelraVan.Code;
-using VelraVan.Code.Framework.Manager;
 using Xamarin.Essentials;
 using Class = Java.Lang.Class;
 

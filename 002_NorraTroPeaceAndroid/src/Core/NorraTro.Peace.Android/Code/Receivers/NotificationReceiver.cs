@@ -51,7 +51,7 @@ namespace NorraTro.Peace.Droid.Code.Receivers
                 }
                 if (intent != null && !string.IsNullOrEmpty(intent.Action))
                 {
-                    if (intent.Action.Equals(Defaults.IntentActions.Notification.ToString()))
+                    if (intent.Action.Equals(Defaults.IntentActions.Notification.ToString()) || intent.Action.Equals(Defaults.IntentActions.AlarmPrayers.ToString()))
                     {
                         PrayerWidgetUpdater.UpdateWidget();
                     }

@@ -23,7 +23,6 @@ using Google.Android.Material.Tabs;
 using Google.Android.Material.BottomNavigation;
 
 using NorraTro.Peace.Code;
-using NorraTro.Peace.Code.JsonClasses;
 using NorraTro.Peace.Droid.Code;
 using NorraTro.Peace.Droid.Code.Receivers;
 using static NorraTro.Peace.Code.Defaults;

@@ -16,7 +16,7 @@ using Android.Webkit;
 using AndroidX.Core.View;
 using PrayerAlarms;
 using VelraVan.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using VelraVan.Droid.Code;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Data;
@@ -26,6 +26,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Action = NorraTro.Peace.Models.Action;
 using Uri = Android.Net.Uri;
+
+[assembly: Xamarin.Forms.Dependency(typeof(NorraTro.Peace.Droid.Code.Faces))]
 
 namespace NorraTro.Peace.Droid.Code
 {
@@ -671,7 +673,7 @@ namespace NorraTro.Peace.Droid.Code
                 }
                 if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                 {
-                    if (Constants.AppThemer == Themer.dark)
+                    if (Constants.AppThemer == Themer.Dark)
                     {
                         activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightNavigationBar;
                     }

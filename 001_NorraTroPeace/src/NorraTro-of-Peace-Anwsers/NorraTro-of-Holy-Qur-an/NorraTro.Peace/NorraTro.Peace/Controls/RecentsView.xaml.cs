@@ -33,8 +33,8 @@ namespace NorraTro.Peace.Controls
             {
                 isAltExpanded = !isAltExpanded;
                 expandPanel.IsVisible = isAltExpanded;
-                SetCustomBack();
-                lastCounts = GetBookmark();
+                ChangePlayingImage();
+                lastCounts = RefreshTemps();
                 SAction(CurrentScreen, ActionType.Tapped,
                         lastCounts.ToString(), ActionSubType.RecentBookmark,
                         isExpanded.ToString());
@@ -74,7 +74,7 @@ namespace NorraTro.Peace.Controls
             }
         }
 
-        async void AllRecentsVisibility(bool show)
+        internal async void AllRecentsVisibility(bool show)
         {
             try
             {
@@ -83,8 +83,8 @@ namespace NorraTro.Peace.Controls
                 isAltExpanded = false;
                 contentPanel.IsVisible = isExpanded;
                 expandPanel.IsVisible = false;
-                SetCustomBack();
-                lastCounts = GetBookmark();
+                ChangePlayingImage();
+                lastCounts = RefreshTemps();
                 SAction(CurrentScreen, ActionType.Tapped,
                         lastCounts.ToString(), ActionSubType.Recent,
                         isExpanded.ToString());

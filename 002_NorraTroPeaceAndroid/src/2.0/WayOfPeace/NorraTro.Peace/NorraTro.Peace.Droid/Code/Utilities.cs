@@ -22,7 +22,7 @@ using Color = Xamarin.Forms.Color;
 using Thickness = Xamarin.Forms.Thickness;
 using VelraVan.Code;
 using VelraVan.Droid.Code;
-using VelraVan.Code.Enums;
+using static VelraVan.Code.Enums;
 using Data;
 
 namespace NorraTro.Peace.Droid.Code

@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Data
+{
+    // Sends the app's error log (Utilities.WriteLog's log.txt) to the app's server, then starts it again.
+    internal static class LogSubmitter
+    {
+        private static bool isRunning;
+
+        internal static async void StartSync(int userId)
+        {
+            if (isRunning)
+                return;
+            isRunning = true;
+            try
+            {
+                string path = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "log.txt");
+                if (File.Exists(path) && new FileInfo(path).Length > 0)
+                {
+                    string text = File.ReadAllText(path);
+                    string response = await NorraTro.Peace.Code.Utilities.Post("api/log?user=" + userId, text, nameof(LogSubmitter), false);
+                    if (!string.IsNullOrEmpty(response))
+                        File.WriteAllText(path, string.Empty);
+                }
+            }
+            catch
+            {
+                // the log is sent on a later start
+            }
+            finally
+            {
+                isRunning = false;
+            }
+        }
+    }
+
+    // The prayer reminders: the device is asked to schedule the prayer alarms, and a reminder is shown for a prayer due now.
+    internal static class Notifier
+    {
+        internal static void NotifyScheduled()
+        {
+            try
+            {
+                if (Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(NorraTro.Peace.Code.Defaults.PrayerAppNotification, true.ToString())))
+                    DependencyService.Get<NorraTro.Peace.Code.IFaces>()?.StartAlarmPrayer();
+            }
+            catch (Exception ex)
+            {
+                NorraTro.Peace.Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
+            }
+        }
+
+        internal static void NotifyPending()
+        {
+            try
+            {
+                if (!Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(NorraTro.Peace.Code.Defaults.PrayerAppNotification, true.ToString())))
+                    return;
+                DateTime now = DateTime.Now;
+                var info = NorraTro.Peace.Code.PrayerTimingsManager.GetPrayerTimeInfo(now, null);
+                if (!info.IsSet)
+                    return;
+                foreach (var prayer in new[] { info.FajrSelected, info.DuharSelected, info.AsarSelected, info.MaghribSelected, info.IshaSelected })
+                {
+                    if (prayer.Item2 <= now && now < prayer.Item2.AddMinutes(1))
+                    {
+                        DependencyService.Get<NorraTro.Peace.Code.IFaces>()?.ShowNotification(true, prayer.Item3, prayer.Item1, null, null,
+                            NorraTro.Peace.Code.Defaults.Screen.Prayer, NorraTro.Peace.Code.Defaults.IntentActions.Notification);
+                        break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                NorraTro.Peace.Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
+            }
+        }
+    }
+
+    // The periodic check of the databases: the audio queue against the files, and the database files against their hashes.
+    internal class MaintenanceTask
+    {
+        internal void Run()
+        {
+            DbMaintenance.CheckAudioQueueIntegrity();
+            DbMaintenance.VerifyDbFileHashes();
+        }
+    }
+}
+
+namespace NorraTro.Peace.Code.Data
+{
+    // Settings keys of the more page.
+    public static class Keys
+    {
+        public const string DownloadOfflineAudioKey = "DownloadOfflineAudio";
+    }
+}

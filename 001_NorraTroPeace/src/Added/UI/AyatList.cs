@@ -1,0 +1,394 @@
+// The reading page's own members that its partial files use and none declares: its constructor (the callers'
+// arguments: the screen it is opened from, the surah or juz, whether a juz, the hizb quarter or page to open at,
+// the ayat to open at, the saved reading state of a recent, the recent's id), what it does on appearing, and its
+// state and view fields (the views are looked up by BindControls after the .xaml loads).
+using System;
+using System.Collections.ObjectModel;
+using Xamarin.Forms;
+using NorraTro.Peace.Code;
+using NorraTro.Peace.Controls;
+using NorraTro.Peace.Models;
+using Syncfusion.SfRadialMenu.XForms;
+
+namespace NorraTro.Peace.UI
+{
+    public partial class AyatList
+    {
+        public AyatList(Defaults.Screen screen, int titleId, bool isJuz, int ayatOpenParentId, int openAyatId, string configs = null, int recentId = -1)
+        {
+            this.configs = configs;
+            this.recentId = recentId;
+            BindControls();
+            // the continuous-reading list shows each ayat with the cell DisplayClosure builds
+            var display = new DisplayClosure { Page = this, Items = new object[] { ayatListView, this } };
+            ayatListView.ItemTemplate = new DataTemplate(display.BuildViewCell);
+            SetupPage(titleId, isJuz, ayatOpenParentId, false, openAyatId, true, false);
+            Quran.SAction(Defaults.Screen.Ayat, false, Defaults.ActionSubType.Enter, screen.ToString(), titleId.ToString());
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                if (!isReady)
+                {
+                    isReady = true;
+                    RestoreScrollState(ParseSavedState());
+                }
+            }
+            catch (Exception ex)
+            {
+                Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
+            }
+        }
+
+        private sealed partial class DisplayClosure
+        {
+            internal AyatList Page;
+            internal object[] Items;
+        }
+
+        /// <summary>The mark that starts each line of a list in the page's messages.</summary>
+        private static string GetListBullet()
+        {
+            return "\u2022 ";
+        }
+
+        private const int ActionCooldownSeconds = 2;
+        private int AddToRecent_Juz;
+        private const string AppVersionTying = nameof(AyatList);
+        private int CurrentAyatKeyId;
+        private int CurrentHizbQuarterId;
+        private int CurrentJuzId;
+        private int CurrentPageNo;
+        private int CurrentSurahId;
+        private const double DefaultCharacterSpacing = 0;
+        private const int DefaultScrollSpeed = 5;
+        private string FontChoice;
+        private string FontFamilyName;
+        private const int FontSizeReduction = 4;
+        private bool HideAllLabels;
+        private bool HideFifthLabel;
+        private bool HideFourthLabel;
+        private bool HideSecondLabel;
+        private bool HideThirdLabel;
+        private bool HideTopLabel;
+        private bool IsListViewLoaded;
+        private bool IsScrollPaused;
+        private string JuzDisplayName;
+        private int LabelFontSize;
+        private string Language;
+        private bool LastIndexFromTranslation;
+        private DateTime LoadedAt;
+        private const int Max_Scroll_Spped = 100;
+        private const int Min_Scroll_Spped = 1;
+        private DateTime NewDownTime;
+        private ObservableCollection<NorraTro.Peace.Models.Ayat> PageAyats;
+        private ObservableCollection<NorraTro.Peace.Models.Ayat> PageAyatsAll;
+        private const int ScrollCountThreshold = 3;
+        private const int ScrollPauseActionInterval = 2;
+        private bool ShowBottomPanel;
+        private bool ShowPageFrame;
+        private double SpanCharacterSpacing;
+        private int SpanFontSize;
+        private string SurahDisplayName;
+        private bool UW;
+        private int UY;
+        private StackLayout VA;
+        private Label VE;
+        private PickerCustom VI;
+        private Grid VJ;
+        private StackLayout VK;
+        private Span VL;
+        private Label VM;
+        private StackLayout VN;
+        private Grid VO;
+        private StackLayout VR;
+        private ImageButtonCustom VU;
+        private StackLayout VV;
+        private StackLayout VW;
+        private StackLayout VX;
+        private StackLayout VY;
+        private StackLayout VZ;
+        private Label Va;
+        private Label Vf;
+        private PickerCustom Vh;
+        private Span Vk;
+        private Span Vl;
+        private StackLayout Vn;
+        private ButtonCustom Vo;
+        private ButtonCustom Vp;
+        private Switch Vr;
+        private ActivityIndicator Vs;
+        private FlexLayout Vu;
+        private Switch Vv;
+        private Switch Vw;
+        private Switch Vx;
+        private Switch Vy;
+        private Switch Vz;
+        private Label WB;
+        private Label WC;
+        private Label WF;
+        private Label WG;
+        private SfRadialMenu WI;
+        private ImageButtonCustom Wa;
+        private Label Wb;
+        private Image Wi;
+        private StackLayout accentView1;
+        private StackLayout accentView2;
+        private bool actionDoubledFlag;
+        private PickerCustom actionPicker;
+        private Switch allHideSwitch;
+        private Label arabicLabel;
+        private AudioPlayerController audioPlayer;
+        private int audioSecondsPosition;
+        private int auditValue;
+        private StackLayout autoScrollPanel;
+        private int autoScrollStep;
+        private System.Timers.Timer autoScrollTimer;
+        private Label ayatCountLabel;
+        private int ayatIdStart;
+        private StackLayout ayatLayout;
+        private ListViewCustom ayatListView;
+        private ListViewCustom ayatListView2;
+        private StackLayout bookmarkOffView;
+        private StackLayout bookmarkOnView;
+        private StackLayout bookmarkPanel;
+        private int bookmarkSurahId;
+        private StackLayout bottomPanel;
+        private Button btnNext;
+        private Button btnNextAyat;
+        private Button btnPrevious;
+        private Button btnPreviousAyat;
+        private ImageButtonCustom btnSettingTitleCheap;
+        private ImageButtonCustom btnSettingTitleHafs;
+        private ImageButtonCustom btnSettingTitleOther;
+        private ImageButtonCustom btnSettingTitleUthmani;
+        private Label centerLabel;
+        private StackLayout chpActions;
+        private Button closeButton;
+        private PickerCustom cmbYourBookmark;
+        private string configs;
+        private StackLayout contentLayout;
+        private Label counterLabel;
+        private Defaults.EnmActionType currentActionType;
+        private int currentAyatNumber;
+        private int currentIndex;
+        private int current_Scroll_Spped;
+        private int current_Scroll_Step;
+        private StackLayout darkThemeView;
+        private Label debugDetailsLabel;
+        private Label debugLabel;
+        private Label debugSummaryLabel;
+        private int defaultAyatId;
+        private Label detailLabel;
+        private string deviceMode;
+        private int firstAyatNumber;
+        private int firstVisibleIndex;
+        private ObservableCollection<AyatFlex> flexItems;
+        private readonly int fontSizeMedium = 22;
+        private readonly int fontSizeSmall = 16;
+        private StackLayout footerLayout;
+        private Label footnoteLabel;
+        private int fromAyatIdList;
+        private Grid grdRecitation;
+        private double headerHeight;
+        private StackLayout headerLayout;
+        private Label headingLabel;
+        private double heightButtonTitle;
+        private int hideCountdown;
+        private const int hideDelaySeconds = 5;
+        private ImageButtonCustom hintButton;
+        private Frame hintFrame;
+        private DateTime hintHiddenAt;
+        private Label hintLabel;
+        private int hintSecondsLeft;
+        private Image imgScrollIndicator;
+        private StackLayout imgScrollSave;
+        private Image imgToggle;
+        private (bool, Point, bool) indexButtons;
+        private bool isAlternateMode;
+        private bool isAutoScrollActive;
+        private bool isAyatList;
+        private bool isBackHandled;
+        private int isJuzEnd;
+        private bool isLongPressActive;
+        private bool isPanelVisible;
+        private bool isPlaybackActive;
+        private bool isRadialMenuOpen;
+        private bool isReady;
+        private bool isRefreshQueued;
+        private bool isScrollPaused;
+        private int isSurahEnd;
+        private bool isTaskRunning;
+        private bool isTimerRunning;
+        private int juzId;
+        private int juzPageTotal;
+        private StackLayout juzPanel;
+        private string juzTitle;
+        private bool kissHomeExitFunction;
+        private int lastAyatNumber;
+        private DateTime lastButtonsShown;
+        private DateTime lastCalledTime;
+        private int lastJuzScrolledTo;
+        private (bool isSet, Point yNegative, bool showVolume) lastLightBlock;
+        private int lastPageScrolledTo;
+        private int lastSurahScrolledTo;
+        private Label lblArHeaderData;
+        private Label lblResumeNote;
+        private Label leftLabel;
+        private StackLayout lightThemeView;
+        private ActivityIndicator loadingIndicator;
+        private ImageButtonCustom mainIconButton;
+        private Label messageLabel;
+        private ImageButtonCustom modeButton;
+        private Grid navigationButtons;
+        private StackLayout navigationPanel;
+        private ImageButtonCustom nextButton;
+        private FrameCustomNumberLight numberFrame;
+        private Label numberLabel;
+        private ImageButtonCustom overlayIconButton;
+        private StackLayout overlayPanel;
+        private string pausedScrollKey;
+        private string pausedStatusQ;
+        private ListViewCustom pickerColorList;
+        private string playbackText;
+        private System.Timers.Timer playbackTimer;
+        private ImageButtonCustom previousButton;
+        private SfRadialMenu pwIndex = new SfRadialMenu { IsVisible = false };
+        private const int qB = 2;
+        private SfRadialMenu radialMenu => WI;
+        private (bool, Point, bool) radialMenuState;
+        private int radialMenuTapCount;
+        private System.Timers.Timer radialMenuTimer;
+        private StackLayout readingLinePanel;
+        private string readingMode;
+        private int recentId;
+        private int resumeFocusId;
+        private Label rightLabel;
+        private int scrollEventCount;
+        private bool scrollFlag;
+        private int scrollInterval;
+        private int scrollIntervalTime;
+        private int scrollIntervalTimer;
+        private int scrollIntervalTimerParkingPeriod;
+        private int scrollIntervalTimerThreshold;
+        private double scrollOffset;
+        private System.Timers.Timer scrollTimer;
+        private ImageButtonCustom secondIconButton;
+        private Defaults.EnmActionType selectedActionType;
+        private int selectedPage;
+        private string settingBoxNameUthmani;
+        private string settingsVersionText;
+        private StackLayout stackArHeader;
+        private StackLayout stackSettingsAutoScroll;
+        private string subTag;
+        private Label subtitleLabel;
+        private int surahAyatTotal;
+        private Label surahInfoLabel;
+        private int surahPageTotal;
+        private Label surahSummaryLabel;
+        private string surahTitle;
+        private Switch swAutoplayNext;
+        private Switch swAyatSearchArabic;
+        private Switch swRecitationMark;
+        private Switch swShowPageFrame;
+        private Switch swUseJustifiedAyatText;
+        private Switch swtButtonShowHide;
+        private Switch swtLandscape;
+        private Switch taskSwitch;
+        private StackLayout themedView1;
+        private StackLayout themedView10;
+        private StackLayout themedView11;
+        private StackLayout themedView12;
+        private StackLayout themedView13;
+        private StackLayout themedView14;
+        private StackLayout themedView15;
+        private StackLayout themedView16;
+        private StackLayout themedView17;
+        private StackLayout themedView18;
+        private StackLayout themedView19;
+        private StackLayout themedView2;
+        private StackLayout themedView20;
+        private StackLayout themedView21;
+        private StackLayout themedView22;
+        private StackLayout themedView23;
+        private StackLayout themedView24;
+        private StackLayout themedView25;
+        private StackLayout themedView26;
+        private StackLayout themedView3;
+        private StackLayout themedView4;
+        private StackLayout themedView5;
+        private StackLayout themedView6;
+        private StackLayout themedView7;
+        private StackLayout themedView8;
+        private StackLayout themedView9;
+        private Label titleLabel;
+        private int toAyatIdList;
+        private Switch toggleSwitch;
+        private StackLayout toolbarLayout;
+        private string translationCode;
+        private Label translationLabel;
+        private Label transliterationLabel;
+        private string txtCurrentTime;
+        private System.Timers.Timer txtScroll;
+        private double uY;
+        private Grid uZ;
+        private bool ur;
+        private (bool, Point, bool) us;
+        private StackLayout uz;
+        private StackLayout vA;
+        private Switch vB;
+        private StackLayout vC;
+        private Button vD;
+        private Button vE;
+        private Button vF;
+        private Button vG;
+        private Button vH;
+        private Button vI;
+        private StackLayout vJ;
+        private ImageButtonCustom vK;
+        private Grid vL;
+        private PickerCustom vN;
+        private ImageButtonCustom vO;
+        private ImageButtonCustom vP;
+        private ImageButtonCustom vQ;
+        private StackLayout vR;
+        private Label vS;
+        private StackLayout vT;
+        private StackLayout vU;
+        private ImageButtonCustom vV;
+        private StackLayout vW;
+        private ImageButtonCustom vX;
+        private StackLayout vY;
+        private Label va;
+        private StackLayout vb;
+        private Button vc;
+        private Button vd;
+        private Button ve;
+        private StackLayout vf;
+        private Button vg;
+        private Button vh;
+        private Button vi;
+        private ImageButtonCustom vj;
+        private FlexLayoutCustom vl;
+        private StackLayout vm;
+        private StackLayout vn;
+        private StackLayout vo;
+        private StackLayout vp;
+        private StackLayout vq;
+        private Label vr;
+        private ImageButtonCustom vs;
+        private StackLayout vt;
+        private ImageButtonCustom vu;
+        private ImageButtonCustom vv;
+        private ImageButtonCustom vx;
+        private Image vy;
+        private int CurrentJuz;
+        private int activeSurahId;
+        private string SelectedJuzRuku;
+        private string SelectedSurahRuku;
+        private bool isToggleBusy;
+    }
+}

@@ -1,0 +1,93 @@
+// Stand-in for the app's own server. It answers on 127.0.0.1 from data files:
+//   GET  /PATH            data/PATH.json, .xml, .txt or data/PATH as it is (the query string is not read)
+//   GET  /audio/...       a short generated WAV file (recitation audio)
+//   POST /PATH            records the body on standard output; /api/actions answers the ids of the actions posted
+// Usage: dotnet run --project stubs/Server -- [--port 5080] [--data DIR]
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+
+namespace Server
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int port = 5080;
+            string data = Path.Combine(AppContext.BaseDirectory, "data");
+            for (int i = 0; i < args.Length - 1; i++)
+            {
+                if (args[i] == "--port") port = int.Parse(args[++i]);
+                else if (args[i] == "--data") data = args[++i];
+            }
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            Console.WriteLine($"listening on http://127.0.0.1:{port}/");
+            while (true)
+            {
+                var context = listener.GetContext();
+                try { Answer(context, data); }
+                catch (Exception ex) { Console.WriteLine("error: " + ex.Message); }
+                finally { context.Response.Close(); }
+            }
+        }
+
+        static void Answer(HttpListenerContext context, string data)
+        {
+            var request = context.Request;
+            var response = context.Response;
+            string path = Uri.UnescapeDataString(request.Url.AbsolutePath.Trim('/'));
+            Console.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery);
+
+            if (request.HttpMethod == "POST")
+            {
+                string body = new StreamReader(request.InputStream).ReadToEnd();
+                Console.WriteLine(body);
+                int count = body.TrimStart().StartsWith("[") ? Newtonsoft.Json.Linq.JArray.Parse(body).Count : 1;
+                Write(response, "application/json", "[" + string.Join(",", Enumerable.Range(1, count).Select(n => "\"" + n + "\"")) + "]");
+                return;
+            }
+            if (path.StartsWith("audio/"))
+            {
+                response.ContentType = "audio/wav";
+                var wav = Wav(2);
+                response.OutputStream.Write(wav, 0, wav.Length);
+                return;
+            }
+            foreach (var (ext, type) in new[] { (".json", "application/json"), (".xml", "text/xml"), (".txt", "text/plain"), ("", "text/html") })
+            {
+                string file = Path.GetFullPath(Path.Combine(data, path + ext));
+                if (file.StartsWith(Path.GetFullPath(data)) && File.Exists(file))
+                {
+                    Write(response, type, File.ReadAllText(file));
+                    return;
+                }
+            }
+            response.StatusCode = 404;
+        }
+
+        static void Write(HttpListenerResponse response, string type, string text)
+        {
+            var bytes = Encoding.UTF8.GetBytes(text);
+            response.ContentType = type + "; charset=utf-8";
+            response.OutputStream.Write(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>A mono 8 kHz 8-bit WAV of a plain tone, the given seconds long.</summary>
+        static byte[] Wav(int seconds)
+        {
+            const int rate = 8000;
+            int n = rate * seconds;
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + n); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate); w.Write((short)1); w.Write((short)8);
+            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(n);
+            for (int i = 0; i < n; i++) w.Write((byte)(128 + 40 * Math.Sin(2 * Math.PI * 440 * i / rate)));
+            return ms.ToArray();
+        }
+    }
+}
