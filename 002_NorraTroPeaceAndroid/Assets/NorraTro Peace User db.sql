@@ -125,7 +125,6 @@ CREATE TABLE "Tasbeeh" (
   "Increment" INTEGER,
   "Speed" INTEGER,
   "SortOrder" INTEGER,
-  "IsActive" INTEGER,
   "IsFavourite" INTEGER,
   "IsSystem" INTEGER,
   "CreatedOnUtc" INTEGER,
@@ -231,7 +230,7 @@ CREATE TABLE "Reciters" (
 );
 
 INSERT INTO "Bookmark" ("Category", "Type", "TypeAr", "FolderName", "FolderNameAr", "FolderSeq", "IsSystem", "CreatedOn", "CreatedOnUtc") VALUES ('Quran', '1', 0, 'Favourites', 'المفضلة', 1, 1, 0, 0);
-INSERT INTO "Tasbeeh" ("Text", "Description", "TextIsRTL", "DescriptionIsRTL", "CountsTarget", "Increment", "Speed", "SortOrder", "IsActive", "IsSystem", "CreatedOnUtc", "ModifiedOnUtc", "Available") VALUES ('سُبْحَانَ اللَّهِ', 'Glory be to Allah', 1, 0, 33, 1, 1, 1, 1, 1, 0, 0, 1);
-INSERT INTO "Tasbeeh" ("Text", "Description", "TextIsRTL", "DescriptionIsRTL", "CountsTarget", "Increment", "Speed", "SortOrder", "IsActive", "IsSystem", "CreatedOnUtc", "ModifiedOnUtc", "Available") VALUES ('الْحَمْدُ لِلَّهِ', 'Praise be to Allah', 1, 0, 33, 1, 1, 2, 1, 1, 0, 0, 1);
-INSERT INTO "Tasbeeh" ("Text", "Description", "TextIsRTL", "DescriptionIsRTL", "CountsTarget", "Increment", "Speed", "SortOrder", "IsActive", "IsSystem", "CreatedOnUtc", "ModifiedOnUtc", "Available") VALUES ('اللَّهُ أَكْبَرُ', 'Allah is the Greatest', 1, 0, 34, 1, 1, 3, 1, 1, 0, 0, 1);
+INSERT INTO "Tasbeeh" ("Text", "Description", "TextIsRTL", "DescriptionIsRTL", "CountsTarget", "Increment", "Speed", "SortOrder", "IsSystem", "CreatedOnUtc", "ModifiedOnUtc", "Available") VALUES ('سُبْحَانَ اللَّهِ', 'Glory be to Allah', 1, 0, 33, 1, 1, 1, 1, 0, 0, 1);
+INSERT INTO "Tasbeeh" ("Text", "Description", "TextIsRTL", "DescriptionIsRTL", "CountsTarget", "Increment", "Speed", "SortOrder", "IsSystem", "CreatedOnUtc", "ModifiedOnUtc", "Available") VALUES ('الْحَمْدُ لِلَّهِ', 'Praise be to Allah', 1, 0, 33, 1, 1, 2, 1, 0, 0, 1);
+INSERT INTO "Tasbeeh" ("Text", "Description", "TextIsRTL", "DescriptionIsRTL", "CountsTarget", "Increment", "Speed", "SortOrder", "IsSystem", "CreatedOnUtc", "ModifiedOnUtc", "Available") VALUES ('اللَّهُ أَكْبَرُ', 'Allah is the Greatest', 1, 0, 34, 1, 1, 3, 1, 0, 0, 1);
 INSERT INTO "Info" ("Type", "TypeValue", "TypeValueInt", "IsActive") VALUES ('DbVersion', '1', 1, 1);

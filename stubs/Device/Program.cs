@@ -1,8 +1,10 @@
 // The phone: plays Android's part and no more. It starts the app from 002's MainLauncher activity, reads commands
 // one a line from standard input, and prints the screen after each (see README, "The device").
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xamarin.Forms.Internals;
 
@@ -20,7 +22,35 @@ namespace Device
                 if (args[i] == "--data") data = args[++i];
                 else if (args[i] == "--time") time = args[++i];
             }
+            if (time != null && Environment.GetEnvironmentVariable("DEVICE_CLOCK_FILE") == null && FakeTimeLibrary() != null)
+                return RunWithPhoneClock(args, DateTime.Parse(time, CultureInfo.InvariantCulture));
             return Run(data, time, Console.In, Console.Out);
+        }
+
+        // The phone's clock: with --time the app's own DateTime.Now must read the phone's time, so the device runs
+        // itself again under Debian's libfaketime, whose offset from the machine's clock it keeps in a file that
+        // `wait` moves on.
+        static string FakeTimeLibrary() => !Directory.Exists("/usr/lib") ? null :
+            Directory.GetDirectories("/usr/lib").Select(d => Path.Combine(d, "faketime", "libfaketimeMT.so.1")).FirstOrDefault(File.Exists);
+
+        static int RunWithPhoneClock(string[] args, DateTime time)
+        {
+            string clockFile = Path.GetTempFileName();
+            long offset = (long)(time - DateTime.Now).TotalSeconds;
+            File.WriteAllText(clockFile, (offset >= 0 ? "+" : "") + offset);
+            var psi = new ProcessStartInfo(Environment.ProcessPath ?? "dotnet") { UseShellExecute = false };
+            if (Path.GetFileNameWithoutExtension(psi.FileName) == "dotnet") psi.ArgumentList.Add(typeof(Program).Assembly.Location);
+            foreach (var a in args) psi.ArgumentList.Add(a);
+            psi.Environment["LD_PRELOAD"] = FakeTimeLibrary();
+            psi.Environment["FAKETIME_TIMESTAMP_FILE"] = clockFile;
+            psi.Environment["FAKETIME_NO_CACHE"] = "1";
+            psi.Environment["FAKETIME_DONT_FAKE_MONOTONIC"] = "1";
+            psi.Environment["DEVICE_CLOCK_FILE"] = clockFile;
+            psi.Environment["DEVICE_CLOCK_OFFSET"] = offset.ToString(CultureInfo.InvariantCulture);
+            using var child = Process.Start(psi);
+            child.WaitForExit();
+            File.Delete(clockFile);
+            return child.ExitCode;
         }
 
         /// <summary>Starts the app and runs the commands read from input, writing each screen to output.</summary>
@@ -32,7 +62,20 @@ namespace Device
                 DeviceEnvironment.DataDirectory = Path.GetFullPath(data);
             }
             if (time != null)
-                DeviceClock.Set(DateTime.Parse(time, CultureInfo.InvariantCulture));
+            {
+                var start = DateTime.Parse(time, CultureInfo.InvariantCulture);
+                DeviceClock.Set(start);
+                string clockFile = Environment.GetEnvironmentVariable("DEVICE_CLOCK_FILE");
+                if (clockFile != null)
+                {
+                    long offset = long.Parse(Environment.GetEnvironmentVariable("DEVICE_CLOCK_OFFSET"), CultureInfo.InvariantCulture);
+                    DeviceClock.Moved += now =>
+                    {
+                        long moved = offset + (long)(now - start).TotalSeconds;
+                        File.WriteAllText(clockFile, (moved >= 0 ? "+" : "") + moved);
+                    };
+                }
+            }
 
             var loop = new MainLoop();
             SynchronizationContext.SetSynchronizationContext(loop);

@@ -228,7 +228,8 @@ namespace Xamarin.Forms
         void Add(object item, object group, int index, Dictionary<object, Element> reuse, HashSet<Element> used)
         {
             Element view;
-            if (item != null && reuse.TryGetValue(item, out var existing) && !used.Contains(existing)) view = existing;
+            // a kept row is bound again when the list changes, as Android's adapter does: its cell appears again
+            if (item != null && reuse.TryGetValue(item, out var existing) && !used.Contains(existing)) { view = existing; (view as Cell)?.SendAppearing(); }
             else
             {
                 view = MakeItem(item);

@@ -54,7 +54,19 @@ namespace Xamarin.Forms
         }
 
         public Uri Source { get => _source; set => _source = value; }
-        public void SetAndLoadSource(Uri value, string resourcePath, Assembly assembly, object lineInfo) { _source = value; }
+        // loads the dictionary of the .xaml at resourcePath in assembly (its x:Class when it has one) and merges it into this one
+        public void SetAndLoadSource(Uri value, string resourcePath, Assembly assembly, object lineInfo)
+        {
+            _source = value;
+            var xaml = Xaml.XamlLoader.FindXamlBySource(assembly, resourcePath);
+            if (xaml == null) throw new Xaml.XamlParseException("No embedded XAML at " + resourcePath);
+            var cls = System.Text.RegularExpressions.Regex.Match(xaml, @"x:Class\s*=\s*""([^""]+)""");
+            var type = cls.Success ? assembly.GetType(cls.Groups[1].Value) : null;
+            ResourceDictionary loaded;
+            if (type != null) loaded = (ResourceDictionary)Activator.CreateInstance(type);
+            else { loaded = new ResourceDictionary(); Xaml.XamlLoader.Load(loaded, xaml, assembly); }
+            _merged.Add(loaded);
+        }
 
         public void Add(string key, object value) { _inner[key] = value; Changed(key); }
         public void Add(Style style) => Add(style.Class ?? style.TargetType.FullName, style);

@@ -203,6 +203,8 @@ namespace Xamarin.Forms.Internals
             if (hit.e == null && byText) hit = all.FirstOrDefault(x => string.Equals(TextOf(x.e)?.Trim(), nameOrText.Trim(), StringComparison.OrdinalIgnoreCase) && !(x.e is Layout));
             if (hit.e == null) hit = all.FirstOrDefault(x => x.e is InputView iv && iv.Placeholder == nameOrText);
             if (hit.e == null) hit = Walk(page, false).FirstOrDefault(x => x.e.StyleId == nameOrText);
+            // an element built in code is named by its AutomationProperties.Name
+            if (hit.e == null) hit = all.FirstOrDefault(x => AutomationProperties.GetName(x.e) == nameOrText);
             return hit;
         }
 

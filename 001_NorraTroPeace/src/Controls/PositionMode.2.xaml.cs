@@ -67,7 +67,7 @@ namespace NorraTro.Peace.Controls
             {
                 string notAvailableText = Code.Utilities.GetResourceLng(Constants.appGPSNotAvailable, Constants.appLanguageUsing);
                 string rejectText = Code.Utilities.GetResourceLng(Constants.appPermissionRejectGPS, Constants.appLanguageUsing);
-                if (mode == EnmPositionMode.Classic)
+                if (mode == EnmPositionMode.Automatic)
                 {
                     latitude = Convert.ToDouble(VelraVan.Code.Utilities.GetSettings(Constants.appCurrentLatitude, Constants.appDefault));
                     longitude = Convert.ToDouble(VelraVan.Code.Utilities.GetSettings(Constants.appCurrentLongitude, Constants.appDefault));

@@ -476,8 +476,8 @@ namespace Localization
         public static string StringAt2745() => "OnBackButtonPressed";
         public static string StringAt2820() => "Bold";
         public static string StringAt2866() => "Large";
-        public static string StringAt2927() => "SelectedCountry";
-        public static string StringAt2928() => "SelectedCity";
+        public static string StringAt2927() => "CurrentCountry";
+        public static string StringAt2928() => "CurrentCity";
         public static string StringAt2929() => "PositionMode";
         public static string StringAt2930() => "PositionPageAppearing";
         public static string StringAt2931() => "PositionMode";

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Localization;
 using NorraTro.Peace.Code;
@@ -180,21 +181,29 @@ namespace NorraTro.Peace.Controls
         /// <summary>After a surah: the next one (auto-play next), the same one (repeat); or the next surah when tapped.</summary>
         internal void PlayNextSurah(bool isPlayerPageSwitch = false)
         {
-            int next = autoPlayNoneMode == EnmAudio.AutoPlayRepeat ? SurahId : SurahId + 1;
+            int next = autoPlayNoneMode == EnmAudio.AutoPlayRepeat ? SurahId : StepSurah(1);
             if (autoPlayNoneMode != EnmAudio.AutoPlayNextAuto && autoPlayNoneMode != EnmAudio.AutoPlayRepeat)
                 autoPlayNoneMode = EnmAudio.AutoPlayNext;
-            if (SurahList.FindSurah(next) == null)
-                next = 1;
             PlaySurahAudio(next, true, -1);
         }
 
         internal void PlayPreviousSurah()
         {
-            int previous = SurahId - 1;
-            if (previous < 1 || SurahList.FindSurah(previous) == null)
-                previous = SurahId;
             autoPlayNoneMode = EnmAudio.AutoPlayPrevious;
-            PlaySurahAudio(previous, true, -1);
+            PlaySurahAudio(StepSurah(-1), true, -1);
+        }
+
+        /// <summary>The surah after (step 1) or before (-1) the current one among the surahs the app holds; after the last, the first.</summary>
+        private int StepSurah(int step, int from = 0)
+        {
+            if (from == 0)
+                from = SurahId;
+            var ids = SurahList.GetSurahs().Select(s => s.SurahId).OrderBy(i => i).ToList();
+            if (ids.Count == 0)
+                return from;
+            if (step > 0)
+                return ids.FirstOrDefault(i => i > from) is int next && next > 0 ? next : ids[0];
+            return ids.LastOrDefault(i => i < from) is int previous && previous > 0 ? previous : (from > 0 ? from : ids[0]);
         }
 
         /// <summary>After an ayah: the next one (or the same one, repeat); at the surah's end the next surah's first ayah.</summary>
@@ -225,8 +234,7 @@ namespace NorraTro.Peace.Controls
                 Surah surah = SurahList.FindSurah(surahId);
                 if (surah != null && ayat > surah.Ayats)
                 {
-                    surah = SurahList.FindSurah(surahId + 1) ?? SurahList.FindSurah(1);
-                    surahId = surah != null ? surah.SurahId : 1;
+                    surahId = StepSurah(1, surahId);
                     ayat = 1;
                 }
                 if (ayat < 1)

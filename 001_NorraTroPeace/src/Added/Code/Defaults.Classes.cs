@@ -147,7 +147,8 @@ namespace NorraTro.Peace.Code
 
         public static class SettingKey
         {
-            public const string AppNightMode = "AppNightMode";
+            // the night-mode switch saves under the key that ApplyTheme reads
+            public const string AppNightMode = ConfigsKeys.DarkMode;
             public const string FontFamily = "FontFamily";
             public const string TextFamily = "TextFamily";
         }

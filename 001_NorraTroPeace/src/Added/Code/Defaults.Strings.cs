@@ -63,7 +63,7 @@ namespace NorraTro.Peace.Code
             public const string BookmarkAdded = "BookmarkAdded";
             public const string BookmarkAlreadyAdded = "BookmarkAlreadyAdded";
             public const string SurahKey = "Surah";
-            public const string Surahs = "Surahs";
+            public const string Surahs = "AutomationIdSurah";
             public const string SurahRtl = "Surah";
             public const string Ayats = "Ayats";
             public const string Order = "Order";

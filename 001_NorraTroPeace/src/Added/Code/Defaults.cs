@@ -272,7 +272,11 @@ namespace NorraTro.Peace.Code
         public static bool QV, QW, Qv, Qw, QX;
         public static bool ReverseName;
         public static bool UseDarkIcons;
-        public static bool b14H30, bDisplay17H30, bDisplay19H00, bIs14H303H;
+        // the hadith language popup's switches (OnPrimaryToggled, OnSecondaryToggled, OnTertiaryToggled, OnDetailsToggled) keep these,
+        // saved under their settings; the hadith lists read them back as the Primary..Quaternary flag values below
+        public static bool bIs14H303H = SavedFlag(VelraVan.Code.Defaults.Constant.SettingsIs14H303H, true), b14H30 = SavedFlag(VelraVan.Code.Defaults.Constant.Settings14H30, true),
+            bDisplay17H30 = SavedFlag(VelraVan.Code.Defaults.Constant.SettingsDisplay17H30, false), bDisplay19H00 = SavedFlag(VelraVan.Code.Defaults.Constant.SettingsDisplay19H00, false);
+        private static bool SavedFlag(string key, bool defaultValue) => Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(key, defaultValue.ToString()));
         public static bool AudioCommentaryMenu;
         public static bool EnabledOptionOne2;
         public static bool optionThree1 = true, optionThree2 = true, optionThree3 = true;
@@ -281,8 +285,12 @@ namespace NorraTro.Peace.Code
         public static bool WaitAfterDownload = true;
         public static bool RemoveBlockedTagsEnabled = true;
         public static bool RemoveBlockedTextEnabled;
-        public static bool PrimaryFlagSwitch, SecondaryFlagSwitch, TertiaryFlagSwitch, QuaternaryFlagSwitch, QuinaryFlagSwitch;
-        public static bool PrimaryFlagValue, SecondaryFlagValue, TertiaryFlagValue, QuaternaryFlagValue, QuinaryFlagValue;
+        public static bool PrimaryFlagSwitch = true, SecondaryFlagSwitch = true, TertiaryFlagSwitch = true, QuaternaryFlagSwitch = true, QuinaryFlagSwitch;
+        public static bool PrimaryFlagValue => bIs14H303H;
+        public static bool SecondaryFlagValue => b14H30;
+        public static bool TertiaryFlagValue => bDisplay17H30;
+        public static bool QuaternaryFlagValue => bDisplay19H00;
+        public static bool QuinaryFlagValue;
         public static (int, int, int) Qa = (0, 121, 107);
         public static (int, int, int) ThemeRgb = (0, 121, 107);
         public static string StatusBarHexColor = "#00594F";

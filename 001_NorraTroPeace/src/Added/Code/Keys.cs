@@ -21,8 +21,8 @@ namespace NorraTro.Peace.Code
     {
         public const string AdsSdkVersion = "AdsSdkVersion";
         public const string AudioVoice = "AudioVoice";
-        public const string EditCity = "EditCity";
-        public const string EditCountry = "EditCountry";
+        public const string EditCity = VelraVan.Code.Constants.appCurrentCity;
+        public const string EditCountry = VelraVan.Code.Constants.appCurrentCountry;
         public const string Latitude = VelraVan.Code.Constants.appCurrentLatitude;
         public const string Longitude = VelraVan.Code.Constants.appCurrentLongitude;
         public const string ThirdPartyAdsVersion = "ThirdPartyAdsVersion";

@@ -191,9 +191,9 @@ namespace NorraTro.Peace.Code
 
         // ---- the app's view of it ----
 
-        // The prayer times of the date at the position, method, juristic school and minute adjustments kept in the settings.
-        // current (the widget's last info, or null) gives the position when the settings have none, and its display
-        // choices are kept. Lat and Lon stay -1 when no position is known.
+        // The prayer times of the date at the position, method, juristic school and minute adjustments kept in the settings,
+        // with the prayer page's switches. current (the widget's last info, or null) gives the position and time zone when
+        // the settings have none. Lat and Lon stay -1 when no position is known.
         public static PrayerTimingsInfo GetPrayerTimeInfo(DateTime date, PrayerTimingsInfo current)
         {
             var info = new PrayerTimingsInfo();
@@ -202,13 +202,6 @@ namespace NorraTro.Peace.Code
                 if (current != null)
                 {
                     info.ThemeIsLight = current.ThemeIsLight;
-                    info.EnableAzanSoundWidget = current.EnableAzanSoundWidget;
-                    info.EnablePrayerTimingsNotification = current.EnablePrayerTimingsNotification;
-                    info.FixPrayerNotificationSound = current.FixPrayerNotificationSound;
-                    info.ShowCurrentNextPrayerWidget = current.ShowCurrentNextPrayerWidget;
-                    info.EnableWidgetClick = current.EnableWidgetClick;
-                    info.AzanVoice = current.AzanVoice;
-                    info.AzanVolumeLevel = current.AzanVolumeLevel;
                     info.LastAzanOnUtc = current.LastAzanOnUtc;
                     info.LastNotificationOnUtc = current.LastNotificationOnUtc;
                 }
@@ -220,16 +213,34 @@ namespace NorraTro.Peace.Code
                 info.DateHijriShort = GetHijriDate(date, hijriAdjust, "dd/MM/yyyy");
                 info.IsAr = Utilities.IsAr();
 
-                string sLat = VelraVan.Code.Utilities.GetSettings(Constants.appCurrentLatitude, string.Empty);
-                string sLon = VelraVan.Code.Utilities.GetSettings(Constants.appCurrentLongitude, string.Empty);
-                if (!TryParseCoordinate(sLat, out double lat) || !TryParseCoordinate(sLon, out double lon) || (lat == 0 && lon == 0))
+                // the switches of the prayer page
+                info.EnableAzanSoundWidget = ReadSwitch(Defaults.PrayerEnablePrayerAzan, false);
+                info.EnablePrayerTimingsNotification = ReadSwitch(Defaults.PrayerCalendar, false);
+                info.FixPrayerNotificationSound = ReadSwitch(Defaults.PrayerFixSound, false);
+                info.ShowCurrentNextPrayerWidget = ReadSwitch(Defaults.PrayerAppNotification, true);
+                info.EnableWidgetClick = ReadSwitch(Defaults.PrayerAppRemindNext, true);
+                info.AzanVoice = VelraVan.Code.Utilities.GetSettings(Defaults.PrayerAzanVoice, Defaults.DefaultAzanVoice);
+                if (double.TryParse(VelraVan.Code.Utilities.GetSettings(Defaults.PrayerAzanVolumeKey, string.Empty), out double volume))
+                    info.AzanVolumeLevel = volume;
+
+                // the position of the chosen mode: the device's last position, or the manual city
+                (double lat, double lon) = Utilities.GetCoordinates();
+                double tz = TimeZoneInfo.Local.GetUtcOffset(date).TotalHours;
+                if (lat == -1 || lon == -1 || (lat == 0 && lon == 0))
                 {
                     if (current == null || current.Lat == -1 || current.Lon == -1)
                         return info;
                     lat = current.Lat;
                     lon = current.Lon;
+                    tz = current.Tz;
                 }
-                double tz = TimeZoneInfo.Local.GetUtcOffset(date).TotalHours;
+                else if (VelraVan.Code.Utilities.GetSettings(Defaults.ConfigsKeys.PositionMode, Defaults.EnmPositionMode.Automatic.ToString()) == Defaults.EnmPositionMode.Manual.ToString())
+                {
+                    // a manual city keeps its own time zone (as the position control shows it)
+                    var city = global::Data.MoreDatabase.GetInstance().GetNearbyCities(lat, lon);
+                    if (city != null && city.Count > 0 && !string.IsNullOrEmpty(city[0].TimeZone))
+                        tz = TimeZoneConverter.TZConvert.GetTimeZoneInfo(city[0].TimeZone).GetUtcOffset(date).TotalHours;
+                }
 
                 string methodKey = VelraVan.Code.Utilities.GetSettings(Defaults.CalculationMethodsKey, Defaults.DefaultCalculationMethod);
                 string highLatKey = VelraVan.Code.Utilities.GetSettings(Defaults.CalculationMethodsHighLatitudeKey, Defaults.DefaultHighLatitudeMethod);
@@ -326,11 +337,9 @@ namespace NorraTro.Peace.Code
             return culture;
         }
 
-        // The settings keep coordinates as double.ToString() wrote them (in the culture of that moment).
-        private static bool TryParseCoordinate(string text, out double value)
+        private static bool ReadSwitch(string key, bool defaultValue)
         {
-            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ||
-                double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value);
+            return bool.TryParse(VelraVan.Code.Utilities.GetSettings(key, defaultValue.ToString()), out bool value) ? value : defaultValue;
         }
 
         private static int ReadAdjustment(string key)

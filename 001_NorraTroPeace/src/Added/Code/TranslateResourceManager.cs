@@ -61,8 +61,10 @@ namespace NorraTro.Peace.Code
         // Loads the texts of language (or of the language in the settings) from the device; returns how many there are.
         public static int LoadLocalization(bool forceLoadFromAssets, bool setCulture, string language = null)
         {
+            // the texts of any language may be (re)loaded, as the version check does for each; only the app's language sets the culture
+            string chosen = VelraVan.Code.Utilities.GetSettings(Constants.Setting_Language, Defaults.Languages.En);
             if (string.IsNullOrEmpty(language))
-                language = VelraVan.Code.Utilities.GetSettings(Constants.Setting_Language, Defaults.Languages.En);
+                language = chosen;
             int count = 0;
             try
             {
@@ -77,7 +79,7 @@ namespace NorraTro.Peace.Code
             {
                 Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(), language);
             }
-            if (setCulture)
+            if (setCulture && language == chosen)
                 Instance.SetCulture(language);
             return count;
         }

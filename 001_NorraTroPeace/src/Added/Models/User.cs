@@ -61,6 +61,7 @@ namespace NorraTro.Peace.Models
         public int Increment { get; set; } = 1;
         public int Speed { get; set; } = 1;
         public int SortOrder { get; set; }
+        [Column("Available")] // the list reads Available; a delete clears IsActive
         public int IsActive { get; set; } = 1;
         public int IsFavourite { get; set; }
         public int IsSystem { get; set; }

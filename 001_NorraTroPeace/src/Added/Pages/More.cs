@@ -13,7 +13,7 @@ namespace NorraTro.Peace.UI
         // "Quran" row: the prayer times page
         private void StartPendingAction() => OpenPage(new PrayerTimings(), Defaults.Screen.Prayer);
 
-        // "Qibla" row: the azkaar links page
+        // "Azkar" row: the azkaar links page
         private void RunDeferredAction() => OpenPage(new AzkaarLinks(), Defaults.Screen.AzkaarLinks);
 
         // debug "Start": the intro pages

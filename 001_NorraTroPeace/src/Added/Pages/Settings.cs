@@ -118,6 +118,7 @@ namespace NorraTro.Peace.UI
                 var choice = lvChoiceLang.GetSelected(Defaults.ChoiceCategory.Language);
                 if (choice != null && choice.TitleKey != previous)
                 {
+                    TranslateResourceManager.Instance.SetCulture(choice.TitleKey);
                     TranslateResourceManager.LoadLocalization(false, true, choice.TitleKey);
                     Actions.SAction(Defaults.Screen.Settings, Defaults.ActionType.Settings, choice.TitleKey, Defaults.ActionSubType.Language, previous);
                     Code.Utilities.MarkPagesForReload();

@@ -19,7 +19,8 @@ namespace NorraTro.Peace.UI
         private double CurrentScrollY;
         private int DisplayType;
         private bool IsImportState;
-        private bool IsLoaded;
+        // the page's handlers ask under these names whether RefreshSettingsView has loaded the views (it sets isLoaded)
+        private bool IsLoaded => isLoaded;
         private bool IsPopupHelperVisible;
         private bool IsRightHandDirection;
         private bool IsRoadSetings;
@@ -27,7 +28,7 @@ namespace NorraTro.Peace.UI
         private bool IsThemeChanging;
         private bool _IsClosing;
         private bool _IsMenuLoading;
-        private bool _IsPageLoaded;
+        private bool _IsPageLoaded => isLoaded;
         private bool _IsThemeChanged;
         private bool _IsToggling;
         private const double _LyricsStepSize = 1;
@@ -40,7 +41,7 @@ namespace NorraTro.Peace.UI
         private bool isBusy;
         private bool isLoaded;
         private bool isLoadingPickers;
-        private bool isPageLoad;
+        private bool isPageLoad => isLoaded;
         private bool isPickerLoading;
         private bool isPopulatingPickers;
         private bool isProcessing;

@@ -285,7 +285,7 @@ namespace NorraTro.Peace.UI
                 }
                 if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var applicationResource))
                 {
-                    return applicationResource;
+                    return applicationResource is OnPlatform<string> onPlatform ? (string)onPlatform : applicationResource;
                 }
                 return null;
             }

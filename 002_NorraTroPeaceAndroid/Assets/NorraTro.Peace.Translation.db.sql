@@ -1,4 +1,4 @@
--- Quran translations (TranslationDatabase): English, Saheeh International, for the ayat in NorraTro_Peace.db.
+-- Quran translations (TranslationDatabase): English, Saheeh International, for the ayat in NorraTro.Peace.db.
 CREATE TABLE "Info" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,
   "Type" TEXT,

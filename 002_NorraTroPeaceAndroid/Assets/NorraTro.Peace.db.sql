@@ -74,8 +74,8 @@ CREATE TABLE "Ayat" (
 CREATE TABLE "Surah" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,
   "SurahId" INTEGER,
-  "SurahName" TEXT,
-  "SurahNameEn" TEXT,
+  "SurahName" TEXT NOT NULL DEFAULT '',
+  "SurahNameEn" TEXT NOT NULL DEFAULT '',
   "SurahOrder" INTEGER,
   "Ayats" INTEGER,
   "Rukus" INTEGER,
@@ -83,15 +83,15 @@ CREATE TABLE "Surah" (
   "JuzId" INTEGER,
   "PageNo" INTEGER,
   "SajdaNo" INTEGER,
-  "AlternateAr" TEXT,
-  "AlternateEn" TEXT,
-  "MeaningEn" TEXT,
-  "MeaningEnEx" TEXT,
-  "Info" TEXT,
-  "Remarks" TEXT,
+  "AlternateAr" TEXT NOT NULL DEFAULT '',
+  "AlternateEn" TEXT NOT NULL DEFAULT '',
+  "MeaningEn" TEXT NOT NULL DEFAULT '',
+  "MeaningEnEx" TEXT NOT NULL DEFAULT '',
+  "Info" TEXT NOT NULL DEFAULT '',
+  "Remarks" TEXT NOT NULL DEFAULT '',
   "AyatId" INTEGER,
-  "AyatStart" TEXT,
-  "AyatTextClean" TEXT,
+  "AyatStart" TEXT NOT NULL DEFAULT '',
+  "AyatTextClean" TEXT NOT NULL DEFAULT '',
   "IsJuzStart" INTEGER,
   "IsParaStart" INTEGER,
   "IsSurahStart" INTEGER
@@ -122,7 +122,7 @@ INSERT INTO "Ayat" ("Id", "SurahId", "AyatId", "AyahIdSurah", "JuzId", "PageNo",
 INSERT INTO "Ayat" ("Id", "SurahId", "AyatId", "AyahIdSurah", "JuzId", "PageNo", "HizbQuarterNo", "RukuNoJuz", "RukuNoSurah", "SajdaNo", "IsRuku", "IsPageEnd", "IsHizbQuarterEnd", "IsJuzStart", "IsJuzEnd", "IsSurahStart", "IsSurahEnd", "PauseMarkType", "AyatText", "AyatTextClean", "AyatTextSimple", "AyatTextSimpleEnhanced", "AyatStart", "Translation1") VALUES (6236, 114, 6, 6, 30, 604, 240, 39, 1, 0, 1, 1, 1, 0, 1, 0, 1, 0, 'مِنَ الْجِنَّةِ وَالنَّاسِ', 'من الجنة والناس', 'من الجنة والناس', 'مِنَ الْجِنَّةِ وَالنَّاسِ', 'من الجنة', 'From among the jinn and mankind."');
 INSERT INTO "Surah" ("SurahId", "SurahName", "SurahNameEn", "SurahOrder", "Ayats", "Rukus", "IsMadani", "JuzId", "PageNo", "SajdaNo", "AlternateAr", "AlternateEn", "MeaningEn", "AyatId", "AyatStart", "IsJuzStart", "IsParaStart", "IsSurahStart") VALUES (1, 'الفاتحة', 'Al-Fatihah', 5, 7, 1, 0, 1, 1, 0, 'أم الكتاب', 'Umm al-Kitab', 'The Opener', 1, 'بسم الله', 1, 1, 1);
 INSERT INTO "Surah" ("SurahId", "SurahName", "SurahNameEn", "SurahOrder", "Ayats", "Rukus", "IsMadani", "JuzId", "PageNo", "SajdaNo", "AlternateAr", "AlternateEn", "MeaningEn", "AyatId", "AyatStart", "IsJuzStart", "IsParaStart", "IsSurahStart") VALUES (112, 'الإخلاص', 'Al-Ikhlas', 22, 4, 1, 0, 30, 604, 0, 'التوحيد', 'At-Tawhid', 'The Sincerity', 1, 'قل هو', 0, 0, 1);
-INSERT INTO "Surah" ("SurahId", "SurahName", "SurahNameEn", "SurahOrder", "Ayats", "Rukus", "IsMadani", "JuzId", "PageNo", "SajdaNo", "AlternateAr", "AlternateEn", "MeaningEn", "AyatId", "AyatStart", "IsJuzStart", "IsParaStart", "IsSurahStart") VALUES (114, 'الناس', 'An-Nas', 21, 6, 1, 0, 30, 604, 0, NULL, NULL, 'Mankind', 1, 'قل أعوذ', 0, 0, 1);
+INSERT INTO "Surah" ("SurahId", "SurahName", "SurahNameEn", "SurahOrder", "Ayats", "Rukus", "IsMadani", "JuzId", "PageNo", "SajdaNo", "AlternateAr", "AlternateEn", "MeaningEn", "AyatId", "AyatStart", "IsJuzStart", "IsParaStart", "IsSurahStart") VALUES (114, 'الناس', 'An-Nas', 21, 6, 1, 0, 30, 604, 0, 'المعوذة', 'Al-Mu''awwidhah', 'Mankind', 1, 'قل أعوذ', 0, 0, 1);
 INSERT INTO "Juz" ("JuzId", "JuzName", "JuzNameEn", "Ayats", "SurahIdStart", "AyatIdStart", "SurahId", "AyatId", "HizbQuarterNo", "HizbQuarterNoPart", "Hizb", "Hizb1", "Hizb2", "AyatTextClean", "IsJuzStart", "IsParaStart", "MeaningEn") VALUES (1, 'الم', 'Alif Lam Mim', 148, 1, 1, 1, 1, 1, 1, 1, '1', '2', 'بسم الله الرحمن الرحيم', 1, 1, 'Alif Lam Mim');
 INSERT INTO "Juz" ("JuzId", "JuzName", "JuzNameEn", "Ayats", "SurahIdStart", "AyatIdStart", "SurahId", "AyatId", "HizbQuarterNo", "HizbQuarterNoPart", "Hizb", "Hizb1", "Hizb2", "AyatTextClean", "IsJuzStart", "IsParaStart", "MeaningEn") VALUES (30, 'عم', 'Amma', 564, 78, 1, 78, 1, 233, 1, 59, '59', '60', 'عم يتساءلون', 1, 1, 'About what');
 INSERT INTO "Info" ("Type", "TypeValue", "TypeValueInt", "IsActive") VALUES ('DbVersion', '1', 1, 1);
