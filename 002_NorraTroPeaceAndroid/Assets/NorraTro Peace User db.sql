@@ -29,8 +29,8 @@ CREATE TABLE "Recent" (
   "Configs" TEXT,
   "FocusId" INTEGER,
   "BookmarkInfo" TEXT,
-  "ReadType" TEXT,
-  "CreatedDate" INTEGER
+  "ReadType" TEXT GENERATED ALWAYS AS ("Type") VIRTUAL, -- the SQL's name of the recent's type
+  "CreatedDate" INTEGER GENERATED ALWAYS AS ("CreatedOnUtc") VIRTUAL
 );
 CREATE TABLE "Loog" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -109,7 +109,7 @@ CREATE TABLE "Bookmark" (
   "Begin" INTEGER,
   "End" INTEGER,
   "Number" TEXT,
-  "CreatedDate" INTEGER
+  "CreatedDate" INTEGER GENERATED ALWAYS AS ("CreatedOnUtc") VIRTUAL
 );
 CREATE TABLE "Tasbeeh" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,

@@ -391,6 +391,29 @@ namespace Android.App
                 d = new Xamarin.Forms.Internals.Dialog(DialogKind.Prompt, title, string.Join(Environment.NewLine, texts), Text(-2), Text(-1), buttons.Where(b => b.which != -2).Select(b => b.text).ToArray()) { Text = edit.Text, Placeholder = edit.Hint };
             else
                 d = new Xamarin.Forms.Internals.Dialog(DialogKind.Alert, title, string.Join(Environment.NewLine, texts), Text(-2), null, buttons.Where(b => b.which != -2).Select(b => b.text).ToArray());
+            var edits = view == null ? new List<Android.Widget.EditText>() : view.Descendants().OfType<Android.Widget.EditText>().ToList();
+            var radios = view == null ? new List<Android.Widget.RadioButton>() : view.Descendants().OfType<Android.Widget.RadioButton>().ToList();
+            if (edits.Count > 1 || radios.Count > 0)
+            {
+                // each edit text is typed into by its hint (or "edit1", "edit2", ...), each radio button picked by its text
+                d.TypeField = (name, value) =>
+                {
+                    int i = edits.FindIndex(x => string.Equals(x.Hint, name, StringComparison.OrdinalIgnoreCase) || name == "edit" + (edits.IndexOf(x) + 1));
+                    if (i < 0) return false;
+                    edits[i].Type(value);
+                    if (edits[i] == edit) d.Text = edits[i].Text;
+                    return true;
+                };
+                d.PickField = (name, item) =>
+                {
+                    var r = radios.FirstOrDefault(x => x.Text == item);
+                    if (r == null) return false;
+                    r.Checked = true;
+                    return true;
+                };
+                d.FieldLines = () => edits.Select((x, i) => "EditText edit" + (i + 1) + " (" + x.Hint + ") \"" + (x == edit ? d.Text : x.Text) + "\"")
+                    .Concat(radios.Select(x => "RadioButton " + (x.Checked ? "(x) " : "( ) ") + x.Text));
+            }
             shown = d;
             Dialogs.Show(d).ContinueWith(t => MainLoop.Post(() => Answered(d, edit, t.Result)));
         }

@@ -1,6 +1,7 @@
 // Stand-in for Android.Media of Mono.Android: the audio manager (volumes, ringer mode, audio focus handed between
 // its holders) and a media player that plays a file for its length as the device's clock moves (a WAV file's length
-// read from its header, any other sound taken as 5 seconds); nothing is heard.
+// read from its header, any other sound taken as 5 seconds; an address is fetched, and one that cannot be read reports an
+// error); nothing is heard.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -208,10 +209,32 @@ namespace Android.Media
         {
             if (string.IsNullOrEmpty(path)) throw new Java.IO.IOException("No data source");
             var isUrl = path.Contains("://") && !path.StartsWith("file://", StringComparison.OrdinalIgnoreCase);
-            if (isUrl) return 5000;
+            if (isUrl) return ReadDuration(Fetch(path));
             var file = path.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(path).LocalPath : path;
             if (!File.Exists(file)) throw new Java.IO.IOException("Cannot open " + path);
-            using (var r = new BinaryReader(File.OpenRead(file)))
+            using (var stream = File.OpenRead(file))
+                return ReadDuration(stream);
+        }
+
+        // A stream from an address is read as it is served; an address that cannot be read is an I/O error.
+        static System.IO.Stream Fetch(string url)
+        {
+            try
+            {
+                using (var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                using (var response = client.GetAsync(url).GetAwaiter().GetResult())
+                {
+                    if (!response.IsSuccessStatusCode) throw new Java.IO.IOException("Cannot open " + url + ": " + (int)response.StatusCode);
+                    return new MemoryStream(response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
+                }
+            }
+            catch (System.Net.Http.HttpRequestException ex) { throw new Java.IO.IOException("Cannot open " + url + ": " + ex.Message); }
+            catch (System.Threading.Tasks.TaskCanceledException) { throw new Java.IO.IOException("Cannot open " + url + ": timed out"); }
+        }
+
+        static int ReadDuration(System.IO.Stream stream)
+        {
+            using (var r = new BinaryReader(stream))
             {
                 if (r.BaseStream.Length < 12 || new string(r.ReadChars(4)) != "RIFF") return 5000;
                 r.ReadInt32();

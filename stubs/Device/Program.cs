@@ -119,6 +119,9 @@ namespace Device
                 case "submit": return DeviceScreen.Submit(rest);
                 case "toggle": return DeviceScreen.Toggle(rest);
                 case "pick": return DeviceScreen.Pick(first, second);
+                case "drag":
+                    int to = rest.LastIndexOf(' ');
+                    return to < 0 ? "drag TEXT POSITION" : DeviceScreen.Drag(rest.Substring(0, to), int.Parse(rest.Substring(to + 1), CultureInfo.InvariantCulture));
                 case "slide": return DeviceScreen.Slide(first, double.Parse(second, CultureInfo.InvariantCulture));
                 case "answer": return DeviceScreen.Answer(rest);
                 case "back": Android.App.DeviceHost.Back(); return null;
@@ -126,6 +129,18 @@ namespace Device
                     DeviceClock.Advance(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture)));
                     return null;
                 case "broadcast": Android.App.DeviceHost.Broadcast(rest); return null;
+                case "push":
+                    // KEY=VALUE pairs; a word without '=' goes on with the value before it
+                    var push = new System.Collections.Generic.Dictionary<string, object>();
+                    string key = null;
+                    foreach (var word in rest.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        int eq = word.IndexOf('=');
+                        if (eq > 0) push[key = word.Substring(0, eq)] = word.Substring(eq + 1);
+                        else if (key != null) push[key] += " " + word;
+                    }
+                    Plugin.FirebasePushNotification.FirebasePushNotificationManager.DeliverForDevice(push);
+                    return null;
                 case "location":
                     Xamarin.Essentials.DeviceFeed.SetLocation(double.Parse(first, CultureInfo.InvariantCulture), double.Parse(second, CultureInfo.InvariantCulture));
                     return null;

@@ -196,6 +196,10 @@ namespace Xamarin.Forms.Internals
         public string[] Buttons { get; }
         public string Text { get; set; }
         public string Placeholder { get; set; }
+        // a dialog made of several fields (a native view): typing and picking by the field's name, its lines on the screen
+        public Func<string, string, bool> TypeField { get; set; }
+        public Func<string, string, bool> PickField { get; set; }
+        public Func<IEnumerable<string>> FieldLines { get; set; }
         internal readonly TaskCompletionSource<string> Result = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
 
         public IEnumerable<string> AllButtons => Buttons.Concat(Cancel != null ? new[] { Cancel } : new string[0]);

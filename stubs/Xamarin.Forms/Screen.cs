@@ -50,6 +50,7 @@ namespace Xamarin.Forms.Internals
                 if (d.Kind == DialogKind.Prompt) sb.Append(" \"").Append(d.Text).Append("\"");
                 foreach (var b in d.AllButtons) sb.Append(" [").Append(b).Append("]");
                 sb.AppendLine();
+                if (d.FieldLines != null) foreach (var line in d.FieldLines()) sb.Append("  ").AppendLine(line);
             }
             lock (_notices)
             {
@@ -265,7 +266,7 @@ namespace Xamarin.Forms.Internals
         public static string Type(string name, string text)
         {
             var d = Dialogs.Top;
-            if (d != null && d.Kind == DialogKind.Prompt) { d.Text = text; return null; }
+            if (d != null && d.Kind == DialogKind.Prompt) { if (d.TypeField == null || !d.TypeField(name, text)) d.Text = text; return null; }
             var (e, _) = Find(name, false);
             if (e == null) return "no field named \"" + name + "\"";
             if (e is InputView iv) { if (!iv.IsEnabled || iv.IsReadOnly) return "\"" + name + "\" is read-only"; iv.Focus(); iv.Text = text; return null; }
@@ -316,8 +317,27 @@ namespace Xamarin.Forms.Internals
             return "\"" + name + "\" cannot be toggled";
         }
 
+        // drags the list item showing text (or named so) to position (1 based) in the list that holds it: a list with MoveItem(from, to)
+        public static string Drag(string text, int position)
+        {
+            var (e, path) = Find(text);
+            if (e == null) return "nothing named or showing \"" + text + "\"";
+            for (int i = path.Length - 1; i > 0; i--)
+            {
+                var move = path[i - 1].GetType().GetMethod("MoveItem", new[] { typeof(int), typeof(int) });
+                if (move == null) continue;
+                int from = Children(path[i - 1]).ToList().IndexOf(path[i]);
+                if (from < 0) continue;
+                move.Invoke(path[i - 1], new object[] { from, position - 1 });
+                return null;
+            }
+            return "\"" + text + "\" is not in a list that can be reordered";
+        }
+
         public static string Pick(string name, string item)
         {
+            var dialog = Dialogs.Top;
+            if (dialog?.PickField != null) return dialog.PickField(name, item) ? null : "\"" + item + "\" is not in the dialog";
             var (e, _) = Find(name, false);
             if (e == null) return "nothing named \"" + name + "\"";
             if (e is Picker pk)

@@ -375,7 +375,7 @@ namespace Localization
         public static string CheckRemoteSettingsName() => "CheckRemoteSettings";
         public static string ChoicesGroupName() => "choicesGroup";
         public static string ChoicesStackName() => "choicesStack";
-        public static string ChoiceTitleSettingKey() => "AzkaarChoice";
+        public static string ChoiceTitleSettingKey() => "AzkaarFromHadith";
         public static string CityCaptionKey() => "City";
         public static string CityIconAutomationName() => "cityIcon";
         public static string CityValueKey() => "SelectCityDots";
@@ -446,7 +446,7 @@ namespace Localization
         public static string FavouriteButtonAutomationName() => "favouriteButton";
         public static string FavouriteButtonName() => "favouriteButton";
         public static string FavouriteCategoryKey() => "Favourite";
-        public static string FavouriteChoiceClassId() => "Favourite";
+        public static string FavouriteChoiceClassId() => "AzkaarFromFavourite";
         public static string FavouriteChoiceFontSize() => "Small";
         public static string FavouriteChoiceText() => "★";
         public static string FavouriteLabel() => ", Favourite: ";
@@ -460,7 +460,7 @@ namespace Localization
         public static string FileLengthSeparator() => ", User Db Length: ";
         public static string FileNameAttribute() => "fileName";
         public static string FilterStackName() => "filterStack";
-        public static string FirstChoiceClassId() => "First";
+        public static string FirstChoiceClassId() => "AzkaarFromHadith";
         public static string FirstChoiceKey() => "DuaAzkaar";
         public static string FirstColumnWidth() => "40";
         public static string FirstIconName() => "firstIcon";
@@ -823,7 +823,7 @@ namespace Localization
         public static string QT() => "LikeOnFacebook";
         public static string Qt() => "TextArabicSimple";
         public static string QueueImageName() => "queueImage";
-        public static string QuranChoiceClassId() => "Quran";
+        public static string QuranChoiceClassId() => "AzkaarFromQuran";
         public static string QuranChoiceKey() => "FromQuran";
         public static string Ra() => "No";
         public static string RD() => "0";
@@ -1138,7 +1138,7 @@ namespace Localization
         public static string Xf() => " ORDER BY [SurahId]";
         public static string XG() => "SELECT * FROM [Azkaars] WHERE [IsActive] = 1 ORDER BY [OrderNo]";
         public static string Xg() => "SELECT * FROM [Azkaars] ORDER BY [AzkaarId] DESC LIMIT 1";
-        public static string XH() => "SELECT * FROM [Azkaars] WHERE [Category] = 'Morning' ORDER BY [OrderNo]";
+        public static string XH() => "SELECT * FROM [Azkaars] WHERE [Category] = 'Hadith' ORDER BY [OrderNo]";
         public static string Xh() => "SELECT * FROM [Azkaars] WHERE [AzkaarId] <= ";
         public static string XI() => " ORDER BY [OrderNo]";
         public static string Xi() => "SELECT * FROM [Translators] WHERE [IsActive] = 1 ORDER BY [OrderNo]";
@@ -1150,9 +1150,14 @@ namespace Localization
         public static string Xl() => "GetTranslations";
         public static string XM() => " FROM [Translations] WHERE [SurahId] = ? ORDER BY [AyahIdSurah]";
         public static string Xm() => "GetTranslationsByKey";
-        public static string XN() => "SELECT * FROM [Translations] WHERE [SurahId] = ";
-        public static string Xn() => " AND [AyatId] = ";
-        public static string XO() => "";
+        // The Quran search (GetTranslationsByPair): XN + the results' order + Xn + the search markup
+        // (' (<span data-word="LANGUAGE">WORD</span>)', Utilities.BuildSearchMarkup) + XO. The order names the search
+        // engine's columns and stays a comment; the markup's first word is looked for in the Arabic text (AyatTextClean)
+        // when its language is Arabic, else in the translation, in the order of the ayat.
+        public static string XN() => "SELECT [T].* FROM [Translations] AS [T] /* ";
+        public static string Xn() => " */, (SELECT '";
+        public static string XO() => "' AS [M]) AS [Q] WHERE instr(lower(CASE WHEN instr([Q].[M], '\"Arabic\"') > 0 THEN [T].[AyatTextClean] ELSE [T].[Translation1] END), "
+            + "substr([Q].[M], instr([Q].[M], '\">') + 2, instr([Q].[M], '</span>') - instr([Q].[M], '\">') - 2)) > 0 ORDER BY [T].[AyatIdId]";
         public static string Xo() => "SELECT * FROM [Translators] ORDER BY [OrderNo]";
         public static string xp() => "SubscribeToMessages";
         public static string xq() => "alafasy";

@@ -323,7 +323,7 @@ namespace Localization
         public static string GetString3325() => "Language";
         public static string GetString3340() => "ContentDbVersionApplied";
         public static string GetString3341() => "TranslationDbVersionApplied";
-        public static string GetString3422() => "SpanFontSize";
+        public static string GetString3422() => "FontSize";
         public static string GetString3424() => "LabelFontSize";
         public static string GetString3428() => "ShowAllLabels";
         public static string GetString3434() => "ShowPageFrame";

@@ -213,8 +213,8 @@ namespace Localization
         public static string StringAt979() => "#A5D6A7";
         public static string StringAt980() => "#FAFAFA";
         public static string StringAt981() => "#BDBDBD";
-        public static string StringAt982() => "bullet_image_on.png";
-        public static string StringAt983() => "bullet_image_off.png";
+        public static string StringAt982() => "bullet_image_off.png";
+        public static string StringAt983() => "bullet_image_on.png";
         public static string StringAt984() => "minus.png";
         public static string StringAt985() => "plus.png";
         public static string StringAt986() => "arrow_next.png";

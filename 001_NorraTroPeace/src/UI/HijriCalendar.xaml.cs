@@ -34,7 +34,7 @@ namespace NorraTro.Peace.UI
                 {
                     HorizontalOptions = LayoutOptions.Start
                 };
-                date.SetBinding(Label.TextProperty, new Binding("Date"));
+                date.SetBinding(Label.TextProperty, new Binding("GregorianDate"));
                 date.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString(StringTable.GetString270()));
                 date.SizeChanged += Owner.OnZoomChanged;
                 grid.Children.Add(date, 0, 0);
@@ -43,7 +43,7 @@ namespace NorraTro.Peace.UI
                 {
                     HorizontalOptions = LayoutOptions.End
                 };
-                day.SetBinding(Label.TextProperty, new Binding("Day"));
+                day.SetBinding(Label.TextProperty, new Binding("HijriDateShort"));
                 day.SetValue(VisualElement.FlowDirectionProperty, new FlowDirectionConverter().ConvertFromInvariantString(StringTable.GetString590()));
                 day.SetBinding(Label.FontFamilyProperty, ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "FontFamilyLight" }).ProvideValue(null));
                 day.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString(StringTable.acc()));
@@ -54,7 +54,7 @@ namespace NorraTro.Peace.UI
                 {
                     HorizontalOptions = LayoutOptions.Start
                 };
-                fore.SetBinding(Label.TextProperty, new Binding("Time.Fore"));
+                fore.SetBinding(Label.TextProperty, new Binding("GregorianDay"));
                 fore.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString(StringTable.GetString270()));
                 fore.SizeChanged += Owner.OnZoomChanged;
                 grid.Children.Add(fore, 0, 1);
@@ -63,7 +63,7 @@ namespace NorraTro.Peace.UI
                 {
                     HorizontalOptions = LayoutOptions.End
                 };
-                predawn.SetBinding(Label.TextProperty, new Binding("Time.Predawn"));
+                predawn.SetBinding(Label.TextProperty, new Binding("HijriDay"));
                 predawn.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString(StringTable.acc()));
                 predawn.SizeChanged += Owner.OnZoomChanged;
                 grid.Children.Add(predawn, 1, 1);

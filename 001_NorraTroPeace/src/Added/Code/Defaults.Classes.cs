@@ -43,7 +43,7 @@ namespace NorraTro.Peace.Code
             public const string FontNaskhB = "FontNaskhB";
             public const string FontNoor = "FontNoor";
             public const string FontSystem = "FontSystem";
-            public const string IsReciterVoiceChangedKey = "IsReciterVoiceChanged";
+            public const string IsReciterVoiceChangedKey = ConfigKeys.AudioVoice;   // the chosen reciter (read by GetAudioVoiceSetting)
             public const string ReadingContinuous = "ReadingContinuous";
             public const string ReadingLine = "ReadingLine";
             public const string ScrollContinuous = "ScrollContinuous";
@@ -52,7 +52,7 @@ namespace NorraTro.Peace.Code
             public const string TextSimple = "TextSimple";
             public const string TextUthmani = "TextUthmani";
             public const string UrUsmani = "UrUsmani";
-            public const string VoiceAlafasy = "VoiceAlafasy";
+            public const string VoiceAlafasy = "Alafasy";   // the default reciter key (callers strip a "voice" prefix)
         }
 
         // Language codes of the app and of the hadith databases.

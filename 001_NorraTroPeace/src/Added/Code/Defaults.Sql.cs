@@ -21,8 +21,8 @@ namespace NorraTro.Peace.Code
      * The reading page's query (QuranDatabase.FilterAyats*, LoadSurahAyats) is built as
      *   sqlGetAyatByWord{Ar|En|_En_Latin} ("SELECT a.*") + [the filter setting, "" by default] + [StringTable.Wc()]
      *   + the translation columns that AyatList.BuildTranslationSettings makes (select-list text, may be empty)
-     *   + sqlGetAyatByWord_Order (" FROM Ayat a WHERE a.") + _Next ("JuzId = ? ...", a juz) or _Prev ("SurahId = ? ...", a surah);
-     * its one parameter is the surah or juz id. QuranDatabase.SearchAyats* end with StringTable.WD() instead, which must hold the
+     *   + sqlGetAyatByWord_Order (" FROM Ayat a WHERE a.") + _Next ("JuzId = ? ...", a juz) or _Prev (the same juz, opened at
+     * a hizb quarter: SetupPage's only callers pass a juz id to both); its one parameter is the juz id. QuranDatabase.SearchAyats* end with StringTable.WD() instead, which must hold the
      * " FROM Ayat a WHERE a.SurahId = ?" part.
      */
     public static partial class Defaults
@@ -36,7 +36,7 @@ namespace NorraTro.Peace.Code
 
         // juzs with their first ayah; the hizb quarters (one row for each quarter's first ayah); the juz table as is
         public const string sqlGetJuzsAr = "SELECT j.*, a.SurahId, a.AyatId, a.AyatTextClean, a.IsJuzStart, a.IsJuzStart AS IsParaStart, a.HizbQuarterNo FROM Juz j LEFT JOIN Ayat a ON a.SurahId = j.SurahIdStart AND a.AyatId = j.AyatIdStart ORDER BY j.JuzId";
-        public const string sqlGetJuzsArWithSurah = "SELECT j.Id, j.JuzId, j.JuzName, j.JuzNameEn, j.Ayats, j.Rukus, j.SurahIdStart, j.AyatIdStart, s.SurahName AS Remarks, s.SurahNameEn AS AlternateEn, a.SurahId, a.AyatId, a.AyatTextClean, a.IsJuzStart, a.IsJuzStart AS IsParaStart, a.HizbQuarterNo, (a.HizbQuarterNo - 1) / 4 + 1 AS Hizb, (a.HizbQuarterNo - 1) % 4 + 1 AS HizbQuarterNoPart FROM Ayat a JOIN Juz j ON j.JuzId = a.JuzId JOIN Surah s ON s.SurahId = a.SurahId WHERE a.Id IN (SELECT MIN(Id) FROM Ayat WHERE AyatId > 0 GROUP BY HizbQuarterNo) ORDER BY a.Id";
+        public const string sqlGetJuzsArWithSurah = "SELECT j.Id, j.JuzId, j.JuzName, j.JuzNameEn, j.Ayats, j.Rukus, j.SurahIdStart, j.AyatIdStart, IFNULL(s.SurahName, '') AS Remarks, IFNULL(s.SurahNameEn, '') AS AlternateEn, IFNULL(j.AlternateAr, '') AS AlternateAr, IFNULL(j.MeaningEn, '') AS MeaningEn, IFNULL(j.MeaningEnEx, '') AS MeaningEnEx, IFNULL(j.Info, '') AS Info, a.SurahId, a.AyatId, a.AyatTextClean, a.IsJuzStart, a.IsJuzStart AS IsParaStart, a.HizbQuarterNo, (a.HizbQuarterNo - 1) / 4 + 1 AS Hizb, (a.HizbQuarterNo - 1) % 4 + 1 AS HizbQuarterNoPart FROM Ayat a JOIN Juz j ON j.JuzId = a.JuzId JOIN Surah s ON s.SurahId = a.SurahId WHERE a.Id IN (SELECT MIN(Id) FROM Ayat WHERE AyatId > 0 GROUP BY HizbQuarterNo) ORDER BY a.Id";
         public const string sqlGetJuzsEn = "SELECT * FROM Juz ORDER BY JuzId";
 
         // ayahs (the parameters are what the callers of QuranDatabase pass)
@@ -72,7 +72,7 @@ namespace NorraTro.Peace.Code
         public const string sqlGetAyatByWordSearchQuranTextEn = "";
         public const string sqlGetAyatByWord_Order = " FROM Ayat a WHERE a.";
         public const string sqlGetAyatByWord_Order_Next = "JuzId = ? ORDER BY a.Id";
-        public const string sqlGetAyatByWord_Order_Prev = "SurahId = ? ORDER BY a.AyatId";
+        public const string sqlGetAyatByWord_Order_Prev = "JuzId = ? ORDER BY a.Id";
 
         // settings keys of the search filters that may replace the ones above, and their defaults (empty: use the above)
         public const string SearchFilterJoinAr = "SearchFilterJoinAr";

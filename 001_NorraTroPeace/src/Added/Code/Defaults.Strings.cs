@@ -49,7 +49,7 @@ namespace NorraTro.Peace.Code
             public const string ScrollTypeKey = "ScrollType";
             public const string ShowDuaKey = "ShowDua";
             public const string ShowSajdahKey = "ShowSajdah";
-            public const string UrFontSizeKey = "UrFontSize";
+            public const string UrFontSizeKey = "FontSize";
 
             // resource keys (Utilities.GetResourceLng / VelraVan.Code.Utilities.GetResource)
             public const string AppAwakeOffToastInfoKey = "AppAwakeOffToastInfo";

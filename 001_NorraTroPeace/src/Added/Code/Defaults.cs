@@ -93,7 +93,7 @@ namespace NorraTro.Peace.Code
         public static string KeyVerSurah = "1";
         public static string oi = "1";
         public const string Os = "Content";
-        public const string Or = "";
+        public const string Or = TranslationDbVersion;
         public const string Oq = "";
 
         // ---- hadith defaults ----
@@ -212,7 +212,7 @@ namespace NorraTro.Peace.Code
         public static string Ps = "appmarket://details?id=com.norratro.peace";   // AppGallery (app, then web)
         public static string PT = "https://appgallery.huawei.com/app/com.norratro.peace";
         public static int Ra = 0;   // launches before the database sections of the settings show
-        public static string PV = "https://127.0.0.1/audio/";
+        public static string PV = "/Audio/";   // the recitation files' folder under the app's files folder
         public static string PX = "{1}/{0}.mp3";
         public static string Pr = "mailto:support@norratro.example";
         public static string QA = "0,0,0";
@@ -457,16 +457,31 @@ namespace NorraTro.Peace.Code
             Tuple.Create("ar_muyassar", Languages.Ar, "التفسير الميسر"),
         };
 
-        // The translators (key, language, name); with includeAll the list as shipped, else those of the current language.
+        // The translators (key, language, name); with includeAll all of them, else those of the current language.
         public static List<Tuple<string, string, string>> A(bool includeAll)
         {
-            return includeAll ? translators.ToList() : translators.Where(t => t.Item2 == CurrentAppLangPrimary).ToList();
+            var all = Translators();
+            return includeAll ? all : all.Where(t => t.Item2 == CurrentAppLangPrimary).ToList();
+        }
+
+        // the shipped translators, then those the server added to the translation database (DbMaintenance.SyncTranslators)
+        private static List<Tuple<string, string, string>> Translators()
+        {
+            var all = translators.ToList();
+            try
+            {
+                foreach (var t in global::Data.TranslationDatabase.GetInstance().GetAllTranslators())
+                    if (t.IsActive == 1 && !all.Any(x => x.Item3 == t.TranslatorEn))
+                        all.Add(Tuple.Create(t.TranslatorKey, t.Language, t.TranslatorEn));
+            }
+            catch { }
+            return all;
         }
 
         // Is the translator's language written right to left.
         public static bool C(string translatorKey)
         {
-            var t = translators.FirstOrDefault(x => x.Item1 == translatorKey);
+            var t = Translators().FirstOrDefault(x => x.Item1 == translatorKey);
             return t != null && (t.Item2 == Languages.Ar || t.Item2 == Languages.Ur);
         }
 
@@ -478,12 +493,12 @@ namespace NorraTro.Peace.Code
 
         public static string GetRecitationName(string translatorKey)
         {
-            return translators.FirstOrDefault(x => x.Item1 == translatorKey)?.Item3 ?? string.Empty;
+            return Translators().FirstOrDefault(x => x.Item1 == translatorKey)?.Item3 ?? string.Empty;
         }
 
         public static string GetRecitersCode(string translatorName)
         {
-            return translators.FirstOrDefault(x => x.Item3 == translatorName)?.Item1 ?? string.Empty;
+            return Translators().FirstOrDefault(x => x.Item3 == translatorName)?.Item1 ?? string.Empty;
         }
 
         // The name of a language code as the search language choices show it.

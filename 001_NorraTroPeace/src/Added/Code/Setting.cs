@@ -7,7 +7,8 @@ namespace NorraTro.Peace.Data
         public const string LastRukuQuran = "LastRukuQuran";
         public const string LastJuzQuran = "LastJuzQuran";
         public const string LastAyatIdQuran = "LastAyatIdQuran";
-        public const string Search_Settings_TextType = "Search_Settings_TextType";
+        // the search language: written on a choice and a search, read by the page as it opens (SearchLanguage)
+        public const string Search_Settings_TextType = "SearchLanguage";
         public const string Search_Settings_NumberofRecords = "Search_Settings_NumberofRecords";
         public const string Search_Settings_NumberofCharacters = "Search_Settings_NumberofCharacters";
         public const string ShowFullSubText = "ShowFullSubText";

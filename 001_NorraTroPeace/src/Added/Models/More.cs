@@ -55,7 +55,7 @@ namespace NorraTro.Peace.Models
         public long ModifiedOn { get; set; }
         public long ModifiedOnUtc { get; set; }
         [Ignore]
-        public bool IsExpended { get; set; }
+        public bool IsExpended { get; set; } = true; // the page starts expanded (Azkaar.isExpanded)
         [Ignore]
         public int IsAudioPlaying { get; set; }
         [Ignore]

@@ -154,6 +154,26 @@ namespace NorraTro.Peace.UI
         // the chapters list again
         private void LoadHadithsAsync3() => RefreshBooksAsync(true);
 
+        // the hadith languages popup, which nothing else opens: its switches choose the texts the hadith cells show;
+        // when it closes with a change, the hadiths are bound again so each cell applies them
+        private async void OpenLanguagePopup(object sender, EventArgs e)
+        {
+            try
+            {
+                ReturnFromLanguagePopup = true;
+                var popup = new HadithLanguagePopup();
+                await Code.Utilities.PushPopupAsync(popup);
+                await popup.PopupClosedTask;
+                UpdateListsVisibility();
+                if (CurrentHadiths != null)
+                    ApplyListState(true, false);
+            }
+            catch (Exception ex)
+            {
+                Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
+            }
+        }
+
         // the hadiths list read again from the database
         private void RefreshDataAsync()
         {

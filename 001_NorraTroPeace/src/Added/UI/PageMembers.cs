@@ -262,15 +262,61 @@ namespace NorraTro.Peace.UI
             internal Azkaar Owner;
             internal object[] Arguments;
 
-            /// <summary>A dhikr: its heading, its Arabic text, its translation and its reference.</summary>
+            /// <summary>A dhikr: its heading (tap: expand or collapse), its text with the count left (tap: one less),
+            /// its footer and its reference; the menu marks it favourite or shares it. OnCellAppearing finds the views by name.</summary>
             internal object LoadTemplate()
             {
-                var stack = new StackLayout { Padding = new Thickness(10, 5), Spacing = 2 };
-                stack.Children.Add(Bound(new Label { FontAttributes = FontAttributes.Bold }, nameof(Models.Azkaars.HeaderEn)));
-                stack.Children.Add(Bound(new Label { HorizontalTextAlignment = TextAlignment.End }, nameof(Models.Azkaars.TextAr)));
-                stack.Children.Add(Bound(new Label(), nameof(Models.Azkaars.TextEn)));
-                stack.Children.Add(Bound(new LabelDescription(), nameof(Models.Azkaars.Reference)));
-                return new ViewCell { View = stack };
+                var cell = new ViewCell();
+                var scope = new NameScope();
+                NameScope.SetNameScope(cell, scope);
+                T Named<T>(T element, string name) where T : Element
+                {
+                    ((INameScope)scope).RegisterName(name, element);
+                    element.StyleId = name;
+                    return element;
+                }
+                cell.Appearing += Owner.OnCellAppearing;
+                cell.ContextActions.Add(Menu(Code.Utilities.GetResourceLng("Favourite"), Owner.ToggleFavourite));
+                cell.ContextActions.Add(Menu(Code.Utilities.GetResourceLng("Share"), Owner.ShareItem));
+
+                var header = new StackLayout { Orientation = StackOrientation.Horizontal };
+                header.GestureRecognizers.Add(Tap(Owner.HandleHeaderTap));
+                header.Children.Add(Bound(new Label(), nameof(Models.Azkaars.OrderNoBind)));
+                header.Children.Add(Bound(new Label { FontAttributes = FontAttributes.Bold, HorizontalOptions = LayoutOptions.StartAndExpand }, nameof(Models.Azkaars.HeaderEn)));
+                var favourite = Named(new ImageButtonCustom { HeightRequest = 22 }, "ImgFavourite");
+                favourite.SetBinding(ImageButton.SourceProperty, nameof(Models.Azkaars.ImgFavourite));
+                favourite.SetBinding(ImageButton.CommandParameterProperty, ".");
+                favourite.Clicked += Owner.OnFavouriteToggled;
+                header.Children.Add(favourite);
+
+                var main = Named(new StackLayout { Spacing = 2 }, "stackMain");
+                main.GestureRecognizers.Add(Tap(Owner.OnStackDecreaseTapped));
+                main.Children.Add(Named(Bound(new Label { HorizontalTextAlignment = TextAlignment.End }, nameof(Models.Azkaars.TextAr)), "lblCount"));
+                main.Children.Add(Bound(new Label(), nameof(Models.Azkaars.TextEn)));
+                main.Children.Add(Named(Bound(new Label { FontAttributes = FontAttributes.Bold, HorizontalOptions = LayoutOptions.Center }, nameof(Models.Azkaars.CountsBind)), "lblCountBtn"));
+
+                var footer = Named(new StackLayout(), "stackFooter");
+                footer.Children.Add(Bound(new Label(), nameof(Models.Azkaars.FooterAr)));
+                var reference = Named(new StackLayout(), "stackReference");
+                reference.Children.Add(Bound(new LabelDescription(), nameof(Models.Azkaars.ReferenceBind)));
+
+                cell.View = new StackLayout { Padding = new Thickness(10, 5), Spacing = 2, Children = { header, main, footer, reference } };
+                return cell;
+            }
+
+            private static MenuItem Menu(string text, System.EventHandler clicked)
+            {
+                var item = new MenuItem { Text = text };
+                item.SetBinding(MenuItem.CommandParameterProperty, ".");
+                item.Clicked += clicked;
+                return item;
+            }
+
+            private static TapGestureRecognizer Tap(System.EventHandler tapped)
+            {
+                var tap = new TapGestureRecognizer();
+                tap.Tapped += tapped;
+                return tap;
             }
 
             private static Label Bound(Label label, string path)
@@ -325,6 +371,9 @@ namespace NorraTro.Peace.Controls
 {
     public partial class HadithLanguagePopup
     {
+        // its Close button: CloseHadithLanguagePopup saves the choices and removes the popup (back is kept by the popup itself)
+        private void OnCloseClicked(object sender, System.EventArgs e) => CloseHadithLanguagePopup();
+
         /// <summary>Shows the popup busy (or not) while it closes and saves, from any thread.</summary>
         private void RefreshOnMainThread(bool isBusy)
         {

@@ -128,7 +128,8 @@ namespace NorraTro.Peace.Controls
         internal const string strSajdaFilter1 = "SearchSajdaFilter1";
         internal const string strSajdaFilter2 = "SearchSajdaFilter2";
         internal const string strPageFilterId = "SearchPageFilterId";
-        internal const string strJuz = "Juz";
+        // the key of a picked juz start in the juz/hizb picker: its callers read the key as the hizb quarter, -1 the whole juz
+        internal const string strJuz = "-1";
         internal const string strHtmlNextLine = "<br>";
         internal const string strHeadingDesc = "HeadingDescription";
         internal const string strTableItemJuz = "stkJuz";

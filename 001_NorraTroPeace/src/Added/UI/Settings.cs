@@ -35,7 +35,7 @@ namespace NorraTro.Peace.UI
         private int _MultiReciterType;
         private double _myPreviousPosition;
         private const double _step = 1;
-        private bool allowEvent;
+        private bool allowEvent => isLoaded;
         private double contentTop;
         private bool hasPendingChange;
         private bool isBusy;

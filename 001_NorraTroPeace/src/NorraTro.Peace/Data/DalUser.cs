@@ -78,7 +78,7 @@ namespace NorraTro.Peace.Data
         }
         internal List<Models.Syncer> GetSyncersFiltered(string query)
         {
-            string escQuery = "SELECT * FROM Syncer WHERE Query ==?";
+            string escQuery = "SELECT * FROM Syncer WHERE IdSync ==?";
             return conn.Query<Syncer>(escQuery, query);
         }
         internal int ExecuteSql(string execQuery)
@@ -585,7 +585,7 @@ namespace NorraTro.Peace.Data
         }
         internal List<SyncerHadiths> GetSyncerHadithsByName(string query)
         {
-            string escQuery = "SELECT * FROM SyncerHadiths WHERE Query ==?";
+            string escQuery = "SELECT * FROM SyncerHadiths WHERE IdSync ==?";
             return conn.Query<SyncerHadiths>(escQuery, query);
         }
         internal int ExecuteHadithSql(string execQuery)

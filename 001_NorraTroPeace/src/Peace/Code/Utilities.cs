@@ -484,25 +484,18 @@ namespace NorraTro.Peace.Code
         {
             try
             {
-                switch (screen.ToString())
+                NavigationPage navPage = new NavigationPage(new UI.WebViewBrowser(screen, title, subtitle, allowBack, showToolbar, url, showNavigation, showMenu, showHeader))
                 {
-                    case "Main":
-                        break;
-                    case "Radio":
-                        break;
-                    case "Maintenance":
-                        break;
-                    case "Game":
-                        break;
-                    case "Settings":
-                        break;
-                    default:
-                        break;
-                }
+                    BarBackgroundColor = (Color)GetThemeColor(true),
+                    BarTextColor = GetContrastTextColor()
+                };
+                MainNavigationPage = navPage;
+                await navigation.PushModalAsync(navPage, true);
                 return true;
             }
-            catch
+            catch (Exception e)
             {
+                WriteLog(e, GetCurrentMethod());
             }
             return false;
         }

@@ -15,7 +15,7 @@ using static NorraTro.Peace.Code.Utilities;
 
 namespace NorraTro.Peace.Droid.Code
 {
-    public class AudioPlayerWrapper
+    public partial class AudioPlayerWrapper
     {
         private static AudioPlayer AudioPlayer;
         private static bool LoopMode = true;

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace NorraTro.Peace.Tests
+{
+    [Collection("device")]
+    public class QuranReadingTests
+    {
+        // A phone past the intro, with the English translation picked (the first translation setting holds the translator's key)
+        // and the given settings (key, value, ...).
+        internal static string PhoneWithTranslation(params string[] settings)
+        {
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            Phone.Run(data, "screen");
+            var prefs = Path.Combine(data, "preferences.json");
+            var json = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
+            json["Reciter1"] = "en_sahih";
+            for (int i = 0; i + 1 < settings.Length; i += 2)
+                json[settings[i]] = settings[i + 1];
+            File.WriteAllText(prefs, json.ToJsonString());
+            return data;
+        }
+
+        [Fact]
+        public void SurahListOpensAlFatihaWithTranslationAndJuzOneOpens()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\nback\ntap Juz\ntap Alif Lam Mim").Split("\n\n");
+
+            Assert.Contains("An-Nas", screens[0]);
+            Assert.Contains("AyatList", screens[1]);
+            Assert.Contains("Label - 7", screens[1]);
+            Assert.Contains("صِرَاطَ الَّذِينَ أَنْعَمْتَ", screens[1]);
+            Assert.Contains("The path of those upon whom You have bestowed favor", screens[1]);
+            Assert.Contains("SurahList", screens[2]);
+            Assert.Contains("Alif Lam Mim", screens[3]);
+            Assert.Contains("In the name of Allah, the Entirely Merciful", screens[4]);
+        }
+
+        [Fact]
+        public void SurahNumberNotInTheAssetListsNoSurah()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "type searchBarMain 112\ntype searchBarMain 999").Split("\n\n");
+
+            Assert.Contains("Al-Ikhlas", screens[1]);
+            Assert.DoesNotContain("Al-Fatihah", screens[1]);
+            Assert.DoesNotContain("ViewCell", screens[2]);
+            Assert.Contains("searchBarMain", screens[2]);
+        }
+    }
+}

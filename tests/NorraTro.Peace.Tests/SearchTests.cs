@@ -1,0 +1,46 @@
+using System;
+using Xunit;
+
+namespace NorraTro.Peace.Tests
+{
+    [Collection("device")]
+    public class SearchTests
+    {
+        // English is offered as a search language when it is one of the reader's languages (Language1st).
+        static string Phone() => QuranReadingTests.PhoneWithTranslation("Language1st", "en");
+
+        [Fact]
+        public void EnglishWordListsItsAyatAndOpensTheTappedOne()
+        {
+            var screens = NorraTro.Peace.Tests.Phone.Run(Phone(),
+                "tap Search\ntap English\ntype searchEntry merciful\nsubmit searchEntry\ntap The Entirely <b>Merciful,</b> the Especially <b>Merciful,</b>").Split("\n\n");
+
+            var results = screens[4].Substring(screens[4].IndexOf("resultsList"));
+            Assert.Contains("Label - 1\n                Label - 1\n", results);
+            Assert.Contains("Label - 1\n                Label - 3\n", results);
+            Assert.DoesNotContain("Sovereign", results);
+            Assert.StartsWith("AyatList", screens[5].TrimStart());
+            Assert.Contains("The Entirely Merciful, the Especially Merciful,", screens[5]);
+        }
+
+        [Fact]
+        public void ArabicWordFindsItsAyah()
+        {
+            var screen = NorraTro.Peace.Tests.Phone.Run(Phone(), "tap Search\ntap Text Arabic simple\ntype searchEntry مالك\nsubmit searchEntry").Split("\n\n")[4];
+
+            var results = screen.Substring(screen.IndexOf("resultsList"));
+            Assert.Contains("Label - 4\n                Label lblTrans Sovereign of the Day of Recompense.", results);
+            Assert.DoesNotContain("Merciful", results);
+        }
+
+        [Fact]
+        public void EmptySearchListsNothing()
+        {
+            var screen = NorraTro.Peace.Tests.Phone.Run(Phone(), "tap Search\nsubmit searchEntry").Split("\n\n")[2];
+
+            Assert.Contains("summaryLabel", screen);
+            Assert.DoesNotContain("resultsList", screen);
+            Assert.Contains("NOTICE toast:", screen);
+        }
+    }
+}
