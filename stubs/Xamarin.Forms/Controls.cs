@@ -690,7 +690,25 @@ namespace Xamarin.Forms
             if (args.Cancel) { Navigated?.Invoke(this, new WebNavigatedEventArgs(kind, source, url, WebNavigationResult.Cancel)); return; }
             if (kind == WebNavigationEvent.NewPage) _history.Add(source);
             SetValueCore(CanGoBackProperty, _history.Count > 1, false);
+            PageTitle = LoadTitle(url);
             Navigated?.Invoke(this, new WebNavigatedEventArgs(kind, source, url, WebNavigationResult.Success));
+        }
+
+        // the <title> of the page at an http(s) address, fetched as a browser would (the device shows it), else null
+        internal string PageTitle;
+        static string LoadTitle(string url)
+        {
+            if (url == null || !(url.StartsWith("http://") || url.StartsWith("https://"))) return null;
+            try
+            {
+                using (var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(5) })
+                {
+                    var html = client.GetStringAsync(url).GetAwaiter().GetResult();
+                    var m = System.Text.RegularExpressions.Regex.Match(html, "<title[^>]*>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    return m.Success ? System.Net.WebUtility.HtmlDecode(m.Groups[1].Value.Trim()) : null;
+                }
+            }
+            catch (Exception) { return null; }
         }
 
         public void GoBack()

@@ -155,7 +155,7 @@ namespace Xamarin.Forms.Internals
                 case Picker pk: return pk.SelectedIndex >= 0 && pk.SelectedIndex < pk.Items.Count ? pk.Items[pk.SelectedIndex] : "(" + pk.Title + ")";
                 case ActivityIndicator ai: return ai.IsRunning ? "running" : null;
                 case ProgressBar pb: return Num(pb.Progress);
-                case WebView wv: return wv.Source?.ToString();
+                case WebView wv: return wv.PageTitle != null ? wv.PageTitle + " (" + wv.Source + ")" : wv.Source?.ToString();
                 case TextCell tc: return tc.Detail == null ? tc.Text : tc.Text + " / " + tc.Detail;
                 case ToolbarItem ti: return ti.Text;
                 case Span sp: return sp.Text;

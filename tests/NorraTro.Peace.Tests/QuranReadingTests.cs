@@ -39,6 +39,17 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void HizbQuarterPickerOpensTheQuarterOfItsJuz()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Juz\ntap Hizb\ntoggle tglHizb\ntype txtsearch قل هو\ntap lblDisplay").Split("\n\n");
+
+            Assert.Contains("Rub el Hizb", screens[4]);
+            Assert.DoesNotContain("Alif Lam Mim", screens[4]);
+            Assert.Contains("AyatList", screens[5]);
+            Assert.Contains("Say, \"He is Allah, [who is] One,", screens[5]);
+        }
+
+        [Fact]
         public void SurahNumberNotInTheAssetListsNoSurah()
         {
             var screens = Phone.Run(PhoneWithTranslation(), "type searchBarMain 112\ntype searchBarMain 999").Split("\n\n");

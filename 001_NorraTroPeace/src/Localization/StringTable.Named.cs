@@ -714,7 +714,7 @@ namespace Localization
         public static string MethodStopAutoRun() => "StopAutoRun";
         public static string MethodSubscribeMessages() => "SubscribeMessages";
         public static string MF() => "AutomationIdBookmarks";
-        public static string Mf() => "AutomationIdHadith";
+        public static string Mf() => "AutomationIdHadithList";
         public static string MG() => "AutomationIdHadith";
         public static string Mg() => "AutomationIdJuz";
         public static string MH() => "AutomationIdAzkaar";
@@ -1009,7 +1009,7 @@ namespace Localization
         public static string ThirdFontSizeSettingKey() => "HadithUrduFontSize";
         public static string TickLogTag() => "Tick";
         public static string TimerLogTag() => "Timer";
-        public static string TitleColumnSize() => "*";
+        public static string TitleColumnSize() => "25";   // the queue row's play column width and its title's font size
         public static string TitleLabelName() => "titleLabel";
         public static string TitleText() => "AudioListen";
         public static string to() => "Karachi";
@@ -1063,10 +1063,10 @@ namespace Localization
         public static string Wb() => "SELECT * FROM [Ayat] WHERE [SurahId] = ? ORDER BY [AyatId]";
         public static string wB() => "SELECT * FROM [Hadiths] WHERE [CollectionId] = {0} ORDER BY [HadithId] LIMIT {1} OFFSET {2}";
         public static string Wc() => "";
-        public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [HadithTextEn] LIKE '%";
+        public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE ',' || '";
         public static string WD() => " FROM [Ayat] WHERE [SurahId] = ? ORDER BY [AyatId]";
         public static string Wd() => "SELECT *";
-        public static string wD() => "%' ORDER BY [HadithId]";
+        public static string wD() => "' || ',' LIKE '%,' || [Collection] || ',%' ORDER BY [HadithId]";
         public static string wd() => " ORDER BY [HadithId]";
         public static string WE() => "";
         public static string wE() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [ChapterId] = ? ORDER BY [HadithId]";

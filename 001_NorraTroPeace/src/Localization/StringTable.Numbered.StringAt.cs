@@ -377,9 +377,9 @@ namespace Localization
         public static string StringAt1147() => "Hours";
         public static string StringAt1148() => "Minutes";
         public static string StringAt1149() => "TimeTo";
-        public static string StringAt1150() => "Ago";
-        public static string StringAt1151() => "Began";
-        public static string StringAt1152() => "In";
+        public static string StringAt1150() => " ago";
+        public static string StringAt1151() => " began ";
+        public static string StringAt1152() => " in ";
         public static string StringAt1153() => "TapHereForSettingsPrayerTimings";
         public static string StringAt1154() => "MorePrayerTimings";
         public static string StringAt1155() => "AzanVoice";
@@ -410,8 +410,8 @@ namespace Localization
         public static string StringAt1619() => "HijriCalendarForOtherMonths";
         public static string StringAt1620() => "HijriDateAdjustment";
         public static string StringAt1678() => "Juz";
-        public static string StringAt1723() => "Makki";
-        public static string StringAt1729() => "Madani";
+        public static string StringAt1723() => "Madani";
+        public static string StringAt1729() => "Makki";
         public static string StringAt1740() => "QiblaNoteTurnMobileGreen";
         public static string StringAt1765() => "City";
         public static string StringAt1824() => "QuranAudio";

@@ -25,7 +25,7 @@ public partial class HadithsLoader : BasePage
     {
         InitializeComponent();
 
-        Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(Localization.StringTable.MG(), Localization.StringTable.GetString18()) + Localization.StringTable.aHw());
+        Utilities.SetPageAutomationId(this, Utilities.GetResourceLng(Localization.StringTable.Mf(), Localization.StringTable.GetString18()) + Localization.StringTable.aHw());
 
         Utilities.ApplyTabIconAndTitle(this);
     }

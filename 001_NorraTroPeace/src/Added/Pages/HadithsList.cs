@@ -145,8 +145,8 @@ namespace NorraTro.Peace.UI
             GetHadiths(reload, gotoStart, gotoHadithId, gotoHadithId);
         }
 
-        // the hadiths list again, filters applied
-        private void LoadHadithsAsync() => GetHadiths(true);
+        // the words typed in the hadith entry searched in the background (RunSearchOnSubmit -> RefreshFilters)
+        private void LoadHadithsAsync() => SearchHadithsInBackground();
 
         // the bookmark the page was opened for
         private void LoadHadithsAsync2() => GoToBookmark();

@@ -1,0 +1,61 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+namespace NorraTro.Peace.Tests
+{
+    [Collection("device")]
+    public class MoreTests
+    {
+        [Fact]
+        public void MoreListsItsPagesAndRateOpensTheMarketPopup()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            Phone.Run(data, "screen");
+            var more = Phone.Run(data, "tap More");
+            Assert.Contains("Label - Hijri calendar", more);
+            Assert.Contains("HijriCalendar:ContentPage", Phone.Run(data, "tap More\ntap Hijri calendar"));
+            Assert.Contains("QiblaDirection:ContentPage", Phone.Run(data, "tap More\ntap Qibla"));
+
+            var rate = Phone.Run(data, "tap More\ntap rateButton\ntap fmc_google");
+            Assert.Contains("MarketPopup:ContentPage", rate);
+            Assert.Contains("NOTICE Launcher: market://details/?id=com.norratro.peace", rate);
+        }
+
+        [Fact]
+        public void TheWebPageShowsTheTitleOfThePageTheServerSettingPointsAt()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var site = Path.Combine(Path.GetTempPath(), "peace-server-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(site, "pages"));
+            File.WriteAllText(Path.Combine(site, "status.xml"), "<result status=\"ok\"><pc value=\"http://127.0.0.1:" + port + "/pages/contribute.html?\" /></result>");
+            File.WriteAllText(Path.Combine(site, "pages", "contribute.html"), "<html><head><title>Contribute to Quran Hadith</title></head><body /></html>");
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (var arg in new[] { typeof(Server.Program).Assembly.Location, "--port", port.ToString(), "--data", site })
+                psi.ArgumentList.Add(arg);
+            using var server = Process.Start(psi);
+            try
+            {
+                server.StandardOutput.ReadLine();
+                _ = server.StandardOutput.ReadToEndAsync();
+                var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "preferences.json"), "{ \"ApiBaseUrl\": \"http://127.0.0.1:" + port + "\" }");
+                Phone.Run(data, "screen");
+                var page = Phone.Run(data, "wait 5\ntap Settings\ntap Contribute\nwait 2");
+                Assert.Contains("WebView webView Contribute to Quran Hadith (http://127.0.0.1:" + port + "/pages/contribute.html?", page);
+            }
+            finally
+            {
+                server.Kill(true);
+                server.WaitForExit();
+            }
+        }
+    }
+}
