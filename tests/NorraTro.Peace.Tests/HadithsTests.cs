@@ -7,7 +7,7 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class HadithsTests
     {
-        const string OpenChapter = "tap HadithsLoader\ntap Sahih al-Bukhari\ntap Revelation\ntap How the Divine Revelation started being revealed to Allah's Messenger\n";
+        const string OpenChapter = "tap Hadith\ntap Sahih al-Bukhari\ntap Revelation\ntap How the Divine Revelation started being revealed to Allah's Messenger\n";
 
         static string PastIntro()
         {
@@ -22,9 +22,11 @@ namespace NorraTro.Peace.Tests
         public void AChapterShowsItsHadithsAndTheLanguagePopupChoosesTheText()
         {
             var data = PastIntro();
-            var shown = Last(Phone.Run(data, OpenChapter));
+            var screens = Phone.Run(data, OpenChapter + "tap Copy");
+            var shown = Last(screens.Substring(0, screens.IndexOf("NOTICE Clipboard:", StringComparison.Ordinal)));
             Assert.Contains("Label hadithTextEn Narrated 'Umar bin Al-Khattab", shown);
             Assert.Contains("Label hadithTextAr عن عمر بن الخطاب", shown);
+            Assert.Matches("NOTICE Clipboard: .*Narrated 'Umar bin Al-Khattab", screens);
 
             // English off in the popup: only the Arabic text stays, also on the next start
             Phone.Run(data, OpenChapter + "tap Languages\ntoggle firstSwitch\ntap Close");

@@ -16,7 +16,7 @@ namespace NorraTro.Peace.Tests
             Phone.Run(data, "screen");
             var prefs = Path.Combine(data, "preferences.json");
             var json = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
-            json["Reciter1"] = "en_sahih";
+            json[Localization.StringTable.aHp()] = "en_sahih";
             for (int i = 0; i + 1 < settings.Length; i += 2)
                 json[settings[i]] = settings[i + 1];
             File.WriteAllText(prefs, json.ToJsonString());

@@ -7,7 +7,7 @@ namespace NorraTro.Peace.Tests
     public class SearchTests
     {
         // English is offered as a search language when it is one of the reader's languages (Language1st).
-        static string Phone() => QuranReadingTests.PhoneWithTranslation("Language1st", "en");
+        static string Phone() => QuranReadingTests.PhoneWithTranslation(Localization.StringTable.GetString3463(), "en");
 
         [Fact]
         public void EnglishWordListsItsAyatAndOpensTheTappedOne()
