@@ -44,7 +44,9 @@ namespace Device
             psi.Environment["LD_PRELOAD"] = FakeTimeLibrary();
             psi.Environment["FAKETIME_TIMESTAMP_FILE"] = clockFile;
             psi.Environment["FAKETIME_NO_CACHE"] = "1";
-            psi.Environment["FAKETIME_DONT_FAKE_MONOTONIC"] = "1";
+            // the monotonic clock moves with it: libfaketime shifts timed waits by the offset, so with a real monotonic clock
+            // a Task.Delay (e.g. SearchPopup's item tap) never ends when --time is in the past
+            psi.Environment["FAKETIME_DONT_FAKE_MONOTONIC"] = "0";
             psi.Environment["DEVICE_CLOCK_FILE"] = clockFile;
             psi.Environment["DEVICE_CLOCK_OFFSET"] = offset.ToString(CultureInfo.InvariantCulture);
             using var child = Process.Start(psi);

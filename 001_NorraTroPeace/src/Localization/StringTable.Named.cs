@@ -338,9 +338,9 @@ namespace Localization
         public static string BackupTag() => "Backup";
         public static string BadgeIconName() => "badgeIcon";
         public static string Bcq() => "TasbeehFilter";
-        public static string Bct() => "gaugeLayout";
-        public static string Bcy() => "gCircular";
-        public static string BDh() => "gaugeRangePointer";
+        public static string Bct() => "itemLayout";
+        public static string Bcy() => "progressGauge";
+        public static string BDh() => "progressPointer";
         public static string BdP() => "surah ";
         public static string BDX() => "OnAutoPlayAsync";
         public static string BDx() => "UpdateReciterName";
@@ -375,7 +375,7 @@ namespace Localization
         public static string CheckRemoteSettingsName() => "CheckRemoteSettings";
         public static string ChoicesGroupName() => "choicesGroup";
         public static string ChoicesStackName() => "choicesStack";
-        public static string ChoiceTitleSettingKey() => "AzkaarChoice";
+        public static string ChoiceTitleSettingKey() => "AzkaarFromHadith";
         public static string CityCaptionKey() => "City";
         public static string CityIconAutomationName() => "cityIcon";
         public static string CityValueKey() => "SelectCityDots";
@@ -446,7 +446,7 @@ namespace Localization
         public static string FavouriteButtonAutomationName() => "favouriteButton";
         public static string FavouriteButtonName() => "favouriteButton";
         public static string FavouriteCategoryKey() => "Favourite";
-        public static string FavouriteChoiceClassId() => "Favourite";
+        public static string FavouriteChoiceClassId() => "AzkaarFromFavourite";
         public static string FavouriteChoiceFontSize() => "Small";
         public static string FavouriteChoiceText() => "★";
         public static string FavouriteLabel() => ", Favourite: ";
@@ -460,7 +460,7 @@ namespace Localization
         public static string FileLengthSeparator() => ", User Db Length: ";
         public static string FileNameAttribute() => "fileName";
         public static string FilterStackName() => "filterStack";
-        public static string FirstChoiceClassId() => "First";
+        public static string FirstChoiceClassId() => "AzkaarFromHadith";
         public static string FirstChoiceKey() => "DuaAzkaar";
         public static string FirstColumnWidth() => "40";
         public static string FirstIconName() => "firstIcon";
@@ -736,18 +736,18 @@ namespace Localization
         public static string Mu() => "Ayats";
         public static string MultiReciterKey() => "MultiReciter";
         public static string nA() => "AudioContinueResume";
-        public static string NameAutoButton() => "btnPlay";
-        public static string NameCountsStack() => "lSelect";
-        public static string NameCycleLabel() => "lblCycle";
-        public static string NameFavouriteButton() => "btnFavourite";
-        public static string NameGauge() => "gCircular";
-        public static string NameMenuStack() => "lMenu";
+        public static string NameAutoButton() => "autoRunButton";
+        public static string NameCountsStack() => "countLayout";
+        public static string NameCycleLabel() => "roundLabel";
+        public static string NameFavouriteButton() => "favouriteButton";
+        public static string NameGauge() => "progressGauge";
+        public static string NameMenuStack() => "actionsLayout";
         public static string NamePath() => "SurahNameEn";
-        public static string NameRangePointer() => "gaugeRangePointer";
-        public static string NameRunningStack() => "lPlay";
-        public static string NameSpeedGauge() => "gSpeed";
-        public static string NameStoppedStack() => "lPause";
-        public static string NameTotalLabel() => "lblTotal";
+        public static string NameRangePointer() => "progressPointer";
+        public static string NameRunningStack() => "autoRunLayout";
+        public static string NameSpeedGauge() => "speedGauge";
+        public static string NameStoppedStack() => "editLayout";
+        public static string NameTotalLabel() => "totalLabel";
         public static string Nb() => "HadithSavedToBookmark";
         public static string Ne() => "ChapterExistsInBookmark";
         public static string NextButtonName() => "nextButton";
@@ -823,7 +823,7 @@ namespace Localization
         public static string QT() => "LikeOnFacebook";
         public static string Qt() => "TextArabicSimple";
         public static string QueueImageName() => "queueImage";
-        public static string QuranChoiceClassId() => "Quran";
+        public static string QuranChoiceClassId() => "AzkaarFromQuran";
         public static string QuranChoiceKey() => "FromQuran";
         public static string Ra() => "No";
         public static string RD() => "0";
@@ -1009,7 +1009,7 @@ namespace Localization
         public static string ThirdFontSizeSettingKey() => "HadithUrduFontSize";
         public static string TickLogTag() => "Tick";
         public static string TimerLogTag() => "Timer";
-        public static string TitleColumnSize() => "*";
+        public static string TitleColumnSize() => "25";   // the queue row's play column width and its title's font size
         public static string TitleLabelName() => "titleLabel";
         public static string TitleText() => "AudioListen";
         public static string to() => "Karachi";
@@ -1063,10 +1063,10 @@ namespace Localization
         public static string Wb() => "SELECT * FROM [Ayat] WHERE [SurahId] = ? ORDER BY [AyatId]";
         public static string wB() => "SELECT * FROM [Hadiths] WHERE [CollectionId] = {0} ORDER BY [HadithId] LIMIT {1} OFFSET {2}";
         public static string Wc() => "";
-        public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [HadithTextEn] LIKE '%";
+        public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE ',' || '";   // QueryHadithsLang: the hadiths of the collections named (comma list)
         public static string WD() => " FROM [Ayat] WHERE [SurahId] = ? ORDER BY [AyatId]";
         public static string Wd() => "SELECT *";
-        public static string wD() => "%' ORDER BY [HadithId]";
+        public static string wD() => "' || ',' LIKE '%,' || [Collection] || ',%' ORDER BY [HadithId]";
         public static string wd() => " ORDER BY [HadithId]";
         public static string WE() => "";
         public static string wE() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [ChapterId] = ? ORDER BY [HadithId]";
@@ -1138,7 +1138,7 @@ namespace Localization
         public static string Xf() => " ORDER BY [SurahId]";
         public static string XG() => "SELECT * FROM [Azkaars] WHERE [IsActive] = 1 ORDER BY [OrderNo]";
         public static string Xg() => "SELECT * FROM [Azkaars] ORDER BY [AzkaarId] DESC LIMIT 1";
-        public static string XH() => "SELECT * FROM [Azkaars] WHERE [Category] = 'Morning' ORDER BY [OrderNo]";
+        public static string XH() => "SELECT * FROM [Azkaars] WHERE [Category] = 'Hadith' ORDER BY [OrderNo]";
         public static string Xh() => "SELECT * FROM [Azkaars] WHERE [AzkaarId] <= ";
         public static string XI() => " ORDER BY [OrderNo]";
         public static string Xi() => "SELECT * FROM [Translators] WHERE [IsActive] = 1 ORDER BY [OrderNo]";
@@ -1150,9 +1150,14 @@ namespace Localization
         public static string Xl() => "GetTranslations";
         public static string XM() => " FROM [Translations] WHERE [SurahId] = ? ORDER BY [AyahIdSurah]";
         public static string Xm() => "GetTranslationsByKey";
-        public static string XN() => "SELECT * FROM [Translations] WHERE [SurahId] = ";
-        public static string Xn() => " AND [AyatId] = ";
-        public static string XO() => "";
+        // The Quran search (GetTranslationsByPair): XN + the results' order + Xn + the search markup
+        // (' (<span data-word="LANGUAGE">WORD</span>)', Utilities.BuildSearchMarkup) + XO. The order names the search
+        // engine's columns and stays a comment; the markup's first word is looked for in the Arabic text (AyatTextClean)
+        // when its language is Arabic, else in the translation, in the order of the ayat.
+        public static string XN() => "SELECT [T].* FROM [Translations] AS [T] /* ";
+        public static string Xn() => " */, (SELECT '";
+        public static string XO() => "' AS [M]) AS [Q] WHERE instr(lower(CASE WHEN instr([Q].[M], '\"Arabic\"') > 0 THEN [T].[AyatTextClean] ELSE [T].[Translation1] END), "
+            + "substr([Q].[M], instr([Q].[M], '\">') + 2, instr([Q].[M], '</span>') - instr([Q].[M], '\">') - 2)) > 0 ORDER BY [T].[AyatIdId]";
         public static string Xo() => "SELECT * FROM [Translators] ORDER BY [OrderNo]";
         public static string xp() => "SubscribeToMessages";
         public static string xq() => "alafasy";

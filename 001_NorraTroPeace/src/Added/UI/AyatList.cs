@@ -20,6 +20,7 @@ namespace NorraTro.Peace.UI
             this.configs = configs;
             this.recentId = recentId;
             BindControls();
+            cmbYourBookmark = this.FindByName<PickerCustom>("ayatMenuCombo");
             // the continuous-reading list shows each ayat with the cell DisplayClosure builds
             var display = new DisplayClosure { Page = this, Items = new object[] { ayatListView, this } };
             ayatListView.ItemTemplate = new DataTemplate(display.BuildViewCell);
@@ -139,7 +140,7 @@ namespace NorraTro.Peace.UI
         private StackLayout accentView1 = new StackLayout();
         private StackLayout accentView2 = new StackLayout();
         private bool actionDoubledFlag;
-        private PickerCustom actionPicker = new PickerCustom();
+        private PickerCustom actionPicker => cmbYourBookmark; // the ayat menu's picker, read under both names
         private Switch allHideSwitch = new Switch();
         private Label arabicLabel;
         private AudioPlayerController audioPlayer;
@@ -169,7 +170,7 @@ namespace NorraTro.Peace.UI
         private Label centerLabel;
         private StackLayout chpActions = new StackLayout { IsVisible = false };
         private Button closeButton;
-        private PickerCustom cmbYourBookmark = new PickerCustom();
+        private PickerCustom cmbYourBookmark;
         private string configs;
         private StackLayout contentLayout;
         private Label counterLabel;
@@ -278,7 +279,7 @@ namespace NorraTro.Peace.UI
         private double scrollOffset;
         private System.Timers.Timer scrollTimer;
         private ImageButtonCustom secondIconButton;
-        private Defaults.EnmActionType selectedActionType;
+        private Defaults.EnmActionType selectedActionType => currentActionType;
         private int selectedPage;
         private string settingBoxNameUthmani;
         private string settingsVersionText;

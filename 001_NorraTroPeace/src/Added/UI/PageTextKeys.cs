@@ -59,7 +59,7 @@ namespace NorraTro.Peace.UI
         internal const string AyatNumber = "AyatNumber";
         internal const string BookLabel = "BookLabel";
         internal const string ChapterLabel = "ChapterLabel";
-        internal const string DateTime = "DateTime";
+        internal const string DateTime = "BookmarkCreatedOn";
         internal const string JuzLabel = "JuzLabel";
         internal const string JuzTitle = "JuzTitle";
         internal const string Note = "Note";

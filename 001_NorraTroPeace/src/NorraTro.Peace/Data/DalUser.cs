@@ -110,21 +110,21 @@ namespace NorraTro.Peace.Data
         }
         internal List<Models.Bookmark> GetBookmarksFiltered(bool getAr)
         {
-            var escQuery = "SELECT * FROM Bookmark WHERE Type==0 ORDER BY FolderSeq";
+            var escQuery = "SELECT * FROM Bookmark WHERE Type!=1 ORDER BY FolderSeq";
             if (getAr)
             {
-                escQuery = "SELECT * FROM Bookmark WHERE TypeAr==0 ORDER BY FolderSeq";
+                escQuery = "SELECT * FROM Bookmark WHERE Type!=1 ORDER BY FolderSeq";
             }
             return conn.Query<Bookmark>(escQuery);
         }
         internal int RenameBookmarkFolder(string oldName, string newName)
         {
-            var escQuery = "UPDATE Bookmark SET FolderName=?, FolderNameAr=? WHERE FolderName.ToLower()==? OR FolderNameAr .ToLower()==? AND Type==1";
+            var escQuery = "UPDATE Bookmark SET FolderName=?, FolderNameAr=? WHERE lower(FolderName)==? OR lower(FolderNameAr)==? AND Type==1";
             return conn.Execute(escQuery, newName, newName, oldName.ToLower(), oldName.ToLower());
         }
         internal List<Bookmark> GetBookmarksByRange(int surahId, int pageNo, int juzzNo, int begin, int end)
         {
-            var escQuery = "SELECT * FROM Bookmark WHERE Type==0 AND SurahId==? AND PageNo==? AND JuzzNo==? AND Begin==? AND End==?";
+            var escQuery = "SELECT * FROM Bookmark WHERE Type!=1 AND IsJuz==? AND AyatId==? AND SurahId==? AND JuzId==? AND AyatIdId==?";
             return conn.Query<Bookmark>(escQuery, surahId, pageNo, juzzNo, begin, end);
         }
         internal List<Models.Bookmark> GetBookmarksByPosition(int section, int hadithId, int number, int begin)
@@ -144,7 +144,7 @@ namespace NorraTro.Peace.Data
         }
         internal int MoveBookmarksToFolder(string folderName, string seq)
         {
-            var escQuery = "UPDATE Bookmark SET FolderSeq=? WHERE FolderName.ToLower()==? OR FolderNameAr .ToLower()==? AND Type==1";
+            var escQuery = "UPDATE Bookmark SET FolderSeq=? WHERE lower(FolderName)==? OR lower(FolderNameAr)==? AND Type==1";
             return conn.Execute(escQuery, seq, folderName.ToLower(), folderName.ToLower());
         }
         internal int DeleteBookmarkFolder(string folderName)
@@ -154,10 +154,10 @@ namespace NorraTro.Peace.Data
         }
         internal List<Bookmark> GetBookmarksByFolder(string folder, bool getAr)
         {
-            var escQuery = "SELECT * FROM Bookmark WHERE FolderName.ToLower()==?  Type!=1 ORDER BY CreatedDate Desc";
+            var escQuery = "SELECT * FROM Bookmark WHERE lower(FolderName)==? AND Type!=1 ORDER BY CreatedDate Desc";
             if (getAr)
             {
-                escQuery = "SELECT * FROM Bookmark WHERE FolderNameAr.ToLower()==?  Type!=1 ORDER BY CreatedDate Desc";
+                escQuery = "SELECT * FROM Bookmark WHERE lower(FolderNameAr)==? AND Type!=1 ORDER BY CreatedDate Desc";
             }
             return conn.Query<Bookmark>(escQuery, folder.ToLower());
         }
@@ -166,10 +166,10 @@ namespace NorraTro.Peace.Data
             var folders = new List<string>();
             try
             {
-                var escQuery = "SELECT * FROM Bookmark WHERE Type==1 ORDER BY FolderSeq";
+                var escQuery = "SELECT * FROM Bookmark GROUP BY FolderName ORDER BY FolderSeq";
                 if (getAr)
                 {
-                    escQuery = "SELECT * FROM Bookmark WHERE TypeAr==0 ORDER BY FolderSeq";
+                    escQuery = "SELECT * FROM Bookmark GROUP BY FolderNameAr ORDER BY FolderSeq";
                 }
                 var data = conn.Query<Bookmark>(escQuery);
                 if (data != null)

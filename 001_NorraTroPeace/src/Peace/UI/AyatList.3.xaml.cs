@@ -84,7 +84,7 @@ namespace NorraTro.Peace.UI
 					{
 						isRefreshQueued = true;
 
-						if (selectedActionType == Defaults.EnmActionType.None)
+						if (selectedActionType is Defaults.EnmActionType.None or Defaults.EnmActionType.Bookmark)
 						{
 							BookmarkAyat(GetSelectedAyat(LanguageKey.Please_only_select)); 
 							actionPicker.SelectedIndex = 0;
