@@ -212,6 +212,9 @@ namespace NorraTro.Peace.Code
                 info.DateHijri = GetHijriDate(date, hijriAdjust, "d MMMM yyyy");
                 info.DateHijriShort = GetHijriDate(date, hijriAdjust, "dd/MM/yyyy");
                 info.IsAr = Utilities.IsAr();
+                // the widget's message when no position is known: texts of the resources its defaults name
+                info.ResourceMsgSettings = Utilities.GetResourceLng(info.ResourceMsgSettings);
+                info.ResourceMorePrayerTimings = Utilities.GetResourceLng(info.ResourceMorePrayerTimings);
 
                 // the switches of the prayer page
                 info.EnableAzanSoundWidget = ReadSwitch(Defaults.PrayerEnablePrayerAzan, false);
