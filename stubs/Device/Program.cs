@@ -130,7 +130,9 @@ namespace Device
                 case "wait":
                     DeviceClock.Advance(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture)));
                     return null;
-                case "broadcast": Android.App.DeviceHost.Broadcast(rest); return null;
+                case "broadcast":
+                    DeviceScreen.AddNotice("broadcast " + rest + ": " + Android.App.DeviceHost.Broadcast(rest) + " receiver(s)");
+                    return null;
                 case "push":
                     // KEY=VALUE pairs; a word without '=' goes on with the value before it
                     var push = new System.Collections.Generic.Dictionary<string, object>();

@@ -217,6 +217,7 @@ namespace Xamarin.Forms
         }
         public void SendPressed() => Pressed?.Invoke(this, EventArgs.Empty);
         public void SendReleased() => Released?.Invoke(this, EventArgs.Empty);
+        internal bool DoesNothing => Clicked == null && Command == null && Pressed == null && Released == null;
     }
 
     public class ImageButton : View

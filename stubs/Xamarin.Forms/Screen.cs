@@ -203,9 +203,13 @@ namespace Xamarin.Forms.Internals
             if (hit.e == null && byText) hit = all.FirstOrDefault(x => x.e is Label l && l.FormattedText != null && l.FormattedText.Spans.Any(s => s.Text == nameOrText));
             if (hit.e == null && byText) hit = all.FirstOrDefault(x => string.Equals(TextOf(x.e)?.Trim(), nameOrText.Trim(), StringComparison.OrdinalIgnoreCase) && !(x.e is Layout));
             if (hit.e == null) hit = all.FirstOrDefault(x => x.e is InputView iv && iv.Placeholder == nameOrText);
-            // a shown cell's context action (the long-press menu): the first cell's
-            if (hit.e == null && byText) hit = all.Where(x => x.e is Cell).SelectMany(x => ((Cell)x.e).ContextActions.Where(m => m.Text == nameOrText)
-                .Select(m => ((Element)m, x.path.Append(m).ToArray()))).FirstOrDefault();
+            // a shown cell's context action (the long-press menu): the first cell's; a button that does nothing yields to it
+            if ((hit.e == null || hit.e is Button { DoesNothing: true }) && byText)
+            {
+                var menu = all.Where(x => x.e is Cell).SelectMany(x => ((Cell)x.e).ContextActions.Where(m => m.Text == nameOrText)
+                    .Select(m => ((Element)m, x.path.Append(m).ToArray()))).FirstOrDefault();
+                if (menu.Item1 != null || hit.e == null) hit = menu;
+            }
             if (hit.e == null) hit = Walk(page, false).FirstOrDefault(x => x.e.StyleId == nameOrText);
             // an element built in code is named by its AutomationProperties.Name
             if (hit.e == null) hit = all.FirstOrDefault(x => AutomationProperties.GetName(x.e) == nameOrText);

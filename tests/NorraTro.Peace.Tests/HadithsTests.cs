@@ -22,11 +22,12 @@ namespace NorraTro.Peace.Tests
         public void AChapterShowsItsHadithsAndTheLanguagePopupChoosesTheText()
         {
             var data = PastIntro();
-            var screens = Phone.Run(data, OpenChapter + "tap Copy");
+            var screens = Phone.Run(data, OpenChapter + "tap Copy\ntap Share");
             var shown = Last(screens.Substring(0, screens.IndexOf("NOTICE Clipboard:", StringComparison.Ordinal)));
             Assert.Contains("Label hadithTextEn Narrated 'Umar bin Al-Khattab", shown);
             Assert.Contains("Label hadithTextAr عن عمر بن الخطاب", shown);
             Assert.Matches("NOTICE Clipboard: .*Narrated 'Umar bin Al-Khattab", screens);
+            Assert.Matches("NOTICE Share: .*Narrated 'Umar bin Al-Khattab", screens);
 
             // English off in the popup: only the Arabic text stays, also on the next start
             Phone.Run(data, OpenChapter + "tap Languages\ntoggle firstSwitch\ntap Close");

@@ -42,6 +42,8 @@ namespace NorraTro.Peace.Tests
             var chosen = Phone.Run(data, "tap More\ntap Prayer times\ntoggle manualSwitch\ntap Country:\ntap Saudi Arabia\ntap City:\ntype txtsearch Xyz\ntap Close\n" +
                 "tap City:\ntype txtsearch Mec\ntap Mecca\ntoggle sw_fajr\ntoggle sw_calendar");
             Assert.Contains("Mecca, Saudi Arabia (+03:00)", chosen);
+            Assert.Contains("PrayerTimings:ContentPage - Prayer times", chosen);
+            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Calc method 1 title", chosen);
 
             var phone = Phone.Run(data, "broadcast android.appwidget.action.APPWIDGET_UPDATE\ntap More\ntap Prayer times\n" +
                 "broadcast android.intent.action.BOOT_COMPLETED\nwait 600", "2026-03-01T05:20");

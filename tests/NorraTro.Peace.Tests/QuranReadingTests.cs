@@ -26,7 +26,7 @@ namespace NorraTro.Peace.Tests
         [Fact]
         public void SurahListOpensAlFatihaWithTranslationAndJuzOneOpens()
         {
-            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\nback\ntap Juz\ntap Alif Lam Mim").Split("\n\n");
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\nback\ntap Juz\ntap Alif Lam Mim\ntap Share").Split("\n\n");
 
             Assert.Contains("An-Nas", screens[0]);
             Assert.Contains("AyatList", screens[1]);
@@ -36,6 +36,7 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("SurahList", screens[2]);
             Assert.Contains("Alif Lam Mim", screens[3]);
             Assert.Contains("In the name of Allah, the Entirely Merciful", screens[4]);
+            Assert.Contains("NOTICE Share: Quran Hadith", screens[5]); // an ayat's long-press menu shares it
         }
 
         [Fact]

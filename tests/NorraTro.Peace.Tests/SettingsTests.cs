@@ -44,6 +44,7 @@ namespace NorraTro.Peace.Tests
             var now = Phone.Run(data, "tap Settings\ntoggle Dark\ntap Show Dark Theme Toast");
             Assert.Contains("NOTICE toast: Settings applicable in light theme", now);
             Assert.Contains("NOTICE toast: Settings applicable in light theme", Phone.Run(data, "tap Settings\ntap Show Dark Theme Toast"));
+            Assert.Contains("ImageButton fmc_google google_play.png", Phone.Run(data, "tap More\ntap rateButton"));
         }
     }
 }

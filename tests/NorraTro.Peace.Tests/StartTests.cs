@@ -18,5 +18,21 @@ namespace NorraTro.Peace.Tests
             Assert.DoesNotContain("Intro", second);
             Assert.Contains("TabbedPage", second);
         }
+
+        [Fact]
+        public void TheDatabaseCheckRestoresAChangedDatabaseFromItsAssetAndLeavesAnIntactOne()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            Phone.Run(data, "screen");
+            var changed = Path.Combine(data, "files", "NorraTro.Peace.Translation.db");
+            var intact = Path.Combine(data, "files", "NorraTro.Peace.db");
+            File.AppendAllText(changed, "changed");
+            var written = File.GetLastWriteTimeUtc(intact);
+
+            Assert.DoesNotContain("Error occured storage", Phone.Run(data, "wait 130"));
+            var asset = Path.Combine(Path.GetDirectoryName(typeof(Device.Program).Assembly.Location), "Assets", "NorraTro.Peace.Translation.db");
+            Assert.Equal(File.ReadAllBytes(asset), File.ReadAllBytes(changed));
+            Assert.Equal(written, File.GetLastWriteTimeUtc(intact));
+        }
     }
 }

@@ -43,8 +43,8 @@ namespace Localization
         public static string StringAt807() => "BadgeColor";
         public static string StringAt808() => "BadgeTextColor";
         public static string StringAt809() => "BookmarkColor";
-        public static string StringAt810() => "BulletImageOn";
-        public static string StringAt811() => "BulletImageOff";
+        public static string StringAt810() => "BulletImageOff";
+        public static string StringAt811() => "BulletImageOn";
         public static string StringAt812() => "ImgMinus";
         public static string StringAt813() => "ImgPlus";
         public static string StringAt814() => "ArrowNextIcon";

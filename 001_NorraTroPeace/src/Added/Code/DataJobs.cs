@@ -37,7 +37,7 @@ namespace Data
         }
     }
 
-    // The prayer reminders: the device is asked to schedule the prayer alarms, and a reminder is shown for a prayer due now.
+    // The prayer reminders: the device is asked to schedule the prayer alarms.
     internal static class Notifier
     {
         internal static void NotifyScheduled()
@@ -53,30 +53,10 @@ namespace Data
             }
         }
 
+        // A prayer due now is notified by the Android PrayerAlarmReceiver when its alarm fires (under the page's "Prayer
+        // notification" switch, noted in LastNotificationOnUtc); nothing else is kept to notify, so no second one is posted.
         internal static void NotifyPending()
         {
-            try
-            {
-                if (!Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(NorraTro.Peace.Code.Defaults.PrayerAppNotification, true.ToString())))
-                    return;
-                DateTime now = DateTime.Now;
-                var info = NorraTro.Peace.Code.PrayerTimingsManager.GetPrayerTimeInfo(now, null);
-                if (!info.IsSet)
-                    return;
-                foreach (var prayer in new[] { info.FajrSelected, info.DuharSelected, info.AsarSelected, info.MaghribSelected, info.IshaSelected })
-                {
-                    if (prayer.Item2 <= now && now < prayer.Item2.AddMinutes(1))
-                    {
-                        DependencyService.Get<NorraTro.Peace.Code.IFaces>()?.ShowNotification(true, prayer.Item3, prayer.Item1, null, null,
-                            NorraTro.Peace.Code.Defaults.Screen.Prayer, NorraTro.Peace.Code.Defaults.IntentActions.Notification);
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                NorraTro.Peace.Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
-            }
         }
     }
 

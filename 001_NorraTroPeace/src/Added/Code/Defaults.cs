@@ -80,9 +80,10 @@ namespace NorraTro.Peace.Code
         public const string HadithUrDbVersion = "1";
         public const string MoreDbVersion = "1";
         public const string UserDbVersion = "1";
-        public const string ContentDbHash = "";
-        public const string TranslationDbHash = "";
-        public const string HadithDbHash = "";
+        // MD5 of the shipped assets (md5sum 002_NorraTroPeaceAndroid/Assets/<file>): renew them after make_assets.py
+        public const string ContentDbHash = "927ad062fb1de16179fe51d94dc2b990";
+        public const string TranslationDbHash = "b4d910d5424471c079ed67fd6e308b58";
+        public const string HadithDbHash = "a88ee74284820402a405ad5f68585230";
         public const string CurrentLibraryVersion = "1.0";
         public static string ExtraResourceVersion = "1";
         public static string SetVerResourceAr = "1";
@@ -322,8 +323,8 @@ namespace NorraTro.Peace.Code
         public const string ChannelDescription = "Recitation and reminders";
         public const string ChannelNamePrayer = "Prayer times";
         public const string ChannelDescriptionPrayer = "Azan and prayer time notifications";
-        public const string Backupper = "Bk";
-        public const string Backup = "_Backup";
+        public const string Backupper = "_";
+        public const string Backup = ".";
         public const string dbshm = "-shm";
         public const string dbtype = "-wal";
         public const string Dir_Assets = "";

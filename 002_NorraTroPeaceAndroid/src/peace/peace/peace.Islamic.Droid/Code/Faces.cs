@@ -63,7 +63,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.Data.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 return Utilities.CopyAssetToFile(Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName), keepUserData, Defaults.ActionType.DBUpdated);
             }
             catch (Exception ex)
@@ -77,7 +77,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.DataTranslation.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_Translation_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 return Utilities.CopyAssetToFile(Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName), keepUserData, Defaults.ActionType.TranslationDBUpdated);
             }
             catch (Exception ex)
@@ -91,7 +91,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.DataMore.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_More_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 return Utilities.CopyAssetToFile(Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName), keepUserData, Defaults.ActionType.MoreDBUpdated);
             }
             catch (Exception ex)
@@ -105,7 +105,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.DataHadith.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_Hadith_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 return Utilities.CopyAssetToFile(Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName), keepUserData, Defaults.ActionType.HadithDBUpdated);
             }
             catch (Exception ex)
@@ -501,7 +501,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.Data.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 var dBFilePath = Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName);
                 return Utilities.ExtractZipPackage(dbNameFrom, dBFilePath, dbName, passwordEncrypted, Defaults.ActionType.DBUpdated);
             }
@@ -516,7 +516,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.DataHadith.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_Hadith_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 var dBFilePath = Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName);
                 return Utilities.ExtractZipPackage(dbNameFrom, dBFilePath, dbName, passwordEncrypted, Defaults.ActionType.HadithDBUpdated);
             }
@@ -531,7 +531,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                var dbName = Defaults.DbName.DataTranslation.ToString().Replace(Defaults.Backupper, Defaults.Backup);
+                var dbName = Defaults.DbName.NorraTro_Peace_Translation_db.ToString().Replace(Defaults.Backupper, Defaults.Backup);
                 var dBFilePath = Path.Combine(UtilitiesCommon.GetPersonalFolderPath(), dbName);
                 return Utilities.ExtractZipPackage(dbNameFrom, dBFilePath, dbName, passwordEncrypted, Defaults.ActionType.TranslationDBUpdated);
             }
