@@ -19,7 +19,7 @@ namespace NorraTro.Peace.Controls
                 if (isInteracted || !audioPlayerExpandSet)
                 {
                     string actionResourceName = string.Empty;
-                    bool isSettingEnabled = Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(VelraVan.Code.AppConstant.LangPreferences, (int)VelraVan.Code.LangPreferences.PlayerShortDuaIsEnabled));
+                    bool isSettingEnabled = Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(Code.Constant.PCONSTANT.ExpandCollAudioSettings, Code.Constant.DefaultValues.ExpandCollAudioSettings));
                     if ((isInteracted || isSettingEnabled) && expandButton.GetValue(AutomationProperties.NameProperty).ToString() == StringConstants.IMAGE_COLLAPSE)
                     {
                         expandButton.SetValue(AutomationProperties.NameProperty, StringConstants.IMAGE_EXPAND);

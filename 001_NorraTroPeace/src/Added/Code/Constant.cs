@@ -92,7 +92,7 @@ namespace NorraTro.Peace.Code
 
         public static class PCONSTANT
         {
-            public const string ExpandCollAudioSettings = "ExpandCollAudioSettings";
+            public const string ExpandCollAudioSettings = "ExpandAudioControl";
         }
 
         public static readonly SurahTexts SUR = new SurahTexts();

@@ -48,16 +48,9 @@ namespace VelraVan.Code
 
     public class LangPreferences
     {
-        public const int PlayerShortDuaIsEnabled = 0;
-
         public string Language
         {
             get { return Utilities.GetSettings(Constants.Setting_Language, "en"); }
-        }
-
-        public static implicit operator string(LangPreferences preferences)
-        {
-            return nameof(LangPreferences);
         }
     }
 

@@ -66,7 +66,7 @@ namespace Data
 
 		internal List<int> QueryIds(string tbl)
 		{
-			string sqlStr = "Select * from \"'" + tbl?.Replace("\"", "\"\"") + "'\";";
+			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
 			return _sq.Query<int>(sqlStr);
 		}
 
@@ -278,7 +278,7 @@ namespace Data
 
 		internal List<int> QueryIds(string tbl)
 		{
-			string sqlStr = "Select * from \"'" + tbl?.Replace("\"", "\"\"") + "'\";";
+			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
 			return _sq.Query<int>(sqlStr);
 		}
 
@@ -371,7 +371,7 @@ namespace Data
 
 		internal List<int> QueryIds(string tbl)
 		{
-			string sqlStr = "Select * from \"'" + tbl?.Replace("\"", "\"\"") + "'\";";
+			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
 			return _sq.Query<int>(sqlStr);
 		}
 
@@ -464,7 +464,7 @@ namespace Data
 
 		internal List<int> QueryIds(string tbl)
 		{
-			string sqlStr = "Select * from \"'" + tbl?.Replace("\"", "\"\"") + "'\";";
+			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
 			return _sq.Query<int>(sqlStr);
 		}
 
@@ -562,7 +562,7 @@ namespace Data
 
 		internal List<int> QueryIds(string tbl)
 		{
-			string sqlStr = "Select * from \"'" + tbl?.Replace("\"", "\"\"") + "'\";";
+			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
 			return _sq.Query<int>(sqlStr);
 		}
 
@@ -778,7 +778,7 @@ namespace Data
 
 		internal List<int> QueryIds(string tbl)
 		{
-			string sqlStr = "Select * from \"'" + tbl?.Replace("\"", "\"\"") + "'\";";
+			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
 			return _sq.Query<int>(sqlStr);
 		}
 

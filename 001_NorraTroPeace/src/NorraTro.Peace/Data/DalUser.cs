@@ -473,7 +473,7 @@ namespace NorraTro.Peace.Data
         }
         internal List<int> GetSurahIdsForReciter(string paramV)
         {
-            var escQuery = "SELECT Id FROM " + paramV + " WHERE IsRead IS Not NULL ORDER BY IsRead";
+            var escQuery = "SELECT Id FROM " + paramV + " WHERE IsQueueNewUtc IS Not NULL ORDER BY IsQueueNewUtc";
             return conn.Query<int>(escQuery);
         }
         internal List<Models.Action> GetActions()
