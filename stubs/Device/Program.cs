@@ -126,6 +126,7 @@ namespace Device
                     return to < 0 ? "drag TEXT POSITION" : DeviceScreen.Drag(rest.Substring(0, to), int.Parse(rest.Substring(to + 1), CultureInfo.InvariantCulture));
                 case "slide": return DeviceScreen.Slide(first, double.Parse(second, CultureInfo.InvariantCulture));
                 case "answer": return DeviceScreen.Answer(rest);
+                case "font": return DeviceScreen.Font(rest);
                 case "back": Android.App.DeviceHost.Back(); return null;
                 case "wait":
                     DeviceClock.Advance(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture)));

@@ -366,6 +366,17 @@ namespace Xamarin.Forms.Internals
             return "\"" + name + "\" is not a picker";
         }
 
+        // the font size an element shows its text in, as a notice (a formatted label: each span's)
+        public static string Font(string textOrName)
+        {
+            var (e, _) = Find(textOrName);
+            if (e is Label l && l.FormattedText != null) { AddNotice("font: " + string.Join(" ", l.FormattedText.Spans.Select(s => Num(s.FontSize)))); return null; }
+            var p = e?.GetType().GetProperty("FontSize");
+            if (p == null) return "nothing showing text named or showing \"" + textOrName + "\"";
+            AddNotice("font: " + Num((double)p.GetValue(e)));
+            return null;
+        }
+
         public static string Slide(string name, double value)
         {
             var (e, _) = Find(name, false);

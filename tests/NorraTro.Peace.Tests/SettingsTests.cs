@@ -35,6 +35,16 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void QuranFontSizeFromSettingsShowsInAyatListAndItsButtonsKeepIt()
+        {
+            var data = Started();
+            var screens = Phone.Run(data, "tap Al-Fatihah\nfont lblAyatEnhancedText\nback\ntap Settings\nslide slkSelect 30\ntap Surah\ntap Al-Fatihah\nfont lblAyatEnhancedText\ntap ImgIncreaseFS").Split("\n\n");
+            Assert.Contains("NOTICE font: 22", screens[2]);
+            Assert.Contains("NOTICE font: 30", screens[8]);
+            Assert.Contains("NOTICE font: 31", Phone.Run(data, "tap Al-Fatihah\nfont lblAyatEnhancedText"));
+        }
+
+        [Fact]
         public void DarkThemeIsAppliedNowAndAfterARestart()
         {
             var data = Started();

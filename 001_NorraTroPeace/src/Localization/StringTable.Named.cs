@@ -1064,7 +1064,7 @@ namespace Localization
         public static string wB() => "SELECT * FROM [Hadiths] WHERE [CollectionId] = {0} ORDER BY [HadithId] LIMIT {1} OFFSET {2}";
         public static string Wc() => "";
         public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE ',' || '";   // QueryHadithsLang: the hadiths of the collections named (comma list)
-        public static string WD() => " FROM [Ayat] WHERE [SurahId] = ? ORDER BY [AyatId]";
+        public static string WD() => " FROM Ayat a WHERE a.SurahId = ? ORDER BY a.AyatId";
         public static string Wd() => "SELECT *";
         public static string wD() => "' || ',' LIKE '%,' || [Collection] || ',%' ORDER BY [HadithId]";
         public static string wd() => " ORDER BY [HadithId]";

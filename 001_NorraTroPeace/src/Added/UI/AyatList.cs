@@ -20,6 +20,7 @@ namespace NorraTro.Peace.UI
             this.configs = configs;
             this.recentId = recentId;
             BindControls();
+            Reinitialize();
             cmbYourBookmark = this.FindByName<PickerCustom>("ayatMenuCombo");
             // the continuous-reading list shows each ayat with the cell DisplayClosure builds
             var display = new DisplayClosure { Page = this, Items = new object[] { ayatListView, this } };
