@@ -211,7 +211,8 @@ namespace Android.App
 
     public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
 
-    // Alarms are kept here and fire when the device's clock passes them: each delivers its pending intent once.
+    // Alarms are kept here and fire when the device's clock passes them: each delivers its pending intent once. The app's
+    // timers may set them from other threads, so the list is locked.
     public class AlarmManager : Java.Lang.Object
     {
         class Alarm { public DateTime WhenUtc; public PendingIntent Operation; }
@@ -228,8 +229,11 @@ namespace Android.App
         void Schedule(AlarmType type, long millis, PendingIntent operation)
         {
             if (operation == null) return;
-            alarms.RemoveAll(a => a.Operation == operation);
-            alarms.Add(new Alarm { WhenUtc = ToUtc(type, millis), Operation = operation });
+            lock (alarms)
+            {
+                alarms.RemoveAll(a => a.Operation == operation);
+                alarms.Add(new Alarm { WhenUtc = ToUtc(type, millis), Operation = operation });
+            }
         }
 
         public void Set(AlarmType type, long timeInMillis, PendingIntent operation) => Schedule(type, timeInMillis, operation);
@@ -237,14 +241,15 @@ namespace Android.App
         public void SetAndAllowWhileIdle(AlarmType type, long timeInMillis, PendingIntent operation) => Schedule(type, timeInMillis, operation);
         public void SetExactAndAllowWhileIdle(AlarmType type, long timeInMillis, PendingIntent operation) => Schedule(type, timeInMillis, operation);
         public void SetAlarmClock(AlarmClockInfo info, PendingIntent operation) => Schedule(AlarmType.RtcWakeup, info.TriggerTime, operation);
-        public void Cancel(PendingIntent operation) => alarms.RemoveAll(a => a.Operation == operation);
+        public void Cancel(PendingIntent operation) { lock (alarms) alarms.RemoveAll(a => a.Operation == operation); }
         public bool CanScheduleExactAlarms() => true;
 
         public AlarmClockInfo NextAlarmClock
         {
             get
             {
-                var next = alarms.OrderBy(a => a.WhenUtc).FirstOrDefault();
+                Alarm next;
+                lock (alarms) next = alarms.OrderBy(a => a.WhenUtc).FirstOrDefault();
                 return next == null ? null : new AlarmClockInfo(new DateTimeOffset(next.WhenUtc).ToUnixTimeMilliseconds(), next.Operation);
             }
         }
@@ -254,9 +259,13 @@ namespace Android.App
             var nowUtc = now.ToUniversalTime();
             while (true)
             {
-                var due = alarms.Where(a => a.WhenUtc <= nowUtc).OrderBy(a => a.WhenUtc).FirstOrDefault();
-                if (due == null) break;
-                alarms.Remove(due);
+                Alarm due;
+                lock (alarms)
+                {
+                    due = alarms.Where(a => a.WhenUtc <= nowUtc).OrderBy(a => a.WhenUtc).FirstOrDefault();
+                    if (due == null) break;
+                    alarms.Remove(due);
+                }
                 try { due.Operation.Send(); }
                 catch (Exception e) { if (!AndroidEnvironment.Raise(e)) Console.Error.WriteLine("alarm: " + e); }
             }

@@ -180,24 +180,8 @@ namespace NorraTro.Peace.Models
 
     // A sync order from the server for the hadith databases (table SyncerHadiths of NorraTro.Peace.User.db).
     [Table("SyncerHadiths")]
-    public class SyncerHadiths
+    public class SyncerHadiths : Syncer
     {
-        [PrimaryKey, AutoIncrement]
-        public int Id { get; set; }
-        public string IdSync { get; set; }
-        public string TypeSync { get; set; }
-        public string Que { get; set; }
-        public string Info { get; set; }
-        public string Ver { get; set; }
-        public string IdFiers { get; set; }
-        public string VersionAps { get; set; }
-        public int VersionApsCode { get; set; }
-        public int VersionApsCodeMin { get; set; }
-        public decimal VersionHadithMin { get; set; }
-        public decimal VersionHadithMax { get; set; }
-        public int Status { get; set; }
-        public int Count { get; set; }
-        public int IsActive { get; set; } = 1;
     }
 
     // A pending data upgrade kept across a user database restore (table Upgrader of NorraTro.Peace.User.db).
