@@ -102,7 +102,17 @@ namespace Device
                 if (error != null) output.WriteLine("! " + error);
                 output.WriteLine(DeviceScreen.Render());
             }
+            // the phone does not kill the app in the middle of its background work (a database copy): quit waits for it
+            var waitEnd = DateTime.UtcNow.AddSeconds(20);
+            while (DateTime.UtcNow < waitEnd && BusyWorkers() > 0) Thread.Sleep(50);
             return 0;
+        }
+
+        static int BusyWorkers()
+        {
+            ThreadPool.GetMaxThreads(out int max, out _);
+            ThreadPool.GetAvailableThreads(out int available, out _);
+            return max - available;
         }
 
         static string Execute(string line)
