@@ -234,6 +234,8 @@ namespace Android.App
                 alarms.RemoveAll(a => a.Operation == operation);
                 alarms.Add(new Alarm { WhenUtc = ToUtc(type, millis), Operation = operation });
             }
+            // the device's clock stops at the alarm's time as it moves, so the alarm fires then and not at the end of a wait
+            Xamarin.Forms.Device.StartTimer(ToUtc(type, millis).ToLocalTime() - DeviceClock.Now, () => false);
         }
 
         public void Set(AlarmType type, long timeInMillis, PendingIntent operation) => Schedule(type, timeInMillis, operation);

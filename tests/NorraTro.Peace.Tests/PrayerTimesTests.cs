@@ -35,22 +35,27 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
-        public void FajrsAlarmShowsTheNotificationAndTheWidgetsNextPrayer()
+        public void ThePrayerNotificationSwitchAloneBringsFajrsNotificationAndTheChosenAzanPlays()
         {
             var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
             Phone.Run(data, "screen");
             var chosen = Phone.Run(data, "tap More\ntap Prayer times\ntoggle manualSwitch\ntap Country:\ntap Saudi Arabia\ntap City:\ntype txtsearch Xyz\ntap Close\n" +
-                "tap City:\ntype txtsearch Mec\ntap Mecca\ntoggle sw_fajr\ntoggle sw_calendar");
+                "tap City:\ntype txtsearch Mec\ntap Mecca\ntoggle sw_calendar\ntap azan3");
             Assert.Contains("Mecca, Saudi Arabia (+03:00)", chosen);
             Assert.Contains("PrayerTimings:ContentPage - Prayer times", chosen);
-            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Calc method 1 title", chosen);
+            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Umm al-Qura, Makkah", chosen);
+            Assert.Contains("Label - Muslim World League", chosen);
 
+            // "Notification" is left as shown (on) and Azan off: the alarms are set from the boot broadcast
             var phone = Phone.Run(data, "broadcast android.appwidget.action.APPWIDGET_UPDATE\ntap More\ntap Prayer times\n" +
-                "broadcast android.intent.action.BOOT_COMPLETED\nwait 600", "2026-03-01T05:20");
+                "broadcast android.intent.action.BOOT_COMPLETED\nwait 600\ntoggle sw_fajr\nwait 25500", "2026-03-01T05:20");
             Assert.Contains("lb_dataFajr 05:25 AM", phone);
             Assert.Contains("lb_dataIsha 07:55 PM", phone);
             Assert.Contains("notification: Fajr - 05:25 AM", phone);
             Assert.Matches("widget: .*Sunrise in 1 Hour 16 Minutes", phone);
+            Assert.Contains("notification: Dhuhr - 12:33 PM", phone);
+            Assert.True(File.Exists(Path.Combine(data, "files", "Azan", "azan3.mp3")));
+            Assert.DoesNotContain("toast", chosen + phone);
         }
     }
 }

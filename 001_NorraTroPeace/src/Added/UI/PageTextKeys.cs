@@ -115,7 +115,7 @@ namespace NorraTro.Peace.UI
     /// <summary>Suffix of the file name of an azan voice's pre-azan sound.</summary>
     internal static class Res_ExtraStr
     {
-        internal const string Suffix_PreAthan = "_pre";
+        internal const string Suffix_PreAthan = "_pre.mp3";
     }
 
 }

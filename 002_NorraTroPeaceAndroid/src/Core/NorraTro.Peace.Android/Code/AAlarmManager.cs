@@ -21,7 +21,7 @@ namespace PrayerAlarms
         {
             try
             {
-                if (Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(StringResources.GetString331(), StringResources.GetString324())) || Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(StringResources.GetString332(), StringResources.GetString324())))
+                if (Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(StringResources.GetString331(), Localization.StringTable.GetString237())) || Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(StringResources.GetString332(), StringResources.GetString324())))
                 {
                     PrayerWidgetUpdater.RefreshSchedule();
                     UpdateWidgetAlarm(true);
