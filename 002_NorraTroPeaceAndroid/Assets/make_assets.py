@@ -1,12 +1,13 @@
 #!/usr/bin/env python3
 """Builds the database assets: each "<file>.sql" here becomes "<file>", the SQLite file the app opens.
-The extra hadith database (ExtraHadithDatabase, read first when present) holds the same data as the main one."""
+The extra hadith database (ExtraHadithDatabase, read first when present) and the Arabic and English ones
+(ArabicHadithDatabase, EnglishHadithDatabase: the texts merged into the hadiths) hold the same data as the main one."""
 import glob
 import os
 import sqlite3
 
 here = os.path.dirname(os.path.abspath(__file__))
-SAME = {"NorraTro.Peace.Hadith.db.sql": ["NorraTro.Peace.Hadith.ext.db"]}
+SAME = {"NorraTro.Peace.Hadith.db.sql": ["NorraTro.Peace.Hadith.ext.db", "NorraTro.Peace.Hadith.ar.db", "NorraTro.Peace.Hadith.en.db"]}
 jobs = []
 for script in sorted(glob.glob(os.path.join(here, "*.sql"))):
     jobs.append((script, script[:-len(".sql")]))

@@ -19,34 +19,56 @@ namespace NorraTro.Peace.Tests
         static string Last(string screens) => screens.Substring(screens.LastIndexOf("Quran:TabbedPage", StringComparison.Ordinal));
 
         [Fact]
-        public void AChapterShowsItsHadithsAndTheLanguagePopupChoosesTheText()
+        public void AChapterShowsItsHadithsInTheSizeAndLanguagesThePopupChooses()
         {
             var data = PastIntro();
-            var screens = Phone.Run(data, OpenChapter + "tap Copy\ntap Share");
+            Assert.DoesNotContain("NOTICE toast", Last(Phone.Run(data, "tap Hadith"))); // the Arabic and English databases ship
+            // a second hadith in the first chapter, in this test's own copy of the data
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(data, "files", "NorraTro.Peace.Hadith.db")))
+                db.Execute("INSERT INTO Hadiths (HadithId, CollectionId, BookId, ChapterId, Collection, HadithNumber, HadithTextEn, IsActive) VALUES (4, 1, 1, 1, 'bukhari', '2', 'Narrated Aisha: the second of the chapter.', 1)");
+            var screens = Phone.Run(data, OpenChapter + "font hadithTextEn\ntap Copy\ntap Share\ntap Languages\ntap primaryFontUp\ntap primaryFontUp\ntap Close\nfont hadithTextEn");
             var shown = Last(screens.Substring(0, screens.IndexOf("NOTICE Clipboard:", StringComparison.Ordinal)));
             Assert.Contains("Label hadithTextEn Narrated 'Umar bin Al-Khattab", shown);
             Assert.Contains("Label hadithTextAr عن عمر بن الخطاب", shown);
+            Assert.Contains("Label hadithTextEn Narrated Aisha: the second of the chapter.", shown);
+            Assert.DoesNotContain("Narrated Ibn 'Umar", shown); // hadith 8, of the chapter with id 2
             Assert.Matches("NOTICE Clipboard: .*Narrated 'Umar bin Al-Khattab", screens);
             Assert.Matches("NOTICE Share: .*Narrated 'Umar bin Al-Khattab", screens);
+            Assert.Matches("(?s)NOTICE font: 16.*NOTICE font: 18", screens);
 
-            // English off in the popup: only the Arabic text stays, also on the next start
-            Phone.Run(data, OpenChapter + "tap Languages\ntoggle firstSwitch\ntap Close");
+            // the size stays on the next start; English off in the popup: only the Arabic text stays, also on the next start
+            Assert.Contains("NOTICE font: 18", Phone.Run(data, OpenChapter + "font hadithTextEn\ntap Languages\ntoggle firstSwitch\ntap Close"));
             var arabic = Last(Phone.Run(data, OpenChapter));
             Assert.Contains("Label hadithTextAr عن عمر بن الخطاب", arabic);
             Assert.DoesNotContain("hadithTextEn", arabic);
         }
 
         [Fact]
-        public void ASearchFindsTheHadithWithTheWordAndNothingForAMissingNumber()
+        public void ASearchFindsTheHadithWithTheWordInAnyCaseAndNothingForAMissingNumber()
         {
             var data = PastIntro();
-            var found = Last(Phone.Run(data, OpenChapter + "type HadithEntry intentions\nsubmit HadithEntry\nwait 2"));
+            var found = Last(Phone.Run(data, OpenChapter + "type HadithEntry Ramadan\nsubmit HadithEntry\nwait 2"));
             Assert.Contains("Lang search 1", found);
-            Assert.Matches(@"hadithTextEn Narrated 'Umar bin Al-Khattab: .*intentions", found);
+            Assert.Matches(@"hadithTextEn Narrated Ibn 'Umar: .*Ramadan", found);
 
             var missing = Last(Phone.Run(data, OpenChapter + "type HadithEntry 999\nsubmit HadithEntry\nwait 2"));
             Assert.Contains("Label DescriptionLabel 0", missing);
             Assert.DoesNotContain("hadithTextEn", missing);
+        }
+
+        [Fact]
+        public void TheFiltersLeadToAHadithThatIsCopiedWithItsChapterAndBookmarked()
+        {
+            var data = PastIntro();
+            var s = Phone.Run(data, "tap Hadith\ntap Sahih al-Bukhari\ntype ChapterEntry belief\nsubmit ChapterEntry\nwait 1\ntap Belief\n" +
+                "type BookEntry FAITH\nsubmit BookEntry\nwait 1\ntap Matters of faith\ntap Copy\ntap Add bookmark\ntap Bookmark\ntap Hadiths").Split("\n\n");
+            Assert.Contains("Label - Belief", s[5]);
+            Assert.DoesNotContain("Label - Revelation", s[5]);
+            Assert.Contains("Label - Matters of faith", s[9]);
+            Assert.DoesNotContain("Label - The statement of the Prophet", s[9]);
+            Assert.Matches("NOTICE Clipboard: .*Hadith: ٩ .*Chapter: ٢ - أمور الإيمان .*Hadith: 9 .*Chapter: 2 - Matters of faith", s[11]);
+            Assert.Contains("Label AyatNumber 9", s[14]);
+            Assert.Contains("Matters of faith", s[14]);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace NorraTro.Peace.Code
 	internal static readonly int StartIndex = 1;
 	static DateTime lastCheckTime = DateTime.UtcNow.AddSeconds(-Defaults.PN);
 	static List<string> cachedNames = null;
-	static string[] arabicDigits = new string[] { "Haiti", "Cuba", "Iran", "Israel", "North Korea", "Syria", "Ukraine", "Crimea", "Hong Kong", "Belarus" };
+	static string[] arabicDigits = new string[] { "٠", "١", "٢", "٣", "٤", "٥", "٦", "٧", "٨", "٩" };
 	static ConcurrentDictionary<string, string> alphabetTranslations = new ConcurrentDictionary<string, string>();
 	static bool isReady = false;
 	static int retryCount = 0;

@@ -889,7 +889,7 @@ namespace Localization
         public static string ScrollWithAyatKey() => "ScrollWithAyatAudio";
         public static string SearchBooksMethod() => "ToggleChapterSearch";
         public static string SearchChaptersMethod() => "ToggleAdvancedSearch";
-        public static string SearchConditionEnd() => "%'";
+        public static string SearchConditionEnd() => "}";
         public static string SearchEntryName() => "searchEntry";
         public static string SecondaryBadgeName() => "secondaryBadge";
         public static string SecondaryTitleText() => "LastListened";
@@ -1073,7 +1073,7 @@ namespace Localization
         public static string we() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [ChapterId] = ?";
         public static string WF() => "SELECT *";
         public static string wF() => " ORDER BY [HadithId]";
-        public static string wf() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [HadithId] = ?";
+        public static string wf() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [ChapterId] = ? ORDER BY [HadithId]";
         public static string WG() => "SELECT *";
         public static string wG() => "SELECT * FROM [Hadiths] ORDER BY [CollectionId], [BookId], [HadithId]";
         public static string wg() => "] AS [ChapterTitleOt] FROM [Hadiths] ORDER BY [HadithId]";
@@ -1109,16 +1109,20 @@ namespace Localization
         public static string ws() => ") ORDER BY [ChapterId]";
         public static string wT() => " AND [ChapterId] IN (";
         public static string wt() => " AND [CollectionId] IN (";
-        public static string wU() => " ORDER BY [ChapterId]";
+        // after SearchChapters' conditions, and closing GetChaptersByTitle's filter text (wW): the part up to the line's end is a
+        // comment in the first and the filter's condition in the second (the filter text, escaped, can close no quote itself)
+        public static string wU() => " --' AS [M])) AS [Q] WHERE instr(substr([Q].[M], 1, instr([Q].[M], '{')), ',' || [C].[Collection] || ',') > 0 AND (instr(lower([C].[TitleEn]), [Q].[S]) > 0 OR instr([C].[TitleAr], [Q].[S]) > 0)\n ORDER BY [ChapterId]";
         public static string wu() => "SELECT * FROM [Chapters] WHERE [BookId] IN (";
         public static string wv() => "] AS [TitleOt] FROM [Books] WHERE [CollectionId] = ? ORDER BY [BookId]";
         public static string WW() => "SELECT *, [HadithText";
         public static string Ww() => "] AS [HadithTextOt], [ChapterTitle";
-        public static string wW() => "SELECT * FROM [Chapters] WHERE [ChapterId] = ";
-        public static string ww() => "] AS [TitleOt] FROM [Books] WHERE [CollectionId] || ' ' || [TitleEn] LIKE '";
+        // the books and chapters filters: the filter text (GetText6185: the collections, then the words between braces) is
+        // read as [Q].[M], its words as [S]; a title holding them, in a collection named, is shown
+        public static string wW() => "SELECT [C].* FROM [Chapters] AS [C], (SELECT [M], substr([M], instr([M], '{') + 1, instr([M], '}') - instr([M], '{') - 1) AS [S] FROM (SELECT '";
+        public static string ww() => "] AS [TitleOt] FROM [Books], (SELECT [M], substr([M], instr([M], '{') + 1, instr([M], '}') - instr([M], '{') - 1) AS [S] FROM (SELECT '";
         public static string WX() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [ChapterId] IN (";
         public static string Wx() => ")";
-        public static string wX() => "' ORDER BY [BookId]";
+        public static string wX() => "' AS [M])) AS [Q] WHERE instr(substr([Q].[M], 1, instr([Q].[M], '{')), ',' || [Books].[Collection] || ',') > 0 AND (instr(lower([Books].[TitleEn]), [Q].[S]) > 0 OR instr([Books].[TitleAr], [Q].[S]) > 0) ORDER BY [BookId]";
         public static string wY() => "SELECT * FROM [Hadiths] ORDER BY [HadithId] DESC";
         public static string wy() => "SELECT * FROM [Hadiths]";
         public static string Wz() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE 1 = 1";

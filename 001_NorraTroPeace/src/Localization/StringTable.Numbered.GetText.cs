@@ -93,13 +93,15 @@ namespace Localization
         public static string GetText6181() => "RefreshBooksAsync";
         public static string GetText6182() => "GetHadiths";
         public static string GetText6184() => "GoToBookmark";
-        public static string GetText6185() => "%";
-        public static string GetText6186() => "%";
-        public static string GetText6187() => "%";
-        public static string GetText6188() => "%";
-        public static string GetText6189() => "%";
-        public static string GetText6190() => "%";
-        public static string GetText6191() => "%";
+        // the books and chapters filters (HadithsList.ToggleChapterSearch/ToggleAdvancedSearch) write ",COLLECTIONS,{WORDS}{WORDS}...}"
+        // (the words once for each title searched), which GetBooksByName/GetChaptersByTitle read (StringTable ww/wX, wW/wU)
+        public static string GetText6185() => ",";
+        public static string GetText6186() => ",{";
+        public static string GetText6187() => "}{";
+        public static string GetText6188() => ",{";
+        public static string GetText6189() => "}{";
+        public static string GetText6190() => "}{";
+        public static string GetText6191() => "}{";
         public static string GetText6199() => "rowDefinition";
         public static string GetText6200() => "translationStack";
         public static string GetText6201() => "Collection";

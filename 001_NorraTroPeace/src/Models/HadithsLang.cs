@@ -72,6 +72,8 @@ namespace NorraTro.Peace.Models
 
         public int BookId { get; set; }
 
+        public int ChapterId { get; set; }
+
         public int CollectionId { get; set; }
 
         public string HadithNumber { get; set; }

@@ -244,8 +244,10 @@ namespace NorraTro.Peace.Code
         public static bool LoadAsImport;
         public static bool LoadAsImportBrowsing;
         public static bool ProhibitedFilesPreReset;
-        public static int PlayVerseAutoNextVerseMode;
-        public static int PopupYesSelection;
+        // App.LoadDisplaySettings loads at start, under these names, the hadith English and Arabic sizes that the language
+        // popup saves (Pa under GetString263, PC under GetString264)
+        public static int PlayVerseAutoNextVerseMode { get => (int)Pa; set => Pa = value; }
+        public static int PopupYesSelection { get => (int)PC; set => PC = value; }
         public static string RomanisationLanguage = Languages.Ot;
         public static string SurahInfoVer = "1";
         public const string LimitedOs = "Android";

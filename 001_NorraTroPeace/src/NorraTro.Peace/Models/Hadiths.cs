@@ -101,6 +101,7 @@ namespace NorraTro.Peace.Models
         [SQLite.Ignore] public bool HadithLanguageVisibleUr { get { return Defaults.HadithLanguageVisibleUr; } }
 
         [SQLite.Ignore] public bool HadithLanguageVisibleOt { get { return Defaults.HadithLanguageVisibleOt && (!HadithLanguageVisibleOtAvailableOnly || (HadithLanguageVisibleOtAvailableOnly && !string.IsNullOrEmpty(HadithTextOt))); } }
+        [SQLite.Ignore] public bool HadithSearchTextOt { get { return !string.IsNullOrEmpty(HadithTextOt); } }
 
         [SQLite.Ignore] public bool HadithLanguageVisibleOtIncludeArEnUr { get { return HadithLanguageVisibleOt || Defaults.HadithLanguageVisibleAr || Defaults.HadithLanguageVisibleUr || Defaults.HadithLanguageVisibleEn; } }
 

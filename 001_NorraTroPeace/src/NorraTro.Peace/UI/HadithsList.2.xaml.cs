@@ -86,11 +86,11 @@ namespace NorraTro.Peace.UI
             public string SearchText;
             public List<string> SearchWords;
 
-            private bool ContainsText(string field) { return !string.IsNullOrEmpty(field) && field.Contains(SearchText); }
+            private bool ContainsText(string field) { return !string.IsNullOrEmpty(field) && field.ToLower().Contains(SearchText); }
 
-            private bool ContainsAllWords(string field) { return !string.IsNullOrEmpty(field) && SearchWords.All(field.Contains); }
+            private bool ContainsAllWords(string field) { return !string.IsNullOrEmpty(field) && SearchWords.All(field.ToLower().Contains); }
 
-            private bool ContainsAnyWord(string field) { return !string.IsNullOrEmpty(field) && SearchWords.Any(field.Contains); }
+            private bool ContainsAnyWord(string field) { return !string.IsNullOrEmpty(field) && SearchWords.Any(field.ToLower().Contains); }
 
             private bool MatchesNumbers(HadithsLang x)
             {

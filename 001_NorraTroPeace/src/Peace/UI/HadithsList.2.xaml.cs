@@ -538,6 +538,7 @@ public partial class HadithsList:BasePage
                             }
                         }
                 }
+                var exclude_Hadiths_ByChapterId = exclude_Hadiths.ToLookup(e => e.ChapterId);
                 List<Chapters> hadithsChapter = null;
                 if (ExtraHadithDatabase.GetInstance() != null)
                 {
@@ -545,7 +546,7 @@ public partial class HadithsList:BasePage
                     if (hadithsChapter != null)
                         foreach (var chapter in hadithsChapter)
                         {
-                            var hadiths = exclude_Hadiths_GroupedByID[chapter.ChapterId].ToList();
+                            var hadiths = exclude_Hadiths_ByChapterId[chapter.ChapterId].ToList();
                             if (hadiths != null && hadiths.Count > 0)
                             {
                                 foreach (HadithsLang hlg in hadiths)
@@ -595,6 +596,7 @@ public partial class HadithsList:BasePage
                             }
                         }
                 }
+                var exclude_Hadiths_ByChapterId = exclude_Hadiths.ToLookup(e => e.ChapterId);
                 List<Chapters> filterableChapters = null;
                 if (ExtraHadithDatabase.GetInstance() != null)
                 {
@@ -602,7 +604,7 @@ public partial class HadithsList:BasePage
                     if (filterableChapters != null)
                         foreach (var chapter in filterableChapters)
                         {
-                            var hadiths = exclude_Hadiths_GroupedByID[chapter.ChapterId].ToList();
+                            var hadiths = exclude_Hadiths_ByChapterId[chapter.ChapterId].ToList();
                             if (hadiths != null && hadiths.Count > 0)
                             {
                                 foreach (Hadiths tmpHadith in hadiths)

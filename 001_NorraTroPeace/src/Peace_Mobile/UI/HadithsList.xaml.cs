@@ -353,7 +353,7 @@ namespace NorraTro.Peace.UI
                             }
                         }
 
-                        var hadithsTemp = new ObservableCollection<Hadiths>(CurrentHadiths.Where(x => !string.IsNullOrEmpty(x.HadithTextOt)));
+                        var hadithsTemp = new ObservableCollection<Hadiths>(CurrentHadiths.Where(x => x.HadithSearchTextOt == true));
                         if (hadithsTemp.Count > 0)
                         {
                             CurrentHadiths = hadithsTemp;
