@@ -60,15 +60,16 @@ namespace NorraTro.Peace.Tests
         public void TheFiltersLeadToAHadithThatIsCopiedWithItsChapterAndBookmarked()
         {
             var data = PastIntro();
-            var s = Phone.Run(data, "tap Hadith\ntap Sahih al-Bukhari\ntype ChapterEntry belief\nsubmit ChapterEntry\nwait 1\ntap Belief\n" +
+            var s = Phone.Run(data, "tap Hadith\ntap Sahih al-Bukhari\ntype ChapterEntry belief\nsubmit ChapterEntry\nwait 1\ntap Add bookmark\ntap Belief\n" +
                 "type BookEntry FAITH\nsubmit BookEntry\nwait 1\ntap Matters of faith\ntap Copy\ntap Add bookmark\ntap Bookmark\ntap Hadiths").Split("\n\n");
             Assert.Contains("Label - Belief", s[5]);
             Assert.DoesNotContain("Label - Revelation", s[5]);
-            Assert.Contains("Label - Matters of faith", s[9]);
-            Assert.DoesNotContain("Label - The statement of the Prophet", s[9]);
-            Assert.Matches("NOTICE Clipboard: .*Hadith: ٩ .*Chapter: ٢ - أمور الإيمان .*Hadith: 9 .*Chapter: 2 - Matters of faith", s[11]);
-            Assert.Contains("Label AyatNumber 9", s[14]);
-            Assert.Contains("Matters of faith", s[14]);
+            Assert.Contains("NOTICE toast: Book 2 saved to bookmarks.", s[6]);
+            Assert.Contains("Label - Matters of faith", s[10]);
+            Assert.DoesNotContain("Label - The statement of the Prophet", s[10]);
+            Assert.Matches("NOTICE Clipboard: .*Hadith: ٩ .*Chapter: ٢ - أمور الإيمان .*Hadith: 9 .*Chapter: 2 - Matters of faith", s[12]);
+            Assert.Contains("Label AyatNumber 9", s[15]);
+            Assert.Contains("Matters of faith", s[15]);
         }
     }
 }

@@ -722,7 +722,7 @@ namespace Localization
         public static string Mi() => "AutomationIdTasbeeh";
         public static string MinHadithVersionAttribute() => "minHadithVersion";
         public static string MJ() => "AutomationIdSurah";
-        public static string mj() => "BookSavedToBookmark";
+        public static string mj() => "BookExistsInBookmark";
         public static string MK() => "AutomationIdMore";
         public static string Mk() => "Mode";
         public static string ModeIconText() => "⚙";
@@ -732,7 +732,7 @@ namespace Localization
         public static string MoreDbLogTag() => "MoreDb";
         public static string MoreDbQuery() => "Azkaars";
         public static string MoreDbVersionKey() => "MoreDbVersion";
-        public static string mt() => "BookExistsInBookmark";
+        public static string mt() => "BookSavedToBookmark";
         public static string Mu() => "Ayats";
         public static string MultiReciterKey() => "MultiReciter";
         public static string nA() => "AudioContinueResume";
@@ -748,8 +748,8 @@ namespace Localization
         public static string NameSpeedGauge() => "speedGauge";
         public static string NameStoppedStack() => "editLayout";
         public static string NameTotalLabel() => "totalLabel";
-        public static string Nb() => "HadithSavedToBookmark";
-        public static string Ne() => "ChapterExistsInBookmark";
+        public static string Nb() => "ChapterExistsInBookmark";
+        public static string Ne() => "ChapterSavedToBookmark";
         public static string NextButtonName() => "nextButton";
         public static string NextName() => "Next";
         public static string nI() => "TextArabicOther";

@@ -129,8 +129,9 @@ namespace NorraTro.Peace.Code
             public const string JuzAr = "الأجزاء";
             public const string Surah = "Surah";
             public const string Surahs = "السور";
-            public const string aHG = "Azkaar";
-            public const string aHf = "الأذكار";
+            // the folder of the hadith books and chapters bookmarked (FolderName aHf, FolderNameAr aHG): the hadiths' folder, 2
+            public const string aHG = "الأحاديث";
+            public const string aHf = "Hadiths";
         }
 
         // Prefix of FileImageSource.ToString().
