@@ -1,6 +1,6 @@
 // Stand-in for the app's own server. It answers on 127.0.0.1 from data files:
 //   GET  /PATH            data/PATH.json, .xml, .txt or data/PATH as it is (the query string is not read)
-//   GET  /audio/...       a short generated WAV file (recitation audio)
+//   GET  /audio/...       the recitation file data/audio/... (reciter/surah.mp3, alafasy/surah/ayah.mp3), 404 for any other name
 //   POST /PATH            records the body on standard output; /api/actions answers the ids of the actions posted
 // Usage: dotnet run --project stubs/Server -- [--port 5080] [--data DIR]
 using System;
@@ -52,9 +52,15 @@ namespace Server
             }
             if (path.StartsWith("audio/"))
             {
-                response.ContentType = "audio/wav";
-                var wav = Wav(2);
-                response.OutputStream.Write(wav, 0, wav.Length);
+                string audio = Path.GetFullPath(Path.Combine(data, path));
+                if (audio.StartsWith(Path.GetFullPath(data)) && File.Exists(audio))
+                {
+                    response.ContentType = "audio/mpeg";
+                    var bytes = File.ReadAllBytes(audio);
+                    response.OutputStream.Write(bytes, 0, bytes.Length);
+                }
+                else
+                    response.StatusCode = 404;
                 return;
             }
             foreach (var (ext, type) in new[] { (".json", "application/json"), (".xml", "text/xml"), (".txt", "text/plain"), ("", "text/html") })
@@ -74,20 +80,6 @@ namespace Server
             var bytes = Encoding.UTF8.GetBytes(text);
             response.ContentType = type + "; charset=utf-8";
             response.OutputStream.Write(bytes, 0, bytes.Length);
-        }
-
-        /// <summary>A mono 8 kHz 8-bit WAV of a plain tone, the given seconds long.</summary>
-        static byte[] Wav(int seconds)
-        {
-            const int rate = 8000;
-            int n = rate * seconds;
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + n); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate); w.Write((short)1); w.Write((short)8);
-            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(n);
-            for (int i = 0; i < n; i++) w.Write((byte)(128 + 40 * Math.Sin(2 * Math.PI * 440 * i / rate)));
-            return ms.ToArray();
         }
     }
 }

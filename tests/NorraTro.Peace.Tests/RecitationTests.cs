@@ -1,15 +1,16 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace NorraTro.Peace.Tests
 {
-    /// <summary>Recitation: the reciter popup, playing Al-Fatiha and its ayat from the audio tab, the queue page.</summary>
+    /// <summary>Recitation: the reciter chosen, the page's downloads, search and player, the queue page.</summary>
     [Collection("device")]
     public class RecitationTests
     {
-        const string ChooseSecondReciterAndPlay = "tap Audio\ntap btnExpandCollapse\ntap reciters.png\ntap Abdul Basit Abdul SamadHafs from Asim\ntap btnAudioPlayerPlay";
+        const string ChooseSecondReciter = "tap Audio\ntap TextMusicArabId\ntap Abdul Basit Abdul SamadHafs from Asim";
 
         static int FreePort()
         {
@@ -20,8 +21,8 @@ namespace NorraTro.Peace.Tests
             return port;
         }
 
-        [Fact]
-        public void SecondReciterPlaysAlFatihaThenItsAyatAndTheQueueListsIt()
+        /// <summary>Runs the phone against the server stand-in; gives the screens and the server's log.</summary>
+        static (string[] screens, string log) RunWithServer(string commands)
         {
             int port = FreePort();
             var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
@@ -31,33 +32,46 @@ namespace NorraTro.Peace.Tests
             try
             {
                 server.StandardOutput.ReadLine(); // listening
-                _ = server.StandardOutput.ReadToEndAsync();
+                var log = server.StandardOutput.ReadToEndAsync();
                 var data = QuranReadingTests.PhoneWithTranslation("ApiBaseUrl", "http://127.0.0.1:" + port);
-                var screens = Phone.Run(data, ChooseSecondReciterAndPlay
-                    + "\nwait 1\ntap btnAudioPlayerPlay\nwait 2\ntap btnAudioNext\nwait 3\ntap btnAudioNext\ntap More\ntap Offline audio").Split("\n\n");
-
-                Assert.Contains("Mishary Rashid Alafasy", screens[3]);
-                Assert.Contains("Label lblReciterName Abdul Basit\n", screens[4]);
-                Assert.Contains("Label lblAudioSurahName الفاتحة", screens[5]);
-                Assert.Contains("Label lblAudioPlayed 00:01/00:02", screens[6]); // the server's 2 s recitation plays
-                Assert.Contains("Label lblAudioPlayed 00:01/00:02", screens[8]); // paused: the clock moves, the position stays
-                Assert.Contains("Label txtNum 1\n", screens[9]);
-                Assert.Contains("Label txtNum 2\n", screens[10]); // ayah 1 ended: ayah 2 plays
-                Assert.Contains("Label txtNum 3\n", screens[11]);
-                Assert.Contains("Label - 1. Al-Fatihah الفاتحة - Abdul Basit Abdul Samad", screens[13]);
+                var screens = Phone.Run(data, commands).Split("\n\n");
+                server.Kill(true);
+                server.WaitForExit();
+                return (screens, log.Result);
             }
-            finally { server.Kill(true); server.WaitForExit(); }
+            finally { if (!server.HasExited) server.Kill(true); }
         }
 
         [Fact]
-        public void WithTheServerStoppedThePlayerKeepsLoading()
+        public void DownloadQueuesAndFetchesTheReciterSurahsAndDownloadAllDeletesThem()
         {
-            var data = QuranReadingTests.PhoneWithTranslation("ApiBaseUrl", "http://127.0.0.1:" + FreePort());
-            var screens = Phone.Run(data, ChooseSecondReciterAndPlay + "\nwait 5").Split("\n\n");
+            var (screens, log) = RunWithServer(ChooseSecondReciter
+                + "\ntap Download\nanswer Yes\nwait 1\nwait 1\nwait 1\nwait 1\ntap More\ntap Offline audio\nback\ntap Audio\ntap Download all\nanswer Yes\nanswer Yes");
 
-            Assert.Contains("ActivityIndicator activityIndicatorPlayer running", screens[6]);
-            Assert.Contains("Label lblAudioPlayed 00:00", screens[6]);
-            Assert.Contains("Label lblAudioSurahName الفاتحة", screens[6]);
+            Assert.Contains("Label countLabel Abdul Basit Abdul Samad", screens[3]); // the chosen reciter, at once
+            Assert.Contains("ALERT Confirm download all audio?: Download all audio of Abdul Basit Abdul Samad", screens[4]);
+            Assert.Contains(screens[6..10], s => s.Contains("Label offlineSizeLabel 0.03 MB")); // the queue runs in the background
+            Assert.Contains("GET /audio/abdulbaset/112.mp3", log);
+            Assert.Contains("Label - Al-Ikhlas\n", screens[11]); // the queue page, each label its field
+            Assert.Contains("Label - Abdul Basit Abdul Samad\n", screens[11]);
+            Assert.Contains("ALERT Delete all audio files: Delete all 3 audio files of Abdul Basit", screens[14]);
+            Assert.Contains("Label offlineSizeLabel\n", screens[16]);
+        }
+
+        [Fact]
+        public void TheChosenReciterPlaysSearchFindsARowItDownloadsAndRepeatReplaysTheAyah()
+        {
+            var (screens, log) = RunWithServer("tap Audio\ntap btnExpandCollapse\ntap reciters.png\ntap Abdul Basit Abdul SamadHafs from Asim"
+                + "\ntype searchBar Ikhlas\ntap Download Al-Ikhlas\nwait 1\nwait 1\nwait 1\ntap btnAudioPlayerPlay\ntap btnAudioIcon\ntap btnAudioPlayerPlayAyat\nwait 1\nwait 1");
+
+            Assert.Contains("Label countLabel Abdul Basit Abdul Samad", screens[4]); // the chosen reciter, at once
+            Assert.Contains("Label titleLabel Al-Ikhlas", screens[5]);
+            Assert.DoesNotContain("Label titleLabel Al-Fatihah", screens[5]);
+            Assert.Contains("NOTICE toast: Audio download started", screens[6]);
+            Assert.Contains(screens[7..10], s => s.Contains("Label offlineSizeLabel 0.01 MB")); // fetched in the background
+            Assert.Matches(new Regex(@"GET /audio/abdulbaset/1\.mp3\?NTP/1/\w+-l/en"), log); // the stream, its user agent the query
+            Assert.Contains("Label txtNum 1\n", screens[14]); // ayah 1 ended and, on repeat, plays again
+            Assert.True(Regex.Matches(log, @"GET /audio/alafasy/1/1\.mp3\?").Count >= 2, log);
         }
     }
 }

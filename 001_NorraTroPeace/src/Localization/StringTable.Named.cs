@@ -36,7 +36,7 @@ namespace Localization
         public static string aCi() => "{0}";
         public static string aCJ() => "Coordinates";
         public static string aCj() => "{0:0.0000}";
-        public static string acj() => "AudioLoadSurah";
+        public static string acj() => "OptionsReciterReload";   // RecitersPopup sends it (KeyOptionsReciterReload)
         public static string aCK() => "TimeZone";
         public static string ActionBismillahPrefix() => ", Bismillah: ";
         public static string ActionDisplayPrefix() => ", Display: ";

@@ -460,7 +460,7 @@ namespace NorraTro.Peace.Controls
         }
 
         /// <summary>Auto-play: next, then repeat, then stop, kept in the settings.</summary>
-        private void OnAutoPlayClicked(object sender, EventArgs e)
+        internal void OnAutoPlayClicked(object sender, EventArgs e)
         {
             EnmAudio next = autoPlayMode == EnmAudio.AutoPlayNext ? EnmAudio.AutoPlayRepeat
                 : autoPlayMode == EnmAudio.AutoPlayRepeat ? EnmAudio.AutoPlayStop : EnmAudio.AutoPlayNext;

@@ -68,12 +68,12 @@ namespace NorraTro.Peace.Code
             return reciter != null ? reciter.ReciterId.ToString() : StringTable.GetString226();
         }
 
-        /// <summary>The address of the surah files of the reciter with this number: {0} the surah, {1} the number.</summary>
+        /// <summary>The address of the surah files of the reciter with this number: {0} the surah, {1} the number; the player appends its user agent as the query.</summary>
         internal static string b(string reciterId)
         {
             var reciter = global::Data.MoreDatabase.GetInstance().GetReciterById(Convert.ToInt32(reciterId));
             string key = reciter != null ? reciter.ReciterKey.ToLower() : StringTable.xq();
-            return AudioBaseUrl() + key + StringTable.GetString115() + "{0}" + StringTable.ZK();
+            return AudioBaseUrl() + key + StringTable.GetString115() + "{0}" + StringTable.ZK() + "?";
         }
 
         /// <summary>The address of the ayah files: the server's audio address and the format (Defaults.PX: {0} the ayah, {1} the surah).</summary>

@@ -27,6 +27,7 @@ namespace NorraTro.Peace.Code
         public const string F5 = "OnAudioContinue";
         public const string YE = "OnFavouriteAll";
         public const string Yv = "OnDownloadAll";
+        public const string rG = "OnCancelQueuedClicked";
         public const string ZJ = "OnItemTapped";
         public const string ZQ = "OnPlayTapped";
         public const string aD = "OnDownloadTapped";
@@ -37,14 +38,14 @@ namespace NorraTro.Peace.Code
         public const string gW = "OnSortChanged";
         public const string sB = "OnAppearing";
 
-        // views of the audio list's item template (x:Name)
-        public const string L47 = "lblSrtDic";
-        public const string btnAudioDownload = "btnAudioDownload";
-        public const string btnAudioDownloadCheck = "btnAudioDownloadCheck";
-        public const string btnAudioPlayerPlayAct = "btnAudioPlayerPlayAct";
-        public const string cprgAudio = "cprgAudio";
-        public const string imgAudioInQueue = "imgAudioInQueue";
-        public const string imgSurahFavouriteParent = "imgSurahFavouriteParent";
+        // views of the audio list's item template (the names AudioCapture.BuildLayout registers)
+        public const string L47 = "titleLabel";
+        public const string btnAudioDownload = "downloadButton";
+        public const string btnAudioDownloadCheck = "syncButton";
+        public const string btnAudioPlayerPlayAct = "playButton";
+        public const string cprgAudio = "progressBar";
+        public const string imgAudioInQueue = "queueImage";
+        public const string imgSurahFavouriteParent = "itemPlayButton";
 
         // images and resource keys
         public const string D7 = "IconFavouriteAll";
@@ -53,7 +54,7 @@ namespace NorraTro.Peace.Code
         public const string img_DarkGreen_PlayerPlayIcon = "IconPlay";
         public const string fw_20_images = "File: ";
         public const string d03 = "AudioDownloadStarted";
-        public const string d06 = "AudioDownloadFailed";
+        public const string d06 = "DownloadWillStartNowPleaseConnectOrCheckStorage";
         public const string search = "Search:";
 
         public static class ACTION

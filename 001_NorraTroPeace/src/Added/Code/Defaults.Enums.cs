@@ -383,7 +383,10 @@ namespace NorraTro.Peace.Code
             SdkVersion,
             WidgetAdded,
             WidgetDeleted,
-            WidgetRemoved
+            WidgetRemoved,
+            // the Audio page's download-all and cancel-all
+            DownloadAll,
+            CancelAll
         }
 
         public enum EnmLevels

@@ -214,7 +214,7 @@ namespace NorraTro.Peace.Code
         public static string PT = "https://appgallery.huawei.com/app/com.norratro.peace";
         public static int Ra = 0;   // launches before the database sections of the settings show
         public static string PV = "/Audio/";   // the recitation files' folder under the app's files folder
-        public static string PX = "{1}/{0}.mp3";
+        public static string PX = "{1}/{0}.mp3?";   // the ayah file; the player appends its user agent as the query
         public static string Pr = "mailto:support@norratro.example";
         public static string QA = "0,0,0";
         public static string pc = "https://127.0.0.1/contribute";

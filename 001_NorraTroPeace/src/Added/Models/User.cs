@@ -119,9 +119,6 @@ namespace NorraTro.Peace.Models
         public bool RefreshFavourite { get; set; }
         [Ignore]
         public bool AppearingDone { get; set; }
-
-        // what the queue page's rows show (its labels bind the row itself)
-        public override string ToString() => DisplaySurah + " - " + ReciterEn;
     }
 
     // A user action kept for the server (table Action of NorraTro.Peace.User.db).

@@ -123,25 +123,6 @@ namespace NorraTro.Peace.UI
 
 namespace NorraTro.Peace.UI
 {
-    public partial class Audio
-    {
-        /// <summary>The "download all" button: has the reciter's recitations fetched, then shows the queue again.</summary>
-        private void OnReconnectAsync(object sender, System.EventArgs e)
-        {
-            ProcessAudioForReciter();
-            RefreshQueueList();
-        }
-
-        /// <summary>The refresh buttons (the page's and a queue row's): reads the queue again.</summary>
-        private void OnRefreshAsync(object sender, System.EventArgs e)
-        {
-            RefreshQueueList();
-        }
-    }
-}
-
-namespace NorraTro.Peace.UI
-{
     public partial class SurahList
     {
         // the surah list loads on appearing itself (no deferred check first)

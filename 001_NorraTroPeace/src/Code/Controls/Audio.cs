@@ -89,9 +89,6 @@ namespace NorraTro.Peace.UI
         }
         #endregion Events Raiser
         /// <summary>
-        /// Cancel all queued files of the current reciter
-        /// </summary>
-        /// <summary>
         /// Delete all downloaded files of the current reciter or search
         /// </summary>
         private async void OnDeleteAsync(object sender, EventArgs e)
@@ -197,8 +194,6 @@ namespace NorraTro.Peace.UI
                                             //Check File is Available or not
                                             if (lFile.Exists)
                                             {
-                                                //Delete old file
-                                                lFile.Delete();
                                                 lIsSuccess = true;
                                                 lDownloadedSurahIds.Append(string.Concat(StringTable.GetText6070(), lAudioQueue.SurahId.ToString(), StringTable.GetString94()));
                                                 offlineSizeLabel.Text = string.Concat(Utilities.ConvertBytesToMegabytes(offlineSizeLabel.Text, lFile.Length.ToString(), false).ToString(), StringTable.StringAt1104());
@@ -206,6 +201,8 @@ namespace NorraTro.Peace.UI
                                                 {
                                                     offlineSizeLabel.Text = string.Empty;
                                                 }
+                                                //Delete old file (its length is read first: a deleted file has none)
+                                                lFile.Delete();
                                             }
                                             else if (lAudioQueue.IsQueue == 1 || lAudioQueue.IsDown == 1)
                                             {

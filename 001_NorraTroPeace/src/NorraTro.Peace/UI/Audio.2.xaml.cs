@@ -520,7 +520,7 @@ namespace NorraTro.Peace.UI
                     else
                     {
                         Actions.QuickSearchAudioManagerText.Append(Constant.search + txt);
-                        audioList.ItemsSource = queueItems.Where(q => q.ReciterKey.ToLower().StartsWith(txt.ToLower()) && q.SurahName.ToLower().StartsWith(txt.ToLower()));
+                        audioList.ItemsSource = queueItems.Where(q => q.SurahNameEn.ToLower().Contains(txt.ToLower()) || q.SurahName.ToLower().Contains(txt.ToLower()) || q.SurahId.ToString() == txt.Trim());
                     }
                     ResetFavouriteState(null);
                     audioList.EndRefresh();

@@ -48,7 +48,7 @@ namespace NorraTro.Peace.UI
                 Grid.SetColumn(syncButton, 0);
                 Grid.SetRow(syncButton, 0);
                 syncButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt844());
-                syncButton.Clicked += Owner.OnRefreshAsync;
+                syncButton.Clicked += Owner.OnCancelDownloadClicked;
                 AutomationProperties.SetIsInAccessibleTree(syncButton, true);
                 syncButton.SetBinding(AutomationProperties.NameProperty, new Binding(StringTable.NamePath(), stringFormat: StringTable.GetText6079()));
                 syncButton.SetBinding(ImageButton.CommandParameterProperty, new Binding(StringTable.GetString80()));
