@@ -73,5 +73,21 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("Label txtNum 1\n", screens[14]); // ayah 1 ended and, on repeat, plays again
             Assert.True(Regex.Matches(log, @"GET /audio/alafasy/1/1\.mp3\?").Count >= 2, log);
         }
+
+        [Fact]
+        public void FilesStillQueuedAreCancelledAllAtOnce()
+        {
+            var silent = new TcpListener(IPAddress.Loopback, 0); // takes the downloads' connections and never answers
+            silent.Start();
+            try
+            {
+                var data = QuranReadingTests.PhoneWithTranslation("ApiBaseUrl", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+                var screens = Phone.Run(data, ChooseSecondReciter + "\ntap Download\nanswer Yes\ntap Refresh\nanswer Yes\ntap More\ntap Offline audio").Split("\n\n");
+
+                Assert.Contains("ALERT Confirm cancel downloading?: Cancel all 3 downloading audio files of Abdul Basit", screens[6]);
+                Assert.Matches(new Regex(@"Label - An-Nas\n(.*\n){5}\s+Label - 0\n"), screens[9]); // IsQueue: out of the queue
+            }
+            finally { silent.Stop(); }
+        }
     }
 }

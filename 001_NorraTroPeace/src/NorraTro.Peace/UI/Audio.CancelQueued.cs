@@ -9,6 +9,9 @@ namespace NorraTro.Peace.UI
 {
     public partial class Audio : BasePage
     {
+        /// <summary>
+        /// Cancel one queued file (the button's CommandParameter is its row)
+        /// </summary>
         private void OnCancelQueuedClicked(object sender, EventArgs e)
         {
             try
