@@ -8,15 +8,15 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class QuranReadingTests
     {
-        // A phone past the intro, with the English translation picked (the first translation setting holds the translator's key)
-        // and the given settings (key, value, ...).
+        // A phone past the intro, with Saheeh International chosen as the first translation in Settings, and the given
+        // settings (key, value, ...).
         internal static string PhoneWithTranslation(params string[] settings)
         {
             var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
             Phone.Run(data, "screen");
+            Phone.Run(data, "tap Settings\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Saheeh International");
             var prefs = Path.Combine(data, "preferences.json");
             var json = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
-            json[Localization.StringTable.aHp()] = "en_sahih";
             for (int i = 0; i + 1 < settings.Length; i += 2)
                 json[settings[i]] = settings[i + 1];
             File.WriteAllText(prefs, json.ToJsonString());

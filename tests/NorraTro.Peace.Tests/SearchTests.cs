@@ -6,8 +6,8 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class SearchTests
     {
-        // English is offered as a search language when it is one of the reader's languages (Language1st).
-        static string Phone() => QuranReadingTests.PhoneWithTranslation(Localization.StringTable.GetString3463(), "en");
+        // English is offered as a search language when an English translation is one of the reader's (chosen in Settings).
+        static string Phone() => QuranReadingTests.PhoneWithTranslation();
 
         [Fact]
         public void EnglishWordListsItsAyatAndOpensTheTappedOne()

@@ -92,7 +92,7 @@ namespace NorraTro.Peace.Tests
                 var data = NewData(port);
                 Phone.Run(data, "screen"); // the intro of the first run
                 // the translators are synced 50 s after the start
-                var output = Phone.Run(data, "wait 55\ntap Settings\ntoggle Picker One\npick pkrTranslationTrans1LangReciter Pickthall");
+                var output = Phone.Run(data, "wait 55\ntap Settings\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Pickthall");
                 Assert.DoesNotContain("\n! ", output);
                 Assert.Contains("pkrTranslationTrans1LangReciter Pickthall\n", output);
             }

@@ -30,7 +30,7 @@ namespace NorraTro.Peace.Tests
         public void HadithTabMovedFirstLeadsTheTabsAfterARestart()
         {
             var data = Started();
-            Phone.Run(data, "tap Settings\ntap Tabs\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
+            Phone.Run(data, "tap Settings\ntap Tab screen order\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
             Assert.Contains("Quran:TabbedPage - [Hadith] Surah Juz", Phone.Run(data, "screen"));
         }
 
@@ -38,7 +38,7 @@ namespace NorraTro.Peace.Tests
         public void QuranFontSizeFromSettingsShowsInAyatListAndItsButtonsKeepIt()
         {
             var data = Started();
-            var screens = Phone.Run(data, "tap Al-Fatihah\nfont lblAyatEnhancedText\nback\ntap Settings\nslide slkSelect 30\ntap Surah\ntap Al-Fatihah\nfont lblAyatEnhancedText\ntap ImgIncreaseFS").Split("\n\n");
+            var screens = Phone.Run(data, "tap Al-Fatihah\nfont lblAyatEnhancedText\nback\ntap Settings\nslide rsvAra 30\ntap Surah\ntap Al-Fatihah\nfont lblAyatEnhancedText\ntap ImgIncreaseFS").Split("\n\n");
             Assert.Contains("NOTICE font: 22", screens[2]);
             Assert.Contains("NOTICE font: 30", screens[8]);
             Assert.Contains("NOTICE font: 31", Phone.Run(data, "tap Al-Fatihah\nfont lblAyatEnhancedText"));
@@ -48,13 +48,31 @@ namespace NorraTro.Peace.Tests
         public void DarkThemeIsAppliedNowAndAfterARestart()
         {
             var data = Started();
-            var before = Phone.Run(data, "tap Settings\ntap Show Dark Theme Toast");
-            Assert.DoesNotContain("Settings applicable in light theme", before);
+            var before = Phone.Run(data, "tap Settings\ntap Settings applicable in light theme");
+            Assert.DoesNotContain("NOTICE toast: Settings applicable in light theme", before);
 
-            var now = Phone.Run(data, "tap Settings\ntoggle Dark\ntap Show Dark Theme Toast");
+            var now = Phone.Run(data, "tap Settings\ntoggle Dark\ntap Settings applicable in light theme");
             Assert.Contains("NOTICE toast: Settings applicable in light theme", now);
-            Assert.Contains("NOTICE toast: Settings applicable in light theme", Phone.Run(data, "tap Settings\ntap Show Dark Theme Toast"));
+            var again = Phone.Run(data, "tap Settings\ntap Settings applicable in light theme");
+            Assert.Contains("Switch tgdIndoPak on", again);
+            Assert.Contains("NOTICE toast: Settings applicable in light theme", again);
             Assert.Contains("ImageButton fmc_google google_play.png", Phone.Run(data, "tap More\ntap rateButton"));
+        }
+
+        [Fact]
+        public void ScriptTimeFormatAndSizesChosenAreKeptAfterARestart()
+        {
+            var data = Started();
+            Phone.Run(data, "tap Settings\ntap Simple\ntap 24 hours (e.g. 17:30)\nslide rsvEnglish 20\nslide StepperFirstSize 19");
+
+            var settings = Phone.Run(data, "tap Settings\nfont lblEnglish");
+            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Simple\n", settings);
+            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - 24 hours", settings);
+            Assert.Contains("NOTICE font: 20", settings);
+            Assert.Contains("NOTICE font: 19", Phone.Run(data, "tap Hadith\ntap Sahih al-Bukhari\ntap Revelation\n" +
+                "tap How the Divine Revelation started being revealed to Allah's Messenger\nfont hadithTextEn"));
+            Assert.Matches(@"lb_dataFajr \d\d:\d\d\n", Phone.Run(data, "tap More\ntap Prayer times\ntoggle manualSwitch\n" +
+                "tap Country:\ntap Saudi Arabia\ntap City:\ntype txtsearch Mec\ntap Mecca"));
         }
     }
 }

@@ -63,7 +63,7 @@ namespace Localization
         public static string afy() => "Language";
         public static string agK() => "Latitude";
         public static string agL() => "Longitude";
-        public static string agO() => "TimeDisplayFormat";
+        public static string agO() => "TimeFormat";
         public static string agV() => "FontSize";
         public static string agW() => "FontSizeTranslation";
         public static string agY() => "ShowAllLabels";
@@ -416,7 +416,7 @@ namespace Localization
         public static string DbProbeQuery() => "sqlite_master";
         public static string DecreaseFontName() => "DecreaseFont";
         public static string DecreaseSliderMethodName() => "DecreaseSliderValue";
-        public static string DefaultReciterKey() => "Alafasy";
+        public static string DefaultReciterKey() => "DefaultTranslator";
         public static string DefaultSurahValue() => "1";
         public static string DescriptionLabelName() => "descriptionLabel";
         public static string DescriptionTranslateKey() => "AudioNoteA";

@@ -134,7 +134,7 @@ namespace Localization
         public static string GetString264() => "PopupYesSelection";
         public static string GetString265() => "LoadForwardMessages";
         public static string GetString266() => "LoadDisplaySettings";
-        public static string GetString267() => "AutoPlayNext";
+        public static string GetString267() => "DarkMode";
         public static string GetString268() => "ResetThemeIfNeeded";
         public static string GetString269() => "IdFier";
         public static string GetString270() => "Center";
@@ -324,7 +324,7 @@ namespace Localization
         public static string GetString3340() => "ContentDbVersionApplied";
         public static string GetString3341() => "TranslationDbVersionApplied";
         public static string GetString3422() => "FontSize";
-        public static string GetString3424() => "LabelFontSize";
+        public static string GetString3424() => "FontSizeTranslation";
         public static string GetString3428() => "ShowAllLabels";
         public static string GetString3434() => "ShowPageFrame";
         public static string GetString3438() => "3000";

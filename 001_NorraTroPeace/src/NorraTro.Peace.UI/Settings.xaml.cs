@@ -361,7 +361,7 @@ namespace NorraTro.Peace.UI
             {
                 try
                 {
-                    if (pkrTranslationTrans1LangReciter.SelectedIndex != 0 && pkrTranslationTrans1LangReciter.SelectedItem != null)
+                    if (pkrTranslationTrans1LangReciter.SelectedIndex != -1 && pkrTranslationTrans1LangReciter.SelectedItem != null)
                     {
                         string OldValue = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.StringEntry5382(), string.Empty);
                         string NewValue = Defaults.GetRecitersCode(Convert.ToString(pkrTranslationTrans1LangReciter.SelectedItem));
@@ -387,7 +387,7 @@ namespace NorraTro.Peace.UI
             {
                 try
                 {
-                    if (pkrTranslationTrans2LangReciter.SelectedIndex != 0 && pkrTranslationTrans2LangReciter.SelectedItem != null)
+                    if (pkrTranslationTrans2LangReciter.SelectedIndex != -1 && pkrTranslationTrans2LangReciter.SelectedItem != null)
                     {
                         string OldValue = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.StringEntry5384(), string.Empty);
                         string NewValue = Defaults.GetRecitersCode(Convert.ToString(pkrTranslationTrans2LangReciter.SelectedItem));
@@ -413,7 +413,7 @@ namespace NorraTro.Peace.UI
             {
                 try
                 {
-                    if (pkrTranslationTrans3LangReciter.SelectedIndex != 0 && pkrTranslationTrans3LangReciter.SelectedItem != null)
+                    if (pkrTranslationTrans3LangReciter.SelectedIndex != -1 && pkrTranslationTrans3LangReciter.SelectedItem != null)
                     {
                         string OldValue = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.StringEntry5386(), string.Empty);
                         string NewValue = Defaults.GetRecitersCode(Convert.ToString(pkrTranslationTrans3LangReciter.SelectedItem));
@@ -439,7 +439,7 @@ namespace NorraTro.Peace.UI
             {
                 try
                 {
-                    if (pkrTranslationTrans4LangReciter.SelectedIndex != 0 && pkrTranslationTrans4LangReciter.SelectedItem != null)
+                    if (pkrTranslationTrans4LangReciter.SelectedIndex != -1 && pkrTranslationTrans4LangReciter.SelectedItem != null)
                     {
                         string OldValue = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.StringEntry5388(), string.Empty);
                         string NewValue = Defaults.GetRecitersCode(Convert.ToString(pkrTranslationTrans4LangReciter.SelectedItem));
@@ -465,7 +465,7 @@ namespace NorraTro.Peace.UI
             {
                 try
                 {
-                    if (pkrTranslationTrans5LangReciter.SelectedIndex != 0 && pkrTranslationTrans5LangReciter.SelectedItem != null)
+                    if (pkrTranslationTrans5LangReciter.SelectedIndex != -1 && pkrTranslationTrans5LangReciter.SelectedItem != null)
                     {
                         string OldValue = VelraVan.Code.Utilities.GetSettings(Localization.StringTable.StringEntry5390(), string.Empty);
                         string NewValue = Defaults.GetRecitersCode(Convert.ToString(pkrTranslationTrans5LangReciter.SelectedItem));

@@ -149,8 +149,9 @@ namespace NorraTro.Peace.Code
         {
             // the night-mode switch saves under the key that ApplyTheme reads
             public const string AppNightMode = ConfigsKeys.DarkMode;
-            public const string FontFamily = "FontFamily";
-            public const string TextFamily = "TextFamily";
+            // the script and font choices save under the keys AyatList and App read (StringTable.GetString245/246)
+            public const string FontFamily = "QuranFont";
+            public const string TextFamily = "TextScheme";
         }
 
         public static class SettingsKey

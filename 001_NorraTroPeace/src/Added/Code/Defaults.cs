@@ -106,9 +106,10 @@ namespace NorraTro.Peace.Code
         public static bool IsBookChaptersMissing;
         public static bool IsChapterToggleOff;
         public static bool IsInitialised;
-        public static double HadithEnglishFontSize = 16;
-        public static double HadithArabicFontSize = 22;
-        public static double HadithUrduFontSize = 20;
+        // the hadith font sizes the Settings page sets are those the hadith pages show (Pa, PC, Pd)
+        public static double HadithEnglishFontSize { get => Pa; set => Pa = value; }
+        public static double HadithArabicFontSize { get => PC; set => PC = value; }
+        public static double HadithUrduFontSize { get => Pd; set => Pd = value; }
         public const double FontSizeHadithInfoFont = 14;
         public const double FontSizeHadithInfoFontAr = 18;
         public const double FontSizeHadithInfoFontEn = 14;
@@ -244,8 +245,9 @@ namespace NorraTro.Peace.Code
         public static bool LoadAsImport;
         public static bool LoadAsImportBrowsing;
         public static bool ProhibitedFilesPreReset;
-        public static int PlayVerseAutoNextVerseMode;
-        public static int PopupYesSelection;
+        // App.LoadDisplaySettings loads the saved hadith font sizes (StringTable.GetString263/264) under these names
+        public static double PlayVerseAutoNextVerseMode { get => Pa; set => Pa = value; }
+        public static double PopupYesSelection { get => PC; set => PC = value; }
         public static string RomanisationLanguage = Languages.Ot;
         public static string SurahInfoVer = "1";
         public const string LimitedOs = "Android";
@@ -505,6 +507,8 @@ namespace NorraTro.Peace.Code
         // The name of a language code as the search language choices show it.
         public static string GetLanguageText(string languageCode)
         {
+            // a translator's key (the Settings translator pickers save them as the reader's languages) names its language
+            languageCode = Translators().FirstOrDefault(x => x.Item1 == languageCode)?.Item2 ?? languageCode;
             switch (languageCode)
             {
                 case Languages.Ar: return "العربية";

@@ -59,7 +59,7 @@ namespace NorraTro.Peace.UI
         private int retrySecondsLeft;
         private bool skipEnterAction;
         private const double stepFrequency = 1;
-        private bool suppressColorChange;
+        private bool suppressColorChange => isUpdatingSliders;
         private int themeBlue;
         private int themeGreen;
         private int themeRed;
