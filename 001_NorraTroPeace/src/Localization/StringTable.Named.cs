@@ -88,7 +88,7 @@ namespace Localization
         public static string aHW() => "TabIconTitle";
         public static string aHw() => "_Loader";
         public static string aHx() => "ApplyTheme";
-        public static string aHY() => "TabOrder";
+        public static string aHY() => "ThemeColor";
         public static string ajA() => "٦";
         public static string aja() => "٧";
         public static string ajB() => "٨";
