@@ -106,9 +106,10 @@ namespace NorraTro.Peace.Code
         public static bool IsBookChaptersMissing;
         public static bool IsChapterToggleOff;
         public static bool IsInitialised;
-        public static double HadithEnglishFontSize = 16;
-        public static double HadithArabicFontSize = 22;
-        public static double HadithUrduFontSize = 20;
+        // the hadith font sizes the Settings page sets are those the hadith pages show (Pa, PC, Pd)
+        public static double HadithEnglishFontSize { get => Pa; set => Pa = value; }
+        public static double HadithArabicFontSize { get => PC; set => PC = value; }
+        public static double HadithUrduFontSize { get => Pd; set => Pd = value; }
         public const double FontSizeHadithInfoFont = 14;
         public const double FontSizeHadithInfoFontAr = 18;
         public const double FontSizeHadithInfoFontEn = 14;
