@@ -266,7 +266,7 @@ namespace Localization
         public static string AutomaticTitleKey() => "Automatic";
         public static string AutoPlayButtonName() => "autoPlayButton";
         public static string AutoPlayName() => "AutoPlay";
-        public static string AutoRunButtonAutomationName() => "autoRunButton";
+        public static string AutoRunButtonAutomationName() => "filterButton";
         public static string AutoRunLabelText() => "Continuous";
         public static string AutoRunSwitchAutomationName() => "autoRunSwitch";
         public static string aUV() => "yyyy-MM-dd";
@@ -339,8 +339,8 @@ namespace Localization
         public static string BadgeIconName() => "badgeIcon";
         public static string Bcq() => "TasbeehFilter";
         public static string Bct() => "itemLayout";
-        public static string Bcy() => "progressGauge";
-        public static string BDh() => "progressPointer";
+        public static string Bcy() => "speedGauge";
+        public static string BDh() => "speedPointer";
         public static string BdP() => "surah ";
         public static string BDX() => "OnAutoPlayAsync";
         public static string BDx() => "UpdateReciterName";
@@ -450,7 +450,7 @@ namespace Localization
         public static string FavouriteChoiceFontSize() => "Small";
         public static string FavouriteChoiceText() => "★";
         public static string FavouriteLabel() => ", Favourite: ";
-        public static string FavouriteLabelText() => "Favourite";
+        public static string FavouriteLabelText() => "AddNewTasbeeh";
         public static string FavouriteVisibleMessage() => "AzkaarFavouriteVisible";
         public static string fcbAyat() => "fcbAyat";
         public static string fcbBismillah() => "fcbBismillah";
@@ -472,7 +472,7 @@ namespace Localization
         public static string FocusTargetSecond() => "2";
         public static string FocusTargetThird() => "3";
         public static string FontFamilyTranslateKey() => "FontFamily";
-        public static string FontSizeSettingKey() => "AzkaarSortOrder";
+        public static string FontSizeSettingKey() => "AzkaarTextFontSize";
         public static string FontSizeTranslationKey() => "FontSizeTranslation";
         public static string ForcedResetLabel() => "ForcedReset";
         public static string ForwardName() => "Forward";
@@ -747,7 +747,7 @@ namespace Localization
         public static string NameRunningStack() => "autoRunLayout";
         public static string NameSpeedGauge() => "speedGauge";
         public static string NameStoppedStack() => "editLayout";
-        public static string NameTotalLabel() => "totalLabel";
+        public static string NameTotalLabel() => "countLabel";
         public static string Nb() => "HadithSavedToBookmark";
         public static string Ne() => "ChapterExistsInBookmark";
         public static string NextButtonName() => "nextButton";

@@ -3,7 +3,7 @@ namespace Localization
     internal partial class StringTable
     {
         public static string GetText1413() => "CountsCurrent";
-        public static string GetText1415() => "CountsCurrent";
+        public static string GetText1415() => "CountsTotal";
         public static string GetText1416() => "CountsCycle";
         public static string GetText1517() => "FontDigits";
         public static string GetText1519() => "FontDigitsSize1314";

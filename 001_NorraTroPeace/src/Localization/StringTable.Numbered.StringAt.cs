@@ -148,7 +148,7 @@ namespace Localization
         public static string StringAt912() => "ImgHelp";
         public static string StringAt913() => "ImgFeedback";
         public static string StringAt914() => "ImgFavourite";
-        public static string StringAt915() => "ImgAutoRunOff";
+        public static string StringAt915() => "ImgFavouriteOn";
         public static string StringAt916() => "ImgIncrement";
         public static string StringAt917() => "ImgDecrement";
         public static string StringAt918() => "ImgReset";
@@ -305,8 +305,8 @@ namespace Localization
         public static string StringAt1071() => "warning.png";
         public static string StringAt1072() => "help.png";
         public static string StringAt1073() => "feedback.png";
-        public static string StringAt1074() => "auto_run_on.png";
-        public static string StringAt1075() => "auto_run_off.png";
+        public static string StringAt1074() => "favourite_off.png";
+        public static string StringAt1075() => "favourite_on.png";
         public static string StringAt1076() => "increment.png";
         public static string StringAt1077() => "decrement.png";
         public static string StringAt1078() => "reset.png";

@@ -17,8 +17,8 @@ namespace NorraTro.Peace.UI
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Tasbeeh : BasePage
     {
-        private System.Timers.Timer autoAdvanceTimer = new System.Timers.Timer();
-        private System.Timers.Timer tickTimer = new System.Timers.Timer();
+        private AppTimer autoAdvanceTimer = new AppTimer();
+        private AppTimer tickTimer = new AppTimer();
         private bool isInitialised;
         private System.Collections.ObjectModel.ObservableCollection<NorraTro.Peace.Models.Tasbeeh> tasbeehItems;
         private bool isAutoRunning;
@@ -149,14 +149,14 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                autoAdvanceTimer = new System.Timers.Timer();
+                autoAdvanceTimer = new AppTimer();
                 autoAdvanceTimer.Elapsed -= OnAutoAdvanceElapsed;
                 autoAdvanceTimer.Elapsed += OnAutoAdvanceElapsed;
                 autoAdvanceTimer.Interval = 5000d;
                 autoAdvanceTimer.Stop();
                 DalUser.GetDbUser.ResetTasbeehAutoRunning();
                 isAutoRunning = false;
-                tickTimer = new System.Timers.Timer();
+                tickTimer = new AppTimer();
                 tickTimer.Elapsed -= OnTickElapsed;
                 tickTimer.Elapsed += OnTickElapsed;
                 tickTimer.Interval = 1000d;
@@ -280,6 +280,7 @@ namespace NorraTro.Peace.UI
                         if (tasbeeh.CountsCurrent >= tasbeeh.CountsTarget)
                         {
                             tasbeeh.CountsCurrent = tasbeeh.Increment;
+                            tasbeeh.CountsCycle += 1;
                         }
                         else
                         {
@@ -620,6 +621,22 @@ namespace NorraTro.Peace.UI
             catch (Exception exp)
             {
                 Utilities.WriteLog(exp, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.MethodOnSpeedDownClicked()));
+            }
+        }
+
+        private void OnItemFavouriteClicked(object sender, System.EventArgs e)
+        {
+            try
+            {
+                StackLayout layout = ((ImageButtonCustom)sender).Parent as StackLayout;
+                NorraTro.Peace.Models.Tasbeeh tasbeeh = (NorraTro.Peace.Models.Tasbeeh)layout.BindingContext;
+
+                Actions.SAction(Screen.Tasbeeh, ActionType.Favourite, null, null, null, Utilities.SerializeTasbeeh(tasbeeh), null);
+                this.ApplyAction(layout, EnmActionMode.Favourite);
+            }
+            catch (Exception exp)
+            {
+                Utilities.WriteLog(exp, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.MethodOnFavouriteClicked()));
             }
         }
 

@@ -137,7 +137,7 @@ namespace NorraTro.Peace.Code
         public static double oZ = 16;   // hadith other-language font size
         public const double oz = 10;
         public const double PA = 40;
-        public static double ov = 0;
+        public static double ov = 14;   // azkaar text font size (the size its cells start at)
         public static double oV = 22;   // Quran text font size
         public static double oX = 16;   // translation font size
         public static double qZ = 1;

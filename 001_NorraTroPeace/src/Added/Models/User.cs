@@ -71,6 +71,8 @@ namespace NorraTro.Peace.Models
         public int IsAutoRunning { get; set; }
         [Ignore]
         public double CountsGuage { get { return CountsTarget > 0 ? (CountsCurrent % (CountsTarget + 1)) * 100.0 / CountsTarget : 0; } }
+        [Ignore]
+        public string ImgFavourite { get { return IsFavourite == 1 ? "favourite_on.png" : "favourite_off.png"; } }
 
         public Tasbeeh Clone()
         {

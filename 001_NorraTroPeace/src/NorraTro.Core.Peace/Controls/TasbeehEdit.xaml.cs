@@ -129,6 +129,18 @@ namespace NorraTro.Peace.Controls
             }
         }
 
+        private void OnCancelClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                CloseAsync();
+            }
+            catch (Exception ex)
+            {
+                Utilities_Peace.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName));
+            }
+        }
+
         private async void OnCancelClickedAsync(object sender, EventArgs e)
         {
             try

@@ -537,7 +537,7 @@ namespace NorraTro.Peace.Data
         }
         internal List<Tasbeeh> GetTasbeehCounters()
         {
-            var escQuery = "SELECT * FROM Tasbeeh ORDER BY Id";
+            var escQuery = "SELECT * FROM Tasbeeh WHERE IsFavourite=1 AND Available=1 ORDER BY SortOrder";
             return conn.Query<Tasbeeh>(escQuery);
         }
         public void InsertTasbeeh(Models.Tasbeeh item)

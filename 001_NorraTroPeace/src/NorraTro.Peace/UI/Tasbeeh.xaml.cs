@@ -167,7 +167,7 @@ namespace NorraTro.Peace.UI
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
             var autoRunTap = new TapGestureRecognizer();
-            autoRunTap.Tapped += ToolbarItemTasbeehResetClicked;
+            autoRunTap.Tapped += OnFavouriteClicked;
             emptyStateStack.GestureRecognizers.Add(autoRunTap);
 
             autoRunButton = new ImageButtonCustom
@@ -179,7 +179,7 @@ namespace NorraTro.Peace.UI
             };
             autoRunButton.SetDynamicResource(ImageButton.SourceProperty, StringTable.StringAt914());
             AutomationProperties.SetName(autoRunButton, StringTable.AutoRunButtonAutomationName());
-            autoRunButton.Clicked += ToolbarItemTasbeehResetClicked;
+            autoRunButton.Clicked += OnFavouriteClicked;
             FlexLayout.SetAlignSelf(autoRunButton, (FlexAlignSelf)new FlexAlignSelfTypeConverter().ConvertFromInvariantString(StringTable.GetString593()));
             FlexLayout.SetGrow(autoRunButton, 1f);
             autoRunButton.Aspect = Aspect.AspectFill;

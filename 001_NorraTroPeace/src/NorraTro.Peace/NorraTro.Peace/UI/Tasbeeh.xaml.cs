@@ -192,7 +192,7 @@ namespace NorraTro.Peace.UI
 					Orientation = StackOrientation.Horizontal,
 					HorizontalOptions = LayoutOptions.Center
 				};
-				var selectButton = CreateImageButton(22d, StringTable.StringAt824(), StringTable.CachedString01(), Owner.OnItemTapped);
+				var selectButton = CreateImageButton(22d, StringTable.StringAt824(), StringTable.CachedString01(), Owner.ToolbarItemTasbeehResetClicked);
 				editLayout.Children.Add(selectButton);
 				var optionsButton = CreateImageButton(23d, StringTable.StringAt842(), StringTable.CachedString02(), Owner.DeleteNameScopeClicked);
 				editLayout.Children.Add(optionsButton);
@@ -208,7 +208,7 @@ namespace NorraTro.Peace.UI
 				};
 				favouriteButton.SetBinding(ImageButton.SourceProperty, new Binding(StringTable.StringAt914()));
 				AutomationProperties.SetName(favouriteButton, StringTable.CachedString03());
-				favouriteButton.Clicked += Owner.OnFavouriteClicked;
+				favouriteButton.Clicked += Owner.OnItemFavouriteClicked;
 				SetFlexDefaults(favouriteButton);
 				actionsLayout.Children.Add(favouriteButton);
 

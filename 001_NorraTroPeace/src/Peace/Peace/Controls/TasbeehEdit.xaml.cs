@@ -6,7 +6,7 @@ namespace NorraTro.Peace.Controls
 {
 	public partial class TasbeehEdit : Rg.Plugins.Popup.Pages.PopupPage
 	{
-		async void OnCancelClicked(object sender, EventArgs e)
+		async void OnSaveClicked(object sender, EventArgs e)
 		{
 			try
 			{
@@ -28,15 +28,15 @@ namespace NorraTro.Peace.Controls
 				
 				if (currentCountEntry.Text.Trim().Length == 0)
 				{
-					currentCountEntry.Text = "1";
+					currentCountEntry.Text = "0";
 				}
 				if (incrementEntry.Text.Trim().Length == 0)
 				{
-					incrementEntry.Text = "99";
+					incrementEntry.Text = "1";
 				}
 				if (totalCountEntry.Text.Trim().Length == 0)
 				{
-					totalCountEntry.Text = "1";
+					totalCountEntry.Text = "0";
 				}
 				
 				if (textEditor.Text.Trim().Length == 0)

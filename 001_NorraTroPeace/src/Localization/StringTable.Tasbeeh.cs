@@ -1,0 +1,7 @@
+namespace Localization
+{
+    internal partial class StringTable
+    {
+        public static string MethodOnFavouriteClicked() => "OnFavouriteClicked";
+    }
+}
