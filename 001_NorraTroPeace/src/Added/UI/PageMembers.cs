@@ -262,8 +262,9 @@ namespace NorraTro.Peace.UI
             internal Azkaar Owner;
             internal object[] Arguments;
 
-            /// <summary>A dhikr: its heading (tap: expand or collapse), its text with the count left (tap: one less),
-            /// its footer and its reference; the menu marks it favourite or shares it. OnCellAppearing finds the views by name.</summary>
+            /// <summary>A dhikr: its heading (tap: expand or collapse; its reset button clears the count), its text with the count left
+            /// (tap: one less), its footer and its reference; the menu marks it favourite, shares it, copies it or shows its text.
+            /// OnCellAppearing finds the views by name.</summary>
             internal object LoadTemplate()
             {
                 var cell = new ViewCell();
@@ -278,6 +279,8 @@ namespace NorraTro.Peace.UI
                 cell.Appearing += Owner.OnCellAppearing;
                 cell.ContextActions.Add(Menu(Code.Utilities.GetResourceLng("Favourite"), Owner.ToggleFavourite));
                 cell.ContextActions.Add(Menu(Code.Utilities.GetResourceLng("Share"), Owner.ShareItem));
+                cell.ContextActions.Add(Menu(Code.Utilities.GetResourceLng("Copy"), (s, e) => Owner.ShowCopyClick(s)));
+                cell.ContextActions.Add(Menu(Code.Utilities.GetResourceLng("Text"), (s, e) => Owner.ShowTextClick(s)));
 
                 var header = new StackLayout { Orientation = StackOrientation.Horizontal };
                 header.GestureRecognizers.Add(Tap(Owner.HandleHeaderTap));
@@ -288,6 +291,10 @@ namespace NorraTro.Peace.UI
                 favourite.SetBinding(ImageButton.CommandParameterProperty, ".");
                 favourite.Clicked += Owner.OnFavouriteToggled;
                 header.Children.Add(favourite);
+                var reset = Named(new ImageButtonCustom { HeightRequest = 22 }, "ImgReset");
+                reset.SetDynamicResource(ImageButton.SourceProperty, Localization.StringTable.StringAt918());
+                reset.Clicked += (s, e) => Owner.TagClick(s);
+                header.Children.Add(reset);
 
                 var main = Named(new StackLayout { Spacing = 2 }, "stackMain");
                 main.GestureRecognizers.Add(Tap(Owner.OnStackDecreaseTapped));
