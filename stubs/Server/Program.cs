@@ -1,6 +1,7 @@
 // Stand-in for the app's own server. It answers on 127.0.0.1 from data files:
 //   GET  /PATH            data/PATH.json, .xml, .txt or data/PATH as it is (the query string is not read)
 //   GET  /audio/...       a short generated WAV file (recitation audio)
+//   GET  /PATH.mp3        data/PATH.mp3 as it is (azkaar audio)
 //   POST /PATH            records the body on standard output; /api/actions answers the ids of the actions posted
 // Usage: dotnet run --project stubs/Server -- [--port 5080] [--data DIR]
 using System;
@@ -60,6 +61,13 @@ namespace Server
             foreach (var (ext, type) in new[] { (".json", "application/json"), (".xml", "text/xml"), (".txt", "text/plain"), ("", "text/html") })
             {
                 string file = Path.GetFullPath(Path.Combine(data, path + ext));
+                if (file.StartsWith(Path.GetFullPath(data)) && File.Exists(file) && Path.GetExtension(file) == ".mp3")
+                {
+                    response.ContentType = "audio/mpeg";
+                    var bytes = File.ReadAllBytes(file);
+                    response.OutputStream.Write(bytes, 0, bytes.Length);
+                    return;
+                }
                 if (file.StartsWith(Path.GetFullPath(data)) && File.Exists(file))
                 {
                     Write(response, type, File.ReadAllText(file));

@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -50,6 +53,38 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("Label lblCountBtn\n", output.Substring(output.LastIndexOf("Quran:TabbedPage", StringComparison.Ordinal)));
             Assert.Contains("NOTICE Clipboard: أذكار الصباح", output);
             Assert.Contains("EditorCustom:Editor txtEditor \"أَصْبَحْنَا", output.Substring(output.LastIndexOf("TextPopup:ContentPage", StringComparison.Ordinal)));
+        }
+
+        [Fact]
+        public void TheAudioCheckDownloadsAMissingAzkaarAudioFile()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            // the server answers from its own data folder, which holds azkaar/azkaar_3.mp3
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (var arg in new[] { typeof(Server.Program).Assembly.Location, "--port", port.ToString() })
+                psi.ArgumentList.Add(arg);
+            using var server = Process.Start(psi);
+            server.StandardOutput.ReadLine(); // "listening on ..."
+            var log = server.StandardOutput.ReadToEndAsync();
+            try
+            {
+                var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "preferences.json"), "{ \"ApiBaseUrl\": \"http://127.0.0.1:" + port + "\" }");
+                // the check runs in the background after the start: the screens that follow give it the time to finish
+                Phone.Run(data, "wait 15" + string.Concat(Enumerable.Repeat("\nscreen", 60)));
+                var file = Directory.GetFiles(data, "azkaar_3.mp3", SearchOption.AllDirectories).Single();
+                Assert.Equal(new FileInfo(Path.Combine(Path.GetDirectoryName(typeof(Server.Program).Assembly.Location), "data", "azkaar", "azkaar_3.mp3")).Length, new FileInfo(file).Length);
+            }
+            finally
+            {
+                server.Kill(true);
+                server.WaitForExit();
+            }
+            Assert.Contains("GET /azkaar/azkaar_3.mp3", log.Result);
         }
     }
 }

@@ -269,7 +269,7 @@ namespace Localization
         public static string GetString2493() => "ExpandAudioControl";
         public static string GetString2562() => "Settings";
         public static string GetString2592() => "RefreshRecents";
-        public static string GetString2620() => ".zip";
+        public static string GetString2620() => "";
         public static string GetString2640() => "ReadingMode";
         public static string GetString2641() => "AyatSearchArabic";
         public static string GetString2651() => "RefreshRecentsListened";

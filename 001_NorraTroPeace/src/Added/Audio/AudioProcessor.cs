@@ -16,7 +16,7 @@ namespace NorraTro.Peace.Code
     /// The recitation files: their names and places in the app's files folder, the reciter's address they are read
     /// and downloaded from (below the server's address, a setting), and the download queue (AudioQueue rows with IsQueue=1, IsDown=0).
     /// </summary>
-    internal static class AudioProcessor
+    internal static partial class AudioProcessor
     {
         internal static List<ReciterSizes> ReciterSizes;
         // the address of the ayah files, made once from the server's address

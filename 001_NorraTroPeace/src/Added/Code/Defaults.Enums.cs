@@ -155,7 +155,9 @@ namespace NorraTro.Peace.Code
             ShowNotification,
             TranslationDBUpdated,
             UpgradeDb,
-            WidgetEdit
+            WidgetEdit,
+            AudioAzkaar,
+            WSAction
         }
 
         public enum ActionSubType

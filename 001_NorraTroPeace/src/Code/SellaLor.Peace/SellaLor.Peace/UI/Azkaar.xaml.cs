@@ -359,6 +359,7 @@ namespace NorraTro.Peace.UI
                 if (flagFound)
                     isBusy = false;
             }
+            SyncAudioFromServer(screenTemp);
         }
         private static (bool async, string messages) EnsureFileDownloaded(string link, string fileName)
         {
