@@ -1,6 +1,7 @@
 // Stand-in for the app's own server. It answers on 127.0.0.1 from data files:
 //   GET  /PATH            data/PATH.json, .xml, .txt or data/PATH as it is (the query string is not read)
-//   GET  /audio/...       the recitation file data/audio/... (reciter/surah.mp3, alafasy/surah/ayah.mp3), 404 for any other name
+//   GET  /audio/..., /PATH.mp3  the audio file data/audio/... (reciter/surah.mp3, alafasy/surah/ayah.mp3) or data/PATH.mp3
+//                    (azkaar audio) as it is, 404 for any other name
 //   POST /PATH            records the body on standard output; /api/actions answers the ids of the actions posted
 // Usage: dotnet run --project stubs/Server -- [--port 5080] [--data DIR]
 using System;
@@ -50,7 +51,7 @@ namespace Server
                 Write(response, "application/json", "[" + string.Join(",", Enumerable.Range(1, count).Select(n => "\"" + n + "\"")) + "]");
                 return;
             }
-            if (path.StartsWith("audio/"))
+            if (path.StartsWith("audio/") || path.EndsWith(".mp3"))
             {
                 string audio = Path.GetFullPath(Path.Combine(data, path));
                 if (audio.StartsWith(Path.GetFullPath(data)) && File.Exists(audio))

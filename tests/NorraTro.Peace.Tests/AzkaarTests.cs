@@ -1,5 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace NorraTro.Peace.Tests
@@ -7,11 +12,17 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class AzkaarTests
     {
-        [Fact]
-        public void TheTwoCategoriesListTheirItemsAndATapCountsDown()
+        static string NewData()
         {
             var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
             Phone.Run(data, "screen"); // the intro of the first run
+            return data;
+        }
+
+        [Fact]
+        public void TheTwoCategoriesListTheirItemsAndATapCountsDown()
+        {
+            var data = NewData();
             var output = Phone.Run(data, "tap Azkaar\ntap Glory is to Allah and praise is to Him.\ntap Glory is to Allah and praise is to Him.");
             var hadith = output.Substring(output.LastIndexOf("Quran:TabbedPage", StringComparison.Ordinal));
             Assert.Contains("SfRadioButton:Button - Dua Azkaar (x)", hadith);
@@ -22,6 +33,58 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("SfRadioButton:Button - From Quran (x)", quran);
             Assert.Contains("Say, He is Allah, the One.", quran);
             Assert.DoesNotContain("Glory is to Allah and praise is to Him.", quran);
+        }
+
+        [Fact]
+        public void PlusAndMinusChangeTheTextSizeAndTheSizeIsKept()
+        {
+            var data = NewData();
+            var output = Phone.Run(data, "tap Azkaar\nfont lblCount\ntap IncreaseFont\ntap IncreaseFont\nfont lblCount\ntap DecreaseFont\nfont lblCount");
+            Assert.Equal(new[] { "14", "16", "15" }, Regex.Matches(output, @"NOTICE font: (\d+)").Select(m => m.Groups[1].Value));
+            Assert.Contains("NOTICE font: 15", Phone.Run(data, "tap Azkaar\nfont lblCount"));
+        }
+
+        [Fact]
+        public void AnItemIsResetCopiedAndShown()
+        {
+            var data = NewData();
+            var output = Phone.Run(data, "tap Azkaar\ntap ImgReset\nanswer Button yes\ntap Copy\ntap Text");
+            Assert.Contains("ALERT Are you sure?", output);
+            Assert.Contains("Label lblCountBtn\n", output.Substring(output.LastIndexOf("Quran:TabbedPage", StringComparison.Ordinal)));
+            Assert.Contains("NOTICE Clipboard: أذكار الصباح", output);
+            Assert.Contains("EditorCustom:Editor txtEditor \"أَصْبَحْنَا", output.Substring(output.LastIndexOf("TextPopup:ContentPage", StringComparison.Ordinal)));
+        }
+
+        [Fact]
+        public void TheAudioCheckDownloadsAMissingAzkaarAudioFile()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            // the server answers from its own data folder, which holds azkaar/azkaar_3.mp3
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (var arg in new[] { typeof(Server.Program).Assembly.Location, "--port", port.ToString() })
+                psi.ArgumentList.Add(arg);
+            using var server = Process.Start(psi);
+            server.StandardOutput.ReadLine(); // "listening on ..."
+            var log = server.StandardOutput.ReadToEndAsync();
+            try
+            {
+                var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "preferences.json"), "{ \"ApiBaseUrl\": \"http://127.0.0.1:" + port + "\" }");
+                // the check runs in the background after the start: the screens that follow give it the time to finish
+                Phone.Run(data, "wait 15" + string.Concat(Enumerable.Repeat("\nscreen", 60)));
+                var file = Directory.GetFiles(data, "azkaar_3.mp3", SearchOption.AllDirectories).Single();
+                Assert.Equal(new FileInfo(Path.Combine(Path.GetDirectoryName(typeof(Server.Program).Assembly.Location), "data", "azkaar", "azkaar_3.mp3")).Length, new FileInfo(file).Length);
+            }
+            finally
+            {
+                server.Kill(true);
+                server.WaitForExit();
+            }
+            Assert.Contains("GET /azkaar/azkaar_3.mp3", log.Result);
         }
     }
 }
