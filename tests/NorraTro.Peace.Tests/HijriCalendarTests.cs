@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace NorraTro.Peace.Tests
@@ -33,16 +32,23 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
-        public void AOneDayAdjustmentMovesTheHijriDate()
+        public void AOneDayAdjustmentChosenOnThePageMovesTheHijriDateAndStays()
         {
             var data = PastIntro();
-            var file = Path.Combine(data, "preferences.json");
-            var prefs = JsonNode.Parse(File.ReadAllText(file));
-            prefs["HijriDateAdjuster"] = "1";
-            File.WriteAllText(file, prefs.ToJsonString());
+            var now = Last(Phone.Run(data, "tap More\ntap Hijri calendar\ntap +1 day", Time));
+            Assert.Matches(@"Label - 01/03/2026\s+Label - \u200e?13 رمضان, 1447", now);
 
-            var march = Last(Phone.Run(data, "tap More\ntap Hijri calendar", Time));
-            Assert.Matches(@"Label - 01/03/2026\s+Label - \u200e?13 رمضان, 1447", march);
+            var again = Last(Phone.Run(data, "tap More\ntap Hijri calendar", Time));
+            Assert.Matches(@"Label - 01/03/2026\s+Label - \u200e?13 رمضان, 1447", again);
+        }
+
+        [Fact]
+        public void TheMonthPickerMovesToThePickedMonth()
+        {
+            var data = PastIntro();
+            var june = Last(Phone.Run(data, "tap More\ntap Hijri calendar\ntap March\ntap 01 Jun 2026 - 15 ذو الحجة 1447", Time));
+            Assert.Contains("Label - June", june);
+            Assert.Matches(@"Label - 01/06/2026\s+Label - \u200e?15 ذو الحجة, 1447", june);
         }
     }
 }

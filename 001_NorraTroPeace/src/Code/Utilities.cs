@@ -171,20 +171,20 @@ namespace NorraTro.Peace.Code
 	{
 		try
 		{
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.HomeTabBtnId), Defaults.TabIds.HomeTabBtnId);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.HomeTabBtnId), 1);
 
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.ChatBtnId), Defaults.TabIds.ChatBtnId);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.ChatBtnId), 2);
 
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnAiId), Defaults.TabIds.BtnAiId);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnAiId), 3);
 
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnSggId), Defaults.TabIds.BtnSggId);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnSggId), 4);
 
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnKidzId), Defaults.TabIds.BtnKidzId);
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnAskHubId), Defaults.TabIds.BtnAskHubId);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnKidzId), 5);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.BtnAskHubId), 6);
 
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.CampxBtnId), Defaults.TabIds.CampxBtnId);
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.FindTabBtnId), Defaults.TabIds.FindTabBtnId);
-			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.KnowTabBtnId), Defaults.TabIds.KnowTabBtnId);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.CampxBtnId), 7);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.FindTabBtnId), 8);
+			VelraVan.Code.Utilities.SetSettings(nameof(Defaults.TabIds.KnowTabBtnId), 9);
 			LoadTabIds();
 		}
 		catch (Exception e)

@@ -1,5 +1,6 @@
 // Stand-in for Rg.Plugins.Popup: popup pages are content pages pushed on the app's modal stack, so the device shows the top
-// popup as the current page; PopupNavigation pushes and removes them, Popup.SendBackPressed gives Android's back key to the top one.
+// popup as the current page; as overlays they leave the page under them shown (it neither disappears when a popup opens
+// nor appears again when it closes). PopupNavigation pushes and removes them, Popup.SendBackPressed gives Android's back key to the top one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +34,7 @@ namespace Rg.Plugins.Popup
 
 namespace Rg.Plugins.Popup.Pages
 {
-    public class PopupPage : ContentPage { }
+    public class PopupPage : ContentPage, Xamarin.Forms.Internals.IOverlayPage { }
 }
 
 namespace Rg.Plugins.Popup.Contracts

@@ -53,14 +53,15 @@ namespace NorraTro.Peace.Code
         public const string SettingsKey_LastDBType = "LastDBType";
         public const string SettngsKeyKeepScreenOn = "KeepScreenOn";
         public const string SettngsKey_Switch_ChapterFilter = "SwitchChapterFilter";
-        public const string HIJRI_IN_GREGORIAN = "HijriInGregorian";
-        public const string NO = "No";
+        // the Hijri date adjustment the Hijri page's choices save (its OnItemTapped: StringTable.afr), the days
+        public const string HIJRI_IN_GREGORIAN = "HijriDateAdjustment";
+        public const string NO = "0";
 
-        // ---- Hijri calendar: adjustment choices and formatting ----
-        public const string AUTO_CALC = "AutoCalc";
-        public const string AUTO_CALC_RUL_E = "AutoCalcRule";
-        public const string HIJRI_ADJUST = "HijriAdjust";
-        public const string MANAUL = "Manual";
+        // ---- Hijri calendar: adjustment choices (the days, -2 to +2, in the page's order) and formatting ----
+        public const string AUTO_CALC = "-2";
+        public const string AUTO_CALC_RUL_E = "-1";
+        public const string HIJRI_ADJUST = "2";
+        public const string MANAUL = "1";
         public const string MONTH = "Month ";
         public const string CUSTOM = " ";
         public const string STR_TO = " - ";

@@ -107,15 +107,16 @@ namespace NorraTro.Peace.Code
             public const int HadithId = 1;
             public const int Audio = 2;
             public const int aHI = 3;
-            public const int SettingsTabChaptersOrder = 1;
-            public const int SettingsTabBaseOrder = 2;
-            public const int SettingsTabPagesOrder = 3;
-            public const int SettingsTabReadersOrder = 4;
-            public const int SettingsTabSearchOrder = 5;
-            public const int SettingsTabNavigateOrder = 6;
-            public const int SettingsTabTafseerOrder = 7;
-            public const int SettingsTabFiqhOrder = 8;
-            public const int SettingsTabMoreOrder = 9;
+            // each popup row's place: the saved place of its tab (the settings key SetConst saves it under)
+            public static int SettingsTabChaptersOrder => HomeTabBtnId;
+            public static int SettingsTabBaseOrder => ChatBtnId;
+            public static int SettingsTabPagesOrder => BtnAiId;
+            public static int SettingsTabReadersOrder => BtnSggId;
+            public static int SettingsTabSearchOrder => BtnKidzId;
+            public static int SettingsTabNavigateOrder => BtnAskHubId;
+            public static int SettingsTabTafseerOrder => CampxBtnId;
+            public static int SettingsTabFiqhOrder => FindTabBtnId;
+            public static int SettingsTabMoreOrder => KnowTabBtnId;
         }
 
         // Bookmark folder names (English and Arabic) of the default folders.

@@ -18,7 +18,8 @@ namespace NorraTro.Peace.Code
         public const string HighLatitudeMethod4 = "HighLatitudeAngleBased";
         public const string DefaultJuristic = "JuristicShafi";
         public const string JuristicMethod2 = "JuristicHanafi";
-        public const string HijriDateAdjusterKey = "HijriDateAdjuster";
+        // the days of the Hijri date adjustment, as the Hijri page's choices save them (StringTable.afr)
+        public const string HijriDateAdjusterKey = "HijriDateAdjustment";
 
         // minute adjustments of each prayer ("-5" ... "+15") and the prayers' names
         public const string PrayerFajrKey = "PrayerAdjustFajr";

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace NorraTro.Peace.Tests
+{
+    [Collection("device")]
+    public class TabOrderTests
+    {
+        [Fact]
+        public void ThePopupShowsTheSavedOrderAndResetBringsBackTheDefault()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            Phone.Run(data, "screen");
+            Phone.Run(data, "tap Settings\ntap Tabs\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
+
+            var saved = Phone.Run(data, "tap Settings\ntap Tabs");
+            Assert.True(saved.IndexOf("lblText Hadeeth") < saved.IndexOf("lblText Chapters"), saved);
+
+            Phone.Run(data, "tap Settings\ntap Tabs\ntap btnReset\nanswer Yes");
+            Assert.Contains("Quran:TabbedPage - [Surah] Hadith Juz", Phone.Run(data, "screen"));
+            var reset = Phone.Run(data, "tap Settings\ntap Tabs");
+            Assert.True(reset.IndexOf("lblText Chapters") < reset.IndexOf("lblText Hadeeth"), reset);
+        }
+    }
+}
