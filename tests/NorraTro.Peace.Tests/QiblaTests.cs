@@ -21,8 +21,9 @@ namespace NorraTro.Peace.Tests
             var pages = screens.Split("QiblaDirection:ContentPage").Skip(1).ToArray();
             var atNorth = pages[pages.Length - 2];
             var atEast = pages[pages.Length - 1];
-            // the bearing to the Kaaba, under "From Makkah Madinah"
-            Assert.Matches(@"From Makkah Madinah\s+LabelDescription:Label - 119\b", atEast);
+            Assert.StartsWith(" - Qibla\n", atEast);
+            // the bearing to the Kaaba, under "Direction of Makkah"
+            Assert.Matches(@"Direction of Makkah\s+LabelDescription:Label - 119\b", atEast);
             Assert.Matches(@"Label - Direction\s+LabelDescription:Label - 90\b", atEast);
             double needle(string page) => double.Parse(Regex.Match(page, @"NeedlePointer:Element - (\d+)").Groups[1].Value);
             Assert.InRange(needle(atNorth), 118, 122);

@@ -37,8 +37,9 @@ namespace NorraTro.Peace.Tests
                     + "\nwait 1\ntap btnAudioPlayerPlay\nwait 2\ntap btnAudioNext\nwait 3\ntap btnAudioNext\ntap More\ntap Offline audio").Split("\n\n");
 
                 Assert.Contains("Mishary Rashid Alafasy", screens[3]);
-                Assert.Contains("Label lblReciterName Abdul Basit\n", screens[4]);
+                Assert.Contains("Label countLabel Abdul Basit Abdul Samad", screens[4]); // the popup closes: the audio page reloads for the reciter
                 Assert.Contains("Label lblAudioSurahName الفاتحة", screens[5]);
+                Assert.Contains("Label lblReciterName Abdul Basit\n", screens[5]);
                 Assert.Contains("Label lblAudioPlayed 00:01/00:02", screens[6]); // the server's 2 s recitation plays
                 Assert.Contains("Label lblAudioPlayed 00:01/00:02", screens[8]); // paused: the clock moves, the position stays
                 Assert.Contains("Label txtNum 1\n", screens[9]);

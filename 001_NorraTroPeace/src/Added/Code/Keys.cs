@@ -166,7 +166,7 @@ namespace NorraTro.Peace.Code
         public const string IDeMedikaPlay = "IconPlay";
         public const string KeyAudioManagerReciterName = "AudioManagerReciterName";
         public const string KeySelectedReciterVoiceChanged = "ReciterSelected";   // the player applies the chosen reciter (StringAt2472)
-        public const string KeyOptionsReciterReload = "OptionsReciterReload";
+        public const string KeyOptionsReciterReload = "AudioLoadSurah";          // the audio page reloads for the chosen reciter (StringTable.acj)
         public const string KeyOptionTabbedDisplayChanged = "OptionTabbedDisplayChanged";
 
         public enum EnmAudioMode

@@ -121,9 +121,12 @@ namespace NorraTro.Peace.Code
         public static string GetTabIconLibrary(bool dark) => TabIcon("library", dark);
         public static string GetTabIconMore(bool dark) => TabIcon("more", dark);
 
+        // The tab order in force (each tab's place, in the popup's row order), as the popup shows it and its actions log it.
         public static string GetTabsOrderDescription()
         {
-            return GetResourceLng("TabOrderDescription");
+            return GetResourceLng("TabOrderDescription") + ": " + string.Join(",", Defaults.TabIds.SettingsTabChaptersOrder, Defaults.TabIds.SettingsTabBaseOrder,
+                Defaults.TabIds.SettingsTabPagesOrder, Defaults.TabIds.SettingsTabReadersOrder, Defaults.TabIds.SettingsTabSearchOrder, Defaults.TabIds.SettingsTabNavigateOrder,
+                Defaults.TabIds.SettingsTabTafseerOrder, Defaults.TabIds.SettingsTabFiqhOrder, Defaults.TabIds.SettingsTabMoreOrder);
         }
 
         // ---- fonts ----
