@@ -43,7 +43,7 @@ namespace NorraTro.Peace.Tests
                 "tap City:\ntype txtsearch Mec\ntap Mecca\ntoggle sw_fajr\ntoggle sw_calendar");
             Assert.Contains("Mecca, Saudi Arabia (+03:00)", chosen);
             Assert.Contains("PrayerTimings:ContentPage - Prayer times", chosen);
-            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Calc method 1 title", chosen);
+            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Umm al-Qura, Makkah", chosen);
 
             var phone = Phone.Run(data, "broadcast android.appwidget.action.APPWIDGET_UPDATE\ntap More\ntap Prayer times\n" +
                 "broadcast android.intent.action.BOOT_COMPLETED\nwait 600", "2026-03-01T05:20");

@@ -435,7 +435,7 @@ namespace Localization
         public static string StringAt2049() => "ManuallySelectCountryCity";
         public static string StringAt2051() => "QiblaDirectionAndFinder";
         public static string StringAt2052() => "QiblaDirectionFinder";
-        public static string StringAt2081() => "NoAdjustment";
+        public static string StringAt2081() => "ShowingDatesAsPerHijriAdjustment";
         public static string StringAt2102() => "ProcessingAudioFile";
         public static string StringAt2115() => "Surah";
         public static string StringAt2472() => "ReciterSelected";
