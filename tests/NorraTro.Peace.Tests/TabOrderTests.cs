@@ -12,14 +12,14 @@ namespace NorraTro.Peace.Tests
         {
             var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
             Phone.Run(data, "screen");
-            Phone.Run(data, "tap Settings\ntap Tabs\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
+            Phone.Run(data, "tap Settings\ntap Tab screen order\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
 
-            var saved = Phone.Run(data, "tap Settings\ntap Tabs");
+            var saved = Phone.Run(data, "tap Settings\ntap Tab screen order");
             Assert.True(saved.IndexOf("lblText Hadeeth") < saved.IndexOf("lblText Chapters"), saved);
 
-            Phone.Run(data, "tap Settings\ntap Tabs\ntap btnReset\nanswer Yes");
+            Phone.Run(data, "tap Settings\ntap Tab screen order\ntap btnReset\nanswer Yes");
             Assert.Contains("Quran:TabbedPage - [Surah] Hadith Juz", Phone.Run(data, "screen"));
-            var reset = Phone.Run(data, "tap Settings\ntap Tabs");
+            var reset = Phone.Run(data, "tap Settings\ntap Tab screen order");
             Assert.True(reset.IndexOf("lblText Chapters") < reset.IndexOf("lblText Hadeeth"), reset);
         }
     }
