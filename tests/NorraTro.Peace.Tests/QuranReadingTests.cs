@@ -26,7 +26,8 @@ namespace NorraTro.Peace.Tests
         [Fact]
         public void SurahListOpensAlFatihaWithTranslationAndJuzOneOpens()
         {
-            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\nback\ntap Juz\ntap Alif Lam Mim\ntap Share").Split("\n\n");
+            var output = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\nback\ntap Juz\ntap Alif Lam Mim\ntap ayatMenuCopy\npick ayatMenuCombo 2 - الحمد لله.\ntap ayatMenuShare\npick ayatMenuCombo 3 - الرحمن الرحيم.");
+            var screens = output.Split("\n\n");
 
             Assert.Contains("An-Nas", screens[0]);
             Assert.Contains("AyatList", screens[1]);
@@ -36,7 +37,24 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("SurahList", screens[2]);
             Assert.Contains("Alif Lam Mim", screens[3]);
             Assert.Contains("In the name of Allah, the Entirely Merciful", screens[4]);
-            Assert.Contains("NOTICE Share: Quran Hadith", screens[5]); // an ayat's long-press menu shares it
+            // the ayah menu: Copy, then the ayah picked is copied; Share, then the ayah picked is shared
+            Assert.Contains("NOTICE Clipboard: الْحَمْدُ لِلَّهِ رَبِّ الْعَالَمِينَ", screens[6]);
+            Assert.Matches("NOTICE Share: Quran Hadith.*الرَّحْمَٰنِ الرَّحِيمِ", screens[8]);
+            Assert.DoesNotContain("xaml:", output);
+        }
+
+        [Fact]
+        public void BottomBarAndToolbarOpenTheirListsAndPages()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\ntap Surahs\ntype txtsearch Ikhlas\ntap lblDisplay\ntap Ayats\nback\ntap Page\nback\n" +
+                "tap History\nback\ntap Favourites\nback\ntap topcmdPrayer").Split("\n\n");
+
+            Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", screens[4]); // Surahs: the surah picked opens
+            Assert.Contains("Select Ayat number to go to", screens[5]);
+            Assert.Contains("Select page number to go to", screens[7]);
+            Assert.StartsWith("Recents", screens[9].TrimStart());
+            Assert.StartsWith("Bookmarks", screens[11].TrimStart());
+            Assert.StartsWith("PrayerTimings", screens[13].TrimStart());
         }
 
         [Fact]

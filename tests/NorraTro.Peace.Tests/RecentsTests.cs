@@ -18,10 +18,18 @@ namespace NorraTro.Peace.Tests
             var recents = restarted.Substring(restarted.IndexOf("RecentsView:ContentView recentsView", StringComparison.Ordinal));
             recents = recents.Substring(0, recents.IndexOf("SearchBarCustom", StringComparison.Ordinal));
             Assert.Contains("Label - Surah 112", recents);
+            Assert.Contains("Label - Recents", recents); // the box's own header and text, not the Tasbeeh page's
+            Assert.Contains("LabelDescription:Label - History", recents);
 
             var resumed = Phone.Run(data, "tap Surah 112");
             resumed = resumed.Substring(resumed.LastIndexOf("AyatList:ContentPage", StringComparison.Ordinal));
             Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", resumed);
+
+            // the Recents page (More): a tap on the surah read opens it
+            var page = Phone.Run(data, "tap More\ntap Recents\ntap lblRecent").Split("\n\n")[3];
+            Assert.StartsWith("AyatList", page.TrimStart());
+            Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", page);
+            Assert.DoesNotContain("xaml:", restarted);
         }
     }
 }

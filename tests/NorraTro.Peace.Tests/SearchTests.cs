@@ -24,6 +24,23 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void JumpRowsListTheirChoicesAndOpenThePickedAyah()
+        {
+            var output = NorraTro.Peace.Tests.Phone.Run(Phone(), "tap Search\ntap surahNumberLabel\ntype txtsearch Ikhlas\ntap lblDisplay\n" +
+                "tap ayahNumberLabel\ntype txtsearch لم يلد\ntap lblDisplay\ntap ayahNumberButton\nback\n" +
+                "tap juzLabel\ntype txtsearch Amma\ntap lblDisplay\ntap ayahNameLabel");
+            var screens = output.Split("\n\n");
+
+            Assert.StartsWith("AyatList", screens[8].TrimStart());
+            Assert.Contains("لَمْ يَلِدْ", screens[8]);
+            // the juz-surah choice lists the surahs of juz 30
+            Assert.Contains("112 - الإخلاص - Al-Ikhlas", screens[13]);
+            Assert.Contains("114 - الناس - An-Nas", screens[13]);
+            Assert.DoesNotContain("Al-Fatihah", screens[13]);
+            Assert.DoesNotContain("xaml:", output);
+        }
+
+        [Fact]
         public void ArabicWordFindsItsAyah()
         {
             var screen = NorraTro.Peace.Tests.Phone.Run(Phone(), "tap Search\ntap Text Arabic simple\ntype searchEntry مالك\nsubmit searchEntry").Split("\n\n")[4];

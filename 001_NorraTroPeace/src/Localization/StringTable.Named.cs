@@ -408,7 +408,7 @@ namespace Localization
         public static string CountsPlayTotalLabel() => ", Counts Play: ";
         public static string CountsResetLabel() => ", Counts Reset: ";
         public static string CountsVisibleMessage() => "AzkaarCountsVisible";
-        public static string CountText() => "Count";
+        public static string CountText() => "History"; // the recents box's text beside its arrow (an AppResources key)
         public static string CurrentLocationDescriptionKey() => "MayNotUsingCurrentPosition";
         public static string CurrentLocationTitleKey() => "CurrentLocation";
         public static string DailyLimitLabel() => "Daily Limit: ";
@@ -607,6 +607,7 @@ namespace Localization
         public static string HeaderLabel() => ", Header: ";
         public static string HeaderSubtitleText() => "TasbeehDescription";
         public static string HeaderText() => "Tasbeeh";
+        public static string RecentsHeaderText() => "Recents"; // the recents box's own header (HeaderText heads the Tasbeeh page)
         public static string HeaderTitleFontSize() => "Large";
         public static string HeaderTitleKey() => "TitleAzkaarAndDua";
         public static string HeaderTitleText() => "TitleTasbeeh";
@@ -877,7 +878,7 @@ namespace Localization
         public static string Rr() => "Country";
         public static string RukuNumberButtonName() => "rukuNumberButton";
         public static string RukuNumberLabelName() => "rukuNumberLabel";
-        public static string RukuSettingKey() => "SearchRuku";
+        public static string RukuSettingKey() => "SearchRukuNumber";
         public static string RW() => "ConfirmCancelDownloading";
         public static string Rz() => "PageAr";
         public static string SajdaLabelName() => "sajdaLabel";
@@ -1060,7 +1061,7 @@ namespace Localization
         public static string Vx() => "VisibilityEn";
         public static string vY() => "SELECT * FROM [Ayat] WHERE [HizbQuarterNo] = ? ORDER BY [Id]";
         public static string wA() => "SELECT * FROM [Hadiths] WHERE [CollectionId] IN (";
-        public static string Wb() => "SELECT * FROM [Ayat] WHERE [SurahId] = ? ORDER BY [AyatId]";
+        public static string Wb() => "SELECT * FROM [Ayat] WHERE [JuzId] = ? AND [IsRuku] = 1 ORDER BY [Id]"; // the rukus of a juz (QuranDatabase.GetAyatsByTag)
         public static string wB() => "SELECT * FROM [Hadiths] WHERE [CollectionId] = {0} ORDER BY [HadithId] LIMIT {1} OFFSET {2}";
         public static string Wc() => "";
         public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE ',' || '";   // QueryHadithsLang: the hadiths of the collections named (comma list)
@@ -1091,7 +1092,7 @@ namespace Localization
         public static string wm() => "SELECT * FROM [Hadiths]";
         public static string wN() => "SELECT * FROM [Hadiths] WHERE [BookId] IN (";
         public static string wn() => "SELECT * FROM [Hadiths] WHERE [CollectionId] IN (";
-        public static string WO() => "SELECT * FROM [Ayat] WHERE [SurahId] = ? AND [AyatId] = ?";
+        public static string WO() => "SELECT * FROM [Ayat] WHERE [RukuNoJuz] = ? AND [JuzId] = ? ORDER BY [Id] LIMIT 1"; // the first ayah of a ruku of a juz (QuranDatabase.GetFirstAyatInSpan: ruku, juz)
         public static string Wo() => "SELECT * FROM [Juz] WHERE [JuzId] BETWEEN ? AND ? ORDER BY [JuzId]";
         public static string wO() => "SELECT * FROM [Hadiths] WHERE [ChapterId] IN (";
         public static string wo() => "SELECT * FROM [Hadiths] WHERE [ChaptersId] IN (";

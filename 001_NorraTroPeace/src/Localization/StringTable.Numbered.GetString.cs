@@ -308,7 +308,7 @@ namespace Localization
         public static string GetString3006() => "SearchAyahNumber";
         public static string GetString3007() => "SearchAyatId";
         public static string GetString3009() => "SearchJuz";
-        public static string GetString3011() => "SearchAyahName";
+        public static string GetString3011() => "SearchSurah";
         public static string GetString3012() => "SearchAyat";
         public static string GetString3015() => "SearchJuzRuku";
         public static string GetString3016() => "SearchRukuNumber";

@@ -125,7 +125,8 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                _ = (Recent) ((ListView) sender).SelectedItem;
+                var recent = (Recent) ((ListView) sender).SelectedItem;
+                Navigation.PushModalAsync(new AyatList(Screen.Recents, recent.IsJuz == 1 ? recent.JuzId : recent.SurahId, recent.IsJuz == 1, -1, recent.FocusId, recent.Configs));
             }
             catch (Exception ex)
             {

@@ -21,6 +21,8 @@ namespace NorraTro.Peace.Code
         public const string Setting_Has_Alert_Reading_Mode_Been_Confirmed = VelraVan.Code.Constants.Setting_Has_Alert_Reading_Mode_Been_Confirmed;
         public const string SETTINGS_KEY_CACHED_SEARCH_SURAH_AYAT_SURAH_ID = VelraVan.Code.Constants.SETTINGS_KEY_CACHED_SEARCH_SURAH_AYAT_SURAH_ID;
         public const string SETTINGS_KEY_IS_RUKU_PICKER_RESUMED = VelraVan.Code.Constants.SETTINGS_KEY_IS_RUKU_PICKER_RESUMED;
+        public const string SETTINGS_KEY_CACHED_SEARCH_JUZ_SURAH_RUKU_JUZ_ID = VelraVan.Code.Constants.SETTINGS_KEY_CACHED_SEARCH_JUZ_SURAH_RUKU_JUZ_ID;
+        public const string SETTINGS_KEY_IS_JUZ_SURAH_RUKU_RUKU_PICKER_RESUMED = VelraVan.Code.Constants.SETTINGS_KEY_IS_JUZ_SURAH_RUKU_RUKU_PICKER_RESUMED;
         public const string SETTINGS_KEY_IS_SURAH_PICKER_RESUMED = VelraVan.Code.Constants.SETTINGS_KEY_IS_SURAH_PICKER_RESUMED;
         public const string appCurrentCity = VelraVan.Code.Constants.appCurrentCity;
         public const string appCurrentCountry = VelraVan.Code.Constants.appCurrentCountry;

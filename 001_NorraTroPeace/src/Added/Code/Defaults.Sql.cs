@@ -32,15 +32,18 @@ namespace NorraTro.Peace.Code
 
         // surahs with their first ayah
         public const string sqlGetSurahsAr = "SELECT " + SurahColumns + " FROM Surah s LEFT JOIN Ayat a ON a.SurahId = s.SurahId AND a.AyatId = 1 ORDER BY s.SurahId";
-        public const string sqlGetSurahAr = "SELECT " + SurahColumns + " FROM Surah s LEFT JOIN Ayat a ON a.SurahId = s.SurahId AND a.AyatId = 1 WHERE s.SurahId = ?";
+        // the surahs of a juz (QuranDatabase.FindSurahs: its callers pass a juz id)
+        public const string sqlGetSurahAr = "SELECT " + SurahColumns + " FROM Surah s LEFT JOIN Ayat a ON a.SurahId = s.SurahId AND a.AyatId = 1 WHERE s.SurahId IN (SELECT SurahId FROM Ayat WHERE JuzId = ?) ORDER BY s.SurahId";
 
         // juzs with their first ayah; the hizb quarters (one row for each quarter's first ayah); the juz table as is
         public const string sqlGetJuzsAr = "SELECT j.*, a.SurahId, a.AyatId, a.AyatTextClean, a.IsJuzStart, a.IsJuzStart AS IsParaStart, a.HizbQuarterNo FROM Juz j LEFT JOIN Ayat a ON a.SurahId = j.SurahIdStart AND a.AyatId = j.AyatIdStart ORDER BY j.JuzId";
         public const string sqlGetJuzsArWithSurah = "SELECT j.Id, j.JuzId, j.JuzName, j.JuzNameEn, j.Ayats, j.Rukus, j.SurahIdStart, j.AyatIdStart, IFNULL(s.SurahName, '') AS Remarks, IFNULL(s.SurahNameEn, '') AS AlternateEn, IFNULL(j.AlternateAr, '') AS AlternateAr, IFNULL(j.MeaningEn, '') AS MeaningEn, IFNULL(j.MeaningEnEx, '') AS MeaningEnEx, IFNULL(j.Info, '') AS Info, a.SurahId, a.AyatId, a.AyatTextClean, a.IsJuzStart, a.IsJuzStart AS IsParaStart, a.HizbQuarterNo, (a.HizbQuarterNo - 1) / 4 + 1 AS Hizb, (a.HizbQuarterNo - 1) % 4 + 1 AS HizbQuarterNoPart FROM Ayat a JOIN Juz j ON j.JuzId = a.JuzId JOIN Surah s ON s.SurahId = a.SurahId WHERE a.Id IN (SELECT MIN(Id) FROM Ayat WHERE AyatId > 0 GROUP BY HizbQuarterNo) ORDER BY a.Id";
-        public const string sqlGetJuzsEn = "SELECT * FROM Juz ORDER BY JuzId";
+        // the juz table, its texts never null (the pickers' search filters on them)
+        public const string sqlGetJuzsEn = "SELECT Id, JuzId, JuzName, JuzNameEn, Ayats, Rukus, SurahIdStart, AyatIdStart, IFNULL(Remarks, '') AS Remarks, IFNULL(AlternateAr, '') AS AlternateAr, IFNULL(AlternateEn, '') AS AlternateEn, IFNULL(MeaningEn, '') AS MeaningEn, IFNULL(MeaningEnEx, '') AS MeaningEnEx, IFNULL(Info, '') AS Info, Hizb1, Hizb2, HizbQuarterNo, HizbQuarterNoPart, SurahId, Hizb, AyatTextClean, IsJuzStart, AyatId, IsParaStart FROM Juz ORDER BY JuzId";
 
         // ayahs (the parameters are what the callers of QuranDatabase pass)
-        public const string sqlGetSurahLastSeenEn = "SELECT * FROM Ayat ORDER BY SurahId, AyatId";
+        // the sajda ayahs (QuranDatabase.GetAyatsAll: the Search page's sajda list)
+        public const string sqlGetSurahLastSeenEn = "SELECT * FROM Ayat WHERE SajdaNo > 0 ORDER BY SajdaNo";
         public const string sqlGetSurahLastSeenAr = "SELECT * FROM Ayat ORDER BY Id";
         public const string sqlGetAyatEn = "SELECT * FROM Ayat WHERE SurahId = ? ORDER BY AyatId";
         public const string sqlGetAyatByQuranTypeAr = "SELECT * FROM Ayat WHERE SurahId = ? ORDER BY AyatId";
@@ -52,8 +55,9 @@ namespace NorraTro.Peace.Code
         public const string sqlGetAyatByQuranTypeEn = "SELECT * FROM Ayat WHERE JuzId = ? AND IsRuku = 1 ORDER BY Id";
         public const string sqlGetAyatArFaQt = "SELECT * FROM Ayat WHERE SurahId = ? AND IsRuku = 1 ORDER BY AyatId";
 
+        // the first ayah of each page (QuranDatabase.GetAyatsWithNotes: the page lists of the Search and reading pages)
+        public const string sqlGetMySavedAyats = "SELECT * FROM Ayat WHERE Id IN (SELECT MIN(Id) FROM Ayat WHERE AyatId > 0 GROUP BY PageNo) ORDER BY PageNo";
         // saved ayahs, and the first ayah of a ruku of a surah (ruku, surah)
-        public const string sqlGetMySavedAyats = SavedAyats + " ORDER BY m.Id DESC";
         public const string sqlGetMySavedAyats_ByGroupId = SavedAyats + " WHERE m.GroupId = ? ORDER BY m.Id";
         public const string sqlGetMySavedAyats_ByAyatId = SavedAyats + " WHERE a.Id = ?";
         public const string sqlGetMySavedAyats_ByAyatIdN = "SELECT * FROM Ayat WHERE RukuNoSurah = ? AND SurahId = ? ORDER BY AyatId LIMIT 1";

@@ -112,6 +112,7 @@ namespace NorraTro.Peace.Code
             public const string ManageAutoScrollCN = "ManageAutoScroll";
             public const string ManageFontSizeCN = "ManageFontSize";
             public const string ManageScrollSpeedCN = "ManageScrollSpeed";
+            public const string MnLovedCN = "MnLoved";
             public const string OnRefreshRequestedCN = "OnRefreshRequested";
             public const string ReloadShowModeCN = "ReloadShowMode";
             public const string ShowMenuCN = "ShowMenu";

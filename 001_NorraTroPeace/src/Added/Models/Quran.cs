@@ -77,12 +77,14 @@ namespace NorraTro.Peace.Models
         public int IsJuzStart { get; set; }
         public int IsParaStart { get; set; }
         public int IsSurahStart { get; set; }
+        // the pickers' line of a surah ("number - name - English name") and its first ayah, until a page sets its own
+        private string display, displayEx;
         [Ignore]
-        public string Display { get; set; }
+        public string Display { get { return display ?? SurahId + " - " + SurahName + " - " + SurahNameEn; } set { display = value; } }
         [Ignore]
         public string DisplayAr { get; set; }
         [Ignore]
-        public string DisplayEx { get; set; }
+        public string DisplayEx { get { return displayEx ?? AyatTextClean ?? string.Empty; } set { displayEx = value; } }
         [Ignore]
         public string DisplayEx1 { get; set; }
         [Ignore]

@@ -105,29 +105,29 @@ namespace NorraTro.Peace.UI
 
 namespace NorraTro.Peace.Controls
 {
-    /// <summary>Settings keys of the choices made in the SearchPopup, and the keys and texts it reads.</summary>
+    /// <summary>Settings keys of the choices made in the SearchPopup (the keys the Search page's rows read back), and the keys and texts it reads.</summary>
     internal static class ResStg
     {
         internal const string strSurahFilter = "SearchSurahFilter";
-        internal const string strSurahFilterId = "SearchSurahFilterId";
-        internal const string strSurahAyatFilter = "SearchSurahAyatFilter";
-        internal const string strSurahAyatFilterId = "SearchSurahAyatFilterId";
+        internal const string strSurahFilterId = "SearchSurahNumber";
+        internal const string strSurahAyatFilter = "SearchAyahNumber";
+        internal const string strSurahAyatFilterId = "SearchAyatId";
         internal const string strJuzFilter = "SearchJuzFilter";
-        internal const string strJuzFilterId = "SearchJuzFilterId";
+        internal const string strJuzFilterId = "SearchJuz";
         internal const string strJuzSurahFilter = "SearchJuzSurahFilter";
-        internal const string strJuzSurahId = "SearchJuzSurahId";
-        internal const string strJuzAyatFilter = "SearchJuzAyatFilter";
-        internal const string strJuzAyatFilterId = "SearchJuzAyatFilterId";
+        internal const string strJuzSurahId = "SearchSurah";
+        internal const string strJuzAyatFilter = "SearchAyat";
+        internal const string strJuzAyatFilterId = "SearchJuzAyatId";
         internal const string strJuzRukuFilter = "SearchJuzRukuFilter";
-        internal const string strJuzRukuFilterId = "SearchJuzRukuFilterId";
-        internal const string strJuzRukuRukuFilter = "SearchJuzRukuRukuFilter";
+        internal const string strJuzRukuFilterId = "SearchJuzRuku";
+        internal const string strJuzRukuRukuFilter = "SearchRukuNumber";
         internal const string strSurahRukuFilter = "SearchSurahRukuFilter";
-        internal const string strSurahRukuFilterId = "SearchSurahRukuFilterId";
-        internal const string strSurahRukuRukuFilter = "SearchSurahRukuRukuFilter";
-        internal const string strSajdaFilterId = "SearchSajdaFilterId";
-        internal const string strSajdaFilter1 = "SearchSajdaFilter1";
-        internal const string strSajdaFilter2 = "SearchSajdaFilter2";
-        internal const string strPageFilterId = "SearchPageFilterId";
+        internal const string strSurahRukuFilterId = "SearchSajda";
+        internal const string strSurahRukuRukuFilter = "SearchPageNumber";
+        internal const string strSajdaFilterId = "SearchSajdaNumber";
+        internal const string strSajdaFilter1 = "SearchSajdaId";
+        internal const string strSajdaFilter2 = "SearchSajdaAyatId";
+        internal const string strPageFilterId = "SearchPage";
         // the key of a picked juz start in the juz/hizb picker: its callers read the key as the hizb quarter, -1 the whole juz
         internal const string strJuz = "-1";
         internal const string strHtmlNextLine = "<br>";

@@ -98,7 +98,11 @@ namespace VelraVan.Code
         public const string Setting_Language = "Language";
         public const string Setting_ReadingMode = "ReadingMode";
         public const string Setting_Has_Alert_Reading_Mode_Been_Confirmed = "HasAlertReadingModeBeenConfirmed";
-        public const string SETTINGS_KEY_CACHED_SEARCH_SURAH_AYAT_SURAH_ID = "CachedSearchSurahAyatSurahId";
+        // the surah picked on the Search page's surah-ayah row (SearchPopup saves it under ResStg.strSurahFilterId)
+        public const string SETTINGS_KEY_CACHED_SEARCH_SURAH_AYAT_SURAH_ID = "SearchSurahNumber";
+        // the juz picked on the juz-surah-ayah row (ResStg.strJuzFilterId), and the flag its surah pick clears
+        public const string SETTINGS_KEY_CACHED_SEARCH_JUZ_SURAH_RUKU_JUZ_ID = "SearchJuz";
+        public const string SETTINGS_KEY_IS_JUZ_SURAH_RUKU_RUKU_PICKER_RESUMED = "IsJuzSurahRukuRukuPickerResumed";
         public const string SETTINGS_KEY_IS_RUKU_PICKER_RESUMED = "IsRukuPickerResumed";
         public const string SETTINGS_KEY_IS_SURAH_PICKER_RESUMED = "IsSurahPickerResumed";
         public const string appCurrentCity = "CurrentCity";

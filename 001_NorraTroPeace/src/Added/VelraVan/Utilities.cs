@@ -36,7 +36,7 @@ namespace VelraVan.Code
         #region Settings
         public static string GetSettings(string key, object o1 = null)
         {
-            string def = Convert.ToString(o1, CultureInfo.InvariantCulture);
+            string def = o1 == null ? null : Convert.ToString(o1, CultureInfo.InvariantCulture); // no default: null when unset
             if (string.IsNullOrEmpty(key))
                 return def;
             return Xamarin.Essentials.Preferences.Get(key, def);

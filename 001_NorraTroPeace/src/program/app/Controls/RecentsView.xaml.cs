@@ -15,7 +15,7 @@ namespace NorraTro.Peace.Controls
 
 			var root = new StackLayout();
 
-			headerLabel = new Label { Text = StringTable.HeaderText() };
+			headerLabel = new Label { Text = StringTable.RecentsHeaderText() };
 			headerLabel.SizeChanged += ToggleRecentsAsync;
 			root.Children.Add(headerLabel);
 

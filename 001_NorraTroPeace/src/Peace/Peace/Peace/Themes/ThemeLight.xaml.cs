@@ -164,6 +164,13 @@ namespace NorraTro.Peace.Themes
                 CreateSetter(VisualElement.BackgroundColorProperty, Color.Transparent),
                 CreateSetter(Frame.OutlineColorProperty, Color.DarkGray)));
 
+            // the page background, the reading page's round navigation button and its icon, the intro's page dots
+            Add("Page", BackgroundWhite);
+            Add("MainButtonColor", BackgroundPanel);
+            Add("NavBtnColor", TextDark);
+            Add("SelectedIndicatorStyle", CreateStyle(typeof(Frame), CreateSetter(VisualElement.BackgroundColorProperty, TextDark)));
+            Add("UnselectedIndicatorStyle", CreateStyle(typeof(Frame), CreateSetter(VisualElement.BackgroundColorProperty, BorderLight)));
+
             Add(StringTable.StringAt780(), StringTable.GetString600());
             Add(StringTable.StringAt781(), StringTable.StringAt965());
             Add(StringTable.StringAt782(), StringTable.StringAt966());
