@@ -26,10 +26,11 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", resumed);
 
             // the Recents page (More): a tap on the surah read opens it
-            var page = Phone.Run(data, "tap More\ntap Recents\ntap lblRecent").Split("\n\n")[3];
+            var output = Phone.Run(data, "tap More\ntap Recents\ntap lblRecent");
+            var page = output.Split("\n\n")[3];
             Assert.StartsWith("AyatList", page.TrimStart());
             Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", page);
-            Assert.DoesNotContain("xaml:", restarted);
+            Assert.DoesNotContain("xaml:", restarted + output);
         }
     }
 }

@@ -345,7 +345,7 @@ namespace NorraTro.Peace.UI
                     {
                         if (openAyatId > 0)
                         {
-                            NorraTro.Peace.Models.Ayat foundAyat = PageAyats.FirstOrDefault(a => (a.AyatId == openAyatId));
+                            NorraTro.Peace.Models.Ayat foundAyat = PageAyats.FirstOrDefault(a => (a.Id == openAyatId));
 
                             if (foundAyat != null)
                             {
@@ -701,7 +701,7 @@ namespace NorraTro.Peace.UI
                         }
                         else if (openAyatId > 0)
                         {
-                            NorraTro.Peace.Models.Ayat ayat = PageAyats.FirstOrDefault(a => (a.AyatId == openAyatId));
+                            NorraTro.Peace.Models.Ayat ayat = PageAyats.FirstOrDefault(a => (a.Id == openAyatId));
                             firstSurah = ayat.SurahId;
                             int index = PageAyats.IndexOf(ayat);
 
