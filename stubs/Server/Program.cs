@@ -1,5 +1,6 @@
 // Stand-in for the app's own server. It answers on 127.0.0.1 from data files:
-//   GET  /PATH            data/PATH.json, .xml, .txt or data/PATH as it is (the query string is not read)
+//   GET  /PATH            data/PATH.json, .xml, .txt or data/PATH as it is (the query string is not read): the API's answers,
+//                         and the app's web pages (data/pages/*.html: share, rate, feedback, privacy, about, help, ...)
 //   GET  /audio/...       a short generated WAV file (recitation audio)
 //   POST /PATH            records the body on standard output; /api/actions answers the ids of the actions posted
 // Usage: dotnet run --project stubs/Server -- [--port 5080] [--data DIR]
@@ -46,8 +47,10 @@ namespace Server
             {
                 string body = new StreamReader(request.InputStream).ReadToEnd();
                 Console.WriteLine(body);
-                int count = body.TrimStart().StartsWith("[") ? Newtonsoft.Json.Linq.JArray.Parse(body).Count : 1;
-                Write(response, "application/json", "[" + string.Join(",", Enumerable.Range(1, count).Select(n => "\"" + n + "\"")) + "]");
+                // the ids of the records posted (a list of actions), as strings
+                var ids = body.TrimStart().StartsWith("[") ? Newtonsoft.Json.Linq.JArray.Parse(body).OfType<Newtonsoft.Json.Linq.JObject>()
+                    .Select(a => (string)a.GetValue("Id", StringComparison.OrdinalIgnoreCase)).Where(id => id != null) : Enumerable.Empty<string>();
+                Write(response, "application/json", Newtonsoft.Json.JsonConvert.SerializeObject(ids.ToArray()));
                 return;
             }
             if (path.StartsWith("audio/"))

@@ -193,7 +193,8 @@ namespace Xamarin.Forms.Internals
             foreach (var c in Children(p)) yield return c;
         }
 
-        static (Element e, Element[] path) Find(string nameOrText, bool byText = true)
+        // hidden: an element not shown may be found by its name (not by tap)
+        static (Element e, Element[] path) Find(string nameOrText, bool byText = true, bool hidden = true)
         {
             var page = Current;
             if (page == null) return default;
@@ -210,7 +211,7 @@ namespace Xamarin.Forms.Internals
                     .Select(m => ((Element)m, x.path.Append(m).ToArray()))).FirstOrDefault();
                 if (menu.Item1 != null || hit.e == null) hit = menu;
             }
-            if (hit.e == null) hit = Walk(page, false).FirstOrDefault(x => x.e.StyleId == nameOrText);
+            if (hit.e == null && hidden) hit = Walk(page, false).FirstOrDefault(x => x.e.StyleId == nameOrText);
             // an element built in code is named by its AutomationProperties.Name
             if (hit.e == null) hit = all.FirstOrDefault(x => AutomationProperties.GetName(x.e) == nameOrText);
             return hit;
@@ -221,13 +222,14 @@ namespace Xamarin.Forms.Internals
         {
             var page = Current;
             if (page == null) return "no page";
-            // tabs
-            foreach (var tp in Walk(page, true).Select(x => x.e).OfType<TabbedPage>())
-            {
-                var tab = tp.Children.FirstOrDefault(c => TitleOf(c) == textOrName || c.StyleId == textOrName);
-                if (tab != null) { tp.CurrentPage = tab; return null; }
-            }
-            var (e, path) = Find(textOrName);
+            // the element shown on the page first (never a hidden one), then a tab of that title
+            var (e, path) = Find(textOrName, true, false);
+            if (e == null || e is Page)
+                foreach (var tp in Walk(page, true).Select(x => x.e).OfType<TabbedPage>())
+                {
+                    var tab = tp.Children.FirstOrDefault(c => TitleOf(c) == textOrName || c.StyleId == textOrName);
+                    if (tab != null) { tp.CurrentPage = tab; return null; }
+                }
             if (e == null) return "nothing named or showing \"" + textOrName + "\"";
             for (int i = path.Length - 1; i >= 0; i--)
             {

@@ -388,7 +388,7 @@ namespace Localization
         public static string CollectionGuidKey() => "CollectionGuid";
         public static string CollectionIdKey() => "CollectionId";
         public static string CollectionsTitleKey() => "Collections";
-        public static string ContentDbHashKey() => "ContentDbHash";
+        public static string ContentDbHashKey() => "v_26_shutItem";
         public static string ContentDbIntegrityTag() => "ContentDb";
         public static string ContentDbLogTag() => "ContentDb";
         public static string ContentDownloadFileName() => "Content.zip";
@@ -568,7 +568,7 @@ namespace Localization
         public static string HadithBdDbVersionKey() => "HadithBdDbVersion";
         public static string HadithBdLogTag() => "HadithBd";
         public static string HadithCategoryKey() => "Hadith";
-        public static string HadithDbHashKey() => "HadithDbHash";
+        public static string HadithDbHashKey() => "v_26_titlesItem";
         public static string HadithDbIntegrityTag() => "HadithDb";
         public static string HadithDbLogTag() => "HadithDb";
         public static string HadithDbQuery() => "Collections";
@@ -1018,7 +1018,7 @@ namespace Localization
         public static string tP() => "ShareJuz";
         public static string TranslateRowSpan() => "SurahListRowSpan";
         public static string TranslateVisibility() => "VisibilityEn";
-        public static string TranslationDbHashKey() => "TranslationDbHash";
+        public static string TranslationDbHashKey() => "v_12_shutItem";
         public static string TranslationDbIntegrityTag() => "TranslationDb";
         public static string TranslationDbLogTag() => "TranslationDb";
         public static string TranslationDbQuery() => "Translations";

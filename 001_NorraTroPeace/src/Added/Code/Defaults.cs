@@ -93,9 +93,9 @@ namespace NorraTro.Peace.Code
         public const int HadithDbUpdateThreshold = 60;
         public static string KeyVerSurah = "1";
         public static string oi = "1";
-        public const string Os = "Content";
+        public const string Os = HadithDbVersion;
         public const string Or = TranslationDbVersion;
-        public const string Oq = "";
+        public const string Oq = ContentDbVersion;
 
         // ---- hadith defaults ----
         public const string DefaultCollectionId = "1";
@@ -217,12 +217,7 @@ namespace NorraTro.Peace.Code
         public static string PX = "{1}/{0}.mp3";
         public static string Pr = "mailto:support@norratro.example";
         public static string QA = "0,0,0";
-        public static string pc = "https://127.0.0.1/contribute";
-        public static string pD = "Share";
-        public static string pE = "Share";
-        public static string pd = "Share";
         public static string pZ = "fb://page";
-        public static string py = "https://127.0.0.1/facebook";
         public static string qC = "True";
         public static bool PI, PK, PL, PM, PO, PP, PQ, PW, PY, PZ, Pj, Pk, Pl, Pm, Pn, Po, Pp, Pu, Pw, Px, Py, Pz;
         public static bool QB, QM, QT, QU, Qb, Ql, Qm, Qn, Qo, Qs, Qt;
@@ -374,9 +369,10 @@ namespace NorraTro.Peace.Code
         public const bool KeyDefaultEnableAmiriQuranColored = false;
         public const bool KeyDefaultEnableHira = false;
         public const bool KeyDefaultEnableSystem = false;
-        public const string VersionBlockDefault = "";
-        public const string VersionGateDefault = "";
-        public const string VersionGateAltDefault = "";
+        // "date,versionCode|...": the app versions the gates hold until a date (none by default: a past date, no version)
+        public const string VersionBlockDefault = "2000-01-01,0";
+        public const string VersionGateDefault = "2000-01-01,0";
+        public const string VersionGateAltDefault = "2000-01-01,0";
         public const string FilterEn = "";
         public const string FilterStatic = "";
         public const string Order = "0";
@@ -395,7 +391,6 @@ namespace NorraTro.Peace.Code
         public static string RestrictedSubTypeVal = string.Empty;
 
         // ---- paths and links (the app's server is named by a setting; these are the defaults) ----
-        public const string AssetsBaseUrl = "http://127.0.0.1:5080/assets/";
         public const string ExternalFolderName = "NorraTroPeace";
         public const string AudioPathInAssets = "Audio";
         public const string AzkaarPathInAssets = "Azkaar";
@@ -403,49 +398,18 @@ namespace NorraTro.Peace.Code
         public static string AppLinkMarketWeb = "https://play.google.com/store/apps/details?id=com.norratro.peace";
         public const string PlayStoreLink = "https://play.google.com/store/apps/details?id=com.norratro.peace";
         public const string ShareUrl = PlayStoreLink;
-        public const string LinkPrivacyPolicyPage = "http://127.0.0.1:5080/privacy";
-        public const string LinkArabicPrivacyPolicyPage = "http://127.0.0.1:5080/privacy-ar";
-        public const string LinkFrenchPrivacyPolicyPage = "http://127.0.0.1:5080/privacy-fr";
-        public const string HelpPage = "http://127.0.0.1:5080/help";
-        public const string HelpPageAr = "http://127.0.0.1:5080/help-ar";
-        public const string HelpPageFr = "http://127.0.0.1:5080/help-fr";
         public const string QblaImg = "qibla_help";
         public const string QblaImgAr = "qibla_help_ar";
         public const string QBLAHelpImg = "qibla_help";
         public const string QBLAHelpImgAr = "qibla_help_ar";
         public const string SyncfusionLicenseKey = "";
 
-        // ---- messages (texts followed by the user agent) ----
-        public const string FeedbackMessage = "Feedback: ";
-        public const string FeedbackMessageAr = "ملاحظات: ";
-        public const string FeedbackMessageFr = "Commentaires : ";
-        public const string CustomMessageDef = "Message: ";
-        public const string CustomMessageDefAr = "رسالة: ";
-        public const string CustomMessageDefFr = "Message : ";
-        public const string PrivacyMessage = "Privacy: ";
-        public const string PrivacyMessageAr = "الخصوصية: ";
-        public const string PrivacyMessageFr = "Confidentialité : ";
-        public const string RatingMessage = "Rate the app: ";
-        public const string RatingMessageAr = "قيم التطبيق: ";
-        public const string RatingMessageFr = "Notez l'application : ";
-        public const string SharingMessage = "Share the app: ";
-        public const string SharingMessageAr = "شارك التطبيق: ";
-        public const string SharingMessageFr = "Partagez l'application : ";
-        public const string Shared = "Shared from Quran Hadith ";
-        public const string SharedAr = "تمت المشاركة من تطبيق القرآن والحديث ";
-        public const string SharedFr = "Partagé depuis Coran Hadith ";
+        // ---- messages (texts followed by the user agent; the web pages' addresses are in Defaults.Server.cs) ----
         public const string PrayerMessage = "It is time for prayer";
         public const string PrayerMessageAr = "حان وقت الصلاة";
-        public const string PrayerTimesSubject = "Prayer times ";
         public const string WarningMessage = "Please check your settings.";
         public const string WarningMessageAr = "يرجى التحقق من الإعدادات.";
         public const string MessageSendText = " ";
-        public const string pJ = "Contact: ";
-        public const string pj = "اتصل بنا: ";
-        public const string pO = "Share";
-        public const string pQ = "Share";
-        public const string pp = "Share";
-        public const string pq = "Share";
         public const string QC = "https://play.google.com/store/apps/details?id=com.norratro.peace";
 
         // ---- choices: translators (key, language, name) ----

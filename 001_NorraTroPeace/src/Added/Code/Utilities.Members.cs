@@ -223,10 +223,13 @@ namespace NorraTro.Peace.Code
             }
         }
 
+        // Shows the screen's page (the share page, opened from the screen): the popups shown over it close first.
         public static async Task ShowScreenAsync(Defaults.Screen screen, bool animated)
         {
             try
             {
+                foreach (var popup in Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Reverse().ToList())
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(popup, animated);
                 var navigation = Application.Current?.MainPage?.Navigation;
                 if (navigation != null)
                     await NavigateToScreenAsync(screen, navigation);

@@ -42,7 +42,8 @@ namespace NorraTro.Peace.Code
         }
 
         // Third-party ads: the app's flags only (no ad service here); the server's configuration line may switch them.
-        internal const int ThirdPartyAdsVersion = 0;
+        // "date,versionCode[,flag]|...", as ApplyVersionFlags splits it (none by default: a past date, no version)
+        internal const string ThirdPartyAdsVersion = "2000-01-01,0";
         internal const int ThreeBekAdsSDK = 0;
         internal static bool show3bekAdsByKeEnable;
         internal static bool show3bekAdsByKeOpenPrayerTimes;

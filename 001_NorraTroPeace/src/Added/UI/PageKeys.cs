@@ -57,9 +57,9 @@ namespace NorraTro.Peace.UI
         internal const string Screen_Download_Words = "Screen_Download_Words";
         internal const string Async_Lambda = "Async_Lambda";
 
-        // the user database's file name is its DbName without this prefix (as Actions.StoreAction finds it)
-        internal const string Under = "NorraTro_Peace_";
-        internal const string One_Space = "";
+        // the user database's file name is its DbName with spaces for the underscores (as DalUser opens it)
+        internal const string Under = "_";
+        internal const string One_Space = " ";
     }
 }
 

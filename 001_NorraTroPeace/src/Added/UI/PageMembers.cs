@@ -50,7 +50,7 @@ namespace NorraTro.Peace.UI
 
     internal static class TAGGeneral
     {
-        internal const string VersionFormat = "{0} ({1})";
+        internal const string VersionFormat = "/";   // GetVersionText's separator of the version and the build
         internal const string PeaceWebViewAppRoot = "/app/";
         internal const string PeaceWebViewRoutineRoot = "/routine/";
     }

@@ -104,7 +104,7 @@ namespace NorraTro.Peace.Code
 
                 if (Defaults.IsFormsInitialized)
                 {
-                    string dbName = Defaults.DbName.NorraTro_Peace_User_db.ToString().Replace("NorraTro_Peace_", string.Empty);
+                    string dbName = Defaults.DbName.NorraTro_Peace_User_db.ToString().Replace("_", " ");
 
                     if (System.IO.File.Exists(System.IO.Path.Combine(Xamarin.Forms.DependencyService.Get<VelraVan.Code.IFacesCommon>().GetPersonalFolderPath(), dbName)))
                     {
