@@ -117,6 +117,7 @@ namespace Device
             {
                 case "screen": return null;
                 case "tap": return DeviceScreen.Tap(rest);
+                case "tab": return DeviceScreen.Tab(rest);
                 case "type": return DeviceScreen.Type(first, second);
                 case "submit": return DeviceScreen.Submit(rest);
                 case "toggle": return DeviceScreen.Toggle(rest);

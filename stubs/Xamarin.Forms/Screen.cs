@@ -222,15 +222,27 @@ namespace Xamarin.Forms.Internals
         {
             var page = Current;
             if (page == null) return "no page";
-            // the element shown on the page first (never a hidden one), then a tab of that title
+            // the element shown on the page first (never a hidden one); when it does nothing, a tab of that title
             var (e, path) = Find(textOrName, true, false);
-            if (e == null || e is Page)
-                foreach (var tp in Walk(page, true).Select(x => x.e).OfType<TabbedPage>())
-                {
-                    var tab = tp.Children.FirstOrDefault(c => TitleOf(c) == textOrName || c.StyleId == textOrName);
-                    if (tab != null) { tp.CurrentPage = tab; return null; }
-                }
-            if (e == null) return "nothing named or showing \"" + textOrName + "\"";
+            var result = e == null ? "nothing named or showing \"" + textOrName + "\"" : TapElement(textOrName, e, path);
+            return result != null && Tab(textOrName) == null ? null : result;
+        }
+
+        // taps the tab of that title (or name) in the tab bar
+        public static string Tab(string titleOrName)
+        {
+            var page = Current;
+            if (page == null) return "no page";
+            foreach (var tp in Walk(page, true).Select(x => x.e).OfType<TabbedPage>())
+            {
+                var tab = tp.Children.FirstOrDefault(c => TitleOf(c) == titleOrName || c.StyleId == titleOrName);
+                if (tab != null) { tp.CurrentPage = tab; return null; }
+            }
+            return "no tab \"" + titleOrName + "\"";
+        }
+
+        static string TapElement(string textOrName, Element e, Element[] path)
+        {
             for (int i = path.Length - 1; i >= 0; i--)
             {
                 var x = path[i];

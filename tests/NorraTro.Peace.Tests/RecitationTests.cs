@@ -9,7 +9,7 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class RecitationTests
     {
-        const string ChooseSecondReciterAndPlay = "tap Audio\ntap btnExpandCollapse\ntap reciters.png\ntap Abdul Basit Abdul SamadHafs from Asim\ntap btnAudioPlayerPlay";
+        const string ChooseSecondReciterAndPlay = "tab Audio\ntap btnExpandCollapse\ntap reciters.png\ntap Abdul Basit Abdul SamadHafs from Asim\ntap btnAudioPlayerPlay";
 
         static int FreePort()
         {
