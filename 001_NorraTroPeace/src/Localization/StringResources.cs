@@ -120,8 +120,10 @@ namespace Data
         public static string GetString323() => "FixBottomNavigationBarColor";
         public static string GetString324() => "False";
         public static string GetString325() => "Export_";
-        public static string GetString326() => "yyyyMMdd_HHmmss";
-        public static string GetString327() => "_";
+        // the export's copy is named 325 + the time in format 326 + 327 + the file's name, the import reads 325 + the file's name:
+        // a format of no fields (an empty literal) and no separator, so the import finds the copy the export made
+        public static string GetString326() => "''";
+        public static string GetString327() => "";
         public static string GetString328() => "ExportedTo";
         public static string GetString329() => "From";
         public static string GetString330() => "ExportedTo";
