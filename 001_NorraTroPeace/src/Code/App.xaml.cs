@@ -328,6 +328,7 @@ namespace NorraTro.Peace
                 properties.TryAdd(StringTable.GetString211(), VelraVan.Code.Utilities.GetUserAgent());
                 properties.TryAdd(StringTable.GetString212(), cachedDevInfo.Cnt);
                 Utilities.LogEvent(StringTable.GetString220(), properties);
+                OnStartNotifyServer();
             }
             catch (Exception ex)
             {

@@ -301,6 +301,46 @@ namespace NorraTro.Peace.Code
 		{ }
 	}
 
+	// The copy of ToggleViewAsync that fades the view out over d, sets its visibility, shows it again, toasts ti and shakes h
+	// (the five-argument calls of AyatList); ToggleViewAsync (src/Peace/Code/Utilities.cs) fades the view and a target together.
+	internal async static Task<bool> FadeToggleViewAsync(View v, bool isVisible, string ti, uint d, View h)
+	{
+		try
+		{
+			await Device.InvokeOnMainThreadAsync(async () =>
+			{
+				try
+				{
+					v.Opacity = 1;
+					await v.FadeTo(0, d);
+					v.IsVisible = isVisible;
+
+					await v.FadeTo(1, 250);
+
+					if (!string.IsNullOrEmpty(ti))
+					{
+						VelraVan.Code.Utilities.ShowToast(ti, VelraVan.Code.Enums.EnmToastLength.Long, false, null, VelraVan.Code.Enums.EnmActionIntent.None);
+					}
+
+					if (h != null)
+					{
+						AnimateViewAsync(h, 50, 6);
+					}
+				}
+				catch (Exception ex)
+				{
+					WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(), StringTable.CachedString26());
+				}
+			});
+			return true;
+		}
+		catch (Exception e)
+		{
+			WriteLog(e, VelraVan.Code.Utilities.GetCurrentMethod());
+		}
+		return false;
+	}
+
 	public async static Task NavigateToScreenAsync(Defaults.Screen screen, INavigation nv)
 	{
 		try

@@ -101,13 +101,13 @@ namespace NorraTro.Peace.UI
         {
             if (Language == Languages.Ar)
             {
-                _ = Utilities.ToggleViewAsync(toolbarLayout, false, null, 4000, null);
-                await Utilities.ToggleViewAsync(contentLayout, false, null, 4000, vu);
+                _ = Utilities.FadeToggleViewAsync(toolbarLayout, false, null, 4000, null);
+                await Utilities.FadeToggleViewAsync(contentLayout, false, null, 4000, vu);
             }
             else
             {
-                _ = Utilities.ToggleViewAsync(headerLayout, false, null, 4000, null);
-                await Utilities.ToggleViewAsync(footerLayout, false, null, 4000, vu);
+                _ = Utilities.FadeToggleViewAsync(headerLayout, false, null, 4000, null);
+                await Utilities.FadeToggleViewAsync(footerLayout, false, null, 4000, vu);
             }
             bool showTopBar = Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings("ShowTopBar", Localization.StringTable.GetString233()));
             if ((WI.IsVisible && qn && us.Item1 && us.Item2.X != 0 && us.Item2.Y != 0 && !us.Item3) && showTopBar)

@@ -1,4 +1,3 @@
-using Plugin.FirebasePushNotification.Abstractions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,8 @@ namespace NorraTro.Peace
 {
     public partial class App : Application
     {
-        protected override async void OnStart()
+        // the second copy of OnStart (it tells the server this install started): OnStart (src/Code/App.xaml.cs) calls it
+        private async void OnStartNotifyServer()
         {
             try
             {
