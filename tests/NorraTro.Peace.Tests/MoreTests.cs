@@ -23,6 +23,51 @@ namespace NorraTro.Peace.Tests
             var rate = Phone.Run(data, "tap More\ntap rateButton\ntap fmc_google");
             Assert.Contains("MarketPopup:ContentPage", rate);
             Assert.Contains("NOTICE Launcher: market://details/?id=com.norratro.peace", rate);
+            var notNow = Phone.Run(data, "tap More\ntap rateButton\ntap Not now").Split("\n\n");
+            Assert.StartsWith("MarketPopup:ContentPage", notNow[2]);
+            Assert.DoesNotContain("MarketPopup:ContentPage", notNow[3]);
+        }
+
+        [Fact]
+        public void ExportThenImportRestoresTheUserDatabaseFromTheExportedFile()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            Phone.Run(data, "screen");
+            var output = Phone.Run(data, "tab More\ntap backupButton\nanswer All ok\ntap restoreButton\nanswer All ok");
+            var copy = Path.Combine(data, "external", "Android", "data", "com.norratro.peace", "files", "Export_NorraTro Peace User db");
+            Assert.Contains("toast: Exported to" + copy + " | From" + Path.Combine(data, "files", "NorraTro Peace User db"), output);
+            Assert.Contains("toast: Exported to" + Path.Combine(data, "files", "NorraTro Peace User db") + " | From" + copy, output);
+            Assert.True(File.Exists(copy));
+        }
+
+        [Fact]
+        public void ShareLoadsTheSharePageFromTheServerAndTheStartAndMoreLogNoException()
+        {
+            int port = FreePort();
+            var server = ServerTests.StartServer(port); // the stand-in's own pages
+            string log;
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "preferences.json"), "{ \"ApiBaseUrl\": \"http://127.0.0.1:" + port + "\" }");
+                Phone.Run(data, "screen");
+                var share = Phone.Run(data, "tab More\ntap shareButton\nwait 2");
+                Assert.Contains("WebView webView Share Quran Hadith (http://127.0.0.1:" + port + "/pages/share.html?NorraTroPeace/1/", share);
+            }
+            finally { log = ServerTests.Stop(server); }
+            Assert.Contains("GET /pages/share.html?", log);
+            var appLog = Path.Combine(data, "files", "log.txt");
+            Assert.False(File.Exists(appLog) && File.ReadAllText(appLog).Contains("Exception"), appLog);
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         [Fact]

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Xunit;
@@ -29,31 +33,42 @@ namespace NorraTro.Peace.Tests
             return data;
         }
 
-        // the server, answering GET /api/NAME from the given files (NAME.json)
-        static Process StartServer(int port, params (string name, string json)[] answers)
+        static readonly Dictionary<Process, Task<string>> logs = new Dictionary<Process, Task<string>>();
+
+        // the server, answering GET /api/NAME from the given files (NAME.json); with no answers, from its own data folder
+        internal static Process StartServer(int port, params (string name, string json)[] answers)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "peace-server-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(dir, "api"));
-            foreach (var (name, json) in answers)
-                File.WriteAllText(Path.Combine(dir, "api", name + ".json"), json);
+            var args = new List<string> { typeof(Server.Program).Assembly.Location, "--port", port.ToString() };
+            if (answers.Length > 0)
+            {
+                var dir = Path.Combine(Path.GetTempPath(), "peace-server-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(dir, "api"));
+                foreach (var (name, json) in answers)
+                    File.WriteAllText(Path.Combine(dir, "api", name + ".json"), json);
+                args.AddRange(new[] { "--data", dir });
+            }
             var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-            foreach (var arg in new[] { typeof(Server.Program).Assembly.Location, "--port", port.ToString(), "--data", dir })
+            foreach (var arg in args)
                 psi.ArgumentList.Add(arg);
             var server = Process.Start(psi);
             server.StandardOutput.ReadLine(); // "listening on ..."
-            _ = server.StandardOutput.ReadToEndAsync(); // what it records is read and dropped
+            lock (logs) logs[server] = server.StandardOutput.ReadToEndAsync(); // what it records (requests, posted bodies)
             return server;
         }
 
-        static void Stop(Process server)
+        // stops the server; its log
+        internal static string Stop(Process server)
         {
             server.Kill(true);
             server.WaitForExit();
+            Task<string> log;
+            lock (logs) { log = logs[server]; logs.Remove(server); }
             server.Dispose();
+            return log.Result;
         }
 
         [Fact]
-        public void ASyncerRunsOnceOnTheQuranDatabase()
+        public void ASyncersChangeToTheQuranDatabaseSurvivesRestarts()
         {
             int port = FreePort();
             var server = StartServer(port, ("syncers", "[{ \"IdSync\": \"s1\", \"TypeSync\": \"v_2_6_4\", \"VersionApsCode\": 1, "
@@ -62,11 +77,51 @@ namespace NorraTro.Peace.Tests
             {
                 var data = NewData(port);
                 Phone.Run(data, "wait 6"); // the first run (intro): the syncer is fetched, stored and run
-                Phone.Run(data, "wait 6"); // stored as done: not run again
+                Phone.Run(data, "wait 25"); // stored as done: not run again; the database check (20 s) keeps the changed file
+                Phone.Run(data, "wait 25");
                 var output = Phone.Run(data, "screen");
                 Assert.Contains("Label - Al-Fatihah+\n", output);
             }
             finally { Stop(server); }
+        }
+
+        [Fact]
+        public void AHadithSyncerRunsOnTheHadithDatabase()
+        {
+            int port = FreePort();
+            var server = StartServer(port, ("syncerhadiths", "[{ \"IdSync\": \"h1\", \"TypeSync\": \"v_2_6_4\", \"Ver\": \"1\", \"VersionHadithMin\": 1, "
+                + "\"VersionHadithMax\": 1, \"Que\": \"UPDATE Collections SET TitleEn = TitleEn || '+' WHERE CollectionId = 1\" }]"));
+            string log;
+            try
+            {
+                var data = NewData(port);
+                Phone.Run(data, "screen"); // the intro of the first run
+                // the hadith syncers are fetched 20 s after the start; the device settles each second a while, so the answer comes
+                Phone.Run(data, "wait 25" + string.Concat(Enumerable.Repeat("\nwait 1", 10)));
+                Phone.Run(data, "wait 1\nwait 1\nwait 1"); // the action stored after running it is posted (if not yet)
+            }
+            finally { log = Stop(server); }
+            Assert.Contains("IdSync=h1;TypeSync=v_2_6_4;Q=1;", log); // the action the app posts after running it: one row changed
+        }
+
+        [Fact]
+        public void TheActionsPostedAreDeletedByTheIdsTheServerAnswers()
+        {
+            int port = FreePort();
+            var server = StartServer(port, ("version", "[\"1\"]"));
+            string log;
+            try
+            {
+                var data = NewData(port);
+                Phone.Run(data, "wait 3");
+                Phone.Run(data, "tab More\ntap Hijri calendar\nwait 3");
+                Phone.Run(data, "tab Tasbeeh\nwait 3");
+            }
+            finally { log = Stop(server); }
+            // each action is posted once: after the server's answer the app deleted it
+            var ids = log.Split('\n').Where(line => line.StartsWith("[{")).SelectMany(line => JArray.Parse(line).Select(a => (int)a["Id"])).ToList();
+            Assert.True(ids.Count > 10, log);
+            Assert.Equal(ids.Count, ids.Distinct().Count());
         }
 
         [Fact]
