@@ -10,7 +10,7 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class RecitationTests
     {
-        const string ChooseSecondReciter = "tap Audio\ntap TextMusicArabId\ntap Abdul Basit Abdul SamadHafs from Asim";
+        const string ChooseSecondReciter = "tab Audio\ntap TextMusicArabId\ntap Abdul Basit Abdul SamadHafs from Asim";
 
         static int FreePort()
         {
@@ -46,7 +46,7 @@ namespace NorraTro.Peace.Tests
         public void DownloadQueuesAndFetchesTheReciterSurahsAndDownloadAllDeletesThem()
         {
             var (screens, log) = RunWithServer(ChooseSecondReciter
-                + "\ntap Download\nanswer Yes\nwait 1\nwait 1\nwait 1\nwait 1\ntap More\ntap Offline audio\nback\ntap Audio\ntap Download all\nanswer Yes\nanswer Yes");
+                + "\ntap Download\nanswer Yes\nwait 1\nwait 1\nwait 1\nwait 1\ntap More\ntap Offline audio\nback\ntab Audio\ntap Download all\nanswer Yes\nanswer Yes");
 
             Assert.Contains("Label countLabel Abdul Basit Abdul Samad", screens[3]); // the chosen reciter, at once
             Assert.Contains("ALERT Confirm download all audio?: Download all audio of Abdul Basit Abdul Samad", screens[4]);
@@ -61,7 +61,7 @@ namespace NorraTro.Peace.Tests
         [Fact]
         public void TheChosenReciterPlaysSearchFindsARowItDownloadsAndRepeatReplaysTheAyah()
         {
-            var (screens, log) = RunWithServer("tap Audio\ntap btnExpandCollapse\ntap reciters.png\ntap Abdul Basit Abdul SamadHafs from Asim"
+            var (screens, log) = RunWithServer("tab Audio\ntap btnExpandCollapse\ntap reciters.png\ntap Abdul Basit Abdul SamadHafs from Asim"
                 + "\ntype searchBar Ikhlas\ntap Download Al-Ikhlas\nwait 1\nwait 1\nwait 1\ntap btnAudioPlayerPlay\ntap btnAudioIcon\ntap btnAudioPlayerPlayAyat\nwait 1\nwait 1");
 
             Assert.Contains("Label countLabel Abdul Basit Abdul Samad", screens[4]); // the chosen reciter, at once
