@@ -472,6 +472,8 @@ namespace NorraTro.Peace.Code
         // The name of a language code as the search language choices show it.
         public static string GetLanguageText(string languageCode)
         {
+            // a translator's key (the Settings translator pickers save them as the reader's languages) names its language
+            languageCode = Translators().FirstOrDefault(x => x.Item1 == languageCode)?.Item2 ?? languageCode;
             switch (languageCode)
             {
                 case Languages.Ar: return "العربية";
