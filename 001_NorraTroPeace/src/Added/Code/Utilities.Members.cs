@@ -243,6 +243,21 @@ namespace NorraTro.Peace.Code
             }
         }
 
+        // The popup's contact (MarketPopup): the popups shown close, then the contact link opens.
+        public static async Task CloseToast(string link, bool animated)
+        {
+            try
+            {
+                foreach (var popup in Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Reverse().ToList())
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(popup, animated);
+                await OpenBrowser(link, animated);
+            }
+            catch (Exception ex)
+            {
+                WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
+            }
+        }
+
         // The page on screen (the selected tab of the main tabbed page) and its header image.
         public static (BasePage page, Image image) GetRootPage()
         {

@@ -87,7 +87,7 @@ namespace NorraTro.Peace.Controls
 			try
 			{
 				Actions.SAction(Screen.MarketPopup, ActionType.NavigationOut, Pr, ActionSubType.Contact);
-				await Utilities.OpenBrowser(Pr, true);
+				await Utilities.CloseToast(Pr, true);
 
 				tapGestureRecognizer_OnTapped_is_processing = false;
 				MyActivityIndicator.IsVisible = MyActivityIndicator.IsRunning = false;
