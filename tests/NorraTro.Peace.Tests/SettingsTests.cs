@@ -57,6 +57,9 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("Switch tgdIndoPak on", again);
             Assert.Contains("NOTICE toast: Settings applicable in light theme", again);
             Assert.Contains("ImageButton fmc_google google_play.png", Phone.Run(data, "tap More\ntap rateButton"));
+            var off = Phone.Run(data, "tap Settings\ntoggle tgb2\ntap Settings applicable in light theme");
+            Assert.Contains("Switch tgdIndoPak off", off);
+            Assert.DoesNotContain("NOTICE toast: Settings applicable in light theme", off);
         }
 
         [Fact]

@@ -1009,6 +1009,7 @@ namespace Localization
         public static string tD() => "SelectMonthYear";
         public static string ThirdFontSizeSettingKey() => "HadithUrduFontSize";
         public static string TickLogTag() => "Tick";
+        public static string TimeFormatSettingKey() => "TimeFormat";   // Utilities.GetTimeFormat and LoadAllSettings read it as agO()
         public static string TimerLogTag() => "Timer";
         public static string TitleColumnSize() => "25";   // the queue row's play column width and its title's font size
         public static string TitleLabelName() => "titleLabel";
@@ -1016,6 +1017,7 @@ namespace Localization
         public static string to() => "Karachi";
         public static string ToggleFavouriteName() => "ToggleFavourite";
         public static string ToggleHeaderExpansionName() => "ToggleHeaderExpansion";
+        public static string ToggledOnMainThreadName() => "OnToggledOnMainThread";
         public static string tP() => "ShareJuz";
         public static string TranslateRowSpan() => "SurahListRowSpan";
         public static string TranslateVisibility() => "VisibilityEn";

@@ -298,6 +298,7 @@ namespace NorraTro.Peace.Code
             PrayerCalcMethod,
             PrayerCalcMethodHighLat,
             PrayerJuristic,
+            PrayerTimeFormat,
             PrayerWidgetTheme,
             Previous,
             QuickSearchAudio,

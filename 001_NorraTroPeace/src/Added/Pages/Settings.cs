@@ -64,8 +64,7 @@ namespace NorraTro.Peace.UI
         // the night-mode switch (RunToggleTaskAsync): saved and applied on the main thread
         private void __Toggled_Direct(object sender, ToggledEventArgs e)
         {
-            var handlers = new SwitchHandlers { Page = this, Sender = sender, Args = e };
-            Device.BeginInvokeOnMainThread(handlers.StartToggleSave);
+            Device.BeginInvokeOnMainThread(() => StartToggleSave(sender, e));
         }
 
         // the resend countdown is over (or the page left): its panel and animation stop

@@ -1,7 +1,6 @@
 // The Settings page's controls that its partial files name twice: the code that loads a setting into its control uses one
 // name, the handler that saves it another (and the +/- buttons a third). Each setting is one control of Settings.xaml,
-// named as the loading code names it; the handlers' names stand for the same control. Also the handler that saves the
-// time format chosen in scTimeFormat.
+// named as the loading code names it; the handlers' names stand for the same control.
 using System;
 using NorraTro.Peace.Code;
 using NorraTro.Peace.Controls;
@@ -25,10 +24,10 @@ namespace NorraTro.Peace.UI
         private Label lblVoluemPreValue => lblEnglish1;
         private Label lblPrevImage => lblFontSize;
 
-        // the night mode (LoadAllSettings, UpdateReadingText / RunToggleTaskAsync, StartToggleSave)
-        private Switch tgb2 => tgdIndoPak;
+        // the two night-mode switches (LoadAllSettings, UpdateReadingText / SwitchHandlers.StartToggleSave, which tells the
+        // second, tgb2, by its AutomationId BlurView and sets each from the other)
         private Switch toggleChipButton => tgdIndoPak;
-        private Switch toggleChipButtonAlt => tgdIndoPak;
+        private Switch toggleChipButtonAlt => tgb2;
 
         // dark tab icons (LoadAllSettings / OnDarkIconsToggled, ApplyThemeColor)
         private Switch swUseDarkIcons => tgdShowFailed;
@@ -77,19 +76,5 @@ namespace NorraTro.Peace.UI
         private ChoicesGroup bulletsView4 => lvChoiceTabIconTitle;
         private ChoicesGroup bulletsView5 => scTimeFormat;
         private ChoicesGroup bulletsView6 => languageChoices;
-
-        // the time format chosen (12 or 24 hours), saved where LoadAllSettings and Utilities.GetTimeFormat read it
-        private void OnTimeFormatTapped(object s, ItemTappedEventArgs e)
-        {
-            try
-            {
-                Choices c = (e.Item as Choices);
-                VelraVan.Code.Utilities.SetSettings(StringTable.agO(), c.TitleKey);
-            }
-            catch (Exception ex)
-            {
-                Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
-            }
-        }
     }
 }
