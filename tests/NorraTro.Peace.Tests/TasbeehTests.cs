@@ -43,7 +43,7 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("Header:Element - 1\n", Row(again, "سُبْحَانَ اللَّهِ"));
             Assert.Contains("roundLabel 1\n", Row(again, "سُبْحَانَ اللَّهِ"));
 
-            Phone.Run(data, Add + "type textEditor Alhamdulillah\ntype targetEntry 100\ntap saveButton\nanswer Confirm 5?"
+            Phone.Run(data, Add + "type textEditor Alhamdulillah\ntype targetEntry 100\ntap saveButton\nanswer Save"
                 + string.Concat(Enumerable.Repeat("\ntap Alhamdulillah", 5)));
             var row = Row(Phone.Run(data, "tap Tasbeeh"), "Alhamdulillah");
             Assert.Contains("countLabel 5\n", row);
@@ -55,7 +55,7 @@ namespace NorraTro.Peace.Tests
         public void SaveRefusesAnEmptyTextAndCancelAddsNothing()
         {
             var data = NewData();
-            var output = Phone.Run(data, Add + "type targetEntry 100\ntap saveButton\nanswer Confirm 5?");
+            var output = Phone.Run(data, Add + "type targetEntry 100\ntap saveButton\nanswer Save");
             var popup = output.Substring(output.LastIndexOf("TasbeehEdit:ContentPage", StringComparison.Ordinal));
             Assert.Contains("errorLabel Tasbeeh error text cannot be blank", popup);
 
