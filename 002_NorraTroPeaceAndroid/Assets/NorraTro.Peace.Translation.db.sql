@@ -61,5 +61,6 @@ INSERT INTO "Translations" ("Id", "SurahId", "AyatId", "AyatIdId", "AyahIdSurah"
 INSERT INTO "Translations" ("Id", "SurahId", "AyatId", "AyatIdId", "AyahIdSurah", "AyatTextClean", "Translation1") VALUES (15, 114, 4, 6234, 4, 'من شر الوسواس الخناس', 'From the evil of the retreating whisperer -');
 INSERT INTO "Translations" ("Id", "SurahId", "AyatId", "AyatIdId", "AyahIdSurah", "AyatTextClean", "Translation1") VALUES (16, 114, 5, 6235, 5, 'الذي يوسوس في صدور الناس', 'Who whispers [evil] into the breasts of mankind -');
 INSERT INTO "Translations" ("Id", "SurahId", "AyatId", "AyatIdId", "AyahIdSurah", "AyatTextClean", "Translation1") VALUES (17, 114, 6, 6236, 6, 'من الجنة والناس', 'From among the jinn and mankind."');
+INSERT INTO "Translations" ("Id", "SurahId", "AyatId", "AyatIdId", "AyahIdSurah", "AyatTextClean", "Translation1") VALUES (18, 96, 19, 6125, 19, 'كلا لا تطعه واسجد واقترب', 'No! Do not obey him. But prostrate and draw near [to Allah].');
 INSERT INTO "Translators" ("TranslatorId", "TranslatorKey", "TranslatorEn", "TranslatorAr", "TranslatorShort", "TranslatorVer", "Language", "IsRTL", "IsHTML", "IsActive", "IsDown", "OrderNo") VALUES (1, 'en.sahih', 'Saheeh International', 'صحيح انترناشونال', 'Sahih', '1', 'en', 0, 0, 1, 1, 1);
 INSERT INTO "Info" ("Type", "TypeValue", "TypeValueInt", "IsActive") VALUES ('DbVersion', '1', 1, 1);

@@ -28,7 +28,7 @@ namespace NorraTro.Peace.Tests
         {
             var output = NorraTro.Peace.Tests.Phone.Run(Phone(), "tap Search\ntap surahNumberLabel\ntype txtsearch Ikhlas\ntap lblDisplay\n" +
                 "tap ayahNumberLabel\ntype txtsearch لم يلد\ntap lblDisplay\ntap ayahNumberButton\nback\n" +
-                "tap juzLabel\ntype txtsearch Amma\ntap lblDisplay\ntap ayahNameLabel");
+                "tap juzLabel\ntype txtsearch Amma\ntap lblDisplay\ntap ayahNameLabel\ntap btnClose\ntap sajdaNumberLabel\ntap lblDisplay\ntap sajdaNumberButton");
             var screens = output.Split("\n\n");
 
             Assert.StartsWith("AyatList", screens[8].TrimStart());
@@ -37,6 +37,8 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("112 - الإخلاص - Al-Ikhlas", screens[13]);
             Assert.Contains("114 - الناس - An-Nas", screens[13]);
             Assert.DoesNotContain("Al-Fatihah", screens[13]);
+            // the sajda choice lists the sajda ayah (96:19) and opens it
+            Assert.Contains("كَلَّا لَا تُطِعْهُ وَاسْجُدْ وَاقْتَرِبْ", screens[17]);
             Assert.DoesNotContain("xaml:", output);
         }
 

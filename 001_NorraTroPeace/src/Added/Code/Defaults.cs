@@ -81,8 +81,8 @@ namespace NorraTro.Peace.Code
         public const string MoreDbVersion = "1";
         public const string UserDbVersion = "1";
         // MD5 of the shipped assets (md5sum 002_NorraTroPeaceAndroid/Assets/<file>): renew them after make_assets.py
-        public const string ContentDbHash = "927ad062fb1de16179fe51d94dc2b990";
-        public const string TranslationDbHash = "b4d910d5424471c079ed67fd6e308b58";
+        public const string ContentDbHash = "ec082437e024fc364bd99163fdf8d562";
+        public const string TranslationDbHash = "40d6a9550ebb08febcfe9f1fc491c780";
         public const string HadithDbHash = "a88ee74284820402a405ad5f68585230";
         public const string CurrentLibraryVersion = "1.0";
         public static string ExtraResourceVersion = "1";
