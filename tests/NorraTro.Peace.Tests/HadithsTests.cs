@@ -48,7 +48,7 @@ namespace NorraTro.Peace.Tests
         {
             var data = PastIntro();
             var found = Last(Phone.Run(data, OpenChapter + "type HadithEntry Ramadan\nsubmit HadithEntry\nwait 2"));
-            Assert.Contains("Lang search 1", found);
+            Assert.Contains("Label InfoLabel2 Search: Found 1", found);
             Assert.Matches(@"hadithTextEn Narrated Ibn 'Umar: .*Ramadan", found);
 
             var missing = Last(Phone.Run(data, OpenChapter + "type HadithEntry 999\nsubmit HadithEntry\nwait 2"));

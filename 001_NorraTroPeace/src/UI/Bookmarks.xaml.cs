@@ -409,9 +409,9 @@ namespace NorraTro.Peace.UI
                 bool visibilityHadithNo = false;
                 bool visibilityNote = false;
 
-                SetLabelText(vc, UIBookmark.AyatLabel, Utilities.GetResourceLng("Hadith", CultureInfoDefault) + ":");
+                SetLabelText(vc, UIBookmark.AyatLabel, Utilities.GetResourceLng("BookTitle", CultureInfoDefault) + ":");
                 SetLabelText(vc, UIBookmark.JuzLabel, Utilities.GetResourceLng("ChapterTitle", CultureInfoDefault) + ":");
-                SetLabelText(vc, UIBookmark.AyatNo, Utilities.GetResourceLng("BookTitle", CultureInfoDefault) + ":");
+                SetLabelText(vc, UIBookmark.AyatNo, Utilities.GetResourceLng("Hadith", CultureInfoDefault) + ":");
 
                 Books thisBook = global::Data.ExtraHadithDatabase.GetInstance().FindBookById(bm.BookId);
                 if (thisBook != null)

@@ -278,7 +278,10 @@ namespace NorraTro.Peace.Code
         private static bool SavedFlag(string key, bool defaultValue) => Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(key, defaultValue.ToString()));
         public static bool AudioCommentaryMenu;
         public static bool EnabledOptionOne2;
-        public static bool optionThree1 = true, optionThree2 = true, optionThree3 = true;
+        // the English, Urdu and other-language lines of the hadith jump list (BuildDisplayText) follow the popup's switches
+        public static bool optionThree1 => bIs14H303H;
+        public static bool optionThree2 => bDisplay17H30;
+        public static bool optionThree3 => bDisplay19H00;
         public static bool sendSearchSurahToDAL;
         public static bool sortPerformanceEnabled;
         public static bool WaitAfterDownload = true;

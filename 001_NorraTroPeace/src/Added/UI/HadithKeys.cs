@@ -76,7 +76,7 @@ namespace NorraTro.Peace.UI
         private const string _HadithIntroduction = "HadithIntroduction";
         private const string _ChapterIntroduction = "ChapterIntroduction";
 
-        // the books' chapters stay loaded when the list refreshes
-        private bool keepBookChapters = true;
+        // the header's Collections label shows the collections (OnCollectionsTapped), not a chapter search's results
+        private bool keepBookChapters = false;
     }
 }

@@ -34,7 +34,7 @@ namespace VelraVan.Code
             public const string SettingsDisplay17H30 = "SettingsDisplay17H30";
             public const string SettingsDisplay19H00 = "SettingsDisplay19H00";
             public const string SettingsDisplayHD = "SettingsDisplayHD";
-            public const string SettingsShortPrayerCut = "SettingsShortPrayerCut";
+            public const string SettingsShortPrayerCut = "AyatNumberNoOrder"; // the hadith popup's Auto switch, saved by OnLanguageToggled under StringTable.GetString262()
             public const string SettingsLng = "SettingsLng";
             public const string SettingsLngPrayerHelp = "SettingsLngPrayerHelp";
             public const string SettingsLngPrayerHelp_Bd = "SettingsLngPrayerHelp_Bd";
@@ -47,8 +47,8 @@ namespace VelraVan.Code
 
         public static class Resources
         {
-            public const string ResWebsite = "IconWebsite";
-            public const string ResWorld = "IconWorld";
+            public const string ResWebsite = "Download"; // the theme's download.png: a language's texts come from the server
+            public const string ResWorld = "ImgSync"; // the theme's sync.png: they wait for the hadith database update
             public const string stIndonesian = "Indonesian";
             public const string stNoAvailable = "NotAvailable";
             public const string strBahasaMalaysia = "BahasaMalaysia";

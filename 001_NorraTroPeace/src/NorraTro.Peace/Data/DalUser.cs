@@ -129,7 +129,7 @@ namespace NorraTro.Peace.Data
         }
         internal List<Models.Bookmark> GetBookmarksByPosition(int section, int hadithId, int number, int begin)
         {
-            var escQuery = "SELECT * FROM Bookmark WHERE Type==2 AND SurahId==? AND HadithId==? AND Number==? AND Begin==?";
+            var escQuery = "SELECT * FROM Bookmark WHERE Type!=1 AND CollectionId==? AND BookId==? AND ChapterId==? AND HadithId==?";
             return conn.Query<Bookmark>(escQuery, section, hadithId, number, begin);
         }
         internal Bookmark GetBookmarkByFolderName(string name)
