@@ -38,9 +38,17 @@ namespace NorraTro.Peace.Tests
 
             // the size stays on the next start; English off in the popup: only the Arabic text stays, also on the next start
             Assert.Contains("NOTICE font: 18", Phone.Run(data, OpenChapter + "font hadithTextEn\ntap Languages\ntoggle firstSwitch\ntap Close"));
-            var arabic = Last(Phone.Run(data, OpenChapter));
+            var screens2 = Phone.Run(data, OpenChapter + "tap Go");
+            var jumpAt = screens2.LastIndexOf("SearchPopup:ContentPage", StringComparison.Ordinal);
+            var arabic = Last(screens2.Substring(0, jumpAt));
             Assert.Contains("Label hadithTextAr عن عمر بن الخطاب", arabic);
             Assert.DoesNotContain("hadithTextEn", arabic);
+            Assert.Contains("Label lblDisplay Hadith: ١ | Book: ١ - البخاري", screens2.Substring(jumpAt)); // the jump list: no English line either
+            Assert.DoesNotContain("Revelation", screens2.Substring(jumpAt));
+
+            // the Auto switch (shown with the other language) keeps its choice
+            var auto = Phone.Run(data, "tap Hadith\ntap Languages\ntoggle detailsSwitch\ntoggle autoSwitch\ntap Close\ntap Languages");
+            Assert.Contains("Switch autoSwitch off", auto.Substring(auto.LastIndexOf("HadithLanguagePopup", StringComparison.Ordinal)));
         }
 
         [Fact]
@@ -53,7 +61,36 @@ namespace NorraTro.Peace.Tests
 
             var missing = Last(Phone.Run(data, OpenChapter + "type HadithEntry 999\nsubmit HadithEntry\nwait 2"));
             Assert.Contains("Label DescriptionLabel 0", missing);
+            Assert.Contains("Label InfoLabel2 Search: No match", missing);
             Assert.DoesNotContain("hadithTextEn", missing);
+        }
+
+        [Fact]
+        public void AChapterHadithAndBookBookmarkedTwiceAreKeptOnceAndEachOpensAfterARestart()
+        {
+            var data = PastIntro();
+            const string OpenNewest = "tap Bookmark\ntap Hadiths\ntap SurahTitle\nwait 1\n";
+            var chapter = Phone.Run(data, "tap Hadith\ntap Sahih al-Bukhari\ntap Belief\ntype BookEntry FAITH\nsubmit BookEntry\nwait 1\ntap Add bookmark\ntap Add bookmark");
+            Assert.Contains("NOTICE toast: Chapter 2 already exists in bookmarks.", chapter);
+
+            var s = Phone.Run(data, OpenNewest + "tap Matters of faith\ntap Add bookmark\ntap Add bookmark").Split("\n\n");
+            Assert.Contains("Label - Matters of faith", s[4]); // the chapter's book, Belief
+            Assert.DoesNotContain("How the Divine Revelation", s[4]);
+            Assert.Contains("NOTICE toast: Bookmark 9 already exists", s[7]);
+
+            s = Phone.Run(data, OpenNewest + "tap Collections\ntap Sahih al-Bukhari\ntype ChapterEntry belief\nsubmit ChapterEntry\nwait 1\ntap Add bookmark\ntap Add bookmark").Split("\n\n");
+            Assert.Contains("tvFrames 2", s[2]);
+            Assert.Matches(@"Label AyatLabel Book title:\s+Label SurahTitle 2. Belief\s+StackLayout BookLabel\s+Label AyatNo Hadith:\s+Label AyatNumber 9", s[2]);
+            Assert.Contains("Label hadithTextEn Narrated Abu Huraira", s[4]);
+            Assert.DoesNotContain("Narrated Ibn 'Umar", s[4]);
+            Assert.Contains("NOTICE toast: Book 2 already exists in bookmarks.", string.Join("\n\n", s));
+
+            var opened = Phone.Run(data, OpenNewest);
+            Assert.Contains("tvFrames 3", opened); // each bookmarked once
+            var books = Last(opened);
+            Assert.Contains("Label CountLabel Books list", books);
+            Assert.Contains("Label - Belief", books);
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
         }
 
         [Fact]

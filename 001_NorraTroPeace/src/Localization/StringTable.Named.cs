@@ -1066,10 +1066,12 @@ namespace Localization
         public static string Wb() => "SELECT * FROM [Ayat] WHERE [JuzId] = ? AND [IsRuku] = 1 ORDER BY [Id]"; // the rukus of a juz (QuranDatabase.GetAyatsByTag)
         public static string wB() => "SELECT * FROM [Hadiths] WHERE [CollectionId] = {0} ORDER BY [HadithId] LIMIT {1} OFFSET {2}";
         public static string Wc() => "";
-        public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE ',' || '";   // QueryHadithsLang: the hadiths of the collections named (comma list)
+        // getStrSearch: the hadiths of the collections named (a comma list: QueryHadithsLang, GetHadiths), or the one hadith
+        // whose id is given (GetHadiths opening a hadith bookmark)
+        public static string wc() => "] AS [ChapterTitleOt] FROM [Hadiths], (SELECT ',' || '";
         public static string WD() => " FROM Ayat a WHERE a.SurahId = ? ORDER BY a.AyatId";
         public static string Wd() => "SELECT *";
-        public static string wD() => "' || ',' LIKE '%,' || [Collection] || ',%' ORDER BY [HadithId]";
+        public static string wD() => "' || ',' AS [L]) WHERE [L] LIKE '%,' || [Collection] || ',%' OR [L] = ',' || [HadithId] || ',' ORDER BY [HadithId]";
         public static string wd() => " ORDER BY [HadithId]";
         public static string WE() => "";
         public static string wE() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE [ChapterId] = ? ORDER BY [HadithId]";

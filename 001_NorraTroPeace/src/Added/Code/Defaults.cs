@@ -98,11 +98,11 @@ namespace NorraTro.Peace.Code
         public const string Oq = ContentDbVersion;
 
         // ---- hadith defaults ----
-        public const string DefaultCollectionId = "1";
+        public const string DefaultCollectionId = "";
         public const string DefaultCollectionGuid = "";
         public const string DefaultBookGuid = "";
         public const string DefaultChapterGuid = "";
-        public const string DefaultChapterId = "1";
+        public const string DefaultChapterId = "";
         public static bool IsBookChaptersMissing;
         public static bool IsChapterToggleOff;
         public static bool IsInitialised;

@@ -37,7 +37,6 @@ namespace NorraTro.Peace.UI
             {
                 if (collection == null) return;
                 CurrentCollectionId = collection.CollectionId;
-                VelraVan.Code.Utilities.SetSettings(Localization.StringTable.CollectionIdKey(), collection.CollectionId.ToString());
                 var list = ExtraHadithDatabase.GetInstance().GetBooksByCollectionId(collection.CollectionId);
                 books = new ObservableCollection<Books>(fromFilter && HadithPositions.Count > 0 ? list.Where(b => HadithPositions.ContainsKey(b.BookId)) : list);
                 BookIndex = -1;
@@ -125,6 +124,7 @@ namespace NorraTro.Peace.UI
         // after GetHadiths loaded the hadiths: show them, at the hadith asked for
         private void ShowHadithList(int selectedHadithId, string collectionId)
         {
+            ShowLoadingIndicator(false);
             new ListStateClosure { Owner = this, ShouldReload = true, ShouldScroll = selectedHadithId == -1 }.ApplyHadithsResults();
             if (selectedHadithId != -1 && CurrentHadiths != null)
             {
@@ -148,8 +148,13 @@ namespace NorraTro.Peace.UI
         // the words typed in the hadith entry searched in the background (RunSearchOnSubmit -> RefreshFilters)
         private void LoadHadithsAsync() => SearchHadithsInBackground();
 
-        // the bookmark the page was opened for
-        private void LoadHadithsAsync2() => GoToBookmark();
+        // the bookmark the page was opened for; a book's: its collection's books first (GoToBookmark's LoadBooks fills only lvBooks)
+        private void LoadHadithsAsync2()
+        {
+            if (CurrentBookmark.Type == Defaults.EnmBookmarkTypes.Book.ToString() && (books == null || !books.Any(b => b.BookId == CurrentBookmark.BookId)))
+                ShowCollectionBooks(MainHadithDatabase.GetInstance().FindCollectionById(CurrentBookmark.CollectionId), false);
+            GoToBookmark();
+        }
 
         // the chapters list again
         private void LoadHadithsAsync3() => RefreshBooksAsync(true);

@@ -56,7 +56,7 @@ namespace NorraTro.Peace.UI
                             }
 
                             if (!found)
-                                RefreshBooksAsync(true, CurrentBookmark.CollectionId, CurrentBookmark.ChapterId);
+                                RefreshBooksAsync(true, CurrentBookmark.BookId, CurrentBookmark.ChapterId);
 
                             Actions.SAction(Defaults.Screen.HadithList, Defaults.ActionType.OpenChapter, CurrentBookmark.ChapterNumber, Defaults.ActionSubType.FromBookmark, CurrentBookmark.ChapterId.ToString(),
                                 found.ToString(), BuildActionDescription(), GetCollectionNames(false).Item2, GetCollectionNames(false).Item1, Utilities.GetLanguageCodes(), null, null, null);
