@@ -36,7 +36,7 @@ namespace NorraTro.Peace.Tests
             var output = Phone.Run(data, "tab More\ntap backupButton\nanswer OK\ntap restoreButton\nanswer OK");
             var copy = Path.Combine(data, "external", "Android", "data", "com.norratro.peace", "files", "Export_NorraTro Peace User db");
             Assert.Contains("toast: Exported to" + copy + " | From" + Path.Combine(data, "files", "NorraTro Peace User db"), output);
-            Assert.Contains("toast: Exported to" + Path.Combine(data, "files", "NorraTro Peace User db") + " | From" + copy, output);
+            Assert.Contains("toast: Imported to" + Path.Combine(data, "files", "NorraTro Peace User db") + " | From" + copy, output);
             Assert.True(File.Exists(copy));
         }
 

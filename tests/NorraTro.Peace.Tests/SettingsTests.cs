@@ -30,8 +30,11 @@ namespace NorraTro.Peace.Tests
         public void HadithTabMovedFirstLeadsTheTabsAfterARestart()
         {
             var data = Started();
+            Assert.Contains("Quran:TabbedPage - Surah Hadith Juz [Audio]", Phone.Run(data, "tap Settings\ntap Audio"));
             Phone.Run(data, "tap Settings\ntap Tab screen order\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
             Assert.Contains("Quran:TabbedPage - [Hadith] Surah Juz", Phone.Run(data, "screen"));
+            Assert.Contains("Quran:TabbedPage - Hadith Surah Juz [Audio]", Phone.Run(data, "tap Settings\ntap Audio"));
+            Assert.Contains("Quran:TabbedPage - Hadith [Surah] Juz", Phone.Run(data, "tap Settings\ntap Surah"));
         }
 
         [Fact]
@@ -42,6 +45,9 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("NOTICE font: 22", screens[2]);
             Assert.Contains("NOTICE font: 30", screens[8]);
             Assert.Contains("NOTICE font: 31", Phone.Run(data, "tap Al-Fatihah\nfont lblAyatEnhancedText"));
+
+            Phone.Run(data, "tap Settings\ntoggle tgdOption5\ntoggle tgdPlayStartClicked\nslide rsvEnglish 24");
+            Assert.Contains("NOTICE font: 24", Phone.Run(data, "tap Al-Fatihah\nfont In the name of Allah, the Entirely Merciful, the Especially Merciful."));
         }
 
         [Fact]
@@ -60,6 +66,31 @@ namespace NorraTro.Peace.Tests
             var off = Phone.Run(data, "tap Settings\ntoggle tgb2\ntap Settings applicable in light theme");
             Assert.Contains("Switch tgdIndoPak off", off);
             Assert.DoesNotContain("NOTICE toast: Settings applicable in light theme", off);
+        }
+
+        [Fact]
+        public void SwitchesHadithLanguageAndUrduSizeAreShownAsSavedAfterARestart()
+        {
+            var data = Started();
+            Phone.Run(data, "tap Settings\ntoggle tgdHideButtomMenu\ntoggle checkBoxLiveData\ntoggle optionSwitch\ntap Bahasa Indonesia\nslide StepperThirdSize 25");
+
+            var settings = Phone.Run(data, "tap Settings");
+            Assert.Contains("Label - Scroll on tap\n              Switch tgdHideButtomMenu off", settings);
+            Assert.Contains("Label - Notifications\n              Switch checkBoxLiveData off", settings);
+            Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Bahasa Indonesia\n", settings);
+            Assert.Contains("Label LblThirdSize 25", settings);
+        }
+
+        [Fact]
+        public void BackupResetAndTermsSayWhatTheyDoAndLogNothing()
+        {
+            var data = Started();
+            var screens = Phone.Run(data, "tap Settings\ntap Back up the user data\ntap Reset the settings\nanswer OK\ntap Terms and conditions");
+            Assert.Contains("NOTICE toast: Data updated", screens);
+            Assert.True(File.Exists(Path.Combine(data, "files", "NorraTro Peace User Bak db")));
+            Assert.Contains("ALERT Reset settings: The settings will be reset to their defaults.", screens);
+            Assert.Contains("WebViewBrowser:ContentPage - Terms and conditions", screens);
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
         }
 
         [Fact]

@@ -15,12 +15,12 @@ namespace NorraTro.Peace.Tests
             Phone.Run(data, "tap Settings\ntap Tab screen order\ndrag Hadeeth 1\ntap btnSave\nanswer Yes");
 
             var saved = Phone.Run(data, "tap Settings\ntap Tab screen order");
-            Assert.True(saved.IndexOf("lblText Hadeeth") < saved.IndexOf("lblText Chapters"), saved);
+            Assert.True(saved.IndexOf("lblText Hadeeth") < saved.IndexOf("lblText Surah"), saved);
 
             Phone.Run(data, "tap Settings\ntap Tab screen order\ntap btnReset\nanswer Yes");
             Assert.Contains("Quran:TabbedPage - [Surah] Hadith Juz", Phone.Run(data, "screen"));
             var reset = Phone.Run(data, "tap Settings\ntap Tab screen order");
-            Assert.True(reset.IndexOf("lblText Chapters") < reset.IndexOf("lblText Hadeeth"), reset);
+            Assert.True(reset.IndexOf("lblText Surah") < reset.IndexOf("lblText Hadeeth"), reset);
         }
     }
 }

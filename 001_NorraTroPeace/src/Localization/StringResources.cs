@@ -126,7 +126,7 @@ namespace Data
         public static string GetString327() => "";
         public static string GetString328() => "ExportedTo";
         public static string GetString329() => "From";
-        public static string GetString330() => "ExportedTo";
+        public static string GetString330() => "ImportedTo";
         public static string GetString331() => "PrayerAppNotification";
         public static string GetString332() => "PrayerEnablePrayerAzan";
         public static string GetString333() => "UpdateWidgetAlarm";

@@ -199,7 +199,7 @@ namespace Localization
         public static string aNY() => "ToggleAllPanels";
         public static string anZ() => "OnFavorites";
         public static string aoG() => "VJ";
-        public static string aOK() => "ShowBookmarkedIconInAyatNumber";
+        public static string aOK() => "ScrollOnTap";
         public static string aON() => "OnQueueChangedAsync";
         public static string AppearingAction() => "OnAppearing";
         public static string AppNameKey() => "TitleApp";
@@ -658,6 +658,7 @@ namespace Localization
         public static string lblPauseMarkText() => "lblPauseMarkText";
         public static string lblPauseMarkType() => "lblPauseMarkType";
         public static string lblSajdaMarkingType() => "lblSajdaMarkingType";
+        public static string lblTranslation1() => "lblTranslation1";
         public static string lC() => "Feedback";
         public static string lD() => "Collections";
         public static string LinkTextDecorations() => "Underline";

@@ -196,6 +196,10 @@ namespace NorraTro.Peace.UI
                 LblSecondLanguage.FontSize = _val;
                 StepperSecondSize.Value = _val;
                 LblSecondSize.Text = StepperSecondSize.Value.ToString();
+                _val = Convert.ToInt16(VelraVan.Code.Utilities.GetSettings(Localization.StringTable.ThirdFontSizeSettingKey(), NorraTro.Peace.Code.Defaults.HadithUrduFontSize.ToString()));
+                LblThirdLanguage.FontSize = _val;
+                StepperThirdSize.Value = _val;
+                LblThirdSize.Text = StepperThirdSize.Value.ToString();
             }
             catch (Exception ex)
             {
@@ -500,7 +504,7 @@ namespace NorraTro.Peace.UI
                 if (_Host != null && _Host.Children.Count >= 0)
                 {
                     NorraTro.Peace.Code.Actions.SAction(Defaults.Screen.Settings, Defaults.ActionType.Tapped, Localization.StringTable.StringEntry5453(), Defaults.ActionSubType.GoSurah);
-                    _Host.CurrentPage = _Host.Children[0];
+                    _Host.CurrentPage = _Host.Children[Defaults.TabIds.Surahs];
                 }
             }
             catch (Exception ex)

@@ -103,9 +103,9 @@ namespace NorraTro.Peace.Code
             public static int FindTabBtnId = 8;
             public static int KnowTabBtnId = 9;
             public const int TAB_POS_QURAN = 0;
-            public const int Surahs = 0;
+            public static int Surahs => HomeTabBtnId - 1;   // the Surah tab's place in the tab bar (0 based), after the tab order
             public const int HadithId = 1;
-            public const int Audio = 2;
+            public static int Audio => BtnSggId - 1;   // the Audio tab's place, after the tab order
             public const int aHI = 3;
             // each popup row's place: the saved place of its tab (the settings key SetConst saves it under)
             public static int SettingsTabChaptersOrder => HomeTabBtnId;

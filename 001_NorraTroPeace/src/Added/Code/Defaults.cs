@@ -244,7 +244,9 @@ namespace NorraTro.Peace.Code
         // popup saves (Pa under GetString263, PC under GetString264)
         public static int PlayVerseAutoNextVerseMode { get => (int)Pa; set => Pa = value; }
         public static int PopupYesSelection { get => (int)PC; set => PC = value; }
-        public static string RomanisationLanguage = Languages.Ot;
+        // the hadith extra language (saved under GetString257): App.LoadDisplaySettings loads it at start under this name, the
+        // Settings page selects it and the hadith queries read it as oA
+        public static string RomanisationLanguage { get => oA; set => oA = value; }
         public static string SurahInfoVer = "1";
         public const string LimitedOs = "Android";
         public const string Format_DateTimeFormat = DateTimeFormat;
@@ -267,7 +269,7 @@ namespace NorraTro.Peace.Code
         public static bool ShowSideBar;
         public static bool SHOW_INFO = true;
         public static bool hidden;
-        public static bool qF;
+        public static bool qF => Convert.ToBoolean(VelraVan.Code.Utilities.GetSettings(SettingsNotificationsIsAllow, true.ToString()));   // notifications allowed (the Settings switch)
         public static bool QV, QW, Qv, Qw, QX;
         public static bool ReverseName;
         public static bool UseDarkIcons;

@@ -51,9 +51,10 @@ namespace NorraTro.Peace.UI
             }
         }
 
+        // the user database's file, or its backup's, in the app's files folder (no backup ships among the assets to copy)
         private static string UserDbPath(Defaults.DbName db)
         {
-            return DependencyService.Get<IFaces>().GetDBFilePath(db.ToString().Replace("_", " "), Defaults.ActionType.DBUser, true).Item1;
+            return Path.Combine(DependencyService.Get<IFaces>().GetPersonalFolderPath(), db.ToString().Replace("_", " "));
         }
 
         private static void Toast(string key)
@@ -293,7 +294,6 @@ namespace NorraTro.Peace.UI
                 {
                     DalUser.DbUserInstance = null;
                     Code.Utilities.RefreshLists();
-                    VelraVan.Code.Utilities.ShowToast(message, VelraVan.Code.Enums.EnmToastLength.Long);
                 }
                 Actions.SAction(Defaults.Screen.Settings, Defaults.ActionType.DBUser, message, Defaults.ActionSubType.BackupRestore);
             }
@@ -315,7 +315,7 @@ namespace NorraTro.Peace.UI
                 string message = DependencyService.Get<IFaces>().Export(Defaults.DbName.NorraTro_Peace_User_db.ToString().Replace("_", " "), false);
                 Actions.SAction(Defaults.Screen.Settings, Defaults.ActionType.DBUser, message, Defaults.ActionSubType.ExportBackupFilesPrivateToExternalPublic);
                 if (!string.IsNullOrEmpty(message))
-                    VelraVan.Code.Utilities.ShowToast(Code.Utilities.GetResourceLng("ExportedTo") + " " + message, VelraVan.Code.Enums.EnmToastLength.Long);
+                    VelraVan.Code.Utilities.ShowToast(message, VelraVan.Code.Enums.EnmToastLength.Long);
             }
             catch (Exception ex)
             {

@@ -93,7 +93,7 @@ namespace NorraTro.Peace.UI
         internal const string No = "No";
         internal const string ok = "Ok";
         internal const string ResetColorMessage = "ResetColorMessage";
-        internal const string ResetMessageTitle = "ResetMessageTitle";
+        internal const string ResetMessageTitle = "Reset settings";   // the Reset alert's title, shown as it is
         internal const string notifications_switchedto = "notifications_switchedto";
         // the tab icon/title setting that Utilities.ApplyTabIconAndTitle reads
         internal static string This => StringTable.aHW();
