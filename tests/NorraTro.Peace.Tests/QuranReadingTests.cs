@@ -39,6 +39,7 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("In the name of Allah, the Entirely Merciful", screens[4]);
             // the ayah menu: Copy, then the ayah picked is copied; Share, then the ayah picked is shared
             Assert.Contains("NOTICE Clipboard: الْحَمْدُ لِلَّهِ رَبِّ الْعَالَمِينَ", screens[6]);
+            Assert.Contains("[All] praise is [due] to Allah, Lord of the worlds - (Saheeh International)", screens[6]); // "Include translation text" is on
             Assert.Matches("NOTICE Share: Quran Hadith.*الرَّحْمَٰنِ الرَّحِيمِ", screens[8]);
             Assert.DoesNotContain("xaml:", output);
         }
