@@ -1005,7 +1005,7 @@ namespace Localization
         public static string TargetAttribute() => "target";
         public static string TasbeehListAutomationName() => "tasbeehList";
         public static string TasbeehPageKey() => "AutomationIdTasbeeh";
-        public static string tc() => "SelectAyatNumberToGoTo";
+        public static string tc() => "RubElHizb";
         public static string tD() => "SelectMonthYear";
         public static string ThirdFontSizeSettingKey() => "HadithUrduFontSize";
         public static string TickLogTag() => "Tick";
@@ -1157,14 +1157,17 @@ namespace Localization
         public static string Xl() => "GetTranslations";
         public static string XM() => " FROM [Translations] WHERE [SurahId] = ? ORDER BY [AyahIdSurah]";
         public static string Xm() => "GetTranslationsByKey";
-        // The Quran search (GetTranslationsByPair): XN + the results' order + Xn + the search markup
-        // (' (<span data-word="LANGUAGE">WORD</span>)', Utilities.BuildSearchMarkup) + XO. The order names the search
-        // engine's columns and stays a comment; the markup's first word is looked for in the Arabic text (AyatTextClean)
-        // when its language is Arabic, else in the translation, in the order of the ayat.
+        // The Quran search (GetTranslationsByPair): XN + the results' order + Xn + the search markup + XO. The order names
+        // the search engine's columns and stays a comment. The markup is ' (<span data-word="LANGUAGE">WORD</span>)'
+        // (Utilities.BuildSearchMarkup: the first word is looked for inside the words), or, with exact match,
+        // '{"LANGUAGE":"\bWORDS\b"}' (the words are looked for whole); in the Arabic text (AyatTextClean) when the language
+        // is Arabic, else in the translation, its punctuation read as spaces, in the order of the ayat.
         public static string XN() => "SELECT [T].* FROM [Translations] AS [T] /* ";
         public static string Xn() => " */, (SELECT '";
-        public static string XO() => "' AS [M]) AS [Q] WHERE instr(lower(CASE WHEN instr([Q].[M], '\"Arabic\"') > 0 THEN [T].[AyatTextClean] ELSE [T].[Translation1] END), "
-            + "substr([Q].[M], instr([Q].[M], '\">') + 2, instr([Q].[M], '</span>') - instr([Q].[M], '\">') - 2)) > 0 ORDER BY [T].[AyatIdId]";
+        public static string XO() => "' AS [M]) AS [Q] WHERE instr(' ' || replace(replace(replace(replace(replace(replace(replace(replace(lower(CASE WHEN instr([Q].[M], '\"Arabic\"') > 0 "
+            + "THEN [T].[AyatTextClean] ELSE [T].[Translation1] END), ',', ' '), '.', ' '), ';', ' '), ':', ' '), '!', ' '), '?', ' '), '\"', ' '), '-', ' ') || ' ', "
+            + "CASE WHEN substr([Q].[M], 1, 1) = '{' THEN ' ' || replace(substr([Q].[M], instr([Q].[M], '\":\"') + 3, length([Q].[M]) - instr([Q].[M], '\":\"') - 4), '\\b', '') || ' ' "
+            + "ELSE substr([Q].[M], instr([Q].[M], '\">') + 2, instr([Q].[M], '</span>') - instr([Q].[M], '\">') - 2) END) > 0 ORDER BY [T].[AyatIdId]";
         public static string Xo() => "SELECT * FROM [Translators] ORDER BY [OrderNo]";
         public static string xp() => "SubscribeToMessages";
         public static string xq() => "alafasy";

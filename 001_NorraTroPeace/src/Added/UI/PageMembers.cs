@@ -15,6 +15,15 @@ namespace NorraTro.Peace.UI
     public partial class Search
     {
         private string language => LangId;
+
+        // the search entry's clear button: empties the search and its results
+        private void OnSearchCleared(object sender, System.EventArgs e)
+        {
+            searchEntry.Text = string.Empty;
+            summaryLabel.Text = string.Empty;
+            resultsList.ItemsSource = null;
+            resultsList.IsVisible = false;
+        }
     }
 
     public partial class PrayerTimings
