@@ -298,7 +298,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                RefreshOnLongPnt(e, false);
+                RefreshOnLongPnt(sender is ImageButton button ? new TappedEventArgs(button.CommandParameter) : e, false);
             }
             catch (Exception ee)
             {

@@ -140,9 +140,12 @@ namespace Localization
         public static string aMJ() => "";
         public static string aMj() => "FormatVerseLabel";
         public static string aMK() => "";
-        public static string aMk() => " [";
-        public static string aML() => "] ";
-        public static string aMl() => " [";
+        // BuildTranslationSettings: for each translator chosen, its key, its label (BuildTranslatorLabel: the label closes as
+        // TranslatorN and opens a CASE on the key, which follows) and its text. The translation columns hold Saheeh
+        // International's text (en_sahih) in Translation1; any other translator has none.
+        public static string aMk() => "' AS Translator";
+        public static string aML() => ", CASE '";
+        public static string aMl() => ")' AS Translator";
         public static string aMM() => "BuildTranslatorLabel";
         public static string aMm() => "BuildTranslationName";
         public static string aMN() => "TranslationFilter";
@@ -152,26 +155,26 @@ namespace Localization
         public static string amo() => "﴾";
         public static string aMP() => "' AS TranslatorKey1, '";
         public static string aMp() => "1";
-        public static string aMQ() => "' AS Translator1, Translation1 AS Translation1, '";
+        public static string aMQ() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation1, '";
         public static string aMq() => "' AS TranslatorKey2, '' AS Translation2, '";
         public static string amQ() => "﴿";
         public static string aMR() => "' AS TranslatorKey2, '";
         public static string aMr() => "2";
         public static string amR() => "﴿";
         public static string amr() => "﴾";
-        public static string aMS() => "' AS Translator2, Translation2 AS Translation2, '";
+        public static string aMS() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation2, '";
         public static string aMs() => "' AS TranslatorKey3, '' AS Translation3, '";
         public static string aMT() => "' AS TranslatorKey3, '";
         public static string aMt() => "3";
-        public static string aMU() => "' AS Translator3, Translation3 AS Translation3, '";
+        public static string aMU() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation3, '";
         public static string aMu() => "' AS TranslatorKey4, '' AS Translation4, '";
         public static string aMV() => "' AS TranslatorKey4, '";
         public static string aMv() => "4";
-        public static string aMW() => "' AS Translator4, Translation4 AS Translation4, '";
+        public static string aMW() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation4, '";
         public static string aMw() => "' AS TranslatorKey5, '' AS Translation5";
         public static string aMX() => "' AS TranslatorKey5, '";
         public static string aMx() => "5";
-        public static string aMY() => "' AS Translator5, Translation5 AS Translation5";
+        public static string aMY() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation5";
         public static string aMy() => "BuildTranslationSettings";
         public static string aMZ() => "LoadSurahAyats";
         public static string aMz() => "ScrollToItem";

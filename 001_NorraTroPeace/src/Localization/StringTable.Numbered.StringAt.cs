@@ -107,7 +107,7 @@ namespace Localization
         public static string StringAt871() => "ImgMosque";
         public static string StringAt872() => "ImgSun";
         public static string StringAt873() => "ImgMoon";
-        public static string StringAt874() => "ImgAlarm";
+        public static string StringAt874() => "ImgOpen";
         public static string StringAt875() => "ImgTranslation";
         public static string StringAt876() => "ImgCollection";
         public static string StringAt877() => "ImgTabSurahs";
@@ -269,7 +269,7 @@ namespace Localization
         public static string StringAt1035() => "mosque.png";
         public static string StringAt1036() => "sun.png";
         public static string StringAt1037() => "moon.png";
-        public static string StringAt1038() => "alarm.png";
+        public static string StringAt1038() => "open.png";
         public static string StringAt1039() => "translation.png";
         public static string StringAt1040() => "collection.png";
         public static string StringAt1041() => "tab_surahs.png";
