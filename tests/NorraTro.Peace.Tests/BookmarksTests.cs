@@ -17,6 +17,7 @@ namespace NorraTro.Peace.Tests
                 "tap ButtonFolderEdit\ntype edit1 \nanswer Save\ntap ButtonFolderEdit\ntype edit1 Morning\nanswer Save").Split("\n\n");
 
             Assert.Contains("NOTICE toast: Bookmark saved 5", s[3]);
+            Assert.DoesNotContain("binding [FontSize]", string.Join("\n\n", s)); // the counters read a size
             Assert.Contains("Label - Daily", s[10]);
             Assert.Contains("Label AyatNumber 5", s[10]);
             Assert.Contains("Al-Fatihah", s[10]);
@@ -25,13 +26,14 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("Label - Morning", s[16]);
             Assert.DoesNotContain("Label - Daily", s[16]);
 
-            s = Phone.Run(data, "tap Al-Fatihah\npick ayatMenuCombo 5 - إياك نعبد.\nback\ntap Bookmark\ntap Morning\ntap SurahTitle\nback\ntap Morning\ntap Delete\nanswer Delete").Split("\n\n");
+            s = Phone.Run(data, "tap Al-Fatihah\npick ayatMenuCombo 5 - إياك نعبد.\nback\ntap Bookmark\ntap Morning\ntap Share\ntap SurahTitle\nback\ntap Morning\ntap Delete\nanswer Delete").Split("\n\n");
             Assert.Contains("NOTICE toast: Bookmark exists 5", s[2]); // the same ayah is not bookmarked twice
             Assert.Contains("Label AyatNumber 5", s[5]);
-            Assert.StartsWith("AyatList", s[6].TrimStart());
-            Assert.Contains("إِيَّاكَ نَعْبُدُ وَإِيَّاكَ نَسْتَعِينُ", s[6]);
-            Assert.Contains("tvFrames 0", s[10]);
-            Assert.DoesNotContain("Morning", s[10]);
+            Assert.Contains("NOTICE Share: Bookmark-Quran Hadith | Bookmark Surah | Page-5-onward. Surah. الفاتحة. Al-Fatihah. 1 | Makki.", s[6]);
+            Assert.StartsWith("AyatList", s[7].TrimStart());
+            Assert.Contains("إِيَّاكَ نَعْبُدُ وَإِيَّاكَ نَسْتَعِينُ", s[7]);
+            Assert.Contains("tvFrames 0", s[11]);
+            Assert.DoesNotContain("Morning", s[11]);
         }
     }
 }

@@ -34,6 +34,8 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("Label - 7", screens[1]);
             Assert.Contains("صِرَاطَ الَّذِينَ أَنْعَمْتَ", screens[1]);
             Assert.Contains("The path of those upon whom You have bestowed favor", screens[1]);
+            Assert.DoesNotContain("MasjidListButton", screens[1]); // the controls with no handler stay hidden
+            Assert.DoesNotContain("Switch ", screens[1]);
             Assert.Contains("SurahList", screens[2]);
             Assert.Contains("Alif Lam Mim", screens[3]);
             Assert.Contains("In the name of Allah, the Entirely Merciful", screens[4]);
@@ -63,6 +65,7 @@ namespace NorraTro.Peace.Tests
         {
             var screens = Phone.Run(PhoneWithTranslation(), "tap Juz\ntap Hizb\ntoggle tglHizb\ntype txtsearch قل هو\ntap lblDisplay").Split("\n\n");
 
+            Assert.Contains("lblHeading Rub el Hizb", screens[2]);
             Assert.Contains("Rub el Hizb", screens[4]);
             Assert.DoesNotContain("Alif Lam Mim", screens[4]);
             Assert.Contains("AyatList", screens[5]);

@@ -25,6 +25,12 @@ namespace NorraTro.Peace.Tests
             resumed = resumed.Substring(resumed.LastIndexOf("AyatList:ContentPage", StringComparison.Ordinal));
             Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", resumed);
 
+            // the box's open icon opens the surah too
+            var opened = Phone.Run(data, "tap openButton");
+            Assert.Contains("openButton open.png", opened);
+            Assert.Contains("قُلْ هُوَ اللَّهُ أَحَدٌ", opened.Substring(opened.LastIndexOf("AyatList:ContentPage", StringComparison.Ordinal)));
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
+
             // the Recents page (More): a tap on the surah read opens it
             var output = Phone.Run(data, "tap More\ntap Recents\ntap lblRecent");
             var page = output.Split("\n\n")[3];

@@ -43,6 +43,20 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void ExactMatchFindsTheWholeWordAndClearEmptiesTheSearch()
+        {
+            var screens = NorraTro.Peace.Tests.Phone.Run(Phone(),
+                "tap Search\ntap English\ntoggle exactMatchSwitch\ntype searchEntry merciful\nsubmit searchEntry\ntap clearButton").Split("\n\n");
+
+            var results = screens[5].Substring(screens[5].IndexOf("summaryLabel"));
+            Assert.Contains("Found 2 ayat in English.", results);
+            Assert.Contains("Label - 1\n                Label - 1\n", results);
+            Assert.Contains("Label - 1\n                Label - 3\n", results);
+            Assert.Contains("Entry searchEntry (Search)", screens[6]);
+            Assert.DoesNotContain("resultsList", screens[6]);
+        }
+
+        [Fact]
         public void ArabicWordFindsItsAyah()
         {
             var screen = NorraTro.Peace.Tests.Phone.Run(Phone(), "tap Search\ntap Text Arabic simple\ntype searchEntry مالك\nsubmit searchEntry").Split("\n\n")[4];
@@ -59,7 +73,7 @@ namespace NorraTro.Peace.Tests
 
             Assert.Contains("summaryLabel", screen);
             Assert.DoesNotContain("resultsList", screen);
-            Assert.Contains("NOTICE toast:", screen);
+            Assert.Contains("NOTICE toast: Type at least two letters to search.", screen);
         }
     }
 }
