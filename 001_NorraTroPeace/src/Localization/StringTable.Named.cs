@@ -140,9 +140,12 @@ namespace Localization
         public static string aMJ() => "";
         public static string aMj() => "FormatVerseLabel";
         public static string aMK() => "";
-        public static string aMk() => " [";
-        public static string aML() => "] ";
-        public static string aMl() => " [";
+        // BuildTranslationSettings: for each translator chosen, its key, its label (BuildTranslatorLabel: the label closes as
+        // TranslatorN and opens a CASE on the key, which follows) and its text. The translation columns hold Saheeh
+        // International's text (en_sahih) in Translation1; any other translator has none.
+        public static string aMk() => "' AS Translator";
+        public static string aML() => ", CASE '";
+        public static string aMl() => ")' AS Translator";
         public static string aMM() => "BuildTranslatorLabel";
         public static string aMm() => "BuildTranslationName";
         public static string aMN() => "TranslationFilter";
@@ -152,26 +155,26 @@ namespace Localization
         public static string amo() => "﴾";
         public static string aMP() => "' AS TranslatorKey1, '";
         public static string aMp() => "1";
-        public static string aMQ() => "' AS Translator1, Translation1 AS Translation1, '";
+        public static string aMQ() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation1, '";
         public static string aMq() => "' AS TranslatorKey2, '' AS Translation2, '";
         public static string amQ() => "﴿";
         public static string aMR() => "' AS TranslatorKey2, '";
         public static string aMr() => "2";
         public static string amR() => "﴿";
         public static string amr() => "﴾";
-        public static string aMS() => "' AS Translator2, Translation2 AS Translation2, '";
+        public static string aMS() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation2, '";
         public static string aMs() => "' AS TranslatorKey3, '' AS Translation3, '";
         public static string aMT() => "' AS TranslatorKey3, '";
         public static string aMt() => "3";
-        public static string aMU() => "' AS Translator3, Translation3 AS Translation3, '";
+        public static string aMU() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation3, '";
         public static string aMu() => "' AS TranslatorKey4, '' AS Translation4, '";
         public static string aMV() => "' AS TranslatorKey4, '";
         public static string aMv() => "4";
-        public static string aMW() => "' AS Translator4, Translation4 AS Translation4, '";
+        public static string aMW() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation4, '";
         public static string aMw() => "' AS TranslatorKey5, '' AS Translation5";
         public static string aMX() => "' AS TranslatorKey5, '";
         public static string aMx() => "5";
-        public static string aMY() => "' AS Translator5, Translation5 AS Translation5";
+        public static string aMY() => "' WHEN 'en_sahih' THEN Translation1 END AS Translation5";
         public static string aMy() => "BuildTranslationSettings";
         public static string aMZ() => "LoadSurahAyats";
         public static string aMz() => "ScrollToItem";
@@ -1006,7 +1009,7 @@ namespace Localization
         public static string TargetAttribute() => "target";
         public static string TasbeehListAutomationName() => "tasbeehList";
         public static string TasbeehPageKey() => "AutomationIdTasbeeh";
-        public static string tc() => "SelectAyatNumberToGoTo";
+        public static string tc() => "RubElHizb";
         public static string tD() => "SelectMonthYear";
         public static string ThirdFontSizeSettingKey() => "HadithUrduFontSize";
         public static string TickLogTag() => "Tick";
@@ -1160,14 +1163,17 @@ namespace Localization
         public static string Xl() => "GetTranslations";
         public static string XM() => " FROM [Translations] WHERE [SurahId] = ? ORDER BY [AyahIdSurah]";
         public static string Xm() => "GetTranslationsByKey";
-        // The Quran search (GetTranslationsByPair): XN + the results' order + Xn + the search markup
-        // (' (<span data-word="LANGUAGE">WORD</span>)', Utilities.BuildSearchMarkup) + XO. The order names the search
-        // engine's columns and stays a comment; the markup's first word is looked for in the Arabic text (AyatTextClean)
-        // when its language is Arabic, else in the translation, in the order of the ayat.
+        // The Quran search (GetTranslationsByPair): XN + the results' order + Xn + the search markup + XO. The order names
+        // the search engine's columns and stays a comment. The markup is ' (<span data-word="LANGUAGE">WORD</span>)'
+        // (Utilities.BuildSearchMarkup: the first word is looked for inside the words), or, with exact match,
+        // '{"LANGUAGE":"\bWORDS\b"}' (the words are looked for whole); in the Arabic text (AyatTextClean) when the language
+        // is Arabic, else in the translation, its punctuation read as spaces, in the order of the ayat.
         public static string XN() => "SELECT [T].* FROM [Translations] AS [T] /* ";
         public static string Xn() => " */, (SELECT '";
-        public static string XO() => "' AS [M]) AS [Q] WHERE instr(lower(CASE WHEN instr([Q].[M], '\"Arabic\"') > 0 THEN [T].[AyatTextClean] ELSE [T].[Translation1] END), "
-            + "substr([Q].[M], instr([Q].[M], '\">') + 2, instr([Q].[M], '</span>') - instr([Q].[M], '\">') - 2)) > 0 ORDER BY [T].[AyatIdId]";
+        public static string XO() => "' AS [M]) AS [Q] WHERE instr(' ' || replace(replace(replace(replace(replace(replace(replace(replace(lower(CASE WHEN instr([Q].[M], '\"Arabic\"') > 0 "
+            + "THEN [T].[AyatTextClean] ELSE [T].[Translation1] END), ',', ' '), '.', ' '), ';', ' '), ':', ' '), '!', ' '), '?', ' '), '\"', ' '), '-', ' ') || ' ', "
+            + "CASE WHEN substr([Q].[M], 1, 1) = '{' THEN ' ' || replace(substr([Q].[M], instr([Q].[M], '\":\"') + 3, length([Q].[M]) - instr([Q].[M], '\":\"') - 4), '\\b', '') || ' ' "
+            + "ELSE substr([Q].[M], instr([Q].[M], '\">') + 2, instr([Q].[M], '</span>') - instr([Q].[M], '\">') - 2) END) > 0 ORDER BY [T].[AyatIdId]";
         public static string Xo() => "SELECT * FROM [Translators] ORDER BY [OrderNo]";
         public static string xp() => "SubscribeToMessages";
         public static string xq() => "alafasy";
