@@ -1,4 +1,4 @@
--- More data (MoreDatabase): azkaar (Morning, Evening), reciters and their surahs (ReciterSizes fills as files are sized), cities and countries.
+-- More data (MoreDatabase): azkaar (Morning, Evening), reciters and their surahs (every surah of the Quran sample; ReciterSizes fills as files are sized), cities and countries.
 CREATE TABLE "Info" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,
   "Type" TEXT,
@@ -118,12 +118,14 @@ INSERT INTO "Azkaars" ("AzkaarId", "Category", "OrderNo", "HeaderAr", "HeaderEn"
 INSERT INTO "Azkaars" ("AzkaarId", "Category", "OrderNo", "HeaderAr", "HeaderEn", "TextAr", "TextEn", "Reference", "Counts", "IsActive", "IsFavourite", "IsRTL", "Language", "Ver") VALUES (4, 'Quran', 1, 'آية الكرسي', 'Ayat al-Kursi', 'اللَّهُ لَا إِلَٰهَ إِلَّا هُوَ الْحَيُّ الْقَيُّومُ', 'Allah, there is no deity except Him, the Ever-Living, the Sustainer of existence.', 'Al-Baqarah 2:255', 1, 1, 0, 1, 'en', '1');
 INSERT INTO "Azkaars" ("AzkaarId", "Category", "OrderNo", "HeaderAr", "HeaderEn", "TextAr", "TextEn", "Reference", "Counts", "IsActive", "IsFavourite", "IsRTL", "Language", "Ver") VALUES (5, 'Quran', 2, 'سورة الإخلاص', 'Al-Ikhlas', 'قُلْ هُوَ اللَّهُ أَحَدٌ', 'Say, He is Allah, the One.', 'Al-Ikhlas 112:1', 3, 1, 0, 1, 'en', '1');
 INSERT INTO "Azkaars" ("AzkaarId", "Category", "OrderNo", "HeaderAr", "HeaderEn", "TextAr", "TextEn", "Reference", "Counts", "IsActive", "IsFavourite", "IsRTL", "Language", "Ver") VALUES (6, 'Quran', 3, 'دعاء من القرآن', 'Dua from the Quran', 'رَبَّنَا آتِنَا فِي الدُّنْيَا حَسَنَةً وَفِي الْآخِرَةِ حَسَنَةً وَقِنَا عَذَابَ النَّارِ', 'Our Lord, give us good in this world and good in the Hereafter, and protect us from the punishment of the Fire.', 'Al-Baqarah 2:201', 1, 1, 0, 1, 'en', '1');
-INSERT INTO "Reciters" ("ReciterId", "ReciterKey", "ReciterEn", "ReciterAr", "ReciterEnShort", "ReciterArShort", "RiwayatEn", "RiwayatAr", "Surahs", "IsExternal", "IsActive", "OrderNo") VALUES (1, 'Alafasy', 'Mishary Rashid Alafasy', 'مشاري راشد العفاسي', 'Alafasy', 'العفاسي', 'Hafs from Asim', 'حفص عن عاصم', '1,112,114', 0, 1, 1);
-INSERT INTO "Reciters" ("ReciterId", "ReciterKey", "ReciterEn", "ReciterAr", "ReciterEnShort", "ReciterArShort", "RiwayatEn", "RiwayatAr", "Surahs", "IsExternal", "IsActive", "OrderNo") VALUES (2, 'AbdulBaset', 'Abdul Basit Abdul Samad', 'عبد الباسط عبد الصمد', 'Abdul Basit', 'عبد الباسط', 'Hafs from Asim', 'حفص عن عاصم', '1,112,114', 0, 1, 2);
+INSERT INTO "Reciters" ("ReciterId", "ReciterKey", "ReciterEn", "ReciterAr", "ReciterEnShort", "ReciterArShort", "RiwayatEn", "RiwayatAr", "Surahs", "IsExternal", "IsActive", "OrderNo") VALUES (1, 'Alafasy', 'Mishary Rashid Alafasy', 'مشاري راشد العفاسي', 'Alafasy', 'العفاسي', 'Hafs from Asim', 'حفص عن عاصم', '1,96,112,114', 0, 1, 1);
+INSERT INTO "Reciters" ("ReciterId", "ReciterKey", "ReciterEn", "ReciterAr", "ReciterEnShort", "ReciterArShort", "RiwayatEn", "RiwayatAr", "Surahs", "IsExternal", "IsActive", "OrderNo") VALUES (2, 'AbdulBaset', 'Abdul Basit Abdul Samad', 'عبد الباسط عبد الصمد', 'Abdul Basit', 'عبد الباسط', 'Hafs from Asim', 'حفص عن عاصم', '1,96,112,114', 0, 1, 2);
 INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('Alafasy', 1, 0, NULL);
+INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('Alafasy', 96, 0, NULL);
 INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('Alafasy', 112, 0, NULL);
 INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('Alafasy', 114, 0, NULL);
 INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('AbdulBaset', 1, 0, NULL);
+INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('AbdulBaset', 96, 0, NULL);
 INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('AbdulBaset', 112, 0, NULL);
 INSERT INTO "AudioSurah" ("ReciterKey", "SurahId", "Size", "Url") VALUES ('AbdulBaset', 114, 0, NULL);
 INSERT INTO "Cities" ("CityId", "CountryId", "CountryName", "CityName", "Latitude", "Longitude", "TimeZone", "TimeZoneWin", "TimeZoneOffset", "TimeZoneOffsetGmt", "TimeZoneOffsetDst", "CountryCode", "Lat", "Lng", "IsActive") VALUES (1, 1, 'Saudi Arabia', 'Mecca', 21.4225, 39.8262, 'Asia/Riyadh', 'Arab Standard Time', 3.0, 3.0, 0.0, 'SA', 21, 39, 1);

@@ -182,7 +182,13 @@ namespace Android.Media
             if (state == State.Started) startedAt = DeviceClock.Now;
         }
 
-        public void SetVolume(float left, float right) { VolumeLeft = left; VolumeRight = right; }
+        // the device shows a volume set below full, with the file it plays
+        public void SetVolume(float left, float right)
+        {
+            VolumeLeft = left; VolumeRight = right;
+            if (Math.Max(left, right) < 1f)
+                DeviceScreen.AddNotice("media volume: " + Math.Max(left, right).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + " " + Path.GetFileName(source ?? string.Empty));
+        }
 
         public void Reset() { DeviceClock.Moved -= Tick; state = State.Idle; source = null; position = 0; duration = 0; }
         public void Release() { DeviceClock.Moved -= Tick; state = State.Released; }

@@ -10,7 +10,7 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class RecitationTests
     {
-        const string ChooseSecondReciter = "tab Audio\ntap TextMusicArabId\ntap Abdul Basit Abdul SamadHafs from Asim";
+        const string ChooseSecondReciter = "tab Audio\ntap Choose reciter\ntap Abdul Basit Abdul SamadHafs from Asim";
 
         static int FreePort()
         {
@@ -50,11 +50,11 @@ namespace NorraTro.Peace.Tests
 
             Assert.Contains("Label countLabel Abdul Basit Abdul Samad", screens[3]); // the chosen reciter, at once
             Assert.Contains("ALERT Confirm download all audio?: Download all audio of Abdul Basit Abdul Samad", screens[4]);
-            Assert.Contains(screens[6..10], s => s.Contains("Label offlineSizeLabel 0.03 MB")); // the queue runs in the background
+            Assert.Contains(screens[6..10], s => s.Contains("Label offlineSizeLabel 0.04 MB")); // the queue runs in the background
             Assert.Contains("GET /audio/abdulbaset/112.mp3", log);
             Assert.Contains("Label - Al-Ikhlas\n", screens[11]); // the queue page, each label its field
             Assert.Contains("Label - Abdul Basit Abdul Samad\n", screens[11]);
-            Assert.Contains("ALERT Delete all audio files: Delete all 3 audio files of Abdul Basit", screens[14]);
+            Assert.Contains("ALERT Delete all audio files: Delete all 4 audio files of Abdul Basit", screens[14]);
             Assert.Contains("Label offlineSizeLabel\n", screens[16]);
         }
 
@@ -69,9 +69,38 @@ namespace NorraTro.Peace.Tests
             Assert.DoesNotContain("Label titleLabel Al-Fatihah", screens[5]);
             Assert.Contains("NOTICE toast: Audio download started", screens[6]);
             Assert.Contains(screens[7..10], s => s.Contains("Label offlineSizeLabel 0.01 MB")); // fetched in the background
+            Assert.Matches(new Regex(@"Label sizeLabel 0\.01 MB\n(.*\n){1,3}\s+Label subtitleLabel 112\. Al-Ikhlas"), screens[10]); // the row shows its file's size
             Assert.Matches(new Regex(@"GET /audio/abdulbaset/1\.mp3\?NTP/1/\w+-l/en"), log); // the stream, its user agent the query
             Assert.Contains("Label txtNum 1\n", screens[14]); // ayah 1 ended and, on repeat, plays again
             Assert.True(Regex.Matches(log, @"GET /audio/alafasy/1/1\.mp3\?").Count >= 2, log);
+        }
+
+        [Fact]
+        public void AlFatihahPlayedToItsEndMovesOnToAlAlaqWhichPlaysAndATitleTapAsksToPlayIt()
+        {
+            var (screens, log) = RunWithServer("tab Audio\ntap playButton\nwait 1\nwait 1\ntap Al-Ikhlas\nanswer Yes");
+
+            Assert.Contains("Label - Listen to the Quran", screens[1]); // the page's texts, no raw key
+            Assert.Contains("SearchBar searchBar (Search surah by name or number)", screens[1]);
+            Assert.DoesNotContain("TextAudio", string.Join("\n", screens));
+            Assert.Contains("Label lblAudioSurahName العلق", screens[3]); // Al-Alaq plays, no endless loading
+            Assert.DoesNotContain("activityIndicatorPlayer running", screens[3]);
+            Assert.Contains("Label lblAudioSurahName الإخلاص", screens[4]); // and ends
+            Assert.Contains("GET /audio/alafasy/96.mp3", log);
+            Assert.Contains("ALERT Play: Play this surah now? [Yes] [No]", screens[5]);
+        }
+
+        [Fact]
+        public void TheRowAndPlayerButtonsShowAndDoWhatTheySay()
+        {
+            var (screens, _) = RunWithServer("tab Audio\ntap Sync Al-Ikhlas\ntap playButton\ntap btnFavourite\ntap btnAudioPlayerPlay\ntap btnExpandCollapse\ntap back.png");
+
+            Assert.Contains("NOTICE toast: Not available", screens[2]); // no file to delete
+            Assert.Contains("ImageButton syncButton delete.png\n                ImageButton downloadButton download.png", screens[2]);
+            Assert.Contains("btnFavourite favourite_on.png", screens[4]);
+            Assert.Contains("btnAudioPlayerPlay play.png", screens[5]); // paused: play
+            Assert.Contains("AudioPlayerController:ContentView playerController", screens[6]);
+            Assert.DoesNotContain("AudioPlayerController:ContentView playerController", screens[7]); // back.png hides the player
         }
 
         [Fact]
@@ -84,7 +113,7 @@ namespace NorraTro.Peace.Tests
                 var data = QuranReadingTests.PhoneWithTranslation("ApiBaseUrl", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
                 var screens = Phone.Run(data, ChooseSecondReciter + "\ntap Download\nanswer Yes\ntap Refresh\nanswer Yes\ntap More\ntap Offline audio").Split("\n\n");
 
-                Assert.Contains("ALERT Confirm cancel downloading?: Cancel all 3 downloading audio files of Abdul Basit", screens[6]);
+                Assert.Contains("ALERT Confirm cancel downloading?: Cancel all 4 downloading audio files of Abdul Basit", screens[6]);
                 Assert.Matches(new Regex(@"Label - An-Nas\n(.*\n){5}\s+Label - 0\n"), screens[9]); // IsQueue: out of the queue
             }
             finally { silent.Stop(); }

@@ -763,7 +763,7 @@ namespace Localization
         public static string nM() => "DeleteTasbeeh";
         public static string nm() => "DeletingDone";
         public static string NN() => "DeleteAllAudioFiles";
-        public static string NO() => "ConfirmCancelDownloading";
+        public static string NO() => "Play";
         public static string NormalizeSwitchName() => "normalizeSwitch";
         public static string NotFoundErrorPrefix() => "Could not find";
         public static string NP() => "ConfirmResetCounter";
@@ -879,7 +879,7 @@ namespace Localization
         public static string RukuNumberButtonName() => "rukuNumberButton";
         public static string RukuNumberLabelName() => "rukuNumberLabel";
         public static string RukuSettingKey() => "SearchRukuNumber";
-        public static string RW() => "ConfirmCancelDownloading";
+        public static string RW() => "ConfirmPlaySurah";
         public static string Rz() => "PageAr";
         public static string SajdaLabelName() => "sajdaLabel";
         public static string SajdaNumberButtonName() => "sajdaNumberButton";

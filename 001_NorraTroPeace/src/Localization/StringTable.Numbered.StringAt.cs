@@ -66,7 +66,7 @@ namespace Localization
         public static string StringAt830() => "Download";
         public static string StringAt831() => "DownloadAll";
         public static string StringAt832() => "Delete";
-        public static string StringAt833() => "ImgShare";
+        public static string StringAt833() => "ImgDownloadFile";
         public static string StringAt834() => "ImageFolderOrder";
         public static string StringAt835() => "ImageDragIndicator";
         public static string StringAt836() => "ImageExpandCollapse";
@@ -77,7 +77,7 @@ namespace Localization
         public static string StringAt841() => "ImgOverlay";
         public static string StringAt842() => "ImgOptions";
         public static string StringAt843() => "ImgMoreOption";
-        public static string StringAt844() => "ImgRepeat";
+        public static string StringAt844() => "ImgDeleteFile";
         public static string StringAt845() => "ImgShuffle";
         public static string StringAt846() => "ImgQueue";
         public static string StringAt847() => "FirstIconSource";
@@ -133,8 +133,8 @@ namespace Localization
         public static string StringAt897() => "ImgTabMore";
         public static string StringAt898() => "ImgTabSearch";
         public static string StringAt899() => "imgAzkaarSecond";
-        public static string StringAt900() => "ImgTabSettings";
-        public static string StringAt901() => "ImgPlaySurah";
+        public static string StringAt900() => "ImgPlaySurah";
+        public static string StringAt901() => "ImgPauseSurah";
         public static string StringAt902() => "ContactImage";
         public static string StringAt903() => "AppLogoImage";
         public static string StringAt904() => "ImgLoader";
@@ -236,7 +236,7 @@ namespace Localization
         public static string StringAt1002() => "download.png";
         public static string StringAt1003() => "download_all.png";
         public static string StringAt1004() => "delete.png";
-        public static string StringAt1005() => "share.png";
+        public static string StringAt1005() => "download.png";
         public static string StringAt1006() => "folder_order.png";
         public static string StringAt1007() => "drag_indicator.png";
         public static string StringAt1008() => "expand_collapse.png";
@@ -246,7 +246,7 @@ namespace Localization
         public static string StringAt1012() => "next.png";
         public static string StringAt1013() => "overlay.png";
         public static string StringAt1014() => "options.png";
-        public static string StringAt1015() => "repeat.png";
+        public static string StringAt1015() => "delete.png";
         public static string StringAt1016() => "shuffle.png";
         public static string StringAt1017() => "queue.png";
         public static string StringAt1018() => "refresh.png";
@@ -294,7 +294,7 @@ namespace Localization
         public static string StringAt1060() => "tab_search.png";
         public static string StringAt1061() => "azkaar_second.png";
         public static string StringAt1062() => "tab_settings.png";
-        public static string StringAt1063() => "play_surah.png";
+        public static string StringAt1063() => "pause.png";
         public static string StringAt1064() => "contact.png";
         public static string StringAt1065() => "app_logo.png";
         public static string StringAt1066() => "loader.png";

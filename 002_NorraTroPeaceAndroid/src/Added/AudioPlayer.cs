@@ -67,7 +67,9 @@ namespace NorraTro.Peace.Droid.Code
             Loop = loopMode;
             if (volumeLevel.HasValue)
             {
-                Volume = volumeLevel.Value;
+                // a level of the music stream (the azan's slider, 1 to the stream's maximum), played as that part of full volume
+                int maxLevel = DependencyService.Get<IFaces>().GetStreamVolume().Item2;
+                Volume = maxLevel > 0 ? volumeLevel.Value / maxLevel : 1.0;
             }
             player.Start();
         }

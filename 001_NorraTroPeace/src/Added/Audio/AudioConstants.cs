@@ -10,8 +10,8 @@ namespace NorraTro.Peace.Controls
         // images (app resources)
         internal const string CROSS = "ImgClose";
         internal const string PLUS = "ImgPlus";
-        internal const string BOOKMARK_FILLED = "ImgFavourite";
-        internal const string BOOKMARK_EMPTY = "ImgFavouriteOff";
+        internal const string BOOKMARK_FILLED = "ImgFavouriteOn";
+        internal const string BOOKMARK_EMPTY = "ImgFavourite";
 
         // texts (AppResources keys)
         internal const string transliteration_SLASH = "ShareSurah";

@@ -380,6 +380,6 @@ namespace NorraTro.Peace.Code
         public static string d() => GetLanguageCode() + "|" + GetFontTag();
         public static string e() => GetAudioVoiceSetting();
         public static string E() => Defaults.HadithLanguage;
-        public static string m() => GetResourceLng("NoInternetConnection");
+        public static string m() => GetResourceLng("NotAvailable");
     }
 }

@@ -117,6 +117,12 @@ namespace NorraTro.Peace.Models
         public string DisplaySurah { get { return SurahId + ". " + SurahNameEn + " " + SurahName; } }
         [Ignore]
         public string ImgFavourite { get { return IsFavourite == 1 ? "favourite_on.png" : "favourite_off.png"; } }
+        // the row's size line: a downloaded file's size in MB (the Audio page's row template binds it)
+        [Ignore]
+        public string SizeDisplay { get { return IsDown == 1 && Size > 0 ? Math.Round(Size / 1048576m, 2).ToString(System.Globalization.CultureInfo.InvariantCulture) + " MB" : string.Empty; } }
+        // the row's detail line (its Arabic name) shows when the row has one
+        [Ignore]
+        public bool IsDetailVisible { get { return !string.IsNullOrEmpty(SurahName); } }
         [Ignore]
         public bool RefreshFavourite { get; set; }
         [Ignore]

@@ -291,7 +291,7 @@ namespace NorraTro.Peace.Themes
             Add(StringTable.StringAt897(), StringTable.StringAt1059());
             Add(StringTable.StringAt898(), StringTable.StringAt1060());
             Add(StringTable.StringAt899(), StringTable.StringAt1061());
-            Add(StringTable.StringAt900(), StringTable.StringAt1062());
+            Add(StringTable.StringAt900(), StringTable.StringAt990());
             Add(StringTable.StringAt901(), StringTable.StringAt1063());
             Add(StringTable.StringAt902(), StringTable.StringAt1064());
             Add(StringTable.StringAt903(), StringTable.StringAt1065());
