@@ -129,7 +129,8 @@ CREATE TABLE "Tasbeeh" (
   "IsSystem" INTEGER,
   "CreatedOnUtc" INTEGER,
   "ModifiedOnUtc" INTEGER,
-  "Available" INTEGER
+  "Available" INTEGER,
+  "All" INTEGER DEFAULT 1
 );
 CREATE TABLE "AudioQueue" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,

@@ -39,7 +39,7 @@ namespace NorraTro.Peace.Tests
         public void PlusAndMinusChangeTheTextSizeAndTheSizeIsKept()
         {
             var data = NewData();
-            var output = Phone.Run(data, "tap Azkaar\nfont lblCount\ntap IncreaseFont\ntap IncreaseFont\nfont lblCount\ntap DecreaseFont\nfont lblCount");
+            var output = Phone.Run(data, "tap Azkaar\nfont lblCount\ntap plus.png\ntap plus.png\nfont lblCount\ntap minus.png\nfont lblCount");
             Assert.Equal(new[] { "14", "16", "15" }, Regex.Matches(output, @"NOTICE font: (\d+)").Select(m => m.Groups[1].Value));
             Assert.Contains("NOTICE font: 15", Phone.Run(data, "tap Azkaar\nfont lblCount"));
         }
@@ -48,15 +48,30 @@ namespace NorraTro.Peace.Tests
         public void AnItemIsResetCopiedAndShown()
         {
             var data = NewData();
-            var output = Phone.Run(data, "tap Azkaar\ntap ImgReset\nanswer Button yes\ntap Copy\ntap Text");
-            Assert.Contains("ALERT Are you sure?", output);
+            var output = Phone.Run(data, "tap Azkaar\ntap ImgReset\nanswer Yes\ntap Copy\ntap Text");
+            Assert.Contains("ALERT Are you sure?: Reset the count of this dhikr? [Yes] [No]", output);
+            Assert.DoesNotContain("xaml:", output);
             Assert.Contains("Label lblCountBtn\n", output.Substring(output.LastIndexOf("Quran:TabbedPage", StringComparison.Ordinal)));
             Assert.Contains("NOTICE Clipboard: أذكار الصباح", output);
-            Assert.Contains("EditorCustom:Editor txtEditor \"أَصْبَحْنَا", output.Substring(output.LastIndexOf("TextPopup:ContentPage", StringComparison.Ordinal)));
+            var popup = output.Substring(output.LastIndexOf("TextPopup:ContentPage", StringComparison.Ordinal));
+            Assert.Contains("EditorCustom:Editor txtEditor \"أَصْبَحْنَا", popup);
+            Assert.Contains("Label lblHeading Dhikr text", popup);
+            Assert.Contains("ButtonCustom:Button btnBack Close", popup);
         }
 
         [Fact]
-        public void TheAudioCheckDownloadsAMissingAzkaarAudioFile()
+        public void TheBottomBarScrollsExpandsAndCyclesAutoPlayOnTheFirstTap()
+        {
+            var data = NewData();
+            var screens = Phone.Run(data, "tap Azkaar\ntap back.png\ntap expand.png\ntap auto_play_on.png").Split("Quran:TabbedPage");
+            Assert.DoesNotContain("stackMain", screens[^2]); // the first tap collapses the expanded page
+            Assert.Contains("ImageButton - auto_play_off.png", screens[^1]);
+            Assert.Contains("NOTICE toast: Auto play off: stops after this dhikr", screens[^1]);
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt"))); // the scroll with nothing playing
+        }
+
+        [Fact]
+        public void TheAudioCheckDownloadsTheAzkaarAudioWhichPlayAndItsRowPlay()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -78,6 +93,18 @@ namespace NorraTro.Peace.Tests
                 Phone.Run(data, "wait 15" + string.Concat(Enumerable.Repeat("\nscreen", 60)));
                 var file = Directory.GetFiles(data, "azkaar_3.mp3", SearchOption.AllDirectories).Single();
                 Assert.Equal(new FileInfo(Path.Combine(Path.GetDirectoryName(typeof(Server.Program).Assembly.Location), "data", "azkaar", "azkaar_3.mp3")).Length, new FileInfo(file).Length);
+
+                // Play plays the listed azkaar that has audio, then the row's own button plays it again
+                var screens = Phone.Run(data, "tap Azkaar\ntap PlayPause\nwait 2\ntap ImgAudio\nwait 2").Split("Quran:TabbedPage");
+                Assert.Contains("ImgAudio audio_pause.png", screens[^4]);
+                Assert.Contains("ImageButton - pause.png", screens[^4]);
+                Assert.Contains("NOTICE notification: Azkaar", screens[^4]);
+                Assert.Contains("Slider - 0", screens[^4]);
+                Assert.Contains("Slider - 1", screens[^3]);
+                Assert.Contains("ImageButton - play.png", screens[^3]);
+                Assert.Contains("ImgAudio audio_pause.png", screens[^2]);
+                Assert.Contains("ImgAudio audio_play.png", screens[^1]);
+                Assert.False(File.Exists(Path.Combine(data, "files", "log.txt"))); // the ends of both plays
             }
             finally
             {

@@ -37,6 +37,7 @@ namespace NorraTro.Peace.Tests
             var counted = Phone.Run(data, "tap Tasbeeh" + taps);
             Assert.Contains("Header:Element - 33", Row(counted, "سُبْحَانَ اللَّهِ"));
             Assert.Contains("progressPointer 100", Row(counted, "سُبْحَانَ اللَّهِ"));
+            Assert.DoesNotContain("binding [RotationY]", counted); // the loader's image turns by a number
 
             // at the target the next tap starts the round again, and counts the round
             var again = Phone.Run(data, "tap Tasbeeh\ntap سُبْحَانَ اللَّهِ");
@@ -49,6 +50,12 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("countLabel 5\n", row);
             Assert.Contains("roundLabel 0\n", row);
             Assert.Contains("totalLabel 100\n", row);
+
+            // leaving the page after counting writes the change log of the counts
+            Phone.Run(data, "tap Tasbeeh\ntap سُبْحَانَ اللَّهِ\ntab Azkaar");
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(data, "files", "NorraTro Peace User db")))
+                Assert.Contains("Changed: 2, Cycle: 1,", db.ExecuteScalar<string>("SELECT Remarks FROM Action WHERE UScreen = 'Tasbeeh' AND UType = 'Log' ORDER BY Id DESC"));
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
         }
 
         [Fact]

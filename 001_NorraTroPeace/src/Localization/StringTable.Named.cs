@@ -258,7 +258,7 @@ namespace Localization
         public static string aSy() => "hadithShareTextLabelArClean";
         public static string aSZ() => "hadithShareRefLabel";
         public static string aSz() => "hadithShareRefLabelAr";
-        public static string AudioLoadingName() => "AudioLoading";
+        public static string AudioLoadingName() => "Expanded";
         public static string AudioQueueCheckTag() => "AudioQueue";
         public static string AutoDownloadAttribute() => "autoDownload";
         public static string AutomaticDescriptionKey() => "AutomaticMode";

@@ -70,10 +70,10 @@ namespace Localization
         public static string StringAt834() => "ImageFolderOrder";
         public static string StringAt835() => "ImageDragIndicator";
         public static string StringAt836() => "ImageExpandCollapse";
-        public static string StringAt837() => "Favourite";
-        public static string StringAt838() => "ImgCopy";
+        public static string StringAt837() => "ImgNext";
+        public static string StringAt838() => "ImgPrevious";
         public static string StringAt839() => "Forward";
-        public static string StringAt840() => "ImgNext";
+        public static string StringAt840() => "ImgRewind";
         public static string StringAt841() => "ImgOverlay";
         public static string StringAt842() => "ImgOptions";
         public static string StringAt843() => "ImgMoreOption";
@@ -133,7 +133,7 @@ namespace Localization
         public static string StringAt897() => "ImgTabMore";
         public static string StringAt898() => "ImgTabSearch";
         public static string StringAt899() => "imgAzkaarSecond";
-        public static string StringAt900() => "ImgTabSettings";
+        public static string StringAt900() => "ImgPlayAudio";
         public static string StringAt901() => "ImgPlaySurah";
         public static string StringAt902() => "ContactImage";
         public static string StringAt903() => "AppLogoImage";
@@ -240,10 +240,10 @@ namespace Localization
         public static string StringAt1006() => "folder_order.png";
         public static string StringAt1007() => "drag_indicator.png";
         public static string StringAt1008() => "expand_collapse.png";
-        public static string StringAt1009() => "favourite.png";
-        public static string StringAt1010() => "copy.png";
+        public static string StringAt1009() => "next.png";
+        public static string StringAt1010() => "previous.png";
         public static string StringAt1011() => "forward.png";
-        public static string StringAt1012() => "next.png";
+        public static string StringAt1012() => "rewind.png";
         public static string StringAt1013() => "overlay.png";
         public static string StringAt1014() => "options.png";
         public static string StringAt1015() => "repeat.png";
@@ -293,7 +293,7 @@ namespace Localization
         public static string StringAt1059() => "tab_more.png";
         public static string StringAt1060() => "tab_search.png";
         public static string StringAt1061() => "azkaar_second.png";
-        public static string StringAt1062() => "tab_settings.png";
+        public static string StringAt1062() => "play.png";
         public static string StringAt1063() => "play_surah.png";
         public static string StringAt1064() => "contact.png";
         public static string StringAt1065() => "app_logo.png";

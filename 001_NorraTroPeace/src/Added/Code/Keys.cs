@@ -203,22 +203,24 @@ namespace NorraTro.Peace.Code.Helper
         public const string AudioPlayedAzkaar = "AudioPlayedAzkaar";
     }
 
+    // The azkaar player's images (theme keys): the auto play modes (next, stop after one, repeat one), the pause image of
+    // the play button, and the rewind button's own image (UpdateUiOnMainThread sets it under IconPlay).
     public static class ResourceKeys
     {
-        public const string IconAutoPlay = "IconAutoPlay";
-        public const string IconPanel = "IconPanel";
-        public const string IconPause = "IconPause";
-        public const string IconPlay = "IconPlay";
-        public const string IconRepeatAll = "IconRepeatAll";
-        public const string IconRepeatOne = "IconRepeatOne";
+        public const string IconAutoPlay = "ImgRepeat";
+        public const string IconPanel = "ImgOptions";
+        public const string IconPause = "ImgPause";
+        public const string IconPlay = "ImgRewind";
+        public const string IconRepeatAll = "ImgAutoPlayOn";
+        public const string IconRepeatOne = "ImgAutoPlayOff";
     }
 
-    // Paths of the azkaar lists on the app's server (below VelraVan.Code.Constants.GetApiBaseUrl()).
+    // The azkaar lists the bottom bar's Play reads (MoreDatabase.GetAzkaarsByCategory): the categories LoadItems lists.
     public static class ServersPath
     {
-        public const string GetAzkaarFavouriteSeverPath = "azkaar/favourite";
-        public const string GetAzkaarHadithServerPath = "azkaar/hadith";
-        public const string GetAzkaarQuranServerPath = "azkaar/quran";
+        public const string GetAzkaarFavouriteSeverPath = "Favourite";
+        public const string GetAzkaarHadithServerPath = "Hadith";
+        public const string GetAzkaarQuranServerPath = "Quran";
     }
 
     public static class SettingsKeys

@@ -199,19 +199,22 @@ namespace NorraTro.Peace.UI
         private const int TimerTimeInSeconds = 1;
 
         private bool _CountDownTimer;
-        private bool _IsActive;
+        // the seek buttons stay on the page while it plays (ShowStopped only dims them)
+        private bool _IsActive = true;
         private double _SeekDuration;
 
-        private StackLayout stckPanel;
-        private StackLayout stckCount;
-        private Button btnOptions;
+        // the player's upper panel, its count and its options button, which UpdateUiOnMainThread shows with the seek
+        // buttons: the page lays out no such views, so they are kept here and not shown
+        private StackLayout stckPanel = new StackLayout();
+        private StackLayout stckCount = new StackLayout();
+        private Button btnOptions = new Button();
 
-        /// <summary>The playback timer: moves the progress on while the count-down runs.</summary>
+        /// <summary>The count-down beside the progress: the time left of the playing audio (each progress tick starts it once).</summary>
         private bool OnTimerTick()
         {
             if (_CountDownTimer)
-                OnProgressTick();
-            return _CountDownTimer;
+                counterLabel.Text = VelraVan.Code.Utilities.FormatTimeMinuteSeconds(System.Math.Max(0, GetAudioPlayer().Duration - GetAudioPlayer().CurrentPosition) / 1000d);
+            return false;
         }
 
         /// <summary>AppResources keys of the azkaar page, and its log tag.</summary>
@@ -276,6 +279,16 @@ namespace NorraTro.Peace.UI
                 reset.SetDynamicResource(ImageButton.SourceProperty, Localization.StringTable.StringAt918());
                 reset.Clicked += (s, e) => Owner.TagClick(s);
                 header.Children.Add(reset);
+                // the audio buttons: the azkaar's file (its second, the dua's, when it has two); OnCellAppearing shows which plays
+                foreach (var (name, classId, files) in new[] { ("ImgAudio", (string)null, 1), ("ImgAudioEvening", Code.Helper.DataEntryKeys.Dua, 2) })
+                {
+                    var audio = Named(new ImageButtonCustom { HeightRequest = 22, ClassId = classId }, name);
+                    audio.SetBinding(ImageButton.SourceProperty, nameof(Models.Azkaars.ImgAudio));
+                    audio.SetBinding(ImageButton.CommandParameterProperty, ".");
+                    audio.BindingContextChanged += (s, e) => audio.IsVisible = ((audio.BindingContext as Models.Azkaars)?.FileNames ?? string.Empty).Split('|', System.StringSplitOptions.RemoveEmptyEntries).Length >= files;
+                    audio.Clicked += Owner.OnAudioPlayPauseClicked;
+                    header.Children.Add(audio);
+                }
 
                 var main = Named(new StackLayout { Spacing = 2 }, "stackMain");
                 main.GestureRecognizers.Add(Tap(Owner.OnStackDecreaseTapped));

@@ -522,7 +522,7 @@ namespace NorraTro.Peace.Data
         public List<Tasbeeh> GetAllTasbeehDefault() { return conn.Table<Models.Tasbeeh>().ToList(); }
         internal List<Tasbeeh> GetTasbeehItems()
         {
-            var escQuery = "SELECT * FROM Tasbeeh WHERE All=1";
+            var escQuery = "SELECT * FROM Tasbeeh WHERE \"All\"=1";
             return conn.Query<Tasbeeh>(escQuery);
         }
         internal List<Tasbeeh> GetTasbeehSequence()

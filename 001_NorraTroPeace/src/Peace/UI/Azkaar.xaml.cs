@@ -252,7 +252,7 @@ namespace NorraTro.Peace.UI
                 }
 
                 Actions.SAction(Defaults.Screen.Azkaar, Defaults.ActionType.Jump, canNavigate.ToString(),
-                                actionSubType: Defaults.ActionSubType.Scroll, item: isFirstLoad.ToString(), value: BuildAzkaarText(currentAzkaar), value1: screenTitle, value2: selectedAzkaarId.ToString());
+                                actionSubType: Defaults.ActionSubType.Scroll, item: isFirstLoad.ToString(), value: BuildShareText(currentAzkaar), value1: screenTitle, value2: selectedAzkaarId.ToString());
             }
             catch (Exception ex)
             {

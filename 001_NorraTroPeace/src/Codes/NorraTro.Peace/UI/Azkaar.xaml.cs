@@ -203,14 +203,14 @@ namespace NorraTro.Peace.UI
                 Margin = new Thickness(15, 0, 15, 0)
             };
 
-            pauseButton = CreateImageButton(StringTable.StringAt813(), StringTable.DecreaseFontName(), Aspect.AspectFit);
+            pauseButton = CreateImageButton(StringTable.StringAt812(), StringTable.DecreaseFontName(), Aspect.AspectFit);
             pauseButton.Margin = new Thickness(5, 0, 5, 0);
             pauseButton.VerticalOptions = LayoutOptions.Center;
             pauseButton.HeightRequest = 28;
             AddRepeatBehavior(pauseButton, OnDecreaseFontSize);
             buttonsStack.Children.Add(pauseButton);
 
-            nextButton = CreateImageButton(StringTable.StringAt812(), StringTable.IncreaseFontName(), Aspect.AspectFit);
+            nextButton = CreateImageButton(StringTable.StringAt813(), StringTable.IncreaseFontName(), Aspect.AspectFit);
             nextButton.Margin = new Thickness(5, 0, 5, 0);
             nextButton.VerticalOptions = LayoutOptions.Center;
             nextButton.HeightRequest = 28;

@@ -346,6 +346,8 @@ namespace NorraTro.Peace.Themes
             Add(StringTable.StringAt958(), CreateOnPlatform(platform, StringTable.StringAt957()));
             Add(StringTable.StringAt960(), CreateOnPlatform(platform, StringTable.StringAt959()));
             Add(StringTable.StringAt962(), CreateOnPlatform(platform, StringTable.StringAt961()));
+            // the Text popup's dhikr text (TextPopup.xaml): the Arabic font
+            Add("PopupFontFamily", CreateOnPlatform(platform, StringTable.StringAt945()));
 
             VisualState normalState = new VisualState { Name = StringTable.GetString748() };
             normalState.Setters.Add(CreateSetter(VisualElement.ScaleProperty, 1d));
