@@ -283,7 +283,7 @@ namespace NorraTro.Peace.UI
                 foreach (var (name, classId, files) in new[] { ("ImgAudio", (string)null, 1), ("ImgAudioEvening", Code.Helper.DataEntryKeys.Dua, 2) })
                 {
                     var audio = Named(new ImageButtonCustom { HeightRequest = 22, ClassId = classId }, name);
-                    audio.SetBinding(ImageButton.SourceProperty, nameof(Models.Azkaars.ImgAudio));
+                    audio.SetBinding(ImageButton.SourceProperty, name); // the model's image of the same name
                     audio.SetBinding(ImageButton.CommandParameterProperty, ".");
                     audio.BindingContextChanged += (s, e) => audio.IsVisible = ((audio.BindingContext as Models.Azkaars)?.FileNames ?? string.Empty).Split('|', System.StringSplitOptions.RemoveEmptyEntries).Length >= files;
                     audio.Clicked += Owner.OnAudioPlayPauseClicked;
