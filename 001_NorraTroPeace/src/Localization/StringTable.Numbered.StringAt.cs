@@ -70,10 +70,10 @@ namespace Localization
         public static string StringAt834() => "ImageFolderOrder";
         public static string StringAt835() => "ImageDragIndicator";
         public static string StringAt836() => "ImageExpandCollapse";
-        public static string StringAt837() => "Favourite";
-        public static string StringAt838() => "ImgCopy";
+        public static string StringAt837() => "ImgNext";
+        public static string StringAt838() => "ImgPrevious";
         public static string StringAt839() => "Forward";
-        public static string StringAt840() => "ImgNext";
+        public static string StringAt840() => "ImgRewind";
         public static string StringAt841() => "ImgOverlay";
         public static string StringAt842() => "ImgOptions";
         public static string StringAt843() => "ImgMoreOption";
@@ -240,10 +240,10 @@ namespace Localization
         public static string StringAt1006() => "folder_order.png";
         public static string StringAt1007() => "drag_indicator.png";
         public static string StringAt1008() => "expand_collapse.png";
-        public static string StringAt1009() => "favourite.png";
-        public static string StringAt1010() => "copy.png";
+        public static string StringAt1009() => "next.png";
+        public static string StringAt1010() => "previous.png";
         public static string StringAt1011() => "forward.png";
-        public static string StringAt1012() => "next.png";
+        public static string StringAt1012() => "rewind.png";
         public static string StringAt1013() => "overlay.png";
         public static string StringAt1014() => "options.png";
         public static string StringAt1015() => "delete.png";
