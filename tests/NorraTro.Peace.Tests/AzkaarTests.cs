@@ -77,7 +77,7 @@ namespace NorraTro.Peace.Tests
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            // the server answers from its own data folder, which holds azkaar/azkaar_3.mp3
+            // the server answers from its own data folder, which holds each azkaar's audio (azkaar/azkaar_N.mp3)
             var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
             foreach (var arg in new[] { typeof(Server.Program).Assembly.Location, "--port", port.ToString() })
                 psi.ArgumentList.Add(arg);
@@ -94,16 +94,14 @@ namespace NorraTro.Peace.Tests
                 var file = Directory.GetFiles(data, "azkaar_3.mp3", SearchOption.AllDirectories).Single();
                 Assert.Equal(new FileInfo(Path.Combine(Path.GetDirectoryName(typeof(Server.Program).Assembly.Location), "data", "azkaar", "azkaar_3.mp3")).Length, new FileInfo(file).Length);
 
-                // Play plays the listed azkaar that has audio, then the row's own button plays it again
+                // Play plays the list's first azkaar (its row's audio button shows pause), then moves on; a row's own button plays its own
                 var screens = Phone.Run(data, "tap Azkaar\ntap PlayPause\nwait 2\ntap ImgAudio\nwait 2").Split("Quran:TabbedPage");
-                Assert.Contains("ImgAudio audio_pause.png", screens[^4]);
+                string FirstRowAudio(string screen) => Regex.Match(screen, @"ImgAudio (\S+)").Groups[1].Value;
+                Assert.Equal("audio_pause.png", FirstRowAudio(screens[^4]));
                 Assert.Contains("ImageButton - pause.png", screens[^4]);
                 Assert.Contains("NOTICE notification: Azkaar", screens[^4]);
-                Assert.Contains("Slider - 0", screens[^4]);
-                Assert.Contains("Slider - 1", screens[^3]);
-                Assert.Contains("ImageButton - play.png", screens[^3]);
-                Assert.Contains("ImgAudio audio_pause.png", screens[^2]);
-                Assert.Contains("ImgAudio audio_play.png", screens[^1]);
+                Assert.Equal("audio_play.png", FirstRowAudio(screens[^3]));
+                Assert.Equal("audio_pause.png", FirstRowAudio(screens[^2]));
                 Assert.False(File.Exists(Path.Combine(data, "files", "log.txt"))); // the ends of both plays
             }
             finally

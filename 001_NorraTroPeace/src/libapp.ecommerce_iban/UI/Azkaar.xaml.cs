@@ -222,7 +222,7 @@ namespace NorraTro.Peace.UI
                             API = ServersPath.GetAzkaarFavouriteSeverPath;
                         }
 
-                        ObservableCollection<Azkaars> ListAzkaars = new ObservableCollection<Azkaars>(MoreDatabase.GetInstance().GetAzkaarsByCategory(API).FindAll(x => !string.IsNullOrEmpty(x.FileNames)));
+                        ObservableCollection<Azkaars> ListAzkaars = new ObservableCollection<Azkaars>(MoreDatabase.GetInstance().GetAzkaarsByCategory(API));
                         if (ListAzkaars != null && ListAzkaars.Count > 0)
                         {
                             AzkaarId = ListAzkaars[0].AzkaarId;
