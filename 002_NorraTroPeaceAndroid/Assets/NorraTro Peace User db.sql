@@ -186,7 +186,8 @@ CREATE TABLE "Syncer" (
   "Status" INTEGER,
   "Count" INTEGER,
   "IsActive" INTEGER,
-  "Query" TEXT
+  "Query" TEXT,
+  "DateTime" TEXT
 );
 CREATE TABLE "SyncerHadiths" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -203,7 +204,8 @@ CREATE TABLE "SyncerHadiths" (
   "VersionHadithMax" REAL,
   "Status" INTEGER,
   "Count" INTEGER,
-  "IsActive" INTEGER
+  "IsActive" INTEGER,
+  "DateTime" TEXT
 );
 CREATE TABLE "Upgrader" (
   "Id" INTEGER PRIMARY KEY AUTOINCREMENT,

@@ -69,7 +69,7 @@ namespace Data
         public static string GetString193() => "False";
         public static string GetString213() => "-wal";
         public static string GetString214() => "-shm";
-        public static string GetString222() => "Error";
+        public static string GetString222() => "ErrorPrefix";
         public static string GetString256() => "BackupToDownloads";
         public static string GetString257() => "RestoreFromDownloads";
         public static string GetString258() => "SetStatusBarColor";
@@ -124,9 +124,10 @@ namespace Data
         // a format of no fields (an empty literal) and no separator, so the import finds the copy the export made
         public static string GetString326() => "''";
         public static string GetString327() => "";
-        public static string GetString328() => "ExportedTo";
-        public static string GetString329() => "From";
-        public static string GetString330() => "ExportedTo";
+        // the export's and the import's message: "<328 or 330><copy>", new line, "<329><source>"
+        public static string GetString328() => "ExportedToPath";
+        public static string GetString329() => "FromPath";
+        public static string GetString330() => "ImportedToPath";
         public static string GetString331() => "PrayerAppNotification";
         public static string GetString332() => "PrayerEnablePrayerAzan";
         public static string GetString333() => "UpdateWidgetAlarm";

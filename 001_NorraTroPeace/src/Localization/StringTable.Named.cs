@@ -658,7 +658,7 @@ namespace Localization
         public static string lblPauseMarkText() => "lblPauseMarkText";
         public static string lblPauseMarkType() => "lblPauseMarkType";
         public static string lblSajdaMarkingType() => "lblSajdaMarkingType";
-        public static string lC() => "Feedback";
+        public static string lC() => "Share";
         public static string lD() => "Collections";
         public static string LinkTextDecorations() => "Underline";
         public static string lk() => "AppShortDesc";
@@ -813,7 +813,7 @@ namespace Localization
         public static string ProgressBarName() => "progressBar";
         public static string ProgressSliderName() => "progressSlider";
         public static string ProgressVisibility() => "False";
-        public static string Px() => "RateQuranHadithApp";
+        public static string Px() => "Help";
         public static string PZ() => "Tasbeeh";
         public static string qF() => "Karachi";
         public static string QG() => "Juz";
@@ -821,7 +821,7 @@ namespace Localization
         public static string QI() => "JuzSavedToBookmark";
         public static string QJ() => "JuzListRukuWidthTitle";
         public static string Qj() => "JuzExistsInBookmark";
-        public static string QT() => "LikeOnFacebook";
+        public static string QT() => "PrivacyPolicy";
         public static string Qt() => "TextArabicSimple";
         public static string QueueImageName() => "queueImage";
         public static string QuranChoiceClassId() => "AzkaarFromQuran";
@@ -867,7 +867,7 @@ namespace Localization
         public static string RetryLabel() => "Continue";
         public static string RetryTimerMethod() => "StartRetryTimer";
         public static string RewindName() => "Rewind";
-        public static string RF() => "ContactReportIssues";
+        public static string RF() => "About";
         public static string rH() => "AyatSavedToBookmark";
         public static string RootFlowDirection() => "LeftToRight";
         public static string RootLayoutName() => "rootLayout";
@@ -925,8 +925,8 @@ namespace Localization
         public static string Sn() => "ShareGift";
         public static string sN() => "PageNumber";
         public static string sn() => "Rukus";
-        public static string SP() => "RateOnStore";
-        public static string Sp() => "Disclaimer";
+        public static string SP() => "Feedback";
+        public static string Sp() => "RateApp";
         public static string spanAyatEnhancedText() => "spanAyatEnhancedText";
         public static string spanAyatText() => "spanAyatText";
         public static string spAyatCaption() => "spAyatCaption";

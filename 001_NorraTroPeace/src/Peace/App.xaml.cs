@@ -105,6 +105,7 @@ namespace NorraTro.Peace
                                             _ = DalUser.GetDbUser.GetSyncersFiltered(syncer.IdSync);
                                         }
 
+                                        lock (global::Data.MaintenanceTask.DbChangeLock)
                                         if (_ != null && _.Count > 0 && _[0].Status == (int)Defaults.StatusRun.None && _[0].Count < 5)
                                         {
                                             int Q = 0;
@@ -257,6 +258,7 @@ namespace NorraTro.Peace
                                         _ = DalUser.GetDbUser.GetSyncerHadithsByName(syncer.IdSync);
                                     }
 
+                                    lock (global::Data.MaintenanceTask.DbChangeLock)
                                     if (_ != null && _.Count > 0 && _[0].Status == (int)Defaults.StatusRun.None && _[0].Count < 5)
                                     {
                                         int Q = 0;

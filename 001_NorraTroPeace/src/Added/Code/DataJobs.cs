@@ -63,10 +63,15 @@ namespace Data
     // The periodic check of the databases: the audio queue against the files, and the database files against their hashes.
     internal class MaintenanceTask
     {
+        // Held by the hash check and by each change of a checked database together with its hash setting (the syncers, the
+        // translators' sync), so that the check never sees a change whose hash setting is not yet written.
+        internal static readonly object DbChangeLock = new object();
+
         internal void Run()
         {
             DbMaintenance.CheckAudioQueueIntegrity();
-            DbMaintenance.VerifyDbFileHashes();
+            lock (DbChangeLock)
+                DbMaintenance.VerifyDbFileHashes();
         }
     }
 }
@@ -76,6 +81,7 @@ namespace NorraTro.Peace.Code.Data
     // Settings keys of the more page.
     public static class Keys
     {
-        public const string DownloadOfflineAudioKey = "DownloadOfflineAudio";
+        // the "Offline audio" switch's setting, under the name More.RefreshDebugInfo and App's settings migration read (StringTable.GetString250)
+        public const string DownloadOfflineAudioKey = "OfflineMode";
     }
 }

@@ -175,6 +175,7 @@ namespace NorraTro.Peace.Models
         public int Status { get; set; }
         public int Count { get; set; }
         public int IsActive { get; set; } = 1;
+        public string DateTime { get; set; } // when a run last changed nothing (App.SyncDatabaseQueries, SyncHadithQueries)
     }
 
     // A sync order from the server for the hadith databases (table SyncerHadiths of NorraTro.Peace.User.db).

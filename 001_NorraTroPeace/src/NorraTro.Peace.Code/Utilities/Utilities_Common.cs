@@ -1512,6 +1512,7 @@ namespace Data
                     int updatedCount = 0;
                     int insertedCount = 0;
                     int totalCount = 0;
+                    lock (MaintenanceTask.DbChangeLock)
                     if (lstServer != null && lstServer.Count > 0)
                     {
                         totalCount = lstServer.Count;

@@ -170,6 +170,8 @@ namespace NorraTro.Peace.Themes
             Add("NavBtnColor", TextDark);
             Add("SelectedIndicatorStyle", CreateStyle(typeof(Frame), CreateSetter(VisualElement.BackgroundColorProperty, TextDark)));
             Add("UnselectedIndicatorStyle", CreateStyle(typeof(Frame), CreateSetter(VisualElement.BackgroundColorProperty, BorderLight)));
+            // the Tester page's labels: Android's regular system font
+            Add("RegularFont", "sans-serif");
 
             Add(StringTable.StringAt780(), StringTable.GetString600());
             Add(StringTable.StringAt781(), StringTable.StringAt965());
