@@ -76,9 +76,9 @@ namespace NorraTro.Peace.Tests
             try
             {
                 var data = NewData(port);
-                Phone.Run(data, "wait 6"); // the first run (intro): the syncer is fetched, stored and run
-                Phone.Run(data, "wait 25"); // stored as done: not run again; the database check (20 s) keeps the changed file
-                Phone.Run(data, "wait 25");
+                // the first run (intro): the syncer is fetched, stored and run (5 s) while the database check (20 s) runs too
+                Phone.Run(data, "wait 65");
+                Phone.Run(data, "wait 25"); // stored as done: not run again; the database check keeps the changed file
                 var output = Phone.Run(data, "screen");
                 Assert.Contains("Label - Al-Fatihah+\n", output);
             }
@@ -102,6 +102,33 @@ namespace NorraTro.Peace.Tests
             }
             finally { log = Stop(server); }
             Assert.Contains("IdSync=h1;TypeSync=v_2_6_4;Q=1;", log); // the action the app posts after running it: one row changed
+        }
+
+        [Fact]
+        public void SyncersThatChangeNothingAreCountedOnceAStartAndLogNothing()
+        {
+            int port = FreePort();
+            var server = StartServer(port,
+                ("syncers", "[{ \"IdSync\": \"s0\", \"TypeSync\": \"v_2_6_4\", \"VersionApsCode\": 1, "
+                    + "\"Que\": \"UPDATE Surah SET SurahNameEn = 'x' WHERE SurahId = 200\" }]"), // no such surah
+                ("syncerhadiths", "[{ \"IdSync\": \"h0\", \"TypeSync\": \"v_2_6_4\", \"Ver\": \"1\", \"VersionHadithMin\": 2, "
+                    + "\"VersionHadithMax\": 3, \"Que\": \"UPDATE Collections SET TitleEn = 'x'\" }]")); // not for hadith database 1
+            string log, data = NewData(port);
+            try
+            {
+                Phone.Run(data, "screen"); // the intro of the first run
+                var start = "wait 25" + string.Concat(Enumerable.Repeat("\nwait 1", 10));
+                Phone.Run(data, start);
+                Phone.Run(data, start);
+                Phone.Run(data, "wait 1\nwait 1\nwait 1"); // the actions stored after running them are posted (if not yet)
+            }
+            finally { log = Stop(server); }
+            // each start runs them once: the second posts the count the first left
+            Assert.Contains("IdSync=s0;TypeSync=v_2_6_4;Q=0;Count=1", log);
+            Assert.Contains("IdSync=h0;TypeSync=v_2_6_4;Q=0;Count=1", log);
+            Assert.DoesNotContain("Count=2", log);
+            var appLog = Path.Combine(data, "files", "log.txt");
+            Assert.DoesNotContain("no such column", log + (File.Exists(appLog) ? File.ReadAllText(appLog) : "")); // their update logs no fault
         }
 
         [Fact]
