@@ -52,6 +52,21 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void TheOtherLanguagePickedInSettingsOrInThePopupShowsEachHadithsIndonesianText()
+        {
+            var data = PastIntro();
+            var screens = Phone.Run(data, "tap Settings\ntoggle optionSwitch\ntap Bahasa Indonesia\n" + OpenChapter + "type HadithEntry Ramadan\nsubmit HadithEntry\nwait 2");
+            Assert.Contains("Label hadithLanguageEn Dari Umar bin Al Khaththab radliallahu 'anhu berkata; saya mendengar Rasulullah", screens);
+            Assert.Contains("Label hadithLanguageEn Dari Ibnu 'Umar radliallahu 'anhuma berkata", Last(screens)); // the search's hadith 8
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
+
+            data = PastIntro();
+            var popup = Last(Phone.Run(data, "tap Hadith\ntap Languages\ntoggle detailsSwitch\ntap Indonesian\ntap Close\ntap Sahih al-Bukhari\ntap Belief\ntap Matters of faith"));
+            Assert.Contains("Label hadithLanguageEn Dari Abu Hurairah radliallahu 'anhu dari Nabi shallallahu 'alaihi wasallam bersabda: \"Iman itu ada enam puluh lebih cabang", popup);
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
+        }
+
+        [Fact]
         public void ASearchFindsTheHadithWithTheWordInAnyCaseAndNothingForAMissingNumber()
         {
             var data = PastIntro();

@@ -44,7 +44,8 @@ namespace NorraTro.Peace.Code
         public static string SelectedLocaleLang = "english";
         public static string HadithLanguage = "en";
         public static string MadhabName = "Hanafi";
-        public static string strLng = Languages.En;
+        // the hadith language popup's choice of the other language: the same hadith extra language as the Settings page's (oA)
+        public static string strLng { get => oA; set => oA = value; }
         public static string oA = Languages.Ot;
         public const string oar = "ar";
         public const string ofr = "fr";
@@ -60,7 +61,9 @@ namespace NorraTro.Peace.Code
         public static bool HadithLanguageVisibleAr = true;
         public static bool HadithLanguageVisibleEn = true;
         public static bool HadithLanguageVisibleUr;
-        public static bool HadithLanguageVisibleOt;
+        // the other language's line of the hadiths: shown by the Settings page's additional language switch (ShowSettingsLanguage,
+        // saved under GetString261) or by the language popup's Other language switch (bDisplay19H00)
+        public static bool HadithLanguageVisibleOt => ShowSettingsLanguage || bDisplay19H00;
         public static bool HadithLanguageVisibleOtAvailableOnly;
 
         // ---- database versions and hashes (the versions shipped in the assets) ----
@@ -83,7 +86,7 @@ namespace NorraTro.Peace.Code
         // MD5 of the shipped assets (md5sum 002_NorraTroPeaceAndroid/Assets/<file>): renew them after make_assets.py
         public const string ContentDbHash = "ec082437e024fc364bd99163fdf8d562";
         public const string TranslationDbHash = "40d6a9550ebb08febcfe9f1fc491c780";
-        public const string HadithDbHash = "a88ee74284820402a405ad5f68585230";
+        public const string HadithDbHash = "6a1cc409a242463c8b06a255a9279d0c";
         public const string CurrentLibraryVersion = "1.0";
         public static string ExtraResourceVersion = "1";
         public static string SetVerResourceAr = "1";
@@ -234,7 +237,7 @@ namespace NorraTro.Peace.Code
         public static bool ShowBookmarkedByInAyatBottomSheet;
         public static bool ShowFamilyMembersInTagList;
         public static bool SkipPlayingHayaatIndication;
-        public static bool SkipPlayingBasmallah;
+        public static bool SkipPlayingBasmallah { get => ShowSettingsLanguage; set => ShowSettingsLanguage = value; }   // GetString261 at start: see HadithLanguageVisibleOt
         public static bool AyatNumberNoOrder;
         public static bool LoadForwardMessages;
         public static bool LoadAsImport;

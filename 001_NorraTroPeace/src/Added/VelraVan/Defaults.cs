@@ -35,7 +35,7 @@ namespace VelraVan.Code
             public const string SettingsDisplay19H00 = "SettingsDisplay19H00";
             public const string SettingsDisplayHD = "SettingsDisplayHD";
             public const string SettingsShortPrayerCut = "AyatNumberNoOrder"; // the hadith popup's Auto switch, saved by OnLanguageToggled under StringTable.GetString262()
-            public const string SettingsLng = "SettingsLng";
+            public const string SettingsLng = "RomanisationLanguage"; // the popup's other hadith language: the Settings page's key (StringTable.GetString257)
             public const string SettingsLngPrayerHelp = "SettingsLngPrayerHelp";
             public const string SettingsLngPrayerHelp_Bd = "SettingsLngPrayerHelp_Bd";
             public const string SettingsLngPrayerHelp_Fr = "SettingsLngPrayerHelp_Fr";

@@ -128,6 +128,7 @@ namespace NorraTro.Peace.UI
                         {
                             HadithPositions = new ConcurrentDictionary<int, int>();
                             ChapterPositions = new ConcurrentDictionary<int, int>();
+                            hadithsLangToUse = null; // only the app language's own database replaces the other language's texts
                             if (Defaults.CurrentAppLangPrimary == Languages.Fr && FrenchHadithDatabase.GetInstance() != null)
                             {
                                 hadithsLangToUse = FrenchHadithDatabase.GetInstance().GetHadithsLangSorted(true);
