@@ -418,8 +418,8 @@ namespace NorraTro.Peace.Code
         // ---- messages (texts followed by the user agent; the web pages' addresses are in Defaults.Server.cs) ----
         public const string PrayerMessage = "It is time for prayer";
         public const string PrayerMessageAr = "حان وقت الصلاة";
-        public const string WarningMessage = "Please check your settings.";
-        public const string WarningMessageAr = "يرجى التحقق من الإعدادات.";
+        public const string WarningMessage = "Audio is playing: tap to open the app.";   // the player notification's text (GetNotificationMsg)
+        public const string WarningMessageAr = "الصوت قيد التشغيل: اضغط لفتح التطبيق.";
         public const string MessageSendText = " ";
         public const string QC = "https://play.google.com/store/apps/details?id=com.norratro.peace";
 
