@@ -82,5 +82,23 @@ namespace NorraTro.Peace.Tests
             Assert.DoesNotContain("ViewCell", screens[2]);
             Assert.Contains("searchBarMain", screens[2]);
         }
+
+        [Fact]
+        public void AutoScrollStartsChangesItsSpeedAndStops()
+        {
+            var data = PhoneWithTranslation();
+            var screens = Phone.Run(data, "tap Al-Fatihah\ntap fastReadSliderLevelPlusButton2\nwait 1\ntap fastReadSliderLevelPlusButton\ntap fastReadSliderLevelMinusButton\ntap fastReadSliderLevelMinusButton\ntap fastReadSliderLevelPlusButton2").Split("\n\n");
+
+            Assert.Contains("fastReadSliderLevelPlusButton2 play.png", screens[1]);
+            Assert.DoesNotContain("scroll_faster.png", screens[1]); // the speed buttons show only while it scrolls
+            Assert.Contains("fastReadSliderLevelPlusButton2 stop.png", screens[2]);
+            Assert.Contains("fastReadSliderLevelLabel2 7", screens[2]); // the speed: the interval over its step
+            Assert.Contains("fastReadSliderLevelPlusButton scroll_faster.png", screens[3]);
+            Assert.Contains("fastReadSliderLevelLabel2 6", screens[4]);
+            Assert.Contains("fastReadSliderLevelLabel2 8", screens[6]);
+            Assert.Contains("fastReadSliderLevelPlusButton2 play.png", screens[7]);
+            Assert.DoesNotContain("scroll_faster.png", screens[7]);
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
+        }
     }
 }

@@ -327,7 +327,7 @@ namespace Localization
         public static string GetString3424() => "FontSizeTranslation";
         public static string GetString3428() => "ShowAllLabels";
         public static string GetString3434() => "ShowPageFrame";
-        public static string GetString3438() => "3000";
+        public static string GetString3438() => "14";
         public static string GetString3463() => "Language1st";
         public static string GetString3464() => "Language2nd";
         public static string GetString3465() => "Language3rd";

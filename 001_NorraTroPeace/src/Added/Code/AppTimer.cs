@@ -25,6 +25,9 @@ namespace NorraTro.Peace.Code
             });
         }
 
+        // AyatList's scroll timer is made as a System.Timers.Timer: it runs as this one, on the phone's clock
+        public static implicit operator AppTimer(System.Timers.Timer timer) => new AppTimer();
+
         public void Stop()
         {
             generation++;

@@ -36,7 +36,7 @@ namespace NorraTro.Peace.Code
             public const string Common = "Common";
 
             // settings keys
-            public const string AutoScrollSpeedKey = "AutoScrollSpeed";
+            public const string AutoScrollSpeedKey = "ScrollInterval"; // the interval LoadSettings reads (StringTable.GetString242)
             public const string DefaultQariIdKey = "DefaultQariId";
             public const string DefaultQariId = "ar.alafasy";
             public const string Element1Key = "Reciter1";
@@ -46,7 +46,7 @@ namespace NorraTro.Peace.Code
             public const string Element5Key = "Reciter5";
             public const string ElementEnableKey = "IncludeTranslationText";
             public const string IsScreenOnKey = "IsScreenOn";
-            public const string ScrollTypeKey = "ScrollType";
+            public const string ScrollTypeKey = "ScrollMode"; // StringTable.GetString241
             public const string ShowDuaKey = "ShowDua";
             public const string ShowSajdahKey = "ShowSajdah";
             public const string UrFontSizeKey = "FontSize";

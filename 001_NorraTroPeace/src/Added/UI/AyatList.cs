@@ -20,6 +20,7 @@ namespace NorraTro.Peace.UI
             this.configs = configs;
             this.recentId = recentId;
             BindControls();
+            stackSettingsAutoScroll = this.FindByName<StackLayout>("stackSettingsAutoScroll");
             Reinitialize();
             cmbYourBookmark = this.FindByName<PickerCustom>("ayatMenuCombo");
             // the continuous-reading list shows each ayat with the cell DisplayClosure builds
@@ -84,8 +85,8 @@ namespace NorraTro.Peace.UI
         private string Language;
         private bool LastIndexFromTranslation;
         private DateTime LoadedAt;
-        private const int Max_Scroll_Spped = 100;
-        private const int Min_Scroll_Spped = 1;
+        private int Max_Scroll_Spped => scrollIntervalTimerThreshold; // the auto-scroll interval's bounds LoadSettings sets
+        private int Min_Scroll_Spped => scrollIntervalTimerParkingPeriod;
         private DateTime NewDownTime;
         private ObservableCollection<NorraTro.Peace.Models.Ayat> PageAyats;
         private ObservableCollection<NorraTro.Peace.Models.Ayat> PageAyatsAll;
@@ -97,7 +98,8 @@ namespace NorraTro.Peace.UI
         private int SpanFontSize;
         private string SurahDisplayName;
         private bool UW;
-        private int UY;
+        // the row each auto-scroll tick scrolls to: the one after the first shown
+        private int UY => Math.Max(0, (IsContinuousReading() ? ayatListView : ayatListView2).FirstVisibleItemLvc) + 1;
         private StackLayout VA;
         private Label VE;
         private PickerCustom VI;
@@ -178,8 +180,9 @@ namespace NorraTro.Peace.UI
         private Defaults.EnmActionType currentActionType;
         private int currentAyatNumber;
         private int currentIndex;
-        private int current_Scroll_Spped;
-        private int current_Scroll_Step;
+        // the auto-scroll's interval and step, read by ToggleAutoScroll/ChangeScrollSpeed under the names LoadSettings sets them
+        private int current_Scroll_Spped { get => scrollIntervalTime; set => scrollIntervalTime = value; }
+        private int current_Scroll_Step => scrollIntervalTimer;
         private StackLayout darkThemeView = new StackLayout();
         private Label debugDetailsLabel = new Label();
         private Label debugLabel = new Label();
@@ -278,14 +281,14 @@ namespace NorraTro.Peace.UI
         private int scrollIntervalTimerParkingPeriod;
         private int scrollIntervalTimerThreshold;
         private double scrollOffset;
-        private System.Timers.Timer scrollTimer;
+        private AppTimer scrollTimer;
         private ImageButtonCustom secondIconButton;
         private Defaults.EnmActionType selectedActionType => currentActionType;
         private int selectedPage;
         private string settingBoxNameUthmani;
         private string settingsVersionText;
         private StackLayout stackArHeader = new StackLayout();
-        private StackLayout stackSettingsAutoScroll = new StackLayout();
+        private StackLayout stackSettingsAutoScroll;
         private string subTag;
         private Label subtitleLabel;
         private int surahAyatTotal;
@@ -335,7 +338,7 @@ namespace NorraTro.Peace.UI
         private Label translationLabel;
         private Label transliterationLabel;
         private string txtCurrentTime;
-        private System.Timers.Timer txtScroll;
+        private AppTimer txtScroll => scrollTimer; // the scroll timer LoadSettings joins to OnAutoScrollTick
         private double uY;
         private Grid uZ;
         private bool ur;

@@ -49,6 +49,11 @@ namespace NorraTro.Peace.Themes
             Add(StringTable.StringAt752(), new ConverterTextAlignmentLocale());
             Add(StringTable.StringAt753(), new ConverterHorizontalOptionsExpand());
             Add(StringTable.StringAt754(), new ConverterFlowDirection());
+            // the reading page's auto-scroll button: play while it is off, stop while it scrolls (AyatList.ToggleAutoScroll)
+            Add(NorraTro.Peace.Code.Defaults.Strings.PlayIconPath, "play.png");
+            Add(NorraTro.Peace.Code.Defaults.Strings.StopIconPath, "stop.png");
+            Add(Char.ToString((char)1356), "play.png"); // the same images under the keys AyatList.UpdateIcons reads
+            Add(Char.ToString((char)1555), "stop.png");
 
             string normalFontSize = StringTable.StringAt755();
             string smallerFontSize = StringTable.StringAt771();
