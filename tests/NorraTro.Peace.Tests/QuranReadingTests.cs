@@ -35,7 +35,8 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("صِرَاطَ الَّذِينَ أَنْعَمْتَ", screens[1]);
             Assert.Contains("The path of those upon whom You have bestowed favor", screens[1]);
             Assert.DoesNotContain("MasjidListButton", screens[1]); // the controls with no handler stay hidden
-            Assert.DoesNotContain("Switch ", screens[1]);
+            Assert.DoesNotContain("ShowTranslatorSwitch", screens[1]);
+            Assert.Contains("Switch swShowPageFrame on", screens[1]); // the reading options show their saved state
             Assert.Contains("SurahList", screens[2]);
             Assert.Contains("Alif Lam Mim", screens[3]);
             Assert.Contains("In the name of Allah, the Entirely Merciful", screens[4]);
@@ -99,6 +100,19 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("fastReadSliderLevelPlusButton2 play.png", screens[7]);
             Assert.DoesNotContain("scroll_faster.png", screens[7]);
             Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
+        }
+
+        [Fact]
+        public void NavigationPanelOpensWithItsArrowsAndClosesItself()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Ikhlas\ntap navigationPanelButton\ntap navigationPanelClose\ntap navigationPanelButton\nwait 6").Split("\n\n");
+
+            Assert.DoesNotContain("ZoomInButton", screens[1]);
+            Assert.Contains("SpeedControlButton arrow_left.png", screens[2]); // previous and next surah
+            Assert.Contains("ZoomInButton arrow_right.png", screens[2]);
+            Assert.DoesNotContain("ZoomInButton", screens[3]);
+            Assert.Contains("ZoomInButton", screens[4]);
+            Assert.DoesNotContain("ZoomInButton", screens[5]); // five seconds after it opened
         }
     }
 }

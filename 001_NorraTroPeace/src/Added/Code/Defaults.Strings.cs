@@ -45,7 +45,7 @@ namespace NorraTro.Peace.Code
             public const string Element4Key = "Reciter4";
             public const string Element5Key = "Reciter5";
             public const string ElementEnableKey = "IncludeTranslationText";
-            public const string IsScreenOnKey = "IsScreenOn";
+            public const string IsScreenOnKey = "ShowRecitationMark"; // the keep-screen-on setting Settings and AyatList.LoadSettings read (StringTable.GetString277)
             public const string ScrollTypeKey = "ScrollMode"; // StringTable.GetString241
             public const string ShowDuaKey = "ShowDua";
             public const string ShowSajdahKey = "ShowSajdah";

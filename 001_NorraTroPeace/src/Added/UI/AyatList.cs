@@ -21,6 +21,13 @@ namespace NorraTro.Peace.UI
             this.recentId = recentId;
             BindControls();
             stackSettingsAutoScroll = this.FindByName<StackLayout>("stackSettingsAutoScroll");
+            // the reading options' switches (the .xaml holds them under the code's names)
+            swUseJustifiedAyatText = this.FindByName<Switch>("swUseJustifiedAyatText");
+            swShowPageFrame = this.FindByName<Switch>("swShowPageFrame");
+            swAyatSearchArabic = this.FindByName<Switch>("swAyatSearchArabic");
+            swRecitationMark = this.FindByName<Switch>("swRecitationMark");
+            swtButtonShowHide = this.FindByName<Switch>("swtButtonShowHide");
+            swtLandscape = this.FindByName<Switch>("swtLandscape");
             Reinitialize();
             cmbYourBookmark = this.FindByName<PickerCustom>("ayatMenuCombo");
             // the continuous-reading list shows each ayat with the cell DisplayClosure builds
@@ -297,12 +304,12 @@ namespace NorraTro.Peace.UI
         private Label surahSummaryLabel = new Label();
         private string surahTitle;
         private Switch swAutoplayNext = new Switch();
-        private Switch swAyatSearchArabic = new Switch();
-        private Switch swRecitationMark = new Switch();
-        private Switch swShowPageFrame = new Switch();
-        private Switch swUseJustifiedAyatText = new Switch();
-        private Switch swtButtonShowHide = new Switch();
-        private Switch swtLandscape = new Switch();
+        private Switch swAyatSearchArabic;
+        private Switch swRecitationMark;
+        private Switch swShowPageFrame;
+        private Switch swUseJustifiedAyatText;
+        private Switch swtButtonShowHide;
+        private Switch swtLandscape;
         private Switch taskSwitch = new Switch();
         private StackLayout themedView1 = new StackLayout();
         private StackLayout themedView10 = new StackLayout();

@@ -54,6 +54,8 @@ namespace NorraTro.Peace.Themes
             Add(NorraTro.Peace.Code.Defaults.Strings.StopIconPath, "stop.png");
             Add(Char.ToString((char)1356), "play.png"); // the same images under the keys AyatList.UpdateIcons reads
             Add(Char.ToString((char)1555), "stop.png");
+            Add(Char.ToString((char)1593), "arrow_right.png"); // its previous/next surah arrows (previous left, next right; swapped for the continuous text)
+            Add(Char.ToString((char)1594), "arrow_left.png");
 
             string normalFontSize = StringTable.StringAt755();
             string smallerFontSize = StringTable.StringAt771();
