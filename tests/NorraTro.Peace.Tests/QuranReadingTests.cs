@@ -114,5 +114,17 @@ namespace NorraTro.Peace.Tests
             Assert.Contains("ZoomInButton", screens[4]);
             Assert.DoesNotContain("ZoomInButton", screens[5]); // five seconds after it opened
         }
+
+        [Fact]
+        public void FullScreenSwitchHidesTheSurahHeaderAndFooter()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Al-Fatihah\ntoggle swtButtonShowHide\ntoggle swtButtonShowHide").Split("\n\n");
+
+            Assert.Contains("managerAyatIcon 1 - الفاتحة", screens[1]);
+            Assert.DoesNotContain("managerAyatIcon", screens[2]);
+            Assert.DoesNotContain("managerFontLabel", screens[2]);
+            Assert.Contains("managerBookmarkIcon Surah - 1 - الفاتحة", screens[2]); // the Arabic pair stays
+            Assert.Contains("managerAyatIcon 1 - الفاتحة", screens[3]);
+        }
     }
 }
