@@ -40,7 +40,7 @@ namespace NorraTro.Peace.Tests
             var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
             Phone.Run(data, "screen");
             var chosen = Phone.Run(data, "tap More\ntap Prayer times\ntoggle manualSwitch\ntap Country:\ntap Saudi Arabia\ntap City:\ntype txtsearch Xyz\ntap Close\n" +
-                "tap City:\ntype txtsearch Mec\ntap Mecca\ntoggle sw_calendar\ntap azan3\nslide sld_azan 12");
+                "tap City:\ntype txtsearch Mec\ntap Mecca\ntoggle sw_calendar\ntap azan3");
             Assert.Contains("Mecca, Saudi Arabia (+03:00)", chosen);
             Assert.Contains("PrayerTimings:ContentPage - Prayer times", chosen);
             Assert.Matches(@"bullet_image_on\.png\s+StackLayout -\s+Label - Umm al-Qura, Makkah", chosen);
@@ -48,11 +48,12 @@ namespace NorraTro.Peace.Tests
 
             // "Notification" is left as shown (on) and Azan off: the alarms are set from the boot broadcast
             var phone = Phone.Run(data, "broadcast android.appwidget.action.APPWIDGET_UPDATE\ntap More\ntap Prayer times\n" +
-                "broadcast android.intent.action.BOOT_COMPLETED\nwait 600\ntoggle sw_fajr\nwait 25500", "2026-03-01T05:20");
+                "broadcast android.intent.action.BOOT_COMPLETED\nwait 600\ntoggle sw_fajr\nwait 25500\nslide sld_azan 12\nwait 12000", "2026-03-01T05:20");
             Assert.Contains("lb_dataFajr 05:25 AM", phone);
             Assert.Contains("lb_dataIsha 07:55 PM", phone);
             Assert.Contains("notification: Fajr - 05:25 AM", phone);
-            Assert.Contains("media volume: 0.8 azan3.mp3", phone); // the azan at the slider's level, 12 of 15
+            // the azan at the slider's level: 5 of 15 as the page shows it before it is moved (Dhuhr), then 12 of 15 (Asr)
+            Assert.Matches(@"media volume: 0\.33 azan3\.mp3[\s\S]*media volume: 0\.8 azan3\.mp3", phone);
             Assert.Matches("widget: .*Sunrise in 1 Hour 16 Minutes", phone);
             Assert.Contains("notification: Dhuhr - 12:33 PM", phone);
             Assert.True(File.Exists(Path.Combine(data, "files", "Azan", "azan3.mp3")));

@@ -88,9 +88,12 @@ namespace NorraTro.Peace.Tests
             var screens = Phone.Run(data, "tap Settings\ntap Back up the user data\ntap Reset the settings\nanswer OK\ntap Terms and conditions");
             Assert.Contains("NOTICE toast: Data updated", screens);
             Assert.True(File.Exists(Path.Combine(data, "files", "NorraTro Peace User Bak db")));
-            Assert.Contains("ALERT Reset settings: The settings will be reset to their defaults.", screens);
+            Assert.Contains("ALERT Reset settings: The time of this reset is saved and shown under the button.", screens);
+            var resetShown = "lblResetSettingsLastDate Last reset: " + DateTime.UtcNow.ToString("dd/MM/yyyy");
+            Assert.Contains(resetShown, screens.Split("\n\n")[4]); // after the alert's OK
             Assert.Contains("WebViewBrowser:ContentPage - Terms and conditions", screens);
             Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
+            Assert.Contains(resetShown, Phone.Run(data, "tap Settings")); // after a restart
         }
 
         [Fact]

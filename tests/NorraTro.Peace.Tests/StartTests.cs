@@ -17,6 +17,7 @@ namespace NorraTro.Peace.Tests
             var second = Phone.Run(data, "screen");
             Assert.DoesNotContain("Intro", second);
             Assert.Contains("TabbedPage", second);
+            Assert.Contains("Label - Listen to the Quran", second); // the Surah tab's player header
             Assert.DoesNotContain("binding [ShowTranslation]", first + second); // the Surah tab's sort labels read a bool
             Assert.False(File.Exists(Path.Combine(data, "files", "log.txt"))); // the start logs no fault
         }

@@ -1017,7 +1017,7 @@ namespace Localization
         public static string TimerLogTag() => "Timer";
         public static string TitleColumnSize() => "25";   // the queue row's play column width and its title's font size
         public static string TitleLabelName() => "titleLabel";
-        public static string TitleText() => "AudioListen";
+        public static string TitleText() => "Listen to the Quran";
         public static string to() => "Karachi";
         public static string ToggleFavouriteName() => "ToggleFavourite";
         public static string ToggleHeaderExpansionName() => "ToggleHeaderExpansion";

@@ -564,7 +564,13 @@ namespace NorraTro.Peace.Code
 
         public static string GetResetMessage()
         {
-            return CurrentAppLangPrimary == Languages.Ar ? "سيتم إرجاع الإعدادات إلى القيم الافتراضية." : "The settings will be reset to their defaults.";
+            return CurrentAppLangPrimary == Languages.Ar ? "سيُحفظ وقت إعادة الضبط هذه ويظهر تحت الزر." : "The time of this reset is saved and shown under the button.";
+        }
+
+        // the Settings label under the Reset button: the time it saved (UTC)
+        public static string GetResetDateText(string date)
+        {
+            return string.IsNullOrEmpty(date) ? string.Empty : (CurrentAppLangPrimary == Languages.Ar ? "آخر إعادة ضبط: " : "Last reset: ") + date + " (UTC)";
         }
 
         // Texts of the settings page's save notice.

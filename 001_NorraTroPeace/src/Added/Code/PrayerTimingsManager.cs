@@ -223,7 +223,7 @@ namespace NorraTro.Peace.Code
                 info.ShowCurrentNextPrayerWidget = ReadSwitch(Defaults.PrayerAppNotification, true);
                 info.EnableWidgetClick = ReadSwitch(Defaults.PrayerAppRemindNext, true);
                 info.AzanVoice = VelraVan.Code.Utilities.GetSettings(Defaults.PrayerAzanVoice, Defaults.DefaultAzanVoice);
-                if (double.TryParse(VelraVan.Code.Utilities.GetSettings(Defaults.PrayerAzanVolumeKey, string.Empty), out double volume))
+                if (double.TryParse(VelraVan.Code.Utilities.GetSettings(Defaults.PrayerAzanVolumeKey, Defaults.SettingsVoiceLevel.ToString()), out double volume))
                     info.AzanVolumeLevel = volume;
 
                 // the position of the chosen mode: the device's last position, or the manual city

@@ -43,12 +43,19 @@ namespace NorraTro.Peace.UI
                 base.OnAppearing();
                 UpdateExpandAllLabel();
                 RefreshSettingsView();
+                ShowResetSettingsLastDate();
                 Code.Utilities.LogLevelScreen(Defaults.EnmLevels.AppearingOut, Defaults.Screen.Settings);
             }
             catch (Exception ex)
             {
                 Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
             }
+        }
+
+        // the time the Reset button saved, under the button
+        private void ShowResetSettingsLastDate()
+        {
+            lblResetSettingsLastDate.Text = Defaults.GetResetDateText(VelraVan.Code.Utilities.GetSettings(BaseResourceKeys.ResetSettingsLastDate, string.Empty));
         }
 
         // the user database's file, or its backup's, in the app's files folder (no backup ships among the assets to copy)

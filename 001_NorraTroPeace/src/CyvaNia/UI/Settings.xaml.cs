@@ -133,6 +133,7 @@ namespace NorraTro.Peace.UI
 
                 // & save it
                 VelraVan.Code.Utilities.SetSettings(BaseResourceKeys.ResetSettingsLastDate, DateTime.UtcNow.ToString(BaseResourceKeys.__ddMMyyyyhhmmtt__));
+                ShowResetSettingsLastDate();
 
                 // & animate it
                 Utilities.AnimateViewAsync(lblResetSettingsLastDate, 50, 6);
