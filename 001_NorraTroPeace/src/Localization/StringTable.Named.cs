@@ -661,7 +661,6 @@ namespace Localization
         public static string lblPauseMarkText() => "lblPauseMarkText";
         public static string lblPauseMarkType() => "lblPauseMarkType";
         public static string lblSajdaMarkingType() => "lblSajdaMarkingType";
-        public static string lblTranslation1() => "lblTranslation1";
         public static string lC() => "Share";
         public static string lD() => "Collections";
         public static string LinkTextDecorations() => "Underline";

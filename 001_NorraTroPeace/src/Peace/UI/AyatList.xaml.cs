@@ -615,9 +615,6 @@ namespace NorraTro.Peace.UI
                             }
                         }
 
-                        // the translation row takes the translation font size, as the mark labels do
-                        ApplyLabelDefaults(view.FindByName<Label>(StringTable.lblTranslation1()) as Label);
-
                         bool IsShowPageNos = false;
                         if (PageAyats != null && PageAyatsAll.Count > 2 && objAyat.IsPageEnd == 1 && PageAyats.Count > 0 && objAyat.SurahId != 1 && objAyat.AyatId != 1)
                         {

@@ -137,7 +137,8 @@ namespace NorraTro.Peace.UI
                     var ayatId = cmbYourBookmark.SelectedItem.ToString().Split('-')[0].Trim();
                     if (bookmarkSurahId == -1) { bookmarkSurahId = CurrentAyatIndex; }
                     var bmax = QuranDatabase.GetInstance().GetAyatBySurahAndNumber(bookmarkSurahId, Convert.ToInt32(ayatId));
-                    return bmax;
+                    // the ayat as the page loaded it, with the chosen translators' texts
+                    return PageAyats?.FirstOrDefault(a => a.SurahId == bmax?.SurahId && a.AyatId == bmax.AyatId) ?? bmax;
                 }
 
                 return null;
