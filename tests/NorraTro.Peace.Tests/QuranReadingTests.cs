@@ -8,13 +8,13 @@ namespace NorraTro.Peace.Tests
     [Collection("device")]
     public class QuranReadingTests
     {
-        // A phone past the intro, with Saheeh International chosen as the first translation in Settings, and the given
-        // settings (key, value, ...).
+        // A phone past the intro, with "Show translations" switched on and Saheeh International chosen as the first
+        // translation in Settings, and the given settings (key, value, ...).
         internal static string PhoneWithTranslation(params string[] settings)
         {
             var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
             Phone.Run(data, "screen");
-            Phone.Run(data, "tap Settings\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Saheeh International");
+            Phone.Run(data, "tap Settings\ntoggle tgdOption5\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Saheeh International");
             var prefs = Path.Combine(data, "preferences.json");
             var json = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
             for (int i = 0; i + 1 < settings.Length; i += 2)
@@ -125,6 +125,39 @@ namespace NorraTro.Peace.Tests
             Assert.DoesNotContain("managerFontLabel", screens[2]);
             Assert.Contains("managerBookmarkIcon Surah - 1 - الفاتحة", screens[2]); // the Arabic pair stays
             Assert.Contains("managerAyatIcon 1 - الفاتحة", screens[3]);
+        }
+
+        [Fact]
+        public void TranslationRowsShowTheChosenTranslatorsAndHideByTapShowAllAndTheSetting()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "peace-" + Guid.NewGuid().ToString("N"));
+            Phone.Run(data, "screen");
+            // Saheeh International in the second row only: its row shows, and the Copy of 1:2 holds its text
+            var s = Phone.Run(data, "tap Settings\ntoggle tgdOption5\ntoggle tgdPlayScrollMoving\npick pkrTranslationTrans2LangReciter Saheeh International\n" +
+                "tab Surah\ntap Al-Fatihah\ntap ayatMenuCopy\npick ayatMenuCombo 2 - الحمد لله.").Split("\n\n");
+            Assert.Contains("Label lblAyatHQType [All] praise is [due] to Allah, Lord of the worlds", s[6]);
+            Assert.DoesNotContain("lblPauseMarkType", s[6]);
+            Assert.Contains("[All] praise is [due] to Allah, Lord of the worlds - (Saheeh International)", s[8]);
+            // in the first row too: both rows; a tap on the second hides it; the page's button shows all, hides all, shows all;
+            // then "Show translations" off hides them
+            s = Phone.Run(data, "tap Settings\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Saheeh International\ntab Surah\n" +
+                "tap Al-Fatihah\ntap lblAyatHQType\ntap translationsShowHide\ntap translationsShowHide\ntap translationsShowHide\n" +
+                "back\ntap Settings\ntoggle tgdOption5\ntab Surah\ntap Al-Fatihah").Split("\n\n");
+            const string row1 = "Label lblPauseMarkType Sovereign of the Day of Recompense.", row2 = "Label lblAyatHQType Sovereign of the Day of Recompense.";
+            Assert.Contains(row1, s[5]);
+            Assert.Contains(row2, s[5]);
+            Assert.Contains(row1, s[6]);
+            Assert.DoesNotContain(row2, s[6]);
+            Assert.Contains(row2, s[7]);
+            Assert.DoesNotContain("Sovereign", s[8]);
+            Assert.Contains(row1, s[9]);
+            Assert.DoesNotContain("Sovereign", s[14]);
+            // after a restart still hidden; switched on again, shown
+            s = Phone.Run(data, "tap Al-Fatihah\nback\ntap Settings\ntoggle tgdOption5\ntab Surah\ntap Al-Fatihah").Split("\n\n");
+            Assert.DoesNotContain("Sovereign", s[1]);
+            Assert.Contains(row1, s[6]);
+            Assert.Contains(row2, s[6]);
+            Assert.False(File.Exists(Path.Combine(data, "files", "log.txt")));
         }
     }
 }

@@ -174,12 +174,15 @@ namespace NorraTro.Peace.Tests
                 var data = NewData(port);
                 Phone.Run(data, "screen"); // the intro of the first run
                 // the translators are synced 50 s after the start
-                var output = Phone.Run(data, "wait 55\ntap Settings\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Pickthall\nback\ntab Surah\ntap Al-Fatihah");
+                var output = Phone.Run(data, "wait 55\ntap Settings\ntoggle tgdOption5\ntoggle tgdPlayStartClicked\npick pkrTranslationTrans1LangReciter Pickthall\nback\ntab Surah\ntap Al-Fatihah\n" +
+                    "tap ayatMenuCopy\npick ayatMenuCombo 2 - الحمد لله.");
                 Assert.DoesNotContain("\n! ", output);
                 Assert.Contains("pkrTranslationTrans1LangReciter Pickthall\n", output);
-                // the database holds no text of Pickthall's: the ayat show none, not Saheeh International's
+                // the database holds no text of Pickthall's: the ayat show none, not Saheeh International's, nor does their Copy
                 var ayat = output.Substring(output.LastIndexOf("AyatList:ContentPage", StringComparison.Ordinal));
                 Assert.Contains("الْحَمْدُ لِلَّهِ رَبِّ الْعَالَمِينَ", ayat);
+                Assert.Contains("NOTICE Clipboard: الْحَمْدُ لِلَّهِ رَبِّ الْعَالَمِينَ", ayat);
+                Assert.Contains("(Pickthall)", ayat);
                 Assert.DoesNotContain("Lord of the worlds", ayat);
             }
             finally { Stop(server); }
