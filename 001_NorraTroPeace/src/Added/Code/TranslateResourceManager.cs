@@ -32,7 +32,7 @@ namespace NorraTro.Peace.Code
                 return;
             CurrentCulture = ToCulture(language) ?? CurrentCulture;
             Localization.Resources.AppResources.Culture = CurrentCulture;
-            VelraVan.Code.Utilities.SetSettings(Constants.Setting_Language, CurrentCulture.TwoLetterISOLanguageName);
+            VelraVan.Code.Utilities.SetSettings(Constants.Setting_Language, language == Defaults.Languages.Bd ? language : CurrentCulture.TwoLetterISOLanguageName);
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(null));
         }
@@ -43,7 +43,7 @@ namespace NorraTro.Peace.Code
             if (string.IsNullOrEmpty(key))
                 return defaultOrLanguage ?? string.Empty;
             CultureInfo culture = ToCulture(defaultOrLanguage) ?? CurrentCulture;
-            string language = culture.TwoLetterISOLanguageName;
+            string language = culture.TwoLetterISOLanguageName == "bn" ? Defaults.Languages.Bd : culture.TwoLetterISOLanguageName;
             if (loaded.TryGetValue(language, out var texts) && texts.TryGetValue(key, out string text) && !string.IsNullOrEmpty(text))
                 return text;
             try
