@@ -84,7 +84,7 @@ namespace VelraVan.Code
                         if (!entry.IsFile)
                             continue;
                         string target = Path.GetFullPath(Path.Combine(outputFolder, entry.Name));
-                        if (!target.StartsWith(Path.GetFullPath(outputFolder), StringComparison.Ordinal))
+                        if (!target.StartsWith(Path.GetFullPath(outputFolder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                             continue;
                         Directory.CreateDirectory(Path.GetDirectoryName(target));
                         using (var input = zip.GetInputStream(entry))
