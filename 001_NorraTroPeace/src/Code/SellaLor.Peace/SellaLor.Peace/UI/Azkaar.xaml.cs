@@ -387,6 +387,7 @@ namespace NorraTro.Peace.UI
             HttpWebRequest httpWebRequest = null;
             string errorMesage = StringTable.GetString117();
             string responseHeaders = string.Empty;
+            bool partialFile = false;
             try
             {
                 if (File.Exists(destinationPathLocal) == false)
@@ -423,6 +424,7 @@ namespace NorraTro.Peace.UI
                         {
                             using (Stream input = response.GetResponseStream())
                             {
+                                partialFile = true;
                                 using (Stream output = System.IO.File.OpenWrite(destinationPathLocal))
                                 {
                                     byte[] buffer = new byte[bufferSize];
@@ -434,6 +436,7 @@ namespace NorraTro.Peace.UI
                                         size = input.Read(buffer, 0, bufferSize);
                                     }
                                 }
+                                partialFile = false;
                             }
                             responseHeaders = VelraVan.Code.Utilities.GetResponseHeaders(response);
                         }
@@ -456,6 +459,10 @@ namespace NorraTro.Peace.UI
                 if (!ex.Message.StartsWith(StringTable.NotFoundErrorPrefix()))
                 {
                     Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(StringTable.GetString122()));
+                }
+                if (partialFile)
+                {
+                    try { File.Delete(destinationPathLocal); } catch { }
                 }
                 VelraVan.Code.Utilities.AbortWebRequest(httpWebRequest);
                 return (false, errorMesage + StringTable.GetString110() + VelraVan.Code.Utilities.GetFileNameFromUrl(url) + StringTable.GetString110() + ex.Message + StringTable.GetString110() + url + StringTable.GetString110() + destinationPathLocal + StringTable.GetString110() + responseHeaders);
