@@ -140,7 +140,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
-                bool result = await DisplayAlert(GetResourceLng(Sk.Attention), $"{GetResourceLng(Sk.RestartAppForActiveParam)}", GetResourceLng(Sk.Cancel), GetResourceLng(Sk.YesContinue));
+                bool result = await DisplayAlert(GetResourceLng(Sk.Attention), $"{GetResourceLng(Sk.RestartAppForActiveParam)}", GetResourceLng(Sk.YesContinue), GetResourceLng(Sk.Cancel));
 
                 SAction(Screen.HadithLanguagePopup, ActionType.Alert, result.ToString(), ActionSubType.Restart);
                 if (result)
