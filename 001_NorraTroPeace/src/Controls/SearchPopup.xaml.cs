@@ -585,6 +585,7 @@ namespace NorraTro.Peace.Controls
         {
             try
             {
+                taskCompletionSource?.TrySetResult(new KeyValueDisplay());
                 await PopupNavigation.Instance.RemovePageAsync(this);
             }
             catch (Exception ex)
