@@ -93,7 +93,7 @@ namespace Data
             }
             if (andStr != string.Empty)
             {
-                sqlStr = StringTable.WW() + NorraTro.Peace.Code.Defaults.oA + StringTable.Ww() + NorraTro.Peace.Code.Defaults.oA + StringTable.Wz() + andStr;
+                sqlStr = StringTable.WW() + NorraTro.Peace.Code.Defaults.oA + StringTable.Ww() + NorraTro.Peace.Code.Defaults.oA + StringTable.WX() + Escape(str) + StringTable.Wx() + andStr;
             }
 
             return _sq.Query<NorraTro.Peace.Models.Hadiths>(sqlStr);
