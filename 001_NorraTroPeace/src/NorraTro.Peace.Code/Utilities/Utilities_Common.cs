@@ -1189,7 +1189,7 @@ namespace Data
                 try
                 {
                     _pathDbUser = StringTable.TranslationDbQuery();
-                    QuranDatabase.GetInstance().GetIntsForQuery(_pathDbUser);
+                    TranslationDatabase.GetInstance().GetIdList(_pathDbUser);
                 }
                 catch (Exception ex)
                 {
