@@ -352,6 +352,7 @@ namespace NorraTro.Peace.Code
                             else
                             {
                                 text = text.Substring(0, index) + StringTable.GetHighlightTag() + item + StringTable.GetHighlightTagEnd() + text.Substring(index + item.Length);
+                                thirdIndex = index + item.Length;
                                 update = true;
                             }
                             if (text.Length > thirdIndex + addLength)
