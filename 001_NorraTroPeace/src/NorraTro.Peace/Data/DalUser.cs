@@ -176,7 +176,7 @@ namespace NorraTro.Peace.Data
                 {
                     foreach (var item in data)
                     {
-                        folders.Add(item.FolderName);
+                        folders.Add(getAr ? item.FolderNameAr : item.FolderName);
                     }
                 }
             }
@@ -237,13 +237,13 @@ namespace NorraTro.Peace.Data
         public List<Models.Loog> GetAllLoog(bool notDoneOnly, bool getFull)
         {
             var escQuery = "SELECT * FROM Loog";
-            if (getFull)
-            {
-                escQuery = "SELECT * FROM Loog ORDER BY CreatedDate";
-            }
             if (notDoneOnly)
             {
                 escQuery = escQuery + " WHERE IsDone==0";
+            }
+            if (getFull)
+            {
+                escQuery = escQuery + " ORDER BY CreatedDate";
             }
             return conn.Query<Models.Loog>(escQuery);
         }
@@ -397,7 +397,7 @@ namespace NorraTro.Peace.Data
         }
         internal List<Reciters> GetReciterNames()
         {
-            var escQuery = "SELECT * FROM Reciters WHereETC==1 ORDER BY NameEn";
+            var escQuery = "SELECT * FROM Reciters WHERE IsActive==1 ORDER BY NameEn";
             return conn.Query<Reciters>(escQuery);
         }
         internal AudioQueue GetAudioByReciterAndSurah(string reciterId, int secId)
@@ -474,7 +474,7 @@ namespace NorraTro.Peace.Data
         internal List<int> GetSurahIdsForReciter(string paramV)
         {
             var escQuery = "SELECT Id FROM " + paramV + " WHERE IsQueueNewUtc IS Not NULL ORDER BY IsQueueNewUtc";
-            return conn.Query<int>(escQuery);
+            return conn.QueryScalars<int>(escQuery);
         }
         internal List<Models.Action> GetActions()
         {
