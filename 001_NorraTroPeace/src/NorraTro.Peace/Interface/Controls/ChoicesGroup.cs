@@ -51,6 +51,8 @@ namespace NorraTro.Peace.Controls
 
         private bool padCategoryDescription = true;
 
+        private Dictionary<View, double> heightContributions = new Dictionary<View, double>();
+
         #endregion
 
         public ChoicesGroup()
@@ -263,6 +265,7 @@ namespace NorraTro.Peace.Controls
                 this.theList = new ObservableCollection<Grouping<string, Choices>>(lstGroup);
 
                 this.ListViewHeight = -1;
+                this.heightContributions.Clear();
 
                 this.lvChoice.ItemsSource = this.theList;
             }
@@ -310,27 +313,21 @@ namespace NorraTro.Peace.Controls
                 Grid parent = sender as Grid;
                 if (parent != null)
                 {
-                    this.ListViewHeight = this.ListViewHeight + parent.Height;
-                    this.ListViewHeight = this.ListViewHeight + parent.Margin.Top;
-                    this.ListViewHeight = this.ListViewHeight + parent.Margin.Bottom;
+                    this.AddHeight(parent);
                 }
                 else
                 {
                     StackLayout parent2 = sender as StackLayout;
                     if (parent2 != null)
                     {
-                        this.ListViewHeight = this.ListViewHeight + parent2.Height;
-                        this.ListViewHeight = this.ListViewHeight + parent2.Margin.Top;
-                        this.ListViewHeight = this.ListViewHeight + parent2.Margin.Bottom;
+                        this.AddHeight(parent2);
                     }
                     else
                     {
                         Label parent3 = sender as Label;
                         if (parent3 != null)
                         {
-                            this.ListViewHeight = this.ListViewHeight + parent3.Height;
-                            this.ListViewHeight = this.ListViewHeight + parent3.Margin.Top;
-                            this.ListViewHeight = this.ListViewHeight + parent3.Margin.Bottom;
+                            this.AddHeight(parent3);
                         }
                     }
                 }
@@ -346,6 +343,18 @@ namespace NorraTro.Peace.Controls
                 this.lvChoice.HeightRequest = this.ListViewHeight + 15;
             }
             catch { }
+        }
+
+        private void AddHeight(View view)
+        {
+            double height = view.Height + view.Margin.Top + view.Margin.Bottom;
+            double previous;
+            if (this.heightContributions.TryGetValue(view, out previous))
+            {
+                this.ListViewHeight = this.ListViewHeight - previous;
+            }
+            this.heightContributions[view] = height;
+            this.ListViewHeight = this.ListViewHeight + height;
         }
 
         #endregion
