@@ -281,7 +281,7 @@ namespace NorraTro.Peace.Models
             {
                 return Defaults.HadithLanguageVisibleOt && (
                     (!HadithLanguageVisibleOtAvailableOnly)
-                    || (HadithLanguageVisibleOtAvailableOnly && !string.IsNullOrEmpty(TitleOt))
+                    || (HadithLanguageVisibleOtAvailableOnly && !string.IsNullOrEmpty(titleOt))
                     );
             }
         }
