@@ -29,14 +29,18 @@ namespace NorraTro.Peace.UI
             {
                 if (!Convert.ToBoolean(Utilities.GetSettings(Strings.ShowSajdahKey, Strings.Yes)))
                 {
-                    var index = ayat.IndexOf(Strings.sajdahDivStart) + 13;
-                    var indexEnd = ayat.IndexOf(Strings.CloseBracket, index);
+                    if (ayat.IndexOf(Strings.sajdahDivStart) != -1)
+                    {
+                        var index = ayat.IndexOf(Strings.sajdahDivStart) + 13;
+                        var indexEnd = ayat.IndexOf(Strings.CloseBracket, index);
 
-                    ayat = ayat.Substring(0, index) + ayat.Substring(indexEnd + 1);
+                        ayat = ayat.Substring(0, index) + ayat.Substring(indexEnd + 1);
+                    }
+
                     if (ayat.IndexOf(Strings.sajdahDivStart2) != -1)
                     {
-                        index = ayat.IndexOf(Strings.sajdahDivStart2) + 14;
-                        indexEnd = ayat.IndexOf(Strings.CloseBracket, index);
+                        var index = ayat.IndexOf(Strings.sajdahDivStart2) + 14;
+                        var indexEnd = ayat.IndexOf(Strings.CloseBracket, index);
 
                         ayat = ayat.Substring(0, index) + ayat.Substring(indexEnd + 1);
                     }
