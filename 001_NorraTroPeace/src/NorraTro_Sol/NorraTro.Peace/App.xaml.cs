@@ -239,6 +239,7 @@ namespace NorraTro.Peace
                 ResultInfo = string.Empty
             };
             bool bakStatus = true;
+            bool allOk = true;
             var sb = new System.Text.StringBuilder();
 
 
@@ -277,7 +278,11 @@ namespace NorraTro.Peace
                         }
 
                     }
+
+                    allOk &= _results.Result;
                 }
+
+                _results.Result &= allOk;
             }
             catch (Exception wEx)
             {
