@@ -88,7 +88,17 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                Task _ = Task.Factory.StartNew(async () => await UpdateHighlightPositionAsync());
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    try
+                    {
+                        await UpdateHighlightPositionAsync();
+                    }
+                    catch (Exception innerEx)
+                    {
+                        Code.Utilities.WriteLog(innerEx, VelraVan.Code.Utilities.GetCurrentMethod(Localization.StringTable.aMe()), Localization.StringTable.aBU(), null, null, true, false, null, null);
+                    }
+                });
             }
             catch (Exception ex)
             {
