@@ -61,7 +61,7 @@ namespace NorraTro.Peace.Code
             {
                 if (isVisible)
                 {
-                    double opacity = view.Opacity;
+                    double opacity = view.Opacity > 0 ? view.Opacity : 1;
                     view.Opacity = 0;
                     uint halfDuration = (uint)duration / 2;
                     view.FadeTo(opacity, halfDuration);
