@@ -220,7 +220,7 @@ namespace NorraTro.Peace.UI
                         {
                             iPosition = carouselView.ItemsCount - 1;
                         }
-						else if (iPosition > carouselView.ItemsCount)
+						else if (iPosition >= carouselView.ItemsCount)
 						{
 							iPosition = 0;
 						}
