@@ -257,7 +257,7 @@ namespace NorraTro.Peace.Controls
                         OrderModified = false;
                         string OldValue = NorraTro.Peace.Code.Utilities.GetTabsOrderDescription();
 
-                        var count = ((Layout<View>)SfListViewHelper.GetVisualContainer(lstOrder)).Children.Count;
+                        var count = lstOrder.DataSource.DisplayItems.Count;
                         for (int i = 0; i < count; i++)
                         {
                             TabsOrder obj = (TabsOrder)lstOrder.DataSource.DisplayItems[i];
