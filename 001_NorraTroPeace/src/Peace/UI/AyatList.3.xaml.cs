@@ -91,12 +91,12 @@ namespace NorraTro.Peace.UI
 						}
 						else if (selectedActionType == Defaults.EnmActionType.Copy)
 						{
-							var unused = PrepareAyatAsync(GetSelectedAyat(LanguageKey._has_been_copied)).Result;
+							await PrepareAyatAsync(GetSelectedAyat(LanguageKey._has_been_copied));
 							actionPicker.SelectedIndex = 0;
 						}
 						else if (selectedActionType == Defaults.EnmActionType.Share)
 						{
-							var unused = ProcessAyatAsync(GetSelectedAyat(LanguageKey._has_been_shared)).Result;
+							await ProcessAyatAsync(GetSelectedAyat(LanguageKey._has_been_shared));
 							actionPicker.SelectedIndex = 0;							
 						}
 						
