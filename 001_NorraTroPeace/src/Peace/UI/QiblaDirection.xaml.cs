@@ -118,6 +118,10 @@ namespace NorraTro.Peace.UI
                 base.OnDisappearing();
 
                 ClearRefreshPending();
+
+                Compass.ReadingChanged -= OnCompassChanged;
+                if (Compass.IsMonitoring)
+                    Compass.Stop();
             }
             catch (Exception e) { WriteLog(e, VelraVan.Code.Utilities.GetCurrentMethod(nameof(this.OnDisappearing))); }
         }
@@ -179,6 +183,8 @@ namespace NorraTro.Peace.UI
                 {
                     if (positionMode.requestingPermissionRefresh)
                         positionMode.requestingPermissionRefresh = false;
+
+                    StartCompass();
                 }
 
                 debugPanel.IsVisible = VelraVan.Code.Utilities.isDebug;
