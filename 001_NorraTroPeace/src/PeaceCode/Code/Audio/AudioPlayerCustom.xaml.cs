@@ -330,8 +330,9 @@ namespace NorraTro.Peace.Controls
                         {
                             SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath, ActionSubType.Pause, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), totalAyatCode, BuildStateSnapshot(), isAyatMode.ToString(), null);
                             PauseAudio(true);
+                            isAyatLoading = false;
                         }
-                        else if (isAyatLoading && ibActionTaken == false)
+                        if (isAyatLoading && ibActionTaken == false)
                         {
                             SendAction(CurrentScreen, Defaults.ActionType.AudioAyat, ayatFilePath, ActionSubType.Resume, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), totalAyatCode, BuildStateSnapshot(), isAyatMode.ToString(), null);
                             ResumeAudio(true, false);
