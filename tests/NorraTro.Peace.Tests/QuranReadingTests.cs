@@ -62,6 +62,13 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void CopyInAJuzOfSeveralSurahsCopiesTheAyahOfItsOwnSurah()
+        {
+            var screens = Phone.Run(PhoneWithTranslation(), "tap Juz\ntap Amma\ntap ayatMenuCopy\npick ayatMenuCombo 2 - الله الصمد.");
+            Assert.Contains("NOTICE Clipboard: اللَّهُ الصَّمَدُ", screens); // Al-Ikhlas 2, not An-Nas 2
+        }
+
+        [Fact]
         public void HizbQuarterPickerOpensTheQuarterOfItsJuz()
         {
             var screens = Phone.Run(PhoneWithTranslation(), "tap Juz\ntap Hizb\ntoggle tglHizb\ntype txtsearch قل هو\ntap lblDisplay").Split("\n\n");

@@ -17,11 +17,15 @@ namespace NorraTro.Peace.UI
     {
         #region Ayat List
 
+        private readonly List<int> bookmarkSurahIds = new List<int>();
+
         private void LoadAyats(string args)
         {
             try
             {
                 cmbYourBookmark.Items.Clear();
+                bookmarkSurahIds.Clear();
+                bookmarkSurahIds.Add(-1);
                 cmbYourBookmark.Items.Add(Utilities.GetResourceLng(StringTable.StringAt2018(), StringTable.GetString18()));
                 Surah mySurah = null; int mySurahId = -1;
 
@@ -40,6 +44,7 @@ namespace NorraTro.Peace.UI
                         {
                             cmbYourBookmark.Items.Add(bmax.AyatId + StringTable.GetString28() + bmax.AyatStart + StringTable.GetString3058());
                             bookmarkSurahId = mySurah.SurahId;
+                            bookmarkSurahIds.Add(mySurah.SurahId);
                         }
                     }
                     isAyatList = false;
@@ -65,12 +70,14 @@ namespace NorraTro.Peace.UI
                             {
                                 cmbYourBookmark.Items.Add(ayat.AyatId + StringTable.GetString28() + ayat.AyatStart + StringTable.GetString3058());
                                 bookmarkSurahId = mySurah.SurahId;
+                                bookmarkSurahIds.Add(mySurah.SurahId);
                             }
                             else
                             {
                                 cmbYourBookmark.Items.Add(mySurah.SurahName + StringTable.StringAt1113() + mySurah.SurahId + StringTable.StringAt4154() + Convert.ToInt32(bk2[1]));
 
                                 bookmarkSurahId = mySurah.SurahId;
+                                bookmarkSurahIds.Add(mySurah.SurahId);
                             }
                         }
                     }
@@ -136,7 +143,7 @@ namespace NorraTro.Peace.UI
                 {
                     var ayatId = cmbYourBookmark.SelectedItem.ToString().Split('-')[0].Trim();
                     if (bookmarkSurahId == -1) { bookmarkSurahId = CurrentAyatIndex; }
-                    var bmax = QuranDatabase.GetInstance().GetAyatBySurahAndNumber(bookmarkSurahId, Convert.ToInt32(ayatId));
+                    var bmax = QuranDatabase.GetInstance().GetAyatBySurahAndNumber(bookmarkSurahIds[cmbYourBookmark.SelectedIndex], Convert.ToInt32(ayatId));
                     // the ayat as the page loaded it, with the chosen translators' texts
                     return PageAyats?.FirstOrDefault(a => a.SurahId == bmax?.SurahId && a.AyatId == bmax.AyatId) ?? bmax;
                 }
