@@ -107,6 +107,7 @@ namespace NorraTro.Peace.Controls
             {
                 Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod());
             }
+            poptaskCompletionSource?.TrySetResult(new KeyValueDisplay());
         }
 
         private void Editor_TextChanged(object sender, TextChangedEventArgs e)
