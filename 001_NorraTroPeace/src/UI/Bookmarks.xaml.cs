@@ -786,6 +786,10 @@ namespace NorraTro.Peace.UI
                     else
                     {
                         Surah ThisSurah = SurahList.FindSurah(item.SurahId);
+                        if (ThisSurah == null)
+                        {
+                            continue;
+                        }
 
                         string SurahWhere = Utilities.GetResourceLng("SurahWhereMadani");
                         if (ThisSurah.IsMadani == 0)
