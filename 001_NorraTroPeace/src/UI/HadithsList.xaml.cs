@@ -169,7 +169,10 @@ namespace NorraTro.Peace.UI
                     {
                         lvCollections.BindingContext = this;
                         lvCollections.ItemsSource = CollectionCache;
-                        lvCollections.ScrollTo(CollectionCache.First(), ScrollToPosition.Start, true);
+                        if (CollectionCache != null && CollectionCache.Count > 0)
+                        {
+                            lvCollections.ScrollTo(CollectionCache.First(), ScrollToPosition.Start, true);
+                        }
                     });
                 }
             }
