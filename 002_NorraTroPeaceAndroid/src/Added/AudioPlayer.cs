@@ -42,6 +42,7 @@ namespace NorraTro.Peace.Droid.Code
                 player.Completion += (s, e) => PlaybackEnded?.Invoke(this, EventArgs.Empty);
                 player.SetDataSource(fileName);
                 player.Looping = loop;
+                ApplyVolume();
                 player.PrepareAsync();
                 return true;
             }
