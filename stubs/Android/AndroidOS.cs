@@ -1,5 +1,5 @@
 // Stand-in for Android.OS of Mono.Android: bundles, the build version this device reports, the clock since boot
-// (the device's clock), binders and a main-thread handler.
+// (the device's clock), binders, a main-thread handler and the file system's space (StatFs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,6 +45,16 @@ namespace Android.OS
     public interface IBinder { }
 
     public class Binder : Java.Lang.Object, IBinder { }
+
+    // The space of the file system that holds a path, as this machine's statvfs reports it.
+    public class StatFs : Java.Lang.Object
+    {
+        readonly System.IO.DriveInfo drive;
+        public StatFs(string path) => drive = new System.IO.DriveInfo(path);
+        public long AvailableBytes => drive.AvailableFreeSpace;
+        public long FreeBytes => drive.TotalFreeSpace;
+        public long TotalBytes => drive.TotalSize;
+    }
 
     public class Looper : Java.Lang.Object
     {

@@ -171,8 +171,8 @@ namespace VelraVan.Droid.Code
 
         static (double, double, long, long) SpaceOf(string path)
         {
-            var drive = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(path)));
-            long free = drive.AvailableFreeSpace, used = drive.TotalSize - drive.TotalFreeSpace;
+            var stat = new StatFs(Path.GetFullPath(path));
+            long free = stat.AvailableBytes, used = stat.TotalBytes - stat.FreeBytes;
             return (used / 1073741824.0, free / 1073741824.0, used, free);
         }
 

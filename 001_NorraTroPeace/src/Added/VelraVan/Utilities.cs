@@ -146,7 +146,7 @@ namespace VelraVan.Code
                     var info = faces.GetInternalStorageSpaceInfo();
                     return "used " + info.usedInGigaBytes.ToString("0.00", CultureInfo.InvariantCulture) + "GB free " + info.freeInGigaBytes.ToString("0.00", CultureInfo.InvariantCulture) + "GB";
                 }
-                var drive = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(Xamarin.Essentials.FileSystem.AppDataDirectory)));
+                var drive = new DriveInfo(Path.GetFullPath(Xamarin.Essentials.FileSystem.AppDataDirectory));
                 return "free " + (drive.AvailableFreeSpace / 1073741824.0).ToString("0.00", CultureInfo.InvariantCulture) + "GB";
             }
             catch (Exception ex)
