@@ -198,8 +198,10 @@ namespace PrayerAlarms
             {
                 var alarmManager = (AlarmManager)Platform.AppContext.GetSystemService(StringResources.GetString280());
                 var alarmIntent = new Intent(Platform.AppContext, typeof(NotificationReceiver));
-                alarmIntent.SetAction(Defaults.IntentActions.Notification.ToString());
-                CancelPendingAlarmManagerIntent(alarmManager, alarmIntent, 11);
+                alarmIntent.SetAction(Defaults.IntentActions.AlarmPrayers.ToString());
+                var messageIntent = new Intent(Platform.AppContext, typeof(NotificationReceiver));
+                messageIntent.SetAction(Defaults.IntentActions.AppWidgetMessage.ToString());
+                CancelPendingAlarmManagerIntent(alarmManager, messageIntent, 11);
 
                 CancelAlarmRange(alarmManager, alarmIntent, 0);
                 CancelAlarmRange(alarmManager, alarmIntent, 10000);
