@@ -26,10 +26,7 @@ namespace PrayerAlarms
         {
             try
             {
-                if (widgetViews == null)
-                {
-                    widgetViews = new RemoteViews(Xamarin.Essentials.Platform.AppContext.PackageName, 2131427483);
-                }
+                widgetViews = new RemoteViews(Xamarin.Essentials.Platform.AppContext.PackageName, 2131427483);
 
                 CurrentPrayerInfo = LoadPrayerTimings();
 
