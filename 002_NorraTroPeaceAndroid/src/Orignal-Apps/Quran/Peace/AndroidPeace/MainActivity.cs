@@ -127,6 +127,8 @@ namespace NorraTro.Peace.Droid
 
             LoadApplication(new App());
 
+            NavigateDeepLink(Intent);
+
             MessageSubscription();
         }
          
