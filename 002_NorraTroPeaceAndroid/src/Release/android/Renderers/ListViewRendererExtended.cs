@@ -28,7 +28,7 @@ namespace NorraTro.Peace.Droid.Renderer
             {
                 base.OnElementChanged(e);
 
-                if (Control == null || Element == null)
+                if (Control == null)
                 {
                     return;
                 }
@@ -37,15 +37,16 @@ namespace NorraTro.Peace.Droid.Renderer
 
                 if (e.OldElement != null && e.OldElement is ListViewCustom)
                 {
+                    var oldLvc = (ListViewCustom)e.OldElement;
                     Control.Scroll -= Control_Scroll;
 
-                    lvc.OnScrollToLvc -= ScrollToPosition;
-                    lvc.OnScrollToTopLvc -= ScrollToTop;
-                    lvc.OnScrollToTopDirectLvc -= Lvc_OnScrollToTopDirectLvc;
-                    lvc.OnScrollToPositionLvc -= Lvc_OnScrollToPositionLvc;
-                    lvc.OnEnableNestedListViewScrollLvc -= EnableNestedListViewScroll;
-                    lvc.OnCanScrollLvc -= Lvc_OnCanScrollLvc;
-                    lvc.OnScrollToPositionExactLvc -= Lvc_OnScrollToPositionExactLvc;
+                    oldLvc.OnScrollToLvc -= ScrollToPosition;
+                    oldLvc.OnScrollToTopLvc -= ScrollToTop;
+                    oldLvc.OnScrollToTopDirectLvc -= Lvc_OnScrollToTopDirectLvc;
+                    oldLvc.OnScrollToPositionLvc -= Lvc_OnScrollToPositionLvc;
+                    oldLvc.OnEnableNestedListViewScrollLvc -= EnableNestedListViewScroll;
+                    oldLvc.OnCanScrollLvc -= Lvc_OnCanScrollLvc;
+                    oldLvc.OnScrollToPositionExactLvc -= Lvc_OnScrollToPositionExactLvc;
 
                     Control.ItemLongClick -= Control_ItemLongClick;
                 }
