@@ -118,6 +118,7 @@ namespace NorraTro.Peace.Controls
 		{
 			try
 			{
+				popupResultSource?.TrySetResult(new NorraTro.Peace.Models.KeyValueDisplay());
 				await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
 			}
 			catch (Exception ex)
