@@ -67,7 +67,7 @@ namespace Data
 		internal List<int> QueryIds(string tbl)
 		{
 			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
-			return _sq.Query<int>(sqlStr);
+			return _sq.QueryScalars<int>(sqlStr);
 		}
 
 		public List<NorraTro.Peace.Models.Collections> GetActiveCollections()
@@ -279,7 +279,7 @@ namespace Data
 		internal List<int> QueryIds(string tbl)
 		{
 			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
-			return _sq.Query<int>(sqlStr);
+			return _sq.QueryScalars<int>(sqlStr);
 		}
 
 		internal List<NorraTro.Peace.Models.HadithsLang> GetAllHadithsLang()
@@ -372,7 +372,7 @@ namespace Data
 		internal List<int> QueryIds(string tbl)
 		{
 			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
-			return _sq.Query<int>(sqlStr);
+			return _sq.QueryScalars<int>(sqlStr);
 		}
 
 		internal List<NorraTro.Peace.Models.HadithsLang> GetAllHadithsLang()
@@ -465,7 +465,7 @@ namespace Data
 		internal List<int> QueryIds(string tbl)
 		{
 			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
-			return _sq.Query<int>(sqlStr);
+			return _sq.QueryScalars<int>(sqlStr);
 		}
 
 		internal List<NorraTro.Peace.Models.HadithsLang> GetAllHadithsLang()
@@ -563,7 +563,7 @@ namespace Data
 		internal List<int> QueryIds(string tbl)
 		{
 			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
-			return _sq.Query<int>(sqlStr);
+			return _sq.QueryScalars<int>(sqlStr);
 		}
 
 		internal void SavePersist(NorraTro.Peace.Models.Persist userPersist)
@@ -779,7 +779,7 @@ namespace Data
 		internal List<int> QueryIds(string tbl)
 		{
 			string sqlStr = "Select * from \"" + tbl?.Replace("\"", "\"\"") + "\";";
-			return _sq.Query<int>(sqlStr);
+			return _sq.QueryScalars<int>(sqlStr);
 		}
 
 		internal List<NorraTro.Peace.Models.HadithsLang> GetAllHadithsLang()

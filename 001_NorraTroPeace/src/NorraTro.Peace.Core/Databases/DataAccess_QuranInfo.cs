@@ -43,7 +43,7 @@ namespace Data
         {
             var sql = StringTable.WQ() + _UniversalType + StringTable.Wq();
 
-            return connection.Query<int>(sql);
+            return connection.QueryScalars<int>(sql);
         }
         #endregion QuranInfo QList
     }

@@ -160,7 +160,7 @@ namespace Data
         {
             var sql = StringTable.WQ() + _UniversalType + StringTable.Wq();
 
-            return connection.Query<int>(sql);
+            return connection.QueryScalars<int>(sql);
         }
 
         internal int InsertTranslator(Translators _translator)

@@ -100,7 +100,7 @@ namespace Data
         {
             string query = Localization.StringTable.WQ() + filter + Localization.StringTable.Wq();
 
-            return connection.Query<int>(query);
+            return connection.QueryScalars<int>(query);
 
         }
         internal List<HadithsLang> GetLanguages()

@@ -463,7 +463,7 @@ namespace Data
             string query = sqlGetAyatIdsDeletedFromRevision + safeIds + sqlGetAyatIdsDeletedFromRevision_INClose;
 
             return
-                connection.Query<int>(query);
+                connection.QueryScalars<int>(query);
         }
 
         private string GetSearchFilterJoin()
