@@ -1133,7 +1133,6 @@ namespace Localization
         public static string wX() => "' AS [M])) AS [Q] WHERE instr(substr([Q].[M], 1, instr([Q].[M], '{')), ',' || [Books].[Collection] || ',') > 0 AND (instr(lower([Books].[TitleEn]), [Q].[S]) > 0 OR instr([Books].[TitleAr], [Q].[S]) > 0) ORDER BY [BookId]";
         public static string wY() => "SELECT * FROM [Hadiths] ORDER BY [HadithId] DESC";
         public static string wy() => "SELECT * FROM [Hadiths]";
-        public static string Wz() => "] AS [ChapterTitleOt] FROM [Hadiths] WHERE 1 = 1";
         public static string wZ() => "SELECT * FROM [Hadiths]";
         public static string wz() => "SELECT * FROM [Hadiths]";
         public static string XA() => "SELECT * FROM [Hadiths]";
