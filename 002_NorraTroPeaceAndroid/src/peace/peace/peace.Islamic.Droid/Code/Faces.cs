@@ -1048,7 +1048,7 @@ namespace NorraTro.Peace.Droid.Code
         {
             try
             {
-                Utilities.SetKeepScreenOn(onOffByDef);
+                Utilities.SetFullScreen(onOffByDef);
             }
             catch (Exception ex)
             {

@@ -486,14 +486,14 @@ namespace NorraTro.Peace.Droid.Code
             catch (System.Exception ex) { NorraTro.Peace.Code.Utilities.WriteLog(ex, VelraVan.Code.Utilities.GetCurrentMethod(StringResources.GetString4())); }
         }
 
-        internal static void SetKeepScreenOn(bool isLocked)
+        internal static void SetFullScreen(bool isFullScreen)
         {
             try
             {
                 var activity = Xamarin.Essentials.Platform.CurrentActivity;
                 if (activity != null)
                 {
-                    if (isLocked)
+                    if (isFullScreen)
                     {
                         activity.Window.AddFlags(WindowManagerFlags.Fullscreen);
                     }
