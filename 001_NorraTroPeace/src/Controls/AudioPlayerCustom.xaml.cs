@@ -471,7 +471,7 @@ namespace NorraTro.Peace.Controls
         private sealed class AyahPlaybackContext
         {
             public AudioPlayerCustom Owner;
-            public string AyahNumber;
+            public string SurahNumber;
 
             internal void RestartPlayer()
             {
@@ -492,7 +492,7 @@ namespace NorraTro.Peace.Controls
 
             internal void PlayDelayed()
             {
-                AudioProcessor.A(Owner.CurrentScreen, Convert.ToInt32(AyahNumber), 5000);
+                AudioProcessor.A(Owner.CurrentScreen, Convert.ToInt32(SurahNumber), 5000);
             }
         }
     }

@@ -261,7 +261,7 @@ namespace NorraTro.Peace.Controls
         {
             var context = new AyahPlaybackContext();
             context.Owner = this;
-            context.AyahNumber = SurahNo;
+            context.SurahNumber = SurahNo;
             try
             {
                 var result = Xamarin.Forms.DependencyService.Get<IStateListener>().RequestAudioGain();
