@@ -42,8 +42,8 @@ namespace NorraTro.Peace.Code
         public const string sqlGetJuzsEn = "SELECT Id, JuzId, JuzName, JuzNameEn, Ayats, Rukus, SurahIdStart, AyatIdStart, IFNULL(Remarks, '') AS Remarks, IFNULL(AlternateAr, '') AS AlternateAr, IFNULL(AlternateEn, '') AS AlternateEn, IFNULL(MeaningEn, '') AS MeaningEn, IFNULL(MeaningEnEx, '') AS MeaningEnEx, IFNULL(Info, '') AS Info, Hizb1, Hizb2, HizbQuarterNo, HizbQuarterNoPart, SurahId, Hizb, AyatTextClean, IsJuzStart, AyatId, IsParaStart FROM Juz ORDER BY JuzId";
 
         // ayahs (the parameters are what the callers of QuranDatabase pass)
-        // the sajda ayahs (QuranDatabase.GetAyatsAll: the Search page's sajda list)
-        public const string sqlGetSurahLastSeenEn = "SELECT * FROM Ayat WHERE SajdaNo > 0 ORDER BY SajdaNo";
+        // the sajda ayahs (QuranDatabase.GetSajdaAyats: the Search page's sajda list)
+        public const string sqlGetSajdaAyats = "SELECT * FROM Ayat WHERE SajdaNo > 0 ORDER BY SajdaNo";
         public const string sqlGetSurahLastSeenAr = "SELECT * FROM Ayat ORDER BY Id";
         public const string sqlGetAyatEn = "SELECT * FROM Ayat WHERE SurahId = ? ORDER BY AyatId";
         public const string sqlGetAyatByQuranTypeAr = "SELECT * FROM Ayat WHERE SurahId = ? ORDER BY AyatId";
@@ -52,11 +52,11 @@ namespace NorraTro.Peace.Code
         public const string sqlGetAyatChunkAr = "SELECT * FROM Ayat WHERE SurahId = ? AND RukuNoSurah = ? ORDER BY AyatId";
         public const string sqlGetAyatChunkEn = "SELECT * FROM Ayat WHERE JuzId = ? AND RukuNoJuz = ? ORDER BY Id";
         public const string sqlGetAyatChunkArEn = "SELECT * FROM Ayat WHERE JuzId = ? AND SurahId = ? ORDER BY AyatId";
-        public const string sqlGetAyatByQuranTypeEn = "SELECT * FROM Ayat WHERE JuzId = ? AND IsRuku = 1 ORDER BY Id";
+        public const string sqlGetRukuAyatsByJuz = "SELECT * FROM Ayat WHERE JuzId = ? AND IsRuku = 1 ORDER BY Id";
         public const string sqlGetAyatArFaQt = "SELECT * FROM Ayat WHERE SurahId = ? AND IsRuku = 1 ORDER BY AyatId";
 
-        // the first ayah of each page (QuranDatabase.GetAyatsWithNotes: the page lists of the Search and reading pages)
-        public const string sqlGetMySavedAyats = "SELECT * FROM Ayat WHERE Id IN (SELECT MIN(Id) FROM Ayat WHERE AyatId > 0 GROUP BY PageNo) ORDER BY PageNo";
+        // the first ayah of each page (QuranDatabase.GetPageFirstAyats: the page lists of the Search and reading pages)
+        public const string sqlGetPageFirstAyats = "SELECT * FROM Ayat WHERE Id IN (SELECT MIN(Id) FROM Ayat WHERE AyatId > 0 GROUP BY PageNo) ORDER BY PageNo";
         // saved ayahs, and the first ayah of a ruku of a surah (ruku, surah)
         public const string sqlGetMySavedAyats_ByGroupId = SavedAyats + " WHERE m.GroupId = ? ORDER BY m.Id";
         public const string sqlGetMySavedAyats_ByAyatId = SavedAyats + " WHERE a.Id = ?";

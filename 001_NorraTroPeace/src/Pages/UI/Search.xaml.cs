@@ -82,7 +82,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                ayatResults = QuranDatabase.GetInstance().GetAyatsWithNotes();
+                ayatResults = QuranDatabase.GetInstance().GetPageFirstAyats();
                 if (ayatResults != null && ayatResults.Count > 0)
                 {
                     foreach (var item in ayatResults)
@@ -124,7 +124,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                ayatResults = QuranDatabase.GetInstance().GetAyatsAll();
+                ayatResults = QuranDatabase.GetInstance().GetSajdaAyats();
                 if (ayatResults != null && ayatResults.Count > 0)
                 {
                     foreach (var item in ayatResults)

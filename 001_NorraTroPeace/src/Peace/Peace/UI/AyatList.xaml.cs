@@ -53,7 +53,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                List<Ayat> ayats = QuranDatabase.GetInstance().GetAyatsByRukuh(CurrentJuzId);
+                List<Ayat> ayats = QuranDatabase.GetInstance().GetRukuAyatsByJuz(CurrentJuzId);
 
                 if (ayats != null && ayats.Count > 0)
                 {
@@ -181,7 +181,7 @@ namespace NorraTro.Peace.UI
         {
             try
             {
-                List<Ayat> ayats = QuranDatabase.GetInstance().GetAyatsWithNotes();
+                List<Ayat> ayats = QuranDatabase.GetInstance().GetPageFirstAyats();
 
                 if (ayats != null && ayats.Count > 0)
                 {

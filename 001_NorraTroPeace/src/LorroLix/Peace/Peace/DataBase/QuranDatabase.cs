@@ -104,11 +104,11 @@ namespace Data
         {
             return connection.Query<Surah>(sqlGetSurahAr, SurahId);
         }
-        internal List<Ayat> GetAyatsAll()
+        internal List<Ayat> GetSajdaAyats()
         {
             return
                 connection.
-                Query<Ayat>(sqlGetSurahLastSeenEn);
+                Query<Ayat>(sqlGetSajdaAyats);
         }
         internal List<Ayat> GetAyatsOrdered()
         {
@@ -157,11 +157,11 @@ namespace Data
                 connection.
                 Query<Ayat>(sqlGetAyatByQuranTypeAr, SurahId);
         }
-        internal List<Ayat> GetAyatsByRukuh(int SurahId)
+        internal List<Ayat> GetRukuAyatsByJuz(int JuzId)
         {
             return
                 connection.
-                Query<Ayat>(sqlGetAyatByQuranTypeEn, SurahId);
+                Query<Ayat>(sqlGetRukuAyatsByJuz, JuzId);
         }
         internal List<Ayat> GetAyatsInSpan(int SurahId, int AyatIdStart)
         {
@@ -355,9 +355,9 @@ namespace Data
                 Query<Ayat>(query, currentAyatId);
         }
 
-        internal List<Ayat> GetAyatsWithNotes()
+        internal List<Ayat> GetPageFirstAyats()
         {
-            string query = sqlGetMySavedAyats;
+            string query = sqlGetPageFirstAyats;
 
             return
                 connection.
