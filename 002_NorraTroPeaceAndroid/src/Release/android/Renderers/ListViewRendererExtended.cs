@@ -85,7 +85,7 @@ namespace NorraTro.Peace.Droid.Renderer
 
                     if (!lvc.EnableRippleOnTap)
                     {
-                        Control.SetSelector(2131427428);
+                        Control.SetSelector(Resource.Layout.list_selector);
                     }
 
                     if (lvc.EnableScrollFocusEntryCheck && (int)global::Android.OS.Build.VERSION.SdkInt <= Defaults.SdkEnableScrollFocusEntryCheck)

@@ -8,6 +8,7 @@ using Android.Widget;
 using Data;
 using System;
 using NorraTro.Peace.Code;
+using NorraTro.Peace.Droid;
 using NorraTro.Peace.Droid.Code;
 using NorraTro.Peace.Models;
 
@@ -26,7 +27,7 @@ namespace PrayerAlarms
         {
             try
             {
-                widgetViews = new RemoteViews(Xamarin.Essentials.Platform.AppContext.PackageName, 2131427483);
+                widgetViews = new RemoteViews(Xamarin.Essentials.Platform.AppContext.PackageName, Resource.Layout.Widget_Layout);
 
                 CurrentPrayerInfo = LoadPrayerTimings();
 
@@ -46,12 +47,12 @@ namespace PrayerAlarms
 
                 _ = CurrentPrayerInfo.IsAr;
 
-                int fajrViewId = CurrentPrayerInfo.IsAr ? 2131231117 : 2131231115;
-                int sunriseViewId = 2131231116;
-                int duharViewId = CurrentPrayerInfo.IsAr ? 2131231115 : 2131231117;
-                int asarViewId = CurrentPrayerInfo.IsAr ? 2131231120 : 2131231118;
-                int maghribViewId = 2131231119;
-                int ishaViewId = CurrentPrayerInfo.IsAr ? 2131231118 : 2131231120;
+                int fajrViewId = CurrentPrayerInfo.IsAr ? Resource.Id.widgetPrayer3 : Resource.Id.widgetPrayer1;
+                int sunriseViewId = Resource.Id.widgetPrayer2;
+                int duharViewId = CurrentPrayerInfo.IsAr ? Resource.Id.widgetPrayer1 : Resource.Id.widgetPrayer3;
+                int asarViewId = CurrentPrayerInfo.IsAr ? Resource.Id.widgetPrayer6 : Resource.Id.widgetPrayer4;
+                int maghribViewId = Resource.Id.widgetPrayer5;
+                int ishaViewId = CurrentPrayerInfo.IsAr ? Resource.Id.widgetPrayer4 : Resource.Id.widgetPrayer6;
 
                 double Seconds = 0.00;
 
@@ -59,20 +60,20 @@ namespace PrayerAlarms
 
                 if (widgetViews != null)
                 {
-                    widgetViews.SetTextViewText(2131231114, now.ToString(StringResources.GetString294()));
+                    widgetViews.SetTextViewText(Resource.Id.widgetTime, now.ToString(StringResources.GetString294()));
 
-                    widgetViews.SetInt(2131231106, StringResources.GetString295(), GetBackgroundColor());
-                    widgetViews.SetInt(2131231107, StringResources.GetString295(), GetBorderColor());
+                    widgetViews.SetInt(Resource.Id.widgetBackground, StringResources.GetString295(), GetBackgroundColor());
+                    widgetViews.SetInt(Resource.Id.widgetBorder, StringResources.GetString295(), GetBorderColor());
 
-                    widgetViews.SetTextColor(2131231112, GetTextColor());
+                    widgetViews.SetTextColor(Resource.Id.widgetMessage, GetTextColor());
                 }
 
                 if (CurrentPrayerInfo.Lon != -1 && CurrentPrayerInfo.Lat != -1)
                 {
                     if (widgetViews != null)
                     {
-                        widgetViews.SetViewVisibility(2131231113, ViewStates.Invisible);
-                        widgetViews.SetViewVisibility(2131231121, ViewStates.Visible);
+                        widgetViews.SetViewVisibility(Resource.Id.widgetMessagePanel, ViewStates.Invisible);
+                        widgetViews.SetViewVisibility(Resource.Id.widgetPrayers, ViewStates.Visible);
 
                         widgetViews.SetInt(fajrViewId, StringResources.GetString295(), 0);
                         widgetViews.SetInt(sunriseViewId, StringResources.GetString295(), 0);
@@ -241,10 +242,10 @@ namespace PrayerAlarms
                 {
                     if (widgetViews != null)
                     {
-                        widgetViews.SetTextViewText(2131231112, CurrentPrayerInfo.ResourceMsgSettings + System.Environment.NewLine + CurrentPrayerInfo.ResourceMorePrayerTimings);
+                        widgetViews.SetTextViewText(Resource.Id.widgetMessage, CurrentPrayerInfo.ResourceMsgSettings + System.Environment.NewLine + CurrentPrayerInfo.ResourceMorePrayerTimings);
 
-                        widgetViews.SetViewVisibility(2131231121, ViewStates.Invisible);
-                        widgetViews.SetViewVisibility(2131231113, ViewStates.Visible);
+                        widgetViews.SetViewVisibility(Resource.Id.widgetPrayers, ViewStates.Invisible);
+                        widgetViews.SetViewVisibility(Resource.Id.widgetMessagePanel, ViewStates.Visible);
                     }
                 }
 
@@ -280,7 +281,7 @@ namespace PrayerAlarms
 
                 if (widgetViews != null)
                 {
-                    widgetViews.SetTextViewText(2131231108, text.ToString());
+                    widgetViews.SetTextViewText(Resource.Id.widgetDates, text.ToString());
 
                     var manager = AppWidgetManager.GetInstance(Xamarin.Essentials.Platform.AppContext);
                     var appWidget = new ComponentName(Xamarin.Essentials.Platform.AppContext, Java.Lang.Class.FromType(typeof(NorraTro.Peace.Droid.Code.Receivers.AppWidget)).Name);
@@ -396,30 +397,30 @@ namespace PrayerAlarms
         {
             if (!CurrentPrayerInfo.ThemeIsLight)
             {
-                return 2131034170;
+                return Resource.Color.widget_highlight_dark;
             }
 
-            return 2131034174;
+            return Resource.Color.widget_highlight_light;
         }
 
         private static int GetBorderColor()
         {
             if (!CurrentPrayerInfo.ThemeIsLight)
             {
-                return 2131034169;
+                return Resource.Color.widget_border_dark;
             }
 
-            return 2131034173;
+            return Resource.Color.widget_border_light;
         }
 
         private static int GetBackgroundColor()
         {
             if (!CurrentPrayerInfo.ThemeIsLight)
             {
-                return 2131034172;
+                return Resource.Color.widget_background_dark;
             }
 
-            return 2131034176;
+            return Resource.Color.widget_background_light;
         }
 
         private static Android.Graphics.Color GetTextColor()
