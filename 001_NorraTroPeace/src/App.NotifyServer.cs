@@ -12,7 +12,7 @@ namespace NorraTro.Peace
 {
     public partial class App : Application
     {
-        // the second copy of OnStart (it tells the server this install started): OnStart (src/Code/App.xaml.cs) calls it
+        // the second copy of OnStart (it tells the server this install started): OnStart (src/App.xaml.cs) calls it
         private async void OnStartNotifyServer()
         {
             try

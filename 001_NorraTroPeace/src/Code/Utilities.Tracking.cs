@@ -302,7 +302,7 @@ namespace NorraTro.Peace.Code
 	}
 
 	// The copy of ToggleViewAsync that fades the view out over d, sets its visibility, shows it again, toasts ti and shakes h
-	// (the five-argument calls of AyatList); ToggleViewAsync (src/Peace/Code/Utilities.cs) fades the view and a target together.
+	// (the five-argument calls of AyatList); ToggleViewAsync (src/Code/Utilities.Theme.cs) fades the view and a target together.
 	internal async static Task<bool> FadeToggleViewAsync(View v, bool isVisible, string ti, uint d, View h)
 	{
 		try

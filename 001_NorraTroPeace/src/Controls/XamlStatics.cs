@@ -1,4 +1,4 @@
-// Values the reading page's .xaml (Peace/Peace/UI/AyatList.xaml) reads through x:Static.
+// Values the reading page's .xaml (UI/AyatList.xaml) reads through x:Static.
 
 namespace Assets
 {

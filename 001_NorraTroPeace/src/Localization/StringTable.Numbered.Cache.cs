@@ -2,7 +2,7 @@ namespace Localization
 {
     internal partial class StringTable
     {
-        // Values of GetString375..GetString748 (Peace/Bri.cs), one after another: each call reads its own slice.
+        // Values of GetString375..GetString748 (StringTable.Numbered.Decoded.cs), one after another: each call reads its own slice.
         private static readonly string[] StringCache = new string[749];
 
         private static string DecodeString(int id, int offset, int length)

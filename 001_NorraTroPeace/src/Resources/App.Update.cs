@@ -1,4 +1,4 @@
-// What App.CheckForAppUpdate (src/alrevio-peace/NorraTro.Peace/App.xaml.cs) calls: the AppResources texts it reads as
+// What App.CheckForAppUpdate (src/App.NotifyServer.cs) calls: the AppResources texts it reads as
 // Peace.Resources.AppResources, and NavigateAppOrWeb with the store's app and web links only (not waiting after opening,
 // as the app's other update prompt opens the store).
 namespace NorraTro.Peace.Resources

@@ -1,6 +1,6 @@
 // Members AyatList.xaml names and no partial file holds: the page toolbar's item lists, the bottom bar's NavigateCommand,
 // the handlers of the toolbar items and of the previous button; and the ayat menu's Bookmark item (a copy of
-// OnBookmarkMenuClicked in NorraTro.Peace/UI/AyatList.2 that bookmarks a menu item's ayat, apart from the picker's one).
+// OnBookmarkMenuClicked in AyatList.AyatActions that bookmarks a menu item's ayat, apart from the picker's one).
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;

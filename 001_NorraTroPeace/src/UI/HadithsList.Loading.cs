@@ -1,5 +1,5 @@
 // HadithsList members that its partial files call and none holds: opening a collection's books and a book's chapters,
-// the main-thread steps that bind the loaded lists (their bodies are the closures in NorraTro.Peace/UI/HadithsList.2.xaml.cs),
+// the main-thread steps that bind the loaded lists (their bodies are the closures in HadithsList.Closures.cs),
 // the reload entries the menu handlers call, and the share/copy text keys of the context menus.
 using System;
 using System.Collections.ObjectModel;

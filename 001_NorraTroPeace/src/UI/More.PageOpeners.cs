@@ -1,5 +1,5 @@
 // The More page's openers that its tap handlers post to the main thread and none holds (the bodies were lost): each opens
-// its page the way the other openers of the page do (NorraTro.Peace/NorraTro.Peace.V1/UI/More.xaml.cs), then frees the page.
+// its page the way the other openers of the page do (More.Navigation.cs), then frees the page.
 // Prayer times and the azkaar links are pages nothing else opens; the debug row's Start, Info and Settings buttons open the
 // intro, the system info and the settings page.
 using System;

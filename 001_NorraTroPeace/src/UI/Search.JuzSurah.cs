@@ -9,8 +9,8 @@ using NorraTro.Peace.Controls;
 
 namespace NorraTro.Peace.UI
 {
-    // The juz-surah-ayah row's surah choice: the surahs of the juz picked. Its body stood in src/Pages/UI/Search.xaml.cs
-    // as a second BtnJuzSurahRuku_Clicked (the one kept in src/Peace/Peace/UI/Search.xaml.cs picks a ruku of a juz).
+    // The juz-surah-ayah row's surah choice: the surahs of the juz picked. Its body stood in src/UI/Search.SurahButtons.cs
+    // as a second BtnJuzSurahRuku_Clicked (the one kept in src/UI/Search.JuzSurahButtons.cs picks a ruku of a juz).
     public partial class Search
     {
         private async void BtnJuzSurahSurah_Clicked(object sender, EventArgs e)
