@@ -53,7 +53,7 @@ namespace Data
             }
         }
 
-        // A prayer due now is notified by the Android PrayerAlarmReceiver when its alarm fires (under the page's "Prayer
+        // A prayer due now is notified by the Android NotificationReceiver when its alarm fires (under the page's "Prayer
         // notification" switch, noted in LastNotificationOnUtc); nothing else is kept to notify, so no second one is posted.
         internal static void NotifyPending()
         {
