@@ -28,7 +28,7 @@ namespace NorraTro.Peace.UI
                     await Task.Delay(Defaults.DelayTaskMillisecond);
 
                     Models.Choices item = e.Item as Models.Choices;
-                    VelraVan.Code.Utilities.SetSettings(Defaults.SettingsReminderDaysSelected, item.TitleKey);
+                    VelraVan.Code.Utilities.SetSettings(Constants.Setting_Language, item.TitleKey);
 
                     // Analytics
                     Actions.SAction(Defaults.Screen.Settings, Defaults.ActionType.Settings, null, Defaults.ActionSubType.Language, item.TitleKey);
