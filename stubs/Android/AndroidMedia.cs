@@ -1,5 +1,5 @@
 // Stand-in for Android.Media of Mono.Android: the audio manager (volumes, ringer mode, audio focus handed between
-// its holders) and a media player that plays a file for its length as the device's clock moves (a WAV file's length
+// its holders) and a media player that plays a file for its length, at its playback speed, as the device's clock moves (a WAV file's length
 // read from its header, any other sound taken as 5 seconds; an address is fetched, and one that cannot be read reports an
 // error); nothing is heard.
 using System;
@@ -97,6 +97,12 @@ namespace Android.Media
         }
     }
 
+    public class PlaybackParams : Java.Lang.Object
+    {
+        public float Speed { get; private set; } = 1f;
+        public PlaybackParams SetSpeed(float speed) { Speed = speed; return this; }
+    }
+
     public class MediaPlayer : Java.Lang.Object
     {
         enum State { Idle, Initialized, Prepared, Started, Paused, Stopped, Completed, Released }
@@ -117,7 +123,15 @@ namespace Android.Media
         public string DataSource => source;
         public bool IsPlaying => state == State.Started;
         public int Duration => state == State.Idle || state == State.Initialized ? -1 : duration;
-        public int CurrentPosition => state == State.Started ? Math.Min(duration, position + (int)(DeviceClock.Now - startedAt).TotalMilliseconds) : position;
+        public int CurrentPosition => state == State.Started ? Math.Min(duration, position + (int)((DeviceClock.Now - startedAt).TotalMilliseconds * speed)) : position;
+
+        // the speed the clock moves the position at; a new speed goes on from the position reached
+        float speed = 1f;
+        public PlaybackParams PlaybackParams
+        {
+            get => new PlaybackParams().SetSpeed(speed);
+            set { position = CurrentPosition; startedAt = DeviceClock.Now; speed = value.Speed; }
+        }
 
         public void SetDataSource(string path)
         {
@@ -197,7 +211,7 @@ namespace Android.Media
         void Tick(DateTime now)
         {
             if (state != State.Started) return;
-            if (position + (now - startedAt).TotalMilliseconds < duration) return;
+            if (position + (now - startedAt).TotalMilliseconds * speed < duration) return;
             if (Looping)
             {
                 position = 0;

@@ -91,6 +91,16 @@ namespace NorraTro.Peace.Tests
         }
 
         [Fact]
+        public void TheSurahListPlayersSpeedButtonPlaysFaster()
+        {
+            // Al-Fatihah's file lasts a second: at 1.5x it has ended 0.8 s on, and Al-Alaq plays
+            var (screens, _) = RunWithServer("tap labelAudio\ntap play.png\ntap speedButton\ntap speedButton\nwait 0.8");
+
+            Assert.Contains("NOTICE toast: 1.5x", screens[4]);
+            Assert.Matches(new Regex(@"favourite_o\w+\.png\n\s+StackLayout -\n\s+Label - العلق\n"), screens[5]);
+        }
+
+        [Fact]
         public void TheRowAndPlayerButtonsShowAndDoWhatTheySay()
         {
             var (screens, _) = RunWithServer("tab Audio\ntap Sync Al-Ikhlas\ntap playButton\ntap btnFavourite\ntap btnAudioPlayerPlay\ntap btnExpandCollapse\ntap back.png");

@@ -44,6 +44,9 @@ namespace NorraTro.Peace.Code
         // -100 = left, 100 = right
         double Balance { get; set; }
 
+        // Playback speed. The normal speed is 1.0.
+        double Speed { get; set; }
+
         // Return true, if the player is playing the sound.
         bool IsPlaying { get; }
 

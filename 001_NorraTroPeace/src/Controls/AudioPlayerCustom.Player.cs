@@ -473,6 +473,7 @@ namespace NorraTro.Peace.Controls
         private void OnSpeedClicked(object sender, EventArgs e)
         {
             speedIndex = (speedIndex + 1) % Speeds.Length;
+            GetAudioPlayer().Speed = Speeds[speedIndex];
             VelraVan.Code.Utilities.ShowToast(Speeds[speedIndex].ToString(System.Globalization.CultureInfo.InvariantCulture) + "x", VelraVan.Code.Enums.EnmToastLength.Short);
             SendAction(CurrentScreen, GetExtras(), Speeds[speedIndex].ToString(System.Globalization.CultureInfo.InvariantCulture), ActionSubType.Player, BuildStateText(), Remarks(), SurahTiming(), ReciterKey, IsFavouriteFormatted(), audioKey, BuildStateSnapshot(), isAyatMode.ToString(), null);
         }

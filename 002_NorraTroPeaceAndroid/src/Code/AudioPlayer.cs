@@ -16,6 +16,7 @@ namespace NorraTro.Peace.Droid.Code
         private MediaPlayer player;
         private double volume = 1.0;
         private double balance;
+        private double speed = 1.0;
         private bool loop;
 
         public event EventHandler PlaybackEnded;
@@ -73,6 +74,7 @@ namespace NorraTro.Peace.Droid.Code
                 Volume = maxLevel > 0 ? volumeLevel.Value / maxLevel : 1.0;
             }
             player.Start();
+            ApplySpeed();
         }
 
         public void Pause()
@@ -136,6 +138,17 @@ namespace NorraTro.Peace.Droid.Code
             }
         }
 
+        // kept for the files loaded after it; a playing file changes speed at once
+        public double Speed
+        {
+            get => speed;
+            set
+            {
+                speed = value;
+                ApplySpeed();
+            }
+        }
+
         public bool IsPlaying => player != null && player.IsPlaying;
 
         public bool Loop
@@ -158,6 +171,14 @@ namespace NorraTro.Peace.Droid.Code
             var left = balance > 0 ? volume * (1 - balance / 100) : volume;
             var right = balance < 0 ? volume * (1 + balance / 100) : volume;
             player?.SetVolume((float)left, (float)right);
+        }
+
+        private void ApplySpeed()
+        {
+            if (player != null && player.IsPlaying)
+            {
+                player.PlaybackParams = player.PlaybackParams.SetSpeed((float)speed);
+            }
         }
 
         public void Dispose()

@@ -65,6 +65,8 @@ namespace NorraTro.Peace.Droid.Code
 
         public double Balance { get => recitationPlayer.Balance; set => recitationPlayer.Balance = value; }
 
+        public double Speed { get => recitationPlayer.Speed; set => recitationPlayer.Speed = value; }
+
         public bool IsPlaying => recitationPlayer.IsPlaying;
 
         public bool Loop { get => recitationPlayer.Loop; set => recitationPlayer.Loop = value; }
